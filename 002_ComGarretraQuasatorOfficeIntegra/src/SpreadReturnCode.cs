@@ -1,0 +1,46 @@
+namespace Com.Garretra.Quasator.OfficeIntegration.View
+{
+    /// <summary>
+    /// SPREADOK is the only success value. Every other value names the check that stopped the
+    /// spread.
+    /// </summary>
+    public enum SpreadReturnCode
+    {
+        SPREADOK,
+        SPREAD_VCEXCLUDE_PRESENT,
+        SPREAD_NONWRITEABLE,
+        SPREAD_PROTECTED,
+        SPREAD_READ_PROTECTED,
+        SPREAD_SERVERSIDE_CM,
+        SPREAD_CLIENTSIDE_CM,
+        SPREAD_KEEPVALUE,
+        SPREAD_SRCNONWRITEABLE,
+        SPREAD_SOURCEZERO,
+        SPREAD_NOTOK,
+        SPREAD_NOT100,
+        SPREAD_FREQ_NOTOK,
+        SPREAD_BALANCE_PTD_TIME,
+        SPREAD_STATBAL_PTD_TIME,
+        SPREAD_FLOW_YTD_TIME,
+        SPREAD_BALANCE_YTD_TIME,
+        SPREAD_STATFLOW_YTD_TIME,
+        SPREAD_STATBAL_YTD_TIME,
+        SPREAD_ALLOCMULTHIER,
+        SPREAD_NOOVERWRITE_NONZERO,
+        SPREAD_FREQCURR_NOTALLOWED,
+        SPREAD_MULTITABLES,
+        SPREAD_ROWS_SRC_DEST_CELLS_NOTEQUAL,
+        SPREAD_COLS_SRC_DEST_CELLS_NOTEQUAL,
+        SPREAD_MULTI_SRCAREA,
+        SPREAD_MULTI_DESTAREA,
+        SPREAD_SINGLE_CELL,
+        SPREAD_NO_SOURCE,
+        SPREAD_NO_DEST,
+        SPREAD_TOO_MANY_WEIGHTS,
+        SPREAD_SRCINVALID,
+        SPREAD_TARGINVALID,
+        SPREAD_CELLREFINVALID,
+        SPREAD_NOCUSTOMWEIGHT,
+        SPREAD_PENDINGRECORDS
+    }
+}
