@@ -5,7 +5,14 @@ using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
-using Com.Garretra.Quasator.OfficeIntegration.Model.Query;
+using static Com.Garretra.Quasator.OfficeIntegration.Model.Query;
+using DimHierDetails = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.DimHierDetails;
+using MemberDescRequest = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.MemberDescRequest;
+using MemberInfoRequest = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.MemberInfoRequest;
+using MemberInfoResponse = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.MemberInfoResponse;
+using MemberNameRequest = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.MemberNameRequest;
+using MemberPropertyRequest = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.MemberPropertyRequest;
+using SingleDimAxis = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.SingleDimAxis;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View
 {

@@ -15,13 +15,17 @@ using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using garretraParameterPrompting = GARRETRA.ParameterPrompting;
 using GARRETRA.ParameterPrompting.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Model.Logging;
+using DimHierDetails = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.DimHierDetails;
+using SingleDimAxis = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.SingleDimAxis;
+using VCubeDetailRequest = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.VCubeDetailRequest;
+using VCubeResponse = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.VCubeResponse;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View
 {
 	/// <summary>
 	///   Summary description for Book.
 	/// </summary>
-	public partial class Book : Com.Garretra.Quasator.OfficeIntegration.Model.FormElement, Com.Garretra.Quasator.OfficeIntegration.Model.CubeProviderInterface, Com.Garretra.Quasator.OfficeIntegration.Model.ConversionInterface, OfflineInterface, Com.Garretra.Quasator.OfficeIntegration.Model.WriteBackProviderWriteConsumerInterface, Com.Garretra.Quasator.OfficeIntegration.Model.FormProviderInterface
+	public partial class Book : FormElement, Com.Garretra.Quasator.OfficeIntegration.Model.CubeProviderInterface, Com.Garretra.Quasator.OfficeIntegration.Model.ConversionInterface, OfflineInterface, Com.Garretra.Quasator.OfficeIntegration.Model.WriteBackProviderWriteConsumerInterface, Com.Garretra.Quasator.OfficeIntegration.Model.FormProviderInterface
 	{
 		private void compareServerAndLocalMembers(int cubeid, ArrayList dimMemAL, ODCSWebServiceInterface myODCS, FMExcelServiceInterface srmi)
 		{

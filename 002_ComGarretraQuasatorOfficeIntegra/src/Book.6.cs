@@ -9,6 +9,8 @@ using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using System.Resources;
 using GARRETRA.Simulation.ParameterPrompting;
 using GARRETRA.Simulation.ParameterPrompting.RunTime;
+using DimHierDetails = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.DimHierDetails;
+using VCubeResponse = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.VCubeResponse;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View
 {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View
 {
-    public abstract class Constants
+    public abstract class Constants : Model.Constants
     {
 
         //dialog title & label for 'Prepare for Write Back' dialog

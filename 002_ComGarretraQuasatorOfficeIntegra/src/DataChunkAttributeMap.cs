@@ -13,6 +13,22 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
     /// </summary>
     public class DataChunkAttributeMap
     {
+        /*============================ Bits set by the table ============================*/
+        // The cell flags under the names the table's rendering sets them by (values: DataChunk's bits).
+        public const int READ_ONLY = DataChunk.MEMBERNOTWRITABLE;
+        public const int PROTECTED = DataChunk.PROTECTEDBIT;
+        public const int CELL_PROTECTED = DataChunk.PROTECTEDMODELFORMFORMSETBIT;
+        public const int IS_SUPPLEMENTED = DataChunk.SUPPLEMENTEDMEMBERBIT;
+        public const int Date = DataChunk.DATEMEMBERBIT;
+        public const int Timestamp = DataChunk.TIMESTAMPMEMBERBIT;
+        public const int TIME_WRITABLE_PARENT = DataChunk.WRITEABLEROLLUPNOTWRITABLEBIT;
+        public const int IS_READ_PROTECTED = DataChunk.READPROTECTEDMEMBERBIT;
+        public const int Integer = DataChunk.INTMEMBERBIT;
+        public const int String = DataChunk.STRINGMEMBERBIT;
+        public const int HOLDABLE = DataChunk.HOLDABLEBIT;
+        public const int HELD_ROW = DataChunk.HELDBIT;
+        public const int PROTECTED_BY_ASSOCIATED_MEMBER = DataChunk.PROTECTEDMEMBERBIT;
+
         /*============================ Public methods ============================*/
         #region CONSTRUCTOR
         public DataChunkAttributeMap(int rows, int columns, Boolean tableReadOnly)

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Linq;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
+using MemberSelectionHierarchyRule = Com.Garretra.Quasator.OfficeIntegration.Model.MemberSelectionHierarchyRule;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View
 {

@@ -8,7 +8,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
     /// </summary>
     public class QueryHierLocRecord
     {
-        private Model.Chunk.ChunkType _chunkType;
+        private Chunk.ChunkType _chunkType;
         private int _dimTypeId;
         private int _selectedSlicerMemberId;
 

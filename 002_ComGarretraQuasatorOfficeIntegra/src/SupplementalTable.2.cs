@@ -12,33 +12,8 @@ using System.Windows.Forms;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View
 {
-  public class SupplementalTable: Table, SupplementalTableInterface
+  public partial class SupplementalTable: Table, SupplementalTableInterface
   {
-    public string detailHierarchyDimensionTypeCode { get; set; }
-    public string measureHierarchyDimensionTypeCode { get; set; }
-    public string detailHierarchyOwnerMemberCode { get; set; }
-    public int scheduleId { get; set; }
-    public List<Crossing> SupplementedCrossings { get; set; }
-    private bool _readOnlyForSuppReason;
-    private string _sourceTableName;
-    private string _detailHierarchyDimensionTypeCode;
-    private string _measureHierarchyDimensionTypeCode;
-    private string[] _slicerDimensionsTypeCodes;
-    private string[] _measureMemberCodes;
-    private List<FMMeasureMemberInfo> _FMMeasureMemberInfoBundles;
-    private string _supplementalDataProviderCode;
-    private string _detailHierarchyOwnerMemberCode;
-    private string _scheduleCode;
-    private bool _updateSuppTable;
-    private SupplementalTableCube _supplementalTableCube;
-    private bool _topDown;
-    private SupplementalDataProviderInterface _supplementalDataProviderInterface;
-    private Hierarchy[] _providerValidSlicerHierarchies;
-    private SupplementalDataTuple[] _providerValidSlicerReadTuples;
-    private Crossing _xingOld;
-    private bool _isAccountSupplemented;
-    private int _scheduleId;
-    private Dictionary<string, bool> _accountMemberCodes;
     
     private void init(bool notifyServerOfCreate)
     {

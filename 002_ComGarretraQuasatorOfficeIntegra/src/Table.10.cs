@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
+using AxisDescriptor = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.AxisDescriptor;
+using CellMetadataResponse = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.CellMetadataResponse;
+using DataProtectionQuery = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.DataProtectionQuery;
+using SliceDescriptor = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.SliceDescriptor;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View
 {

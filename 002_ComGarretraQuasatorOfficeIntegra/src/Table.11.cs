@@ -10,6 +10,8 @@ using System.Xml.Serialization;
 using GARRETRA.ParameterPrompting.Model;
 using GARRETRA.ParameterPrompting.RunTime;
 using Com.Garretra.Quasator.OfficeIntegration.Server;
+using DataProtectionQuery = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.DataProtectionQuery;
+using SingleDimAxis = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.SingleDimAxis;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View
 {

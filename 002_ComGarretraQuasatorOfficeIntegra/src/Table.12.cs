@@ -6,12 +6,13 @@ using System.Xml.Serialization;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using Com.Garretra.Quasator.OfficeIntegration.Model.ODCSLocal;
 using Com.Garretra.Quasator.OfficeIntegration.Model.GARRETRACalcs;
-using Com.Garretra.Quasator.OfficeIntegration.Model.Hierarchy;
+using static Com.Garretra.Quasator.OfficeIntegration.Model.Hierarchy;
 using Com.Garretra.Quasator.OfficeIntegration.Model.Datatypes;
 using Com.Garretra.Quasator.OfficeIntegration.Model.Author;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using GARRETRA.ParameterPrompting.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ANV;
+using SingleDimAxis = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.SingleDimAxis;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View
 {

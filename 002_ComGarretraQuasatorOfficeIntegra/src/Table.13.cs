@@ -12,7 +12,6 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
     using Com.Garretra.Quasator.OfficeIntegration.Model;
     using Toolkit = Com.Garretra.Quasator.OfficeIntegration.Model.Toolkit;
     using Global = Com.Garretra.Quasator.OfficeIntegration.Model.Global;
-    using Stream = Com.Garretra.Quasator.OfficeIntegration.Model.Stream;
     using ODCS = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
     using SMS = Com.Garretra.Quasator.OfficeIntegration.Services.SMS;
     using Localization = Com.Garretra.Quasator.OfficeIntegration.Util._Localization;

@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using static Com.Garretra.Quasator.OfficeIntegration.Model.Constants;
-using Com.Garretra.Quasator.OfficeIntegration.Model.QueryHierarchy;
+using static Com.Garretra.Quasator.OfficeIntegration.Model.QueryHierarchy;
 using Com.Garretra.Quasator.OfficeIntegration.Server.Tools.DataUtils;
 using Com.Garretra.Quasator.OfficeIntegration.View.Dialogs.ToolForms.AggregationDefinitionBuilder;
 using Com.Garretra.Quasator.OfficeIntegration.Server.Tools;
@@ -75,7 +75,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
                 // The balance and statistical flags are taken only from the financial element
                 // tuple. They are acted on only after the walk, together with the roll-up flags.
-                if (tuple.hierarchy.dimensionTypeRole == (int)HierarchyInterface.hierarchyRole.FINANCIALELEMENTSHIERARCHY)
+                if (tuple.hierarchy.dimensionTypeRole == (int)Constants.DimTypeRole_Account)
                 {
                     AccountMember fin = (AccountMember)tuple.member;
                     balanceReadOnly = fin.isBalance();
@@ -547,7 +547,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             {
                 return false;
             }
-            if (ch.type != ChunkInterface.chunktype.DATA)
+            if (ch.type != Chunk.ChunkType.Data)
             {
                 return false;
             }
@@ -713,7 +713,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         QueryCoordinate getQueryCoordinate(ViewCoordinate vcoord)
         {
             Chunk chunk = getChunk(vcoord);
-            if (chunk == null || chunk.type != ChunkInterface.chunktype.DATA)
+            if (chunk == null || chunk.type != Chunk.ChunkType.Data)
             {
                 // Non-data chunks yield an invalid coordinate, which the callers below turn into
                 // NORMAL_CELL, false, or NaN.
@@ -960,7 +960,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         public bool hasQueryResultFormula(ViewCoordinate vcoord)
         {
             Chunk chunk = getChunk(vcoord);
-            if (chunk == null || chunk.type != ChunkInterface.chunktype.DATA)
+            if (chunk == null || chunk.type != Chunk.ChunkType.Data)
             {
                 return false;
             }

@@ -9,6 +9,7 @@ using WinFormsUserInterface = Com.Garretra.Quasator.OfficeIntegration.UserInterf
 using OfficeUserInterface = Com.Garretra.Quasator.OfficeIntegration.UserInterface.Office;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using System.Linq;
+using MemberSelectionHierarchyRule = Com.Garretra.Quasator.OfficeIntegration.Model.MemberSelectionHierarchyRule;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View
 {

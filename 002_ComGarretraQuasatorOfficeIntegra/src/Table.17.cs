@@ -739,7 +739,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             for (int i = 0; i < thmsUL.Length; i++)
             {
-                if (thmsUL[i].hierarchy.dimensionTypeRole == CubeDimensionRole.Source)
+                if (thmsUL[i].hierarchy.dimensionTypeRole == Constants.DimTypeRole_Source)
                 {
                     // Allow if the source dimension has a write default
                     if (thmsUL[i].hierarchy.getWriteDefault() != null)

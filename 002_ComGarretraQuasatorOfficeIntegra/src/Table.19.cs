@@ -59,7 +59,6 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             ConnectedNotAdjacent
         }
 
-        public delegate void CrossingsUnhilitedHandler(object sender, CrossingsUnhilitedEventArgs data);
 
         /// <summary>
         /// Holds one flag per row and one per column, marking which body rows and columns are

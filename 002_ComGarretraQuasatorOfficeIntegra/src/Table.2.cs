@@ -859,7 +859,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         public bool[] filter(QueryChunk qc)
         {
             // If we're not doing pre-query filtering, then signal the GUI to do nothing with its data.
-            if (!this._prequeryFiltering) return null;
+            if (!_prequeryFiltering) return null;
             if (qc == null) return null;
 
             // Point A
@@ -937,7 +937,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
                 string queryChunkStr = query.getDebugLocationString(qc);
 
-                if (this._prequeryVisibilityRuleFiltering)
+                if (_prequeryVisibilityRuleFiltering)
                 {
                     if (this is SupplementalTable)
                     {
@@ -980,7 +980,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                                 }
                             }
 
-                            if (this._subsetAxesByVisibleMembersAPI)
+                            if (_subsetAxesByVisibleMembersAPI)
                             {
                                 // The subset API path takes both axes' flags from one combined
                                 // result; the row chunk reads the row map and any other chunk

@@ -7,6 +7,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
   using Com.Garretra.Quasator.OfficeIntegration.Server.TargetServices;
   using Com.Garretra.Quasator.OfficeIntegration.Model;
   using System.Linq;
+  using Crossing = Com.Garretra.Quasator.OfficeIntegration.Model.Crossing;
   using System.Reflection;
   using System.Resources;
   using System.Xml.Serialization;

@@ -71,11 +71,11 @@ namespace GARRETRA.FM.Common {
                         //We can't build the logon object from a null logon information object, so abort.
                         return null;
                     }
-                    user = new LogonUser(LogonUser.AuthenticationType.AuthExistingInfo);
+                    user = new LogonUser(new LogonUser.AuthenticationType[] { LogonUser.AuthenticationType.AuthExistingInfo });
                     return user;
                 }
             }
-            user = new LogonUser(LogonUser.AuthenticationType.AuthEnvSpecified, this._environment, this._username, this._password);
+            user = new LogonUser(new LogonUser.AuthenticationType[] { LogonUser.AuthenticationType.AuthEnvSpecified }, this._environment, this._username, this._password);
             return user;
         }
 

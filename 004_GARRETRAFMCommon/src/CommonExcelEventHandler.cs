@@ -18,6 +18,23 @@ namespace GARRETRA.FM.Common {
 		private AppEvents_WorkbookDeactivateEventHandler _workbookDeactivate;
 
 		/// <summary>
+		/// Hook our local delegates to the Excel events and pass them on to the controller.
+		/// </summary>
+		public CommonExcelEventHandler(ExcelController excelAddin) {
+			m_ExcelAddin = excelAddin;
+			_workbookOpen = new AppEvents_WorkbookOpenEventHandler(WorkbookOpen);
+			_workbookBeforeClose = new AppEvents_WorkbookBeforeCloseEventHandler(WorkbookBeforeClose);
+			_workbookActivate = new AppEvents_WorkbookActivateEventHandler(WorkbookActivate);
+			_workbookDeactivate = new AppEvents_WorkbookDeactivateEventHandler(WorkbookDeactivate);
+
+			ExcelEventHandler eeh = ExcelEventHandler.getInstance();
+			eeh.addDelegate(_workbookOpen);
+			eeh.addDelegate(_workbookBeforeClose);
+			eeh.addDelegate(_workbookActivate);
+			eeh.addDelegate(_workbookDeactivate);
+		}
+
+		/// <summary>
 		/// Unhook our local delegates from the Excel events.
 		/// </summary>
 		public void Dispose() {

@@ -553,8 +553,8 @@ namespace GARRETRA.FM.Common
 		protected Microsoft.Office.Core.CommandBar m_MainMenu = null;
 		private System.Collections.ArrayList m_menuButtons = null;
 		
-		private System.Resources.ResourceManager m_ResourceMgr = null;
-		private System.Resources.ResourceManager m_ResourceFMMgr = null;
+		private System.Resources.ResourceManager m_ResourceMgr = new System.Resources.ResourceManager(typeof(Translate));
+		private System.Resources.ResourceManager m_ResourceFMMgr = new System.Resources.ResourceManager(typeof(TranslateFMMenu));
 
 		protected System.Resources.ResourceManager ResourceMgr
 		{

@@ -3,7 +3,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using GARRETRA.Shared.MSOffice;
-using GARRETRA.Shared.MSOffice.Excel;
 
 
 namespace GARRETRA.FM.Common

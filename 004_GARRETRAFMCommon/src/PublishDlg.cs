@@ -241,7 +241,7 @@ namespace GARRETRA.FM.Common
             // treeDoc
             // 
             resources.ApplyResources(this.treeDoc, "treeDoc");
-            this.treeDoc.fileType = GARRETRA.Shared.AddIn.OfficeControllerBase.FileType.EXCEL;
+            this.treeDoc.fileType = OfficeControllerBase.FileType.EXCEL;
             this.treeDoc.HideSelection = false;
             this.treeDoc.IncludeContents = true;
             this.treeDoc.isDynamic = false;
@@ -1116,7 +1116,7 @@ namespace GARRETRA.FM.Common
 		public bool validateFileName(string fileName, Boolean displayAlertMessage)
 		{
 			// Dont check extension - only the content
-			if (_fileType != GARRETRA.Shared.AddIn.OfficeControllerBase.FileType.IMAP)
+			if (_fileType != OfficeControllerBase.FileType.IMAP)
 				fileName = (fileName != null && fileName.LastIndexOf(".") != -1) ? fileName.Substring(0, fileName.LastIndexOf(".")) : fileName;
 
 			bool validFileName = isValidFileName(fileName);
@@ -1232,7 +1232,7 @@ namespace GARRETRA.FM.Common
 			// Raises the name limit to 55 bytes and forces the Excel file type.
 			_dynamicReport = true;
             treeDoc.isDynamic = _dynamicReport;
-			_fileType = GARRETRA.Shared.AddIn.OfficeControllerBase.FileType.EXCEL;
+			_fileType = OfficeControllerBase.FileType.EXCEL;
 			_contentType = Addin.Instance.AppController.MetadataType(_fileType);
 			treeDoc.fileType = _fileType;
 		}
@@ -1247,7 +1247,7 @@ namespace GARRETRA.FM.Common
 			// The tree is put in dynamic mode while _dynamicReport stays false, so the 32-byte
 			// limit still applies.
 			treeDoc.isDynamic = true;
-			_fileType = GARRETRA.Shared.AddIn.OfficeControllerBase.FileType.IMAP;
+			_fileType = OfficeControllerBase.FileType.IMAP;
 			_contentType = Addin.Instance.AppController.MetadataType(_fileType);
 			treeDoc.fileType = _fileType;
 
@@ -1281,20 +1281,20 @@ namespace GARRETRA.FM.Common
 
 		public void setSrxReport()
 		{
-			_fileType = GARRETRA.Shared.AddIn.OfficeControllerBase.FileType.SRX;
+			_fileType = OfficeControllerBase.FileType.SRX;
 			treeDoc.fileType = _fileType;
 			_contentType = Addin.Instance.AppController.MetadataType(_fileType);
 		}
 		public void setPdfReport()
 		{
-			_fileType = GARRETRA.Shared.AddIn.OfficeControllerBase.FileType.PDF;
+			_fileType = OfficeControllerBase.FileType.PDF;
 			_contentType = Addin.Instance.AppController.MetadataType(_fileType);
 			treeDoc.fileType = _fileType;
 		}
 
 		public void setExcelStaticReport()
 		{
-			_fileType = GARRETRA.Shared.AddIn.OfficeControllerBase.FileType.EXCELSTATIC;
+			_fileType = OfficeControllerBase.FileType.EXCELSTATIC;
 			treeDoc.fileType = _fileType;
 			_contentType = Addin.Instance.AppController.MetadataType(_fileType);
 		}

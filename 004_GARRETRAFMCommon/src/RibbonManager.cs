@@ -272,140 +272,140 @@ namespace GARRETRA.FM.Common
             switch (imageID)
             {
                 case "SLN.LogOn":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.LOGON, 32, 32);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.LogonSecure, 32, 32);
                     break;
                 case "SLN.Edit.Insert":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.WORKSHEET_NEW, 32, 32);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.InsertMenu, 32, 32);
                     break;
                 case "SLN.Edit.Edit":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.CUBES, 32, 32);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.Edit, 32, 32);
                     break;
                 case "SLN.Menu.Filter":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.FILTER, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.Filter, 16, 16);
                     break;
                 case "SLN.Menu.Save":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.SAVE, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.Save, 16, 16);
                     break;
                 case "SLN.File.ShareReport":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.PUBLISH, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.Publish, 16, 16);
                     break;
                 case "SLN.File.Publish":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.PUBLISH, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.Publish, 16, 16);
                     break;
                 case "SLN.Publish.CreateIMap":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.PUBLISH_IMAP, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.CreateIMAP, 16, 16);
                     break;
                 case "SLN.File.CheckOutForm":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.PUBLISH_CHECKOUT, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.CheckOutForm, 16, 16);
                     break;
                 case "SLN.View.Pivot":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.PIVOT, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.Pivot, 16, 16);
                     break;
                 case "SLN.View.Refresh":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.REFRESH, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.Refresh, 16, 16);
                     break;
                 case "SLN.View.RefreshAll":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.REFRESHALL, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.RefreshMultiple, 16, 16);
                     break;
                 case "SLN.Edit.TableProperties":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.TABLE_BROWSER, 32, 32);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.Properties, 32, 32);
                     break;
                 case "SLN.View.Members":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.MEMBERS, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.ShowMembers, 16, 16);
                     break;
                 case "SLN.Menu.Navigate":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.NAV, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.Navigate, 16, 16);
                     break;
                 case "SLN.NavigateMenu.DrillDown":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.NAV_DDOWN, 12, 12);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.DrillDown, 12, 12);
                     break;
                 case "SLN.NavigateMenu.DrillUp":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.NAV_DUP, 12, 12);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.DrillUp, 12, 12);
                     break;
                 case "SLN.NavigateMenu.Expand":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.NAV_ROWGRPEXP, 12, 12);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.Expand, 12, 12);
                     break;
                 case "SLN.NavigateMenu.ExpandAll":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.NAV_ROWGRPEXPANDALL, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.ExpandAll, 16, 16);
                     break;
                 case "SLN.NavigateMenu.Collapse":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.NAV_ROWGRPCOL, 12, 12);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.Collapse, 12, 12);
                     break;
                 case "SLN.Edit.InsertReadTable":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.INSERT_READTABLE, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.InsertReadOnly, 16, 16);
                     break;
                 case "SLN.Edit.InsertCDA":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.INSERT_EES, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.InsertCDA, 16, 16);
                     break;
                 case "SLN.Edit.InsertDataTable":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.DATA_DATATABLE, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.InsertDataEntry, 16, 16);
                     break;
                 case "SLN.Edit.MemberLabels":
                     // Does not have an icon.
                     icon = null;
                     break;
                 case "SLN.Tools.CellInformation":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.CELL_INFO, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.Metadata, 16, 16);
                     break;
                 case "SLN.Tools.Comments":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.COMMENTS, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.Comments, 16, 16);
                     break;
                 case "SLN.Tools.ContributingData":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.UTILITY_CONTRIBDATA, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.ContributingData, 16, 16);
                     break;
                 case "SLN.Supplemental.Edit":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.SUPPLEMENTAL_EDIT, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.ChangeDescription, 16, 16);
                     break;
                 case "SLN.Menu.Details":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.DETAIL_BROWSER, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.SuppDetails, 16, 16);
                     break;
                 case "SLN.Supplemental.New":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.SUPPLEMENTAL_NEW, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.NewPosition, 16, 16);
                     break;
                 case "SLN.Supplemental.Delete":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.SUPPLEMENTAL_DELETE, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.DeletePosition, 16, 16);
                     break;
                 case "SLN.Supplemental.SaveSuppData":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.SUPPLEMENTAL_SAVESUPP, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.SaveSuppData, 16, 16);
                     break;
                 case "SLN.Supplemental.CopyDetailValues":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.DATA_COPYTODETAIL, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.SuppCopy, 16, 16);
                     break;
                 case "SLN.Supplemental.PasteDetailValues":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.DATA_PASTEFROMDETAIL, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.SuppPaste, 16, 16);
                     break;
                 case "SLN.Edit.InsertSuppSchedule":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.INSERT_FROMSUPP, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.InsertSuppTable, 16, 16);
                     break;
                 case "SLN.Analytics.Forecast":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.FORECAST, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.Forecast, 16, 16);
                     break;
                 case "SLN.Analytics.OpRisk":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.OPRISK, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.OpRisk, 16, 16);
                     break;
                 case "SLN.Data.Filter":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.DATA_FILTER, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.DataFilter, 16, 16);
                     break;
                 case "SLN.Data.Rank":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.CHART_NAME, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.Rank, 16, 16);
                     break;
                 case "SLN.Data.CheckValidation":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.CREATE_RULES, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.DataValidation, 16, 16);
                     break;
                 case "SLN.Data.Protectable":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.SHIELD, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.Protectable, 16, 16);
                     break;
                 case "SLN.Data.EditProtectionMap":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.EDIT_RULES, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.EditProtectionMap, 16, 16);
                     break;
                 case "SLN.Data.VisibilityRules":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.EYE_CROSSED_RULES, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.VisibilityRules, 16, 16);
                     break;
                 case "SLN.Data.Holdable":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.HAND, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.Holdable, 16, 16);
                     break;
                 case "Menu.HelpCmd":
-                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.HELP, 16, 16);
+                    icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.HelpMenu, 16, 16);
                     break;
                 default:
                     break;
@@ -426,7 +426,7 @@ namespace GARRETRA.FM.Common
                     if (Addin.Events.FireOnGetImage(control.Tag))
                     {
                         // Refresh is pressed, so show the clock icon.
-                        icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.REFRESH_DELAYED, 16, 16);
+                        icon = GARRETRA.FM.Images.Images.GetIcon(GARRETRA.FM.Images.Images.IMAGEID.LoadingSpinner, 16, 16);
                     }
                     else
                     {

@@ -240,7 +240,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 		{
 			// The cast requires the list to hold only CellCommentsDTO items.
 			FMExcelService.CellCommentsDTO[] ccDTOs = (FMExcelService.CellCommentsDTO[])cDTOsRequest.ccDTOList.ToArray();
-			FMExcelService.CommentsRequest cReq = cDTOsRequest.ccReq;
+			CDACommentQuery.CommentCrossingRequest cReq = cDTOsRequest.ccReq;
 
 			CommentThread[] ctA = new CommentThread[ccDTOs.Length];
 			for (int i = 0; i < ccDTOs.Length; i++)

@@ -619,7 +619,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             try
             {
                 
-                Query query = serverProvider.getQuery();
+                var query = serverProvider.getQuery();
                 
                 foreach (CubeQuery cq in _cubeQueries)
                 {
@@ -629,7 +629,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                         // The server may return different axes. These replace SDAs, and the axes
                         // that were sent are kept in SDAsOriginal, which
                         // getFailedKeyValueFromCache searches.
-                        cq.ors = execute(this.serverProvider, cq.cube, cq.SDAs, out sdaNew, out strUniqueMDX_onlySpecified, out strUniqueMDX_includeCreationOnlyFileDefaultValues, cq, false, false, false);
+                        cq.ors = BaseQuery.execute(this.serverProvider, cq.cube, cq.SDAs, out sdaNew, out strUniqueMDX_onlySpecified, out strUniqueMDX_includeCreationOnlyFileDefaultValues, cq, false, false, false);
                         cq.SDAsOriginal = cq.SDAs;
                         cq.SDAs = sdaNew;
                     }
@@ -666,13 +666,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                                 // The TupleQuery is replaced by its value, so a key is resolved at
                                 // most once. A later execute skips it because the entry is no
                                 // longer a TupleQuery.
-                                _ht[key] = getValue(tq.cubeQuery.cube, tq.cubeQuery.ors, tq.cubeQuery.SDAs, tq.tuples, out cellType, tq.cubeQuery, tq.cubeQuery.dictSDAMemberIdIndexDicts);
+                                _ht[key] = BaseQuery.getValue(tq.cubeQuery.cube, tq.cubeQuery.ors, tq.cubeQuery.SDAs, tq.tuples, out cellType, tq.cubeQuery, tq.cubeQuery.dictSDAMemberIdIndexDicts);
                                 // A lookup moved by splitting is also read from the original
                                 // query. A difference is only logged, and the split value is kept.
                                 if (tq.originalCubeQuery != null)
                                 {
                                     char cellType2;
-                                    double valueSpecificSD = getValue(tq.originalCubeQuery.cube, tq.originalCubeQuery.ors, tq.originalCubeQuery.SDAs
+                                    double valueSpecificSD = BaseQuery.getValue(tq.originalCubeQuery.cube, tq.originalCubeQuery.ors, tq.originalCubeQuery.SDAs
                                         , tq.tuples, out cellType2, tq.originalCubeQuery);
                                     double valueSplit = (double)_ht[key];
                                     if (valueSpecificSD != valueSplit)
@@ -882,7 +882,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             {
                 // Use existing cube in memory to grab value
                 char cellType;
-                return getValue(cq.cube, cq.ors, cq.SDAs, (TupleHM[])tupleHMs.ToArray(typeof(TupleHM)), out cellType, cq);
+                return BaseQuery.getValue(cq.cube, cq.ors, cq.SDAs, (TupleHM[])tupleHMs.ToArray(typeof(TupleHM)), out cellType, cq);
             }
         }
 

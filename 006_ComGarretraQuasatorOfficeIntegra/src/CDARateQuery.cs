@@ -475,9 +475,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                                         && requestIdxDict.TryGetValue(phKey, out requestIdx))
                                     {
                                         int crossingIndex = rateRequest.crossings.Length;
-                                        Crossing[] crossings = new Crossing[crossingIndex + 1];
+                                        Server.ODCS.Crossing[] crossings = new Server.ODCS.Crossing[crossingIndex + 1];
                                         rateRequest.crossings.CopyTo(crossings, 0);
-                                        crossings[crossingIndex] = new Crossing();
+                                        crossings[crossingIndex] = new Server.ODCS.Crossing();
                                         crossings[crossingIndex].mbrIds = memberIds;
                                         rateRequest.crossings = crossings;
 
@@ -489,8 +489,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
                                     rateRequest = new PRateRequest();
 
-                                    rateRequest.crossings = new Crossing[1];
-                                    rateRequest.crossings[0] = new Crossing();
+                                    rateRequest.crossings = new Server.ODCS.Crossing[1];
+                                    rateRequest.crossings[0] = new Server.ODCS.Crossing();
                                     rateRequest.crossings[0].mbrIds = memberIds;
                                     rateRequest.dimTypeIds = dimensionTypeIds;
                                     rateRequest.vcubeId = cubeRateQuery.cube.Id;

@@ -325,8 +325,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 								// single crossing, so rateIdx is always 0.
 								XRateRequest rateRequest = new XRateRequest();
 
-								rateRequest.crossings = new Crossing[1];
-								rateRequest.crossings[0] = new Crossing();
+								rateRequest.crossings = new Server.ODCS.Crossing[1];
+								rateRequest.crossings[0] = new Server.ODCS.Crossing();
 								rateRequest.crossings[0].mbrIds = memberIds;
 								rateRequest.dimTypeIds = dimensionTypeIds;
 								rateRequest.vcubeId = cubeRateQuery.cube.Id;

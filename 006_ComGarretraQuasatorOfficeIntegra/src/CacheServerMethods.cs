@@ -5,6 +5,10 @@ using System.Linq;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using GARRETRA.FM.Common;
+using HierarchyMemberRelationsResponse = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.HierarchyMemberRelationsResponse;
+using MemberRelationsRequest = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.MemberRelationsRequest;
+using VCubeDetailRequest = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.VCubeDetailRequest;
+using VCubeResponse = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.VCubeResponse;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Model
 {
@@ -14,7 +18,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
     public abstract class CacheMetadataServerMethod<Q, P, S> : ICacheWriter<Q, P>
         where Q : class, new()
         where P : class, new()
-        where S : SOAPService
+        where S : GARRETRA.FM.Common.SOAPService
     {
         /// <summary>
         /// Shared by every subclass and every instance; toCache and fromCache must read the same
@@ -409,7 +413,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
     public class CacheServerGetAllResultIDOs :
         CacheMetadataServerMethod<
                 CacheServerGetAllResultIDOs.CacheServerGetAllResultIDOsRequest,
-                CacheServerGetAllResultIDOs.CacheServerGetAllResultIDOsResponse, FMExcelService>
+                CacheServerGetAllResultIDOs.CacheServerGetAllResultIDOsResponse, FMExcelService.FMExcelService>
     {
         /// <summary>
         /// Wrapper classes give the generic base the class and new() types it needs for XML
@@ -427,7 +431,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
         private int[] _localeIds;
 
-        public CacheServerGetAllResultIDOs(SOAPServiceOverrideInterface<FMExcelService> soapServiceOverrideInterface, CacheMetadata cache, int[] localeIds)
+        public CacheServerGetAllResultIDOs(SOAPServiceOverrideInterface<FMExcelService.FMExcelService> soapServiceOverrideInterface, CacheMetadata cache, int[] localeIds)
             : base("getAllResultIDOs", soapServiceOverrideInterface, cache)
         {
             _localeIds = localeIds;

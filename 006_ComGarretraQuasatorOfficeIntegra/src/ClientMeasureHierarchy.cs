@@ -144,7 +144,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                         }
                     }
                     dhd.mbrIds[i] = thisMember.Id;
-                    if ((_serverHierarchy.dimensionTypeRole == Constants.Roles.Account) &&
+                    if ((_serverHierarchy.dimensionTypeRole == Constants.DimTypeRole_Account) &&
                         (thisMember is AccountMember))
                     {
                         AccountMember acctMbr = (AccountMember)thisMember;
@@ -166,7 +166,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     // dimensions they are flagged to ignore balance type.
                     int mbrId = _serverHierarchy.getDynamicClientMemberId(dhd.mbrCodes[i]);
                     dhd.mbrIds[i] = mbrId;
-                    if (_serverHierarchy.dimensionTypeRole == Constants.Roles.Account)
+                    if (_serverHierarchy.dimensionTypeRole == Constants.DimTypeRole_Account)
                     {
                         ignoreBalanceTypeMemberIds.Add(mbrId);
                     }

@@ -115,7 +115,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 tmpDimDTO.name = dimensionDTO.name;
 
                 Member tmpModelMember;
-                if (dimensionTypeRole == Constants.Roles.Account)
+                if (dimensionTypeRole == Constants.DimTypeRole_Account)
                 {
                     if (cm.replaceMember == true && cmMember is AccountMember)
                     {

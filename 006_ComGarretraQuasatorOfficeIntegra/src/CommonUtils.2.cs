@@ -6,9 +6,6 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
 using GARRETRA.FM.Common;
-using Com.Garretra.Fm.Service.Adminservices.GraphModel;
-using Com.Garretra.Fm.Service.Adminservices.Taskmgrservice;
-using Misc = Com.Garretra.Fm.Service.Adminservices.Taskmgrservice.Misc;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Model
 {

@@ -8,6 +8,16 @@ using System.ComponentModel;
 namespace Com.Garretra.Quasator.OfficeIntegration.Model {
     public class CommonUtils {
         /// <summary>
+        /// Kind of each row in the slicer section of a CDA table.
+        /// </summary>
+        public enum CDARowType
+        {
+            Other = 0,
+            Slicer,
+            SlicerMember
+        }
+
+        /// <summary>
         /// Members are numbered implicitly from 0 in declaration order. Inserting or reordering a
         /// member shifts the number of every later one, so new members go at the end.
         /// </summary>
@@ -481,9 +491,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
             int appType = -1;
 
             appType = Constants.FMS_APPTYPE_ID;
-            // Only TemplateMaintenance selects the template id, and every other mode gets the
+            // Only Create (template maintenance) selects the template id, and every other mode gets the
             // regular one.
-            if ((int)budgetMode == (int)Constants.BudgetMode.TemplateMaintenance)
+            if ((int)budgetMode == (int)Constants.BudgetMode.Create)
                 appType = Constants.FMS_TEMPLATE_APPTYPE_ID;
 
             return appType;
@@ -494,7 +504,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
             string appType = null;
 
             appType = Constants.FMS_APPTYPE_STR;
-            if ((int)budgetMode == (int)Constants.BudgetMode.TemplateMaintenance)
+            if ((int)budgetMode == (int)Constants.BudgetMode.Create)
                 appType = Constants.FMS_TEMPLATE_APPTYPE_STR;
 
             return appType;
@@ -843,7 +853,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
         private static Char COMPRESS_SEPARATOR = ',';
 
         // array to string functions
-        public static string compressIntArrayToString(int[] nums, int defaultRunIncrement, bool array)
+        public static string compressIntArrayToString(int[] nums, int defaultRunIncrement, bool array = false)
         {
             // Example with defaultRunIncrement 1 and array false: {5,6,7,8,3} becomes
             // "#5x1,5,*3,3", because 6, 7 and 8 each step by 1 and collapse into "*3". With array

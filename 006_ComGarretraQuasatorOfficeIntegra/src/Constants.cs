@@ -157,6 +157,27 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 		// DimTypeRole for member attributes
 		public const int DimTypeRole_MemberAttribute_Client = -2;
 
+		// DimTypeRole for supplemental data hierarchies (client side, like the two above).
+		public const int DimTypeRole_Supplemental = -3;
+
+		// Local test hierarchies (config setting HierarchyTest): their role, dimension type ids and property type.
+		public const int DimTypeRole_ClientTest = -4;
+		public const int DimTypeRole_CMBS_Factset = 19;
+		public const int DimTypeID_Client_Test_Hierarchy_Start = -1000;
+		public const int DimTypeID_Test_Hierarchy_Start = -2000;
+		public const int PropertyType_Local_Hierarchy_Attribute_General = (int)PropertyTypes.String;
+
+		// A pinned metadata date of -1 marks a hierarchy read at the server's current time.
+		public const long MetadataPinnedDate_NonConstant = -1L;
+
+		/// <summary>
+		/// The as-of instant -1 stands for "current" (no pinned date).
+		/// </summary>
+		public static class Instants
+		{
+			public const long CurrentInstantLong = -1L;
+		}
+
 		/// <summary>
 		/// This shares the value 14 with DimTypeRole_Source, so a switch over roles cannot use both
 		/// labels as cases. The two names are indistinguishable at runtime.

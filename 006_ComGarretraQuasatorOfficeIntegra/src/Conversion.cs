@@ -1,4 +1,5 @@
 using System;
+using GARRETRA.FM.Common;
 using System.Text;
 using System.Resources;
 using System.Reflection;
@@ -45,7 +46,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         {
           msg = res.GetString("FMSConvertUpgradeUnknownVersion");
         }
-        AppMessageBox.Show(msg);    
+        AppMessageBox.Show(msg, null);    
         return false;
       }
       else {

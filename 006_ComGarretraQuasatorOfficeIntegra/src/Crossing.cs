@@ -86,7 +86,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
     private CrossingId[] _crossingIds = null;
     private Query _queryCrossingIdRequest = null;
     private Cube _cubeCrossingIdRequest = null;
-    protected CrossingStringType _oldCrossingType = CrossingStringType.DM;
+    protected CrossingStringType _oldCrossingType = CrossingStringType.DtM;
 
     static private CrossingIdComparer<CrossingId> _crossingIdComparer = new CrossingIdComparer<CrossingId>();
 

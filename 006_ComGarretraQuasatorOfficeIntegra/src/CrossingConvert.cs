@@ -25,7 +25,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         if (cst == CrossingStringType.DHM) {
           offset = 3;
         }
-        else if (cst == CrossingStringType.DM) {
+        else if (cst == CrossingStringType.DtM) {
           offset = 2;
           }
         else {
@@ -50,7 +50,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
               replace = true;
             }
           }
-          else if (cst == CrossingStringType.DM) {
+          else if (cst == CrossingStringType.DtM) {
             dimensionTypeId = int.Parse(crossingElements[i]);
             memberId = int.Parse(crossingElements[i + 1]);
             if (dimensionTypeId == -1) {
@@ -95,7 +95,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
               crossingElements[i + 1] = "" + hierarchyId;
               crossingElements[i + 2] = "" + memberId;
             }
-            else if (cst == CrossingStringType.DM) {
+            else if (cst == CrossingStringType.DtM) {
               crossingElements[i] = "" + dimensionTypeId;
               crossingElements[i + 1] = "" + memberId;
             }
@@ -144,7 +144,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         {
           offset = 3;
         }
-        else if (cst == CrossingStringType.DM)
+        else if (cst == CrossingStringType.DtM)
         {
           offset = 2;
         }
@@ -173,7 +173,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             hierarchyId = int.Parse(crossingElements[i + 1]);
             memberId = int.Parse(crossingElements[i + 2]);
           }
-          else if (cst == CrossingStringType.DM) {            
+          else if (cst == CrossingStringType.DtM) {            
             dimensionTypeId = int.Parse(crossingElements[i]);
             memberId = int.Parse(crossingElements[i + 1]);
           }
@@ -197,7 +197,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
               }
             }
           }
-          else if (cst == CrossingStringType.DM) {
+          else if (cst == CrossingStringType.DtM) {
             h = c.getHierarchyByDimensionType(dimensionTypeId);
           }
 

@@ -20,6 +20,13 @@ using System.Linq;
 using System.Xml.Serialization;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
+using DimHierDetails = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.DimHierDetails;
+using CellTypeRequest = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.CellTypeRequest;
+using HierarchyMemberPropertyRequest = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.HierarchyMemberPropertyRequest;
+using HierarchyMemberPropertyResponse = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.HierarchyMemberPropertyResponse;
+using PropertyDetails = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.PropertyDetails;
+using VCubeDetailRequest = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.VCubeDetailRequest;
+using VCubeResponse = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.VCubeResponse;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Model {
     public class Cube : MetaDataEntity {
@@ -133,7 +140,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
         /// </summary>
         public Hierarchy getHierarchyByDimensionTypeRole(int dimTypeRole) {
             // Frequency goes through getFrequencyHierarchy, which itself looks up by role.
-            if (dimTypeRole == Constants.DimType_Frequency) return getFrequencyHierarchy();
+            if (dimTypeRole == Constants.DimTypeRole_Frequency) return getFrequencyHierarchy();
             Hierarchy rtn;
             if (_hierarchyByDimensionTypeRole.TryGetValue(dimTypeRole, out rtn)) return rtn;
             foreach (Hierarchy h in hierarchies) {
@@ -150,7 +157,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
         /// <param name="dimType"></param>
         /// <returns></returns>
         public Hierarchy getHierarchyByDimensionType(int dimType) {
-            if (dimType == Constants.DimType_Frequency) return getFrequencyHierarchy();
+            if (dimType == Constants.DimTypeRole_Frequency) return getFrequencyHierarchy();
             Hierarchy rtn;
             if (_hierarchyByDimensionTypeId.TryGetValue(dimType, out rtn)) return rtn;
             foreach (Hierarchy h in hierarchies) {
@@ -504,8 +511,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
             CellTypeRequest ctr = new CellTypeRequest();
             ctr.vcubeId = Id;
             ctr.dimTypeIds = new int[tuples.Length];
-            ctr.crossings = new Crossing[1];
-            ctr.crossings[0] = new Crossing();
+            ctr.crossings = new Server.ODCS.Crossing[1];
+            ctr.crossings[0] = new Server.ODCS.Crossing();
             ctr.crossings[0].mbrIds = new int[tuples.Length];
             for (int i = 0; i < tuples.Length; i++) {
                 ctr.dimTypeIds[i] = tuples[i].hierarchy.dimensionTypeId;

@@ -5,6 +5,9 @@ using System.Xml.Serialization;
 using System.Resources;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
+using DimHierDetails = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.DimHierDetails;
+using VCubeDetailRequest = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.VCubeDetailRequest;
+using VCubeResponse = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.VCubeResponse;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Model
 {

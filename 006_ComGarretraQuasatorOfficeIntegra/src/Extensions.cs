@@ -25,6 +25,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
         public static string toLengthPrefixedList(this string[] strings) { return StringListPersistence.encode(strings, false); }
 
+        public static bool isSet(this int encodedvalue, int bitsToCheck) { return CommonUtils.isSet(encodedvalue, bitsToCheck); }
+
         public static string getInvariantString<T>(this T item, TypeConverter tc = null) { return CommonUtils.getInvariantString<T>(item, tc); }
         public static bool tryParseInvariant<T>(this string s, out T result) { return CommonUtils.tryParseInvariant(s, out result); }
 

@@ -1,6 +1,5 @@
 using System;
 
-using Com.Garretra.Quasator.OfficeIntegration.Ui;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Model
 {

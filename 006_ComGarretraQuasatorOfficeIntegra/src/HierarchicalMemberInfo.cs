@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
-using Com.Garretra.Quasator.OfficeIntegration.ClientLogic;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Model
 {

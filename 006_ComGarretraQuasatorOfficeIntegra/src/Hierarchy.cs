@@ -3389,7 +3389,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
             ClientTest,
 
-            ClientSummary
+            ClientSummary,
+
+            ClientAttribute
         };
 
 

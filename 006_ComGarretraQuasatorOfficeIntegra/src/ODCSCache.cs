@@ -190,8 +190,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
 			}
 
 			// Get the crossings
-			Crossing[] otherCrossings = otherRR.crossings;
-			Crossing[] thisCrossings = thisRR.crossings;
+			Server.ODCS.Crossing[] otherCrossings = otherRR.crossings;
+			Server.ODCS.Crossing[] thisCrossings = thisRR.crossings;
 
 			// Check that they are both null
 			if(otherCrossings == null) {
@@ -249,7 +249,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
 
 			// Get the members
 			int[] dimTypeIds = rateRequest.dimTypeIds;
-			Crossing[] crossings = rateRequest.crossings;
+			Server.ODCS.Crossing[] crossings = rateRequest.crossings;
 
 			// Check for null, we cant calculate a valid hash code, this is a value zombie
 			if(dimTypeIds == null || crossings == null) {

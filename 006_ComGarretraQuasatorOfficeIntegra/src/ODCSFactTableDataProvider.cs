@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
-using Com.Garretra.Quasator.OfficeIntegration.Model.Report;
 
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
-using Com.Garretra.Quasator.OfficeIntegration.Model.BackEnd;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Model
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
-using GarretraCommon;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Model
 {

@@ -5,6 +5,12 @@ using System.Text;
 using System.Data;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
+using DimHierDetails = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.DimHierDetails;
+using HierarchyMemberPropertyValueResponse = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.HierarchyMemberPropertyValueResponse;
+using HierarchyMemberPropertyRequest = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.HierarchyMemberPropertyRequest;
+using HierarchyMemberPropertyResponse = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.HierarchyMemberPropertyResponse;
+using HierarchyMemberPropertyValueRequest = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.HierarchyMemberPropertyValueRequest;
+using PropertyDetails = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.PropertyDetails;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Model
 {

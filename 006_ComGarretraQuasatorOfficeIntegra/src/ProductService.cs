@@ -3,6 +3,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
     using System.Resources;
     using System.Windows.Forms;
     using System.Reflection;
+    using GARRETRA.FM.Common;
     using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 
     /// <summary>

@@ -1,6 +1,3 @@
-using com.garretra.collections;
-using Com.Garretra.Quasator.OfficeIntegration.DataProvider;
-using Com.Garretra.Quasator.OfficeIntegration.Exceptions;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using System;
 using System.Collections;

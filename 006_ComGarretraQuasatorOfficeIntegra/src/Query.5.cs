@@ -77,7 +77,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 // ascending and double.MinValue when descending, so they always fall to the end of
                 // the range. Real values still sort among themselves, and these cells tie with one
                 // another, so the stable OrderBy keeps their old relative order.
-                var rangeList = (activeSort.sortOperationEnum == SortOperationEnum.SortAscend)
+                var rangeList = (activeSort.sortOperationEnum == SortSliceTransform.Operation.sortAscending)
                     ? valuesAtRangeByIndex.OrderBy(kvp => isCellReadProtectedOrNaN(kvp.Key, kvp.Value, sortMemberIndex, qc, protectionMap) ? double.MaxValue : kvp.Value).ToList()
                     : valuesAtRangeByIndex.OrderByDescending(kvp => isCellReadProtectedOrNaN(kvp.Key, kvp.Value, sortMemberIndex, qc, protectionMap) ? double.MinValue : kvp.Value).ToList();
                 // copy those back into the sorted result array, at the start of the range.

@@ -5,23 +5,11 @@ using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using System.Collections;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Model {
-    public class Query : MetaDataEntity, Com.Garretra.Quasator.OfficeIntegration.Model.OverrideProviderInterface {
+    public partial class Query : MetaDataEntity, Com.Garretra.Quasator.OfficeIntegration.Model.OverrideProviderInterface {
 
-        private ResourceManager _rmT;
 
         #region Properties
 
-        public Cube cube { get; set; }
-        public Com.Garretra.Quasator.OfficeIntegration.Model.CubeProviderInterface cubeProvider { get; set; }
-        public Com.Garretra.Quasator.OfficeIntegration.Model.QueryChunk rowQueryChunk { get; set; }
-        public Com.Garretra.Quasator.OfficeIntegration.Model.QueryChunk columnQueryChunk { get; set; }
-        public Com.Garretra.Quasator.OfficeIntegration.Model.QueryChunk slicerQueryChunk { get; set; }
-
-        public bool hasSlicers {
-            get {
-                return (slicerQueryChunk != null && slicerQueryChunk.Count != 0);
-            }
-        }
 
         #endregion // Properties
 

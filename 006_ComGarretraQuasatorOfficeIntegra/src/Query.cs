@@ -474,13 +474,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             get {
                 if (serverProvider == null)
                     return _rollUpsAreWritable;
-                TPIInterface serverProvider_tpi = serverProvider.getTPI();
+                TargetProviderInterface serverProvider_tpi = serverProvider.getTPI();
                 if (serverProvider_tpi == null)
                     return _rollUpsAreWritable;
                 Constants.WorkflowMethod wm = serverProvider_tpi.getWorkflowMethod(null);
                 if (wm == Constants.WorkflowMethod.HybridTopDown)
                     return false;
-                if (wm == Constants.WorkflowMethod.NotTopDown)
+                if (wm == Constants.WorkflowMethod.BottomUp)
                     return false;
                 return _rollUpsAreWritable;
             }
@@ -1049,7 +1049,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             if (!ignoreLinkedQueryMembers)
             {
                 LinkedQueryReturnCode rc;
-                LinkedQueryHierarchy lqh = getLinkedQueryHierarchy(dimTypeId, out rc);
+                QueryHierarchy lqh = getLinkedQueryHierarchy(dimTypeId, out rc);
                 if (lqh != null)
                     return false;
             }

@@ -159,11 +159,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 ret[hierIndex] = qh;
                 LinkedQueryReturnCode lqrc;
                 QueryHierarchy linkedQueryHierarchy = opi.getLinkedQueryHierarchy(cubeDimensionTypeId, out lqrc);
-                if (linkedQueryHierarchy != null && lqrc == LinkedQueryReturnCode.Success)
+                if (linkedQueryHierarchy != null && lqrc == LinkedQueryReturnCode.LQRC_Ok)
                 {
                     // The linked hierarchy is only used if a linked member is also available for it.
                     Member linkedMember = opi.getLinkedQueryMember(cubeDimensionTypeId, out lqrc);
-                    if (linkedMember != null && lqrc == LinkedQueryReturnCode.Success)
+                    if (linkedMember != null && lqrc == LinkedQueryReturnCode.LQRC_Ok)
                     {
                         ret[hierIndex] = linkedQueryHierarchy;
                     }

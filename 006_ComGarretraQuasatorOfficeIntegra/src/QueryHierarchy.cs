@@ -1745,7 +1745,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         }
 
         /// <summary>
-        /// Keeps only the members whose writeability is Query.NONE, and only when opi is a Query.
+        /// Keeps only the writeable members, and only when opi is a Query.
         /// </summary>
         public Member[] getNavigableWriteableMembers(Cube cube, OverrideProviderInterface opi)
         {
@@ -1765,7 +1765,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
             foreach (Member m in nvmbrs)
             {
-                if (query.getMemberWriteability(cqhmd, m, true) == Query.NONE)
+                if (query.getMemberWriteability(cqhmd, m, true) == Constants.MemberWriteability.Writeable)
                 {
                     l.Add(m);
                 }
@@ -3663,7 +3663,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             {
                 return int.MinValue;
             }
-            if (h.dimensionTypeRole != (int)ODCS.BasicService.DimensionTypeRole.TIME)
+            if (h.dimensionTypeRole != Constants.DimTypeRole_Time)
             {
                 return int.MinValue;
             }
@@ -3739,7 +3739,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             {
                 return null;
             }
-            if (h.dimensionTypeRole != (int)ODCS.BasicService.DimensionTypeRole.TIME)
+            if (h.dimensionTypeRole != Constants.DimTypeRole_Time)
             {
                 return null;
             }

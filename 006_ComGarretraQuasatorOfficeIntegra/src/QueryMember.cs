@@ -6,7 +6,6 @@ using System.Xml;
 using System.Xml.Serialization;
 
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
-using Com.Garretra.Quasator.OfficeIntegration.ClientLogic;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Model
 {
@@ -38,7 +37,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         /// Returns the member ID for code within h, cached per hierarchy ID. It returns 0 when h is
         /// null, when an earlier lookup failed, or when code is not found, so 0 means "no member".
         /// </summary>
-        public int getMemberId(Server.ODCS.Hierarchy h)
+        public int getMemberId(Hierarchy h)
         {
             if (h == null)
                 return 0;

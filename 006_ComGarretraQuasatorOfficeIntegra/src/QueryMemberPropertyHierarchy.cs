@@ -23,7 +23,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
         // IMemberProperty functions
 
-        public Server.Hierarchy serverHierarchy
+        public Hierarchy serverHierarchy
         {
             get
             {

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using Com.Garretra.Collaboration.Olap.CubePlugin.QueryUtil;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Model
 {

@@ -1,9 +1,9 @@
 using System;
+using GARRETRA.FM.Common;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
-using Com.Garretra.Quasator.OfficeIntegration.ClientLogic;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Model
 {

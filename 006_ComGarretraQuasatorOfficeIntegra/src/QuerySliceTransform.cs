@@ -436,7 +436,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             // no sign flip.
             foreach (var info in tis)
             {
-                if (info.locationAndRole == Query.TransformAccountInformation.LocationAndRole.OnMeasureAxis ||
+                if (info.locationAndRole == Query.TransformAccountInformation.LocationAndRole.MeasureOnMeasureAxis ||
                 info.locationAndRole == Query.TransformAccountInformation.LocationAndRole.MeasureOnSlicerAxis)
                 {
                     ret = info;

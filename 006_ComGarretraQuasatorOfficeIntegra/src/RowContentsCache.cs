@@ -1,7 +1,4 @@
-using Com.Garretra.Quasator.Client.FastFetch;
-using Com.Garretra.Quasator.OfficeIntegration.Controller;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
-using Com.Garretra.Quasator.OfficeIntegration.Server.XMLA;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;

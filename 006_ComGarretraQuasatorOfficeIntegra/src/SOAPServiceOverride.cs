@@ -6,7 +6,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
     // JSSOAPService and POSOAPService cannot mix in one call. Consequently, how do we allow multiple choices? Silly excessive overrides? No. Interfaces go so far, but lack implementation.
     // Implementation requires a C# class. C++ does this well as templates are aware of the type and thus their own implementation. C# implementation would require this nesting to occur within
     // previous C# based SOAPService definition...
-    public class SOAPServiceOverride<S> : SOAPServiceOverrideInterface<S> where S : SOAPService {
+    public class SOAPServiceOverride<S> : SOAPServiceOverrideInterface<S> where S : GARRETRA.FM.Common.SOAPService {
         private S __soapService;
         /// <summary>
         /// Every access asks getCASTicket before handing out the service; a missing service always

@@ -8,7 +8,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
     /// such as a configuration file
     /// </summary>
     /// <typeparam name="S"></typeparam>
-    public interface SOAPServiceOverrideInterface<S> where S : SOAPService {
+    public interface SOAPServiceOverrideInterface<S> where S : GARRETRA.FM.Common.SOAPService {
         /// <summary>
         /// Implement to provide the expected SOAPService object to the caller
         /// </summary>

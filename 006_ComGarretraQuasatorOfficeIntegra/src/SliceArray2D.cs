@@ -81,6 +81,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
             this.rows += numAdditionalRows;
             return first;
         }
+        public override bool isEmpty() {
+            if (__array2D == null) { return true; }
+            foreach (T value in __array2D) {
+                if (!System.Collections.Generic.EqualityComparer<T>.Default.Equals(value, defaultValue)) { return false; }
+            }
+            return true;
+        }
         public override void shrink(int numRowsToTrim) {
             int rows = this.rows - numRowsToTrim;
             T[,] result = new T[rows, columns];

@@ -36,6 +36,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
                 // A row of length one is compressed, so every column returns its single value.
                 return (_arrayJ[row].Length == 1) ? _arrayJ[row][0] : _arrayJ[row][column];
             }
+            set {
+                T[] contents = getRow(row);
+                contents[column] = value;
+                setRow(row, contents);
+            }
         }
         public override T[] getRow(int row) {
             if (_arrayJ[row] == null) { return getDefaultRow(); }
@@ -101,6 +106,20 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
                 if (_arrayJ[b] != null) { return false; }
             }
             return true;
+        }
+        /// <summary>
+        /// allDefault: every value equals the slice default; the result: every value equals the
+        /// first one.
+        /// </summary>
+        private bool isAllSame(T[] contents, out bool allDefault) {
+            EqualityComparer<T> comparer = EqualityComparer<T>.Default;
+            allDefault = true;
+            bool allSame = true;
+            for (int a = 0; a < contents.Length; a++) {
+                if (!comparer.Equals(contents[a], defaultValue)) { allDefault = false; }
+                if (!comparer.Equals(contents[a], contents[0])) { allSame = false; }
+            }
+            return allSame;
         }
         /// <summary>
         /// Gives null for a default row, a one-element array for a uniform row, and otherwise a

@@ -134,6 +134,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
         public override bool isEmpty() {
             return ((__refCtByRowIndex == null) || !(__refCtByRowIndex.Count > 0));
         }
+        private bool isAllDefault(T[] contents) {
+            for (int a = 0; a < contents.Length; a++) {
+                if (!EqualityComparer<T>.Default.Equals(contents[a], defaultValue)) { return false; }
+            }
+            return true;
+        }
         private void addRef(int rowIndex) {
             if (rowIndex == 0) { return; } // index for default row is always zero
             int refCt;

@@ -1,4 +1,3 @@
-using Com.Garretra.Quasator.OfficeIntegration.Controller;
 using Microsoft.Win32;
 using System;
 using System.Runtime.InteropServices;
@@ -85,6 +84,50 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         {
             for (int r = 0; r < this.rows; ++r)
                 this[r, column] = contents[r];
+        }
+
+        public virtual void insertColumn(int column, T[] contents)
+        {
+            changeColumns(column, contents, true);
+        }
+
+        public virtual void deleteColumn(int column)
+        {
+            changeColumns(column, null, false);
+        }
+
+        public virtual int addColumn(T[] contents)
+        {
+            int column = this.columns;
+            insertColumn(column, contents);
+            return column;
+        }
+
+        /// <summary>
+        /// Rebuilds every row one column wider (contents[r] inserted at column) or narrower: the
+        /// rows are read, the storage is emptied and regrown at the new width, and the rows are
+        /// written back.
+        /// </summary>
+        private void changeColumns(int column, T[] contents, bool insert)
+        {
+            int numRows = this.rows;
+            T[][] newRows = new T[numRows][];
+            for (int r = 0; r < numRows; ++r)
+            {
+                List<T> row = new List<T>(this.getRow(r));
+                if (insert)
+                    row.Insert(column, contents[r]);
+                else
+                    row.RemoveAt(column);
+                newRows[r] = row.ToArray();
+            }
+            if (numRows > 0)
+                this.shrink(numRows);
+            this.columns += insert ? 1 : -1;
+            if (numRows > 0)
+                this.expand(numRows);
+            for (int r = 0; r < numRows; ++r)
+                this.setRow(r, newRows[r]);
         }
 
         public abstract int expand(int numAdditionalRows);
@@ -174,8 +217,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         }
 
         /// <summary>
-        /// Only a getter is overridden here, so writes go through the base setter, which calls the
-        /// two-index setter, which calls back into this flat setter.
+        /// Setting a cell to defaultValue drops its entry; any other value is stored in place or
+        /// appended.
         /// </summary>
         public override T this[int flatIndex]
         {
@@ -185,6 +228,25 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 if (!this._flatIndexToArrayIndex.TryGetValue(flatIndex, out arrayIndex))
                     return this.defaultValue;
                 return this._contents[arrayIndex];
+            }
+            set
+            {
+                int arrayIndex, row = flatIndex / this.columns;
+                bool stored = this._flatIndexToArrayIndex.TryGetValue(flatIndex, out arrayIndex);
+                if (EqualityComparer<T>.Default.Equals(value, this.defaultValue))
+                {
+                    if (stored && this._flatIndexToArrayIndex.Remove(flatIndex) && --this._numValuesByRow[row] == 0)
+                        this._numValuesByRow.Remove(row);
+                }
+                else if (stored)
+                    this._contents[arrayIndex] = value;
+                else
+                {
+                    Array.Resize(ref this._contents, this._contents.Length + 1);
+                    this._contents[this._contents.Length - 1] = value;
+                    this._flatIndexToArrayIndex.Add(flatIndex, this._contents.Length - 1);
+                    this._numValuesByRow[row] = this._numValuesByRow.TryGetValue(row, out int n) ? n + 1 : 1;
+                }
             }
         }
 

@@ -1,4 +1,3 @@
-using Com.Garretra.Quasator.Client.FastFetch;
 using Microsoft.Win32;
 using System;
 using System.Runtime.CompilerServices;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Com.Garretra.Quasator.OfficeIntegration.View.GARRETRAEventProvider;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using System.Windows.Forms;
 

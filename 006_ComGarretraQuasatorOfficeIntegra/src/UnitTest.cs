@@ -1,8 +1,5 @@
 using System;
 using System.Collections;
-using FM.Common;
-using FM.Common.Retrieval;
-using Com.Garretra.Quasator.OfficeIntegration.App;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using System.Xml.Serialization;
 using System.IO;

@@ -728,9 +728,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
         public virtual Member getWriteMember(TupleHM writeTuple, TupleHM readTuple)
         {
-            // Measures are written through the hierarchy's write-default member. A null return
+            // Source members are written through the hierarchy's write-default member. A null return
             // tells the caller there is no writeable source.
-            if (writeTuple.hierarchy.dimensionTypeRole == Dimension.DimTypeRole.Measures)
+            if (writeTuple.hierarchy.dimensionTypeRole == Constants.DimTypeRole_Source)
             {
                 Member defaultMember = writeTuple.hierarchy.getWriteDefault();
                 if (defaultMember == null)

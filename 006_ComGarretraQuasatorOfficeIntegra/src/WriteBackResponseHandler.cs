@@ -1,9 +1,7 @@
 using System;
 using System.Text;
-using GARRETRA.MA.Excel.Metadata;
 using GARRETRA.FM.Common;
 using System.Collections.Generic;
-using GARRETRA.FM.Backend.FA.Proxy.Types;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Model
 {

@@ -180,7 +180,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 // string when the cube is null.
                 Hierarchy hier = cube.getHierarchyByDimensionType(dimTypeCode); ;
                 Member member = hier.getMember(memberCode);
-                MetaDataEntity.DisplayMode displayMode = MetaDataEntity.DisplayMode.NAMEONLY;
+                MetaDataEntity.DisplayMode displayMode = MetaDataEntity.DisplayMode.Name;
                 QueryHierarchy qHier = query.getQueryHierarchy(hier.dimensionTypeId);
                 if (qHier != null)
                 {

@@ -32,7 +32,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs {
 			}
 			loadOnInit(cube);
 
-			gbAllocMember.Text = _ahm.hierarchy.getDimensionDisplayString(Hierarchy.DimensionDisplayMode.Description);
+			gbAllocMember.Text = _ahm.hierarchy.getDimensionDisplayString(Hierarchy.DimensionDisplayMode.DimensionDescription);
 
 			this.tvMembers.EnabledChanged += new EventHandler(tvMembers_EnabledChanged);
 		}

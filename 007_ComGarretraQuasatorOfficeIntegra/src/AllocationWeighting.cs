@@ -6,6 +6,7 @@ using System.Resources;
 
 using Com.Garretra.Quasator.OfficeIntegration.View;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
+using GARRETRA.Shared.AddIn;
 
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
@@ -211,7 +212,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 Member parent = hier.getParent(member);
 
                 // NAMEONLY is used when the query has no hierarchy for this dimension type.
-                MetaDataEntity.DisplayMode displayMode = MetaDataEntity.DisplayMode.NAMEONLY;
+                MetaDataEntity.DisplayMode displayMode = MetaDataEntity.DisplayMode.Name;
                 if (qHier != null)
                 {
                     displayMode = qHier.displayModeEnum;

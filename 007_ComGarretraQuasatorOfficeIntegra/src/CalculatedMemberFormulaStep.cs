@@ -240,7 +240,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             TargetProviderInterface tpi = ((ServerEntity)_cmd._table.getCube()).serverProvider.getTPI();
             // Web validation is only offered when a target provider exists in Regular budget mode;
             // otherwise the checkbox is forced off so validate() skips the web check.
-            if (tpi == null || tpi.getBudgetMode() != Constants.BudgetMode.Regular)
+            if (tpi == null || tpi.getBudgetMode() != Constants.BudgetMode.Entry)
             {
                 _ckValidateForWeb.Checked = false;
                 _ckValidateForWeb.Enabled = false;
@@ -379,7 +379,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 }
                 catch (Exception ex)
                 {
-                    Global.TraceException(ex, "error for formula " + _cmd._strFormula + " : " + ex.Message, Global.DebugMessageLevel.Min);
+                    Global.TraceException(ex, "error for formula " + _cmd._strFormula + " : " + ex.Message, Global.DebugMessageLevel.Error);
                     if (messages == null)
                     {
                         messages = new System.Collections.Generic.List<string>();

@@ -199,7 +199,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 					TreeNode tn = new TreeNode();
 
 					QueryHierarchy qh = _cmd._query.getQueryHierarchy(selHier.dimensionTypeId);
-					MetaDataEntity.DisplayMode dispMode = MetaDataEntity.DisplayMode.Both;
+					MetaDataEntity.DisplayMode dispMode = MetaDataEntity.DisplayMode.CodeAndName;
 					if (qh != null) {
 						dispMode = qh.displayModeEnum;
 					}
@@ -221,7 +221,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
 						TreeNode ltn = new TreeNode();
 						// Must use normal to get the caption, otherwise it gets the client name, which we don't have.
-						TreeNode[] membersNormal = getMembersAsTree(ltn, selHier, qh, MetaDataEntity.DisplayMode.Normal);
+						TreeNode[] membersNormal = getMembersAsTree(ltn, selHier, qh, MetaDataEntity.DisplayMode.Name);
 						// NOTE: These two trees must have the same number of nodes because they're parallel arrays.
 						List<TreeNode> eligible = new List<TreeNode>();
 
@@ -295,7 +295,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 					}
 				}
 				catch (Exception ex) {
-					Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.High);
+					Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.Error);
 				}
 			}
 		}

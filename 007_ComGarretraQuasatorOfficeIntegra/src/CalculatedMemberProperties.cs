@@ -7,6 +7,7 @@ using System.Windows.Forms;
 
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Dialogs.Properties;
+using GARRETRA.Shared.AddIn;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -676,7 +677,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 			}
 			catch(Exception eGARRETRA)
 			{
-				Global.TraceException(eGARRETRA, "", Global.DebugMessageLevel.ERROR);			
+				Global.TraceException(eGARRETRA, "", Global.DebugMessageLevel.Error);			
 			}
 			return false;
 		}
@@ -697,7 +698,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 				hier = _cmd._cm.getHierarchy(_cmd._query.cube);
 				if (hier != null)
 				{
-					hier.getMembersAsTree(root.Nodes, MetaDataEntity.DisplayMode.CODE, 0L, null);
+					hier.getMembersAsTree(root.Nodes, MetaDataEntity.DisplayMode.Code, 0L, null);
 				}				
 			}
 
@@ -717,7 +718,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 			}
 			catch(Exception eGARRETRA)
 			{
-				Global.TraceException(eGARRETRA, "", Global.DebugMessageLevel.ERROR);			
+				Global.TraceException(eGARRETRA, "", Global.DebugMessageLevel.Error);			
 			}
 			Member[] arDim = null;
 			if (mDim != null)
@@ -845,7 +846,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 					}
 					catch (System.Exception e)
 					{
-						Global.TraceException(e, "error for formula " + _cmd._strFormula + " : " + e.Message, Global.DebugMessageLevel.ERROR);
+						Global.TraceException(e, "error for formula " + _cmd._strFormula + " : " + e.Message, Global.DebugMessageLevel.Error);
 						// The call may throw before assigning the out list, so a list is created
 						// to carry the exception message. bVal stays false, so the failure is
 						// shown.

@@ -101,8 +101,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 cmbPattern.SelectedIndex = (int)_oldTimeRollUpsWritable.predefinedPatternEnum;
                 // An unknown stored code falls back to index 0, the "same as selected" entry.
                 cmbAnalysis.SelectedIndex = this.findMemberCodeIndex(_oldTimeRollUpsWritable.analysisMemberCode);
-                cmbAnalysis.Enabled = (_oldTimeRollUpsWritable.spreadPatternEnum == WritableTimeRollUp.SpreadPattern.PROPORTIONALLY
-                    || _oldTimeRollUpsWritable.spreadPatternEnum == WritableTimeRollUp.SpreadPattern.PROPORTIONALLY_PRIOR_YEAR);
+                cmbAnalysis.Enabled = (_oldTimeRollUpsWritable.spreadPatternEnum == WritableTimeRollUp.SpreadPattern.SpreadProportional
+                    || _oldTimeRollUpsWritable.spreadPatternEnum == WritableTimeRollUp.SpreadPattern.SpreadProportionalPreviousYear);
                 cbAllowUserChange.Checked = _oldTimeRollUpsWritable.editableOptions;
             }
 
@@ -163,7 +163,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
             //get current display mode
             _query.getCrossingAnalysisMember(new QueryCoordinate(0, 0));
-            MetaDataEntity.DisplayMode dm = MetaDataEntity.DisplayMode.LABEL;
+            MetaDataEntity.DisplayMode dm = MetaDataEntity.DisplayMode.Name;
             QueryHierarchy qryHier = _query.getQueryHierarchy(analysisHier.dimensionTypeId);
             if (null!=qryHier)
                 dm = qryHier.displayModeEnum;
@@ -186,22 +186,22 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         /// <param name="valueEnum"></param>
         private void setSpreadOptionValue(WritableTimeRollUp.SpreadPattern valueEnum)
         {
-            if (valueEnum == WritableTimeRollUp.SpreadPattern.PROPORTIONALLY)
+            if (valueEnum == WritableTimeRollUp.SpreadPattern.SpreadProportional)
             {
                 rbSpreadProportionally.Checked = true;
                 return;
             }
-            if (valueEnum == WritableTimeRollUp.SpreadPattern.PROPORTIONALLY_PRIOR_YEAR)
+            if (valueEnum == WritableTimeRollUp.SpreadPattern.SpreadProportionalPreviousYear)
             {
                 rbSpreadProportPriorYear.Checked = true;
                 return;
             }
-            if (valueEnum == WritableTimeRollUp.SpreadPattern.EVENLY)
+            if (valueEnum == WritableTimeRollUp.SpreadPattern.SpreadEvenly)
             {
                 rbSpreadEvenly.Checked = true;
                 return;
             }
-            if (valueEnum == WritableTimeRollUp.SpreadPattern.PATTERN)
+            if (valueEnum == WritableTimeRollUp.SpreadPattern.SpreadPredefinedPattern)
             {
                 rbSpreadPattern.Checked = true;
                 return;
@@ -214,19 +214,19 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         private WritableTimeRollUp.SpreadPattern getSpreadOptionValue()
         {
             if (rbSpreadProportionally.Checked)
-                return WritableTimeRollUp.SpreadPattern.PROPORTIONALLY;
+                return WritableTimeRollUp.SpreadPattern.SpreadProportional;
 
             if (rbSpreadProportPriorYear.Checked)
-                return WritableTimeRollUp.SpreadPattern.PROPORTIONALLY_PRIOR_YEAR;
+                return WritableTimeRollUp.SpreadPattern.SpreadProportionalPreviousYear;
 
             if (rbSpreadEvenly.Checked)
-                return WritableTimeRollUp.SpreadPattern.EVENLY;
+                return WritableTimeRollUp.SpreadPattern.SpreadEvenly;
 
             if (rbSpreadPattern.Checked)
-                return WritableTimeRollUp.SpreadPattern.PATTERN;
+                return WritableTimeRollUp.SpreadPattern.SpreadPredefinedPattern;
 
             // Reached only if no radio button is checked; matches the designer default.
-            return WritableTimeRollUp.SpreadPattern.PROPORTIONALLY;
+            return WritableTimeRollUp.SpreadPattern.SpreadProportional;
         }
 
         #endregion initialize

@@ -48,7 +48,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception e)
             {
-                Global.DebugMessage(e.Message + e.StackTrace, Global.DebugMessageLevel.REGULAR);
+                Global.DebugMessage(e.Message + e.StackTrace, Global.DebugMessageLevel.Info);
             }
             
             this.setupDialog();
@@ -142,7 +142,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         // current axis or on none, are carried over.
                         if (hc.selectedMemDisplayString != DataFilterWizard.NoMemberSelected)
                         {
-                            if (hc.axis == Constants.Axis.AXIS_UNDEF || hc.axis == _dfInfo.userInfo.axisSelected)
+                            if (hc.axis == Constants.Axis.OffTable || hc.axis == _dfInfo.userInfo.axisSelected)
                             {
                                 if (source.Contains(hc))
                                 {
@@ -178,7 +178,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 }
             }
 
-            if (_dfInfo.userInfo.axisSelected == Constants.Axis.AXIS_ROW)
+            if (_dfInfo.userInfo.axisSelected == Constants.Axis.Row)
             {
          
                 if (RowSlicers != null)
@@ -251,7 +251,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 return;
             }
-            if (axis == Constants.Axis.AXIS_ROW)
+            if (axis == Constants.Axis.Row)
             {
                 _hierarchies = _dfInfo.rowSlicerHierarchies;
                 cbOrderBy.ItemsSource = _dfInfo.orderByColHierarchies;
@@ -289,7 +289,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     }
                     else
                     {
-                        if (hc.axis != Constants.Axis.AXIS_UNDEF && hc.selectedMemDisplayString.CompareTo(DataFilterWizard.SelectionRequired) != 0)
+                        if (hc.axis != Constants.Axis.OffTable && hc.selectedMemDisplayString.CompareTo(DataFilterWizard.SelectionRequired) != 0)
                         {
                             hc.selectedMemDisplayString = DataFilterWizard.SelectionRequired;
                         }
@@ -344,7 +344,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
                 HierarchicalMemberInfo mi = (HierarchicalMemberInfo)e.NewValue;
                 //Default a hierarchical container for searching
-                HierarchyContainer hc = new HierarchyContainer(mi.hierarchy.dimensionTypeId, mi.hierarchy.dimensionTypeCode, 0, DataFilterWizard.NoMemberSelected, Constants.Axis.AXIS_ROW, false);
+                HierarchyContainer hc = new HierarchyContainer(mi.hierarchy.dimensionTypeId, mi.hierarchy.dimensionTypeCode, 0, DataFilterWizard.NoMemberSelected, Constants.Axis.Row, false);
                 // A tree click only chooses a member when "All members" is off.
                 if (this.FilterAll != null && FilterAll.IsChecked == false)
                 {
@@ -382,7 +382,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             if (this.callerStep.Wizard != null)
             {
                 // The wizard must be allowed to close while the sheet selector is shown.
-                this.callerStep.Wizard.AllowClose = QUASATORWizards.AllowClose.True;
+                this.callerStep.Wizard.AllowClose = QUASATORWizards.AllowClose.AlwaysAllow;
                 if (this._isFilter)
                 {
                     // A filter passes the whole wizard's filter object; editing an existing rule
@@ -463,8 +463,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 this.ColSlicers.IsChecked = false;
             }
-            _dfInfo.userInfo.axisSelected = Constants.Axis.AXIS_ROW;
-            filterHierarchies(Constants.Axis.AXIS_ROW);
+            _dfInfo.userInfo.axisSelected = Constants.Axis.Row;
+            filterHierarchies(Constants.Axis.Row);
             toggleNextBtn(checkNextEnabled());
         }
 
@@ -478,8 +478,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 this.ColSlicers.IsChecked = true;
             }
 
-            _dfInfo.userInfo.axisSelected = Constants.Axis.AXIS_COL;
-            filterHierarchies(Constants.Axis.AXIS_COL);
+            _dfInfo.userInfo.axisSelected = Constants.Axis.Column;
+            filterHierarchies(Constants.Axis.Column);
             toggleNextBtn(checkNextEnabled());
             
         }

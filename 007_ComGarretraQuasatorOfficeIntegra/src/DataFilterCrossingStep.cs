@@ -36,7 +36,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception e)
             {
-                Global.DebugMessage(e.Message + e.StackTrace, Global.DebugMessageLevel.REGULAR);
+                Global.DebugMessage(e.Message + e.StackTrace, Global.DebugMessageLevel.Info);
             }
         }
         #endregion
@@ -49,7 +49,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         /// </summary>
         private void DataFilterCrossingStep_ShowStep(object sender, EventArgs e)
         {
-            Wizard.AllowClose = QUASATORWizards.AllowClose.False;
+            Wizard.AllowClose = QUASATORWizards.AllowClose.Ask;
             Wizard.Title = DataFilterWizard.ResMgr.GetString("FMSDataFilterWizardCrossingStepTitle"); ;
             if (_isFilter)
             {

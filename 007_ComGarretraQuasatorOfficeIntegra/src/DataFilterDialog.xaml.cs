@@ -6,6 +6,7 @@ using System.Windows.Controls;
 
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.View;
+using GARRETRA.Shared.AddIn;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -140,7 +141,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             if (_dataFilterSliceTransforms.Count > 0 && _excludeDims.Count > 0)
             {
                 //One slicer in Data Filter and one or more slicers have been removed by the user.
-                if (_dataFilter.userInfo.axisSelected == Model.Constants.Axis.COLUMNS)
+                if (_dataFilter.userInfo.axisSelected == Model.Constants.Axis.Column)
                 {
                     dfi.Hierarchies = dfi.colSlicerHierarchies;
                 }
@@ -220,7 +221,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     int qhDimTypeId = qh.getDimTypeId(_query);
                     // Built only as a lookup key; the match in SelectedDims relies on
                     // HierarchyContainer equality, presumably by dim type id.
-                    HierarchyContainer hc = new HierarchyContainer(qhDimTypeId, "", 0, "", Model.Constants.Axis.ROWS, false);
+                    HierarchyContainer hc = new HierarchyContainer(qhDimTypeId, "", 0, "", Model.Constants.Axis.Row, false);
                     if (!_dataFilter.filters[0].SelectedDims.Contains(hc))
                     {
                         _excludeDims.Add(qhDimTypeId);
@@ -322,7 +323,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
         private void btnDeleteAll_Click(object sender, RoutedEventArgs e)
         {
-            if (Model.AppMessageBox.Show(DataFilterWizard.ResMgr.GetString("ConfirmDeleteAllFilters"), "",
+            if (GARRETRA.FM.Common.AppMessageBox.Show(DataFilterWizard.ResMgr.GetString("ConfirmDeleteAllFilters"), "",
                 System.Windows.Forms.MessageBoxButtons.YesNo,System. Windows.Forms.MessageBoxIcon.Question) ==System. Windows.Forms.DialogResult.Yes)
             {
                 _dataFilter.filters.Clear();

@@ -61,7 +61,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             get
             {
                 //find out the current axis here
-                if (userInfo.axisSelected == Constants.Axis.ROW)
+                if (userInfo.axisSelected == Constants.Axis.Row)
                 {
                     _selectedDims = rowSlicerHierarchies.Where(h =>
                          h.selectedMemDisplayString != DataFilterWizard.NoMemberSelected
@@ -203,7 +203,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         {
             get
             {
-                List<HierarchyContainer> items = rowSlicerHierarchies.Where(hc => (hc.axis != Constants.Axis.SLICER)
+                List<HierarchyContainer> items = rowSlicerHierarchies.Where(hc => (hc.axis != Constants.Axis.Slicer)
                     && (hc.isAvailableForOrderBy)).ToList<HierarchyContainer>();
                 // A new list is built on each read, with the shared OrderByHierarchyNone entry
                 // always first. getRank treats that entry's NoMemberSelected display string as no
@@ -217,7 +217,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         {
             get
             {
-                List<HierarchyContainer> items = colSlicerHierarchies.Where(hc => (hc.axis != Constants.Axis.SLICER)
+                List<HierarchyContainer> items = colSlicerHierarchies.Where(hc => (hc.axis != Constants.Axis.Slicer)
                     && (hc.isAvailableForOrderBy)).ToList<HierarchyContainer>();
                 items.Insert(0, OrderByHierarchyNone);
                 return items;
@@ -256,7 +256,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         /// One static instance is shared by both order-by lists; its dimension type ID is 0.
         /// </summary>
         public static HierarchyContainer OrderByHierarchyNone = new HierarchyContainer(0, DataFilterWizard.NoMemberSelected,
-            0, string.Empty, Constants.Axis.ROW, false);
+            0, string.Empty, Constants.Axis.Row, false);
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -380,7 +380,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 {
                     if (query.columnQueryChunk == qc)
                     {
-                        userInfo.axisSelected = Constants.Axis.COLUMN;
+                        userInfo.axisSelected = Constants.Axis.Column;
                         break;
                     }
                 }
@@ -421,7 +421,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 else
                 {
                     HierarchyContainer he = new HierarchyContainer(query.cube.getHierarchyByDimensionType(rst.orderByDimensionTypeCode).dimensionTypeId, "", 0, "",
-                        Constants.Axis.ROW, false);
+                        Constants.Axis.Row, false);
                     // The row list is searched first, so a hierarchy offered on both axes resolves
                     // to the row entry.
                     if (orderByRowHierarchies.Contains(he))
@@ -511,7 +511,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             //see if we need to do it for the hierarchies first of the comparator
             if (!comparator)
             {
-                if (userInfo.axisSelected == Constants.Axis.ROW)
+                if (userInfo.axisSelected == Constants.Axis.Row)
                 {
                     // The collection is new, but its HierarchyContainer items are the same
                     // instances as in rowSlicerHierarchies. The member set below is therefore also
@@ -527,7 +527,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 {
                     // Only the dimension type ID of this probe carries data, so the lookup depends
                     // on how HierarchyContainer compares instances.
-                    HierarchyContainer hc = new HierarchyContainer(tuple.hierarchy.dimensionTypeId, "", 0, DataFilterWizard.NoMemberSelected, Constants.Axis.ROW, false);
+                    HierarchyContainer hc = new HierarchyContainer(tuple.hierarchy.dimensionTypeId, "", 0, DataFilterWizard.NoMemberSelected, Constants.Axis.Row, false);
                     if (_hierarchies.Contains(hc))
                     {
                         int index = _hierarchies.IndexOf(hc);
@@ -542,7 +542,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         }
 
                         //do not skip slicers, because the user wants to pre-populate everything after the second step. Also skip if the hierarchy is a slicer
-                        if (! skipSlicers || (skipSlicers && _hierarchies[index].axis != Constants.Axis.SLICER))
+                        if (! skipSlicers || (skipSlicers && _hierarchies[index].axis != Constants.Axis.Slicer))
                         {
                             //set the selected member id for use during lookup in the table slices module
                             _hierarchies[index].selectedMemID = tuple.member.Id;
@@ -575,7 +575,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     // This is reset for every tuple to a fresh copy of the axis list. Updates from
                     // earlier tuples persist only because the copies share the HierarchyContainer
                     // items. With no tuples, Comparator.Hierarchies is left as it was.
-                    if (userInfo.axisSelected == Constants.Axis.ROW)
+                    if (userInfo.axisSelected == Constants.Axis.Row)
                     {
                         this.Comparator.Hierarchies = new ObservableCollection<HierarchyContainer>(this.Comparator.rowSlicerHierarchies);
                     }
@@ -586,7 +586,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
                     // This is the same lookup as on the filter side, against the comparator's
                     // lists.
-                    HierarchyContainer hc = new HierarchyContainer(tuple.hierarchy.dimensionTypeId, "", 0, DataFilterWizard.NoMemberSelected, Constants.Axis.ROW, false);
+                    HierarchyContainer hc = new HierarchyContainer(tuple.hierarchy.dimensionTypeId, "", 0, DataFilterWizard.NoMemberSelected, Constants.Axis.Row, false);
                     if (this.Comparator.Hierarchies.Contains(hc))
                     {
                         int index = this.Comparator.Hierarchies.IndexOf(hc);
@@ -601,7 +601,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         }
 
                         //do not skip slicers, because the user wants to pre-populate everything after the second step. Also skip if the hierarchy is a slicer
-                        if (!skipSlicers || (skipSlicers && this.Comparator.Hierarchies[index].axis != Constants.Axis.SLICER))
+                        if (!skipSlicers || (skipSlicers && this.Comparator.Hierarchies[index].axis != Constants.Axis.Slicer))
                         {
                             //set the selected member id for use during lookup in the table slices module
                             this.Comparator.Hierarchies[index].selectedMemID = tuple.member.Id;
@@ -631,7 +631,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             List<HierarchyContainer> reqdHiers;
             // This returns the hierarchies on the selected axis that still show SelectionRequired.
             // An empty list means every required pick has been made.
-            if (userInfo.axisSelected == Constants.Axis.ROW)
+            if (userInfo.axisSelected == Constants.Axis.Row)
             {
                 reqdHiers = rowSlicerHierarchies.Where<HierarchyContainer>(h => h.selectedMemDisplayString == DataFilterWizard.SelectionRequired).ToList<HierarchyContainer>();
             }
@@ -707,7 +707,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 // from axisInfo is treated as a row hierarchy. Only an axis value other than ROW
                 // or COLUMN from axisInfo reaches the branch that adds it to both lists.
                 HierarchyContainer hierContainer = new HierarchyContainer(kvp.Key.dimensionTypeId, kvp.Key.getDimensionDisplayString(hierDispMode),
-                    0, DataFilterWizard.NoMemberSelected, Constants.Axis.ROW, false);
+                    0, DataFilterWizard.NoMemberSelected, Constants.Axis.Row, false);
 
                 //set axis and order by information
                 Constants.Axis coll;
@@ -727,7 +727,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
                 //do not add a hierarchy to both axes because the dims have different content now. using the eq operator instead of the equality
                 //operator for the same reason
-                if (hierContainer.axis == Constants.Axis.ROW)
+                if (hierContainer.axis == Constants.Axis.Row)
                 {
                     //if the row axis coll does not contain the hierarchy, add it. This is becaues the hierCollIndex of -1 below does not
                     //check for the presence of the element. This is getting used to add elements to the colcoll so the element is getting
@@ -742,7 +742,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                             DataFilterWizard.SelectionRequired, hierContainer.axis, hierContainer.isAvailableForOrderBy));
                     }
                 }
-                else if (hierContainer.axis == Constants.Axis.COLUMN)
+                else if (hierContainer.axis == Constants.Axis.Column)
                 {
                     if (!colSlicerHiers.Contains(hierContainer))
                     {
@@ -786,7 +786,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
             //now set the return value appropriately. This value is the filter list, comparator will have its own list
             //We are about to pass the row/colslicerhiers to the dialog and we don't want to modify the orig colls too
-            if (userInfo.axisSelected == Constants.Axis.ROW)
+            if (userInfo.axisSelected == Constants.Axis.Row)
             {
                 // The returned collection is new, but its items are the same instances as in the
                 // stored list, so selections made through it show up in the axis lists.

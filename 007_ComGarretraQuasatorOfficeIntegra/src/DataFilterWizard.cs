@@ -7,6 +7,7 @@ using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.View;
 using System.Collections.ObjectModel;
 using QUASATORWizards;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -95,7 +96,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             // 
             // DataFilterWizard
             //
-            this.AllowClose = QUASATORWizards.AllowClose.AllowDialogClose;
+            this.AllowClose = QUASATORWizards.AllowClose.AskIfNotFinish;
             this.AcceptButton = this.next;
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -138,7 +139,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 return;
             }
             // Closing is widened only after validation so the dialog can end with OK.
-            this.AllowClose = QUASATORWizards.AllowClose.AllowAll;
+            this.AllowClose = QUASATORWizards.AllowClose.AlwaysAllow;
             DialogResult = System.Windows.Forms.DialogResult.OK;
             base.OnFinishClicked(e);
         }

@@ -222,7 +222,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 {
                     // Any failure in the call or lookup leaves the label with its designer text.
                     // The error is only logged and the dialog still opens.
-                    Global.DebugMessage("Failed to find detail with code " + _detailCode, Global.DebugMessageLevel.CORE_CALLS);
+                    Global.DebugMessage("Failed to find detail with code " + _detailCode, Global.DebugMessageLevel.Info);
                 }
 			}
 		}

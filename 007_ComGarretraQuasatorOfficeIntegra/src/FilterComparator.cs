@@ -1,5 +1,5 @@
 using Com.Garretra.Quasator.OfficeIntegration.Model;
-using Com.Garretra.Quasator.OfficeIntegration.Model.Constants;
+using static Com.Garretra.Quasator.OfficeIntegration.Model.Constants;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

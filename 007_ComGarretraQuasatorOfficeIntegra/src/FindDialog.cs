@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using Com.Garretra.Quasator.OfficeIntegration.Model;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {

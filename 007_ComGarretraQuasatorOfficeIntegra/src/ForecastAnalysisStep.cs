@@ -280,7 +280,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception _ex)
             {
-                Global.TraceException(_ex);
+                Global.TraceException(_ex, "", Global.DebugMessageLevel.Error);
                 return false;
             }
             return true;

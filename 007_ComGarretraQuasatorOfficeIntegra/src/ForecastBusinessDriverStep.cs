@@ -8,6 +8,7 @@ using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.View;
 using QUASATORWizards;
 using TreeViewMS;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -246,7 +247,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         }
                         // Members are shown in the query hierarchy's display mode when there is
                         // one, otherwise in the default mode.
-                        MetaDataEntity.DisplayMode displayMode = MetaDataEntity.DisplayMode.Default;
+                        MetaDataEntity.DisplayMode displayMode = MetaDataEntity.DisplayMode.Name;
                         if (qh != null)
                         {
                             displayMode = qh.displayModeEnum;
@@ -293,7 +294,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                             {
                                 qh = _query.getQueryHierarchy(_htm.hierarchy.dimensionTypeId);
                             }
-                            MetaDataEntity.DisplayMode displayMode = MetaDataEntity.DisplayMode.Default;
+                            MetaDataEntity.DisplayMode displayMode = MetaDataEntity.DisplayMode.Name;
                             if (qh != null)
                             {
                                 displayMode = qh.displayModeEnum;
@@ -332,7 +333,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 // Any failure while collecting members is traced and treated as invalid input, so
                 // the wizard stays on this step.
-                Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.MESSAGE);
+                Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.Info);
                 return false;
             }
             return true;
@@ -352,7 +353,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 Constants.MemberWriteability iTmp = _query.getMemberWriteability(hierarchy, m, true);
                 // Any writeability other than the two write values, such as read-only, marks the
                 // member as non-writable.
-                if ((iTmp != Constants.MemberWriteability.WRITE_ALLOC_TO_LOWER) && (iTmp != Constants.MemberWriteability.WRITE_ALLOWED))
+                if ((iTmp != Constants.MemberWriteability.WritableRollUpMember) && (iTmp != Constants.MemberWriteability.Writeable))
                 {
                     hasNonWriteable = true;
                     lReadMems.Add(m);
@@ -360,7 +361,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 // A member that only allows allocation to lower levels counts as non-writable
                 // unless the table allows writing to non-time roll-ups. The two checks are
                 // exclusive, so each member is added to the list at most once.
-                if ((iTmp == Constants.MemberWriteability.WRITE_ALLOC_TO_LOWER) && (!((ForecastWizard)Wizard).table.nonTimeRollUpWritable))
+                if ((iTmp == Constants.MemberWriteability.WritableRollUpMember) && (!((ForecastWizard)Wizard).table.nonTimeRollUpWritable))
                 {
                     hasNonWriteable = true;
                     lReadMems.Add(m);

@@ -12,6 +12,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using Com.Garretra.Quasator.OfficeIntegration.View.CellSets;
 using Constants = Com.Garretra.Quasator.OfficeIntegration.Model.Constants;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -302,7 +303,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception e)
             {
-                Global.DebugMessage("ForecastBySlicerStep_Validate exception: " + e.Message, Global.DebugMessageLevel.SHOW_ERROR_DIALOG);
+                Global.DebugMessage("ForecastBySlicerStep_Validate exception: " + e.Message, Global.DebugMessageLevel.Error);
                 return false;
             }
         }
@@ -325,11 +326,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 // values, or Writeable on a table whose non-time roll-ups cannot be written, are
                 // collected.
                 if (writeability != Constants.MemberWriteability.Writeable &&
-                    writeability != Constants.MemberWriteability.UnSpecified )
+                    writeability != Constants.MemberWriteability.WritableRollUpMember )
                 {
                     hasNonWriteables = true;
                     lReadMems.Add(m);
-                    try { Global.DebugMessage("ForecastBySlicerStep_Validate member invalid " + m.Name + " " + writeability.ToString(), Global.DebugMessageLevel.SHOW_ERROR_DIALOG); }
+                    try { Global.DebugMessage("ForecastBySlicerStep_Validate member invalid " + m.Name + " " + writeability.ToString(), Global.DebugMessageLevel.Error); }
                     catch { }
                     continue;
                 }
@@ -342,7 +343,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         {
                         hasNonWriteables = true;
                         lReadMems.Add(m);
-                        try { Global.DebugMessage("ForecastBySlicerStep_Validate member invalid " + m.Name + " " + writeability.ToString(), Global.DebugMessageLevel.SHOW_ERROR_DIALOG); }
+                        try { Global.DebugMessage("ForecastBySlicerStep_Validate member invalid " + m.Name + " " + writeability.ToString(), Global.DebugMessageLevel.Error); }
                         catch { }
                     }
                     continue;
@@ -425,7 +426,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 if (defaultHierDict[locKey].role == Constants.ForecastType.ForecastUnusedStep )
                 {
                     defaultHierDict[locKey].hierarchy.fetchAllMemberStrings(MetaDataEntity.DisplayMode.Code);
-                    defaultHierDict[locKey].hierarchy.fetchAllMemberStrings(MetaDataEntity.DisplayMode.Label);
+                    defaultHierDict[locKey].hierarchy.fetchAllMemberStrings(MetaDataEntity.DisplayMode.Name);
                     _dictHiers.Add(locKey, new ForecastBySlicerStep.HierarchyMembersClass(defaultHierDict[locKey]) );
                 }
             }
@@ -547,11 +548,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             _displayStateMembers = _msp.displayMembers;
             if (_displayStateMembers != null)
             {
-                 Global.DebugMessage("ForecastWizard: # displayStateMembers: " + _displayStateMembers.Length, Global.DebugMessageLevel.SHOW_ERROR_DIALOG);
+                 Global.DebugMessage("ForecastWizard: # displayStateMembers: " + _displayStateMembers.Length, Global.DebugMessageLevel.Error);
             }
             else
             {
-                Global.DebugMessage("ForecastWizard: # displayStateMembers: is null", Global.DebugMessageLevel.SHOW_ERROR_DIALOG);
+                Global.DebugMessage("ForecastWizard: # displayStateMembers: is null", Global.DebugMessageLevel.Error);
             }
             // Only the first row of display members is logged. Beyond 15 members, the first 15 and
             // then the last one are logged.
@@ -561,18 +562,18 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 {
                     if (i == 15)
                     {
-                        Global.DebugMessage("ForecastWizard: Skip to last member ... ", Global.DebugMessageLevel.SHOW_ERROR_DIALOG);
-                        Global.DebugMessage("ForecastWizard: displayStateMembers " + _displayStateMembers[0][_displayStateMembers[0].Length-1].Name, Global.DebugMessageLevel.SHOW_ERROR_DIALOG);
+                        Global.DebugMessage("ForecastWizard: Skip to last member ... ", Global.DebugMessageLevel.Error);
+                        Global.DebugMessage("ForecastWizard: displayStateMembers " + _displayStateMembers[0][_displayStateMembers[0].Length-1].Name, Global.DebugMessageLevel.Error);
                         return;
                     }
-                    Global.DebugMessage("ForecastWizard: displayStateMembers " + _displayStateMembers[0][i].Name, Global.DebugMessageLevel.SHOW_ERROR_DIALOG);
+                    Global.DebugMessage("ForecastWizard: displayStateMembers " + _displayStateMembers[0][i].Name, Global.DebugMessageLevel.Error);
                 }
             }
             else
             {
                 for (int i = 0; i < _displayStateMembers[0].Length; i++)
                 {
-                    Global.DebugMessage("ForecastWizard: displayStateMembers " + _displayStateMembers[0][i].Name, Global.DebugMessageLevel.SHOW_ERROR_DIALOG);
+                    Global.DebugMessage("ForecastWizard: displayStateMembers " + _displayStateMembers[0][i].Name, Global.DebugMessageLevel.Error);
                 }
             }
         }

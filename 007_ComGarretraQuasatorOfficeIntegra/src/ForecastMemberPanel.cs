@@ -9,6 +9,7 @@ using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.View;
 using GARRETRAWizards = Com.Garretra.Quasator.OfficeIntegration.Dialogs.ReportWizards.ReportWizard.Wizard;
 using QUASATORWizards = Com.Garretra.Quasator.OfficeIntegration.Dialogs.DemoWizard.Wizard;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -73,7 +74,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         public bool lockAvailableTree = false;
         private ResourceManager _rmT;
         protected ImageList ilDimensions2;
-        public Hierarchy.DimensionDisplayMode dimDisplay = Hierarchy.DimensionDisplayMode.Label;
+        public Hierarchy.DimensionDisplayMode dimDisplay = Hierarchy.DimensionDisplayMode.DimensionName;
         private enum DimensionImages
         {
             Custom = 0,
@@ -770,7 +771,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception e)
             {
-                Global.TraceException(e);
+                Global.TraceException(e, "", Global.DebugMessageLevel.Error);
             }
         }
 
@@ -871,7 +872,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception e)
             {
-                Global.TraceException(e);
+                Global.TraceException(e, "", Global.DebugMessageLevel.Error);
             }
         }
 
@@ -932,7 +933,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception e)
             {
-                Global.TraceException(e);
+                Global.TraceException(e, "", Global.DebugMessageLevel.Error);
             }
         }
 
@@ -1390,7 +1391,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception exception)
             {
-                Global.TraceException(exception);
+                Global.TraceException(exception, "", Global.DebugMessageLevel.Error);
             }
         }
 

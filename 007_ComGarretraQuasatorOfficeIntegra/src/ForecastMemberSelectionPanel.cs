@@ -1080,7 +1080,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 else
                 {
                     QueryHierarchy.DisplayHierarchy dh = _queryHierarchy.getMainBlockDisplayHierarchy(cube, opi);
-                    Model.Global.DebugMessage("Lazy loading the destination tree", Model.Global.DebugMessageLevel.ULTRA);
+                    Model.Global.DebugMessage("Lazy loading the destination tree", Model.Global.DebugMessageLevel.Dev);
                     // Only the first levels are loaded; lazyLoadingTvHelperDestTV loads deeper
                     // levels on expand using the parameters set next.
                     dh.getMembersAsTree(tvDest.Nodes, _modeSrc, Helper.getMembersAsTreeRequest(2, 0, 0, true, null));
@@ -1234,7 +1234,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 return false;
             }
-            Model.Global.DebugMessage("Lazy loading the source tree", Model.Global.DebugMessageLevel.ULTRA);
+            Model.Global.DebugMessage("Lazy loading the source tree", Model.Global.DebugMessageLevel.Dev);
             // Labels for both label modes are fetched up front so that later mode switches can
             // relabel nodes without another fetch.
             _hierarchy.fetchAllMemberStrings(MetaDataEntity.DisplayMode.CodeAndName);
@@ -2144,7 +2144,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
                 if (this._wizardLaunchReason == Constants.CTWLaunchReason.CDATable)
                 {
-                    Model.Global.DebugMessage("Fully loading the destination tree for CDA", Model.Global.DebugMessageLevel.ULTRA);
+                    Model.Global.DebugMessage("Fully loading the destination tree for CDA", Model.Global.DebugMessageLevel.Dev);
                     dh.fetchAllMemberStrings(_modeSrc);
                     dh.getMembersAsTree(tvDest.Nodes, _modeSrc, 0, null);
                     // Handlers are detached while ExpandAll runs so that the lazy loader does not
@@ -2153,7 +2153,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     tvDest.ExpandAll();
                     InitEventHandlers();
                     tvDest.ShowPlusMinus = false;
-                    if (this.getMemberSelectionType(queryHierarchy, cube) == Constants.MSPType.Time)
+                    if (getMemberSelectionType(queryHierarchy, cube) == Constants.MSPType.Time)
                     {
                         cbVirtualChildren.Enabled = false;
                     }

@@ -113,18 +113,18 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
             // The order of these three Adds is what the index numbers in the switch below rely on:
             // 0 none, 1 short, 2 long.
-            this.cbReportFormat.Items.Add(new System.Collections.Generic.KeyValuePair<ReportFormatEnum, string>(ReportFormatEnum.noReport, ForecastWizard.ResMgr.GetString("ForecastReportFormatNone")));
-            this.cbReportFormat.Items.Add(new System.Collections.Generic.KeyValuePair<ReportFormatEnum, string>(ReportFormatEnum.shortReport, ForecastWizard.ResMgr.GetString("ForecastReportFormatShort")));
-            this.cbReportFormat.Items.Add(new System.Collections.Generic.KeyValuePair<ReportFormatEnum, string>(ReportFormatEnum.longReport, ForecastWizard.ResMgr.GetString("ForecastReportFormatLong")));
+            this.cbReportFormat.Items.Add(new System.Collections.Generic.KeyValuePair<ReportFormatEnum, string>(ReportFormatEnum.noneFormat, ForecastWizard.ResMgr.GetString("ForecastReportFormatNone")));
+            this.cbReportFormat.Items.Add(new System.Collections.Generic.KeyValuePair<ReportFormatEnum, string>(ReportFormatEnum.shortFormat, ForecastWizard.ResMgr.GetString("ForecastReportFormatShort")));
+            this.cbReportFormat.Items.Add(new System.Collections.Generic.KeyValuePair<ReportFormatEnum, string>(ReportFormatEnum.longFormat, ForecastWizard.ResMgr.GetString("ForecastReportFormatLong")));
             switch (((ForecastWizard)this.Wizard).ReportFormat)
             {
-                case ReportFormatEnum.shortReport:
+                case ReportFormatEnum.shortFormat:
                     this.cbReportFormat.SelectedIndex = 1;
                     break;
-                case ReportFormatEnum.longReport:
+                case ReportFormatEnum.longFormat:
                     this.cbReportFormat.SelectedIndex = 2;
                     break;
-                case ReportFormatEnum.noReport:
+                case ReportFormatEnum.noneFormat:
                 // Any value not listed falls back to "no report", with the name box and folder
                 // button disabled to match.
                 default:
@@ -207,11 +207,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception exc)
             {
-                Global.TraceException(exc, String.Empty, Global.DebugMessageLevel.ALWAYS);
+                Global.TraceException(exc, String.Empty, Global.DebugMessageLevel.Info);
                 return false;
             }
             // With no report, the name and location are neither checked nor needed.
-            if (finalFormat != ReportFormatEnum.noReport)
+            if (finalFormat != ReportFormatEnum.noneFormat)
             {
                 // Validate report name
                 if (!isReportNameValid(displayAlertMessage))
@@ -231,7 +231,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 		{
             ComboBox combo = (ComboBox) sender;
 
-            if (getSelectedFormatEnum() == ReportFormatEnum.noReport)
+            if (getSelectedFormatEnum() == ReportFormatEnum.noneFormat)
 			{
                 this.tbLocation.Enabled = false;
                 this.btnLocation.Enabled = false;

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Resources;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.View;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -251,7 +252,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 {
                     Member mWriteable = _htm.hierarchy.getMember(members[i].Id);
                     // Check the writeability of this member
-                    if (_query.getMemberWriteability(_htm.hierarchy, mWriteable, true) != Model.Constants.MemberWriteability.None)
+                    if (_query.getMemberWriteability(_htm.hierarchy, mWriteable, true) != Model.Constants.MemberWriteability.Writeable)
                         continue;      // Remove from the startable list
                     
                     // Both branches record the position in _dictSameLevelMem.

@@ -28,6 +28,8 @@ using Hierarchy=Com.Garretra.Quasator.OfficeIntegration.Model.Hierarchy;
 using Member=Com.Garretra.Quasator.OfficeIntegration.Model.Member;
 using MetaDataEntity=Com.Garretra.Quasator.OfficeIntegration.Model.MetaDataEntity;
 using ModelConstants=Com.Garretra.Quasator.OfficeIntegration.Model.Constants;
+using FMExcelService=Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
 #endregion
 
@@ -140,7 +142,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 }
                 else
                 {
-                    return Hierarchy.DimensionDisplayMode.DIMENSION_DISPLAY_DISPLAYNAME_AND_LOGICALNAME;
+                    return Hierarchy.DimensionDisplayMode.DimensionName;
                 }
             }
         }
@@ -168,11 +170,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         {
             get
             {
-                if (_reportFormat == ReportFormatEnum.LONG)
+                if (_reportFormat == ReportFormatEnum.longFormat)
                 {
                     return ForecastValue_ReportFormatLong;
                 }
-                else if (_reportFormat == ReportFormatEnum.SHORT)
+                else if (_reportFormat == ReportFormatEnum.shortFormat)
                 {
                     return ForecastValue_ReportFormatShort;
                 }
@@ -186,11 +188,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         {
             get
             {
-                if (_reportFormat == ReportFormatEnum.LONG)
+                if (_reportFormat == ReportFormatEnum.longFormat)
                 {
                     return ResMgr.GetString("ForecastReportFormatLong");
                 }
-                else if (_reportFormat == ReportFormatEnum.SHORT)
+                else if (_reportFormat == ReportFormatEnum.shortFormat)
                 {
                     return ResMgr.GetString("ForecastReportFormatShort");
                 }
@@ -312,7 +314,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             _pbw = _query.serverProvider.getProgressBarWrapper();
             try
             {
-                AllowClose = AllowClose.NO;
+                AllowClose = AllowClose.AskIfNotFinish;
                 string title = ResMgr.GetString("ForecastProgressTitle");
                 string msg = ResMgr.GetString("ForecastProgressMessage");
                 _pbw.StartAndShow(0, ProgressBarStyle.Marquee, 0, title, msg);
@@ -320,7 +322,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 LoadSteps += new EventHandler(ForecastWizard_LoadSteps);
                 initHierarchies();
                 
-                Global.DebugMessage("Prompting XML received from midTier()\n" + promptGroupXML, DebugMessageLevel.VERBOSE);
+                Global.DebugMessage("Prompting XML received from midTier()\n" + promptGroupXML, DebugMessageLevel.Dev);
                 string displayName, displayMember;
                 // Every off-table hierarchy needs a writable default member. Otherwise the
                 // forecast cannot write there, so the wizard is not shown.
@@ -397,9 +399,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     ModelConstants.MemberWriteability mWritablity = _query.getMemberWriteability(htm, defaultMbr, true);
                     // NONE is accepted as well as WRITE. Any other writeability blocks the
                     // forecast.
-                    if (mWritablity != ModelConstants.MemberWriteability.WRITE && mWritablity != ModelConstants.MemberWriteability.NONE)
+                    if (mWritablity != ModelConstants.MemberWriteability.Writeable && mWritablity != ModelConstants.MemberWriteability.WritableRollUpMember)
                     {
-                        hierarchy = htm.getDimensionDisplayString(Hierarchy.DimensionDisplayMode.DIMENSION_DISPLAY_DISPLAYNAME);
+                        hierarchy = htm.getDimensionDisplayString(Hierarchy.DimensionDisplayMode.DimensionName);
                         member = defaultMbr.Name;
                         return false;
                     }
@@ -533,7 +535,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "Forecasting Exception creating Start Prompt Group.");
+                Global.TraceException(ex, "Forecasting Exception creating Start Prompt Group.", Global.DebugMessageLevel.Error);
                 if (pg == null)
                 {
                     return null;
@@ -593,7 +595,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             // request can be built.
             if (!_table.book.setDataProtectionInfoInMidtierIfNeeded(tableNames))
             {
-                Global.DebugMessage("Could not create forecast request due to not being able to set token information on the midtier.", DebugMessageLevel.NOTICE);
+                Global.DebugMessage("Could not create forecast request due to not being able to set token information on the midtier.", DebugMessageLevel.Info);
                 return null;
             }
             
@@ -613,11 +615,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
             try
             {
-                Global.DebugMessage("ForecastRequest applyVCDeltaLogic is \n" + oForecastRequest.applyVCDeltaLogic, DebugMessageLevel.VERBOSE);
-                Global.DebugMessage("ForecastRequest includeUpperAndLower is \n" + oForecastRequest.includeUpperAndLower, DebugMessageLevel.VERBOSE);
-                Global.DebugMessage("ForecastRequest useExistingForecastModel is \n" + oForecastRequest.useExistingForecastModel, DebugMessageLevel.VERBOSE);
-                Global.DebugMessage("ForecastRequest clientTable is \n" + oForecastRequest.clientTableId, DebugMessageLevel.VERBOSE);
-                Global.DebugMessage("ForecastRequest formsetId, formId, lockToken, and vcubeId are \n" + oForecastRequest.formsetId + "\r\n" + oForecastRequest.formId + "\r\n" + oForecastRequest.lockToken + "\r\n" + oForecastRequest.vCubeId + "\r\n", DebugMessageLevel.VERBOSE);
+                Global.DebugMessage("ForecastRequest applyVCDeltaLogic is \n" + oForecastRequest.applyVCDeltaLogic, DebugMessageLevel.Dev);
+                Global.DebugMessage("ForecastRequest includeUpperAndLower is \n" + oForecastRequest.includeUpperAndLower, DebugMessageLevel.Dev);
+                Global.DebugMessage("ForecastRequest useExistingForecastModel is \n" + oForecastRequest.useExistingForecastModel, DebugMessageLevel.Dev);
+                Global.DebugMessage("ForecastRequest clientTable is \n" + oForecastRequest.clientTableId, DebugMessageLevel.Dev);
+                Global.DebugMessage("ForecastRequest formsetId, formId, lockToken, and vcubeId are \n" + oForecastRequest.formsetId + "\r\n" + oForecastRequest.formId + "\r\n" + oForecastRequest.lockToken + "\r\n" + oForecastRequest.vCubeId + "\r\n", DebugMessageLevel.Dev);
             }
             catch
             { }
@@ -632,20 +634,20 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         {
             _appControlIntf.pushPendingRecordsForCurrentBookController();
             string forecastXMLParams = XmlUtil.promptModelToPrettyString(_pv);
-            Global.DebugMessage("Prompting XML sending to runForecasting()\n" + forecastXMLParams, DebugMessageLevel.VERBOSE);
+            Global.DebugMessage("Prompting XML sending to runForecasting()\n" + forecastXMLParams, DebugMessageLevel.Dev);
             ForecastResponse forecastResponse = null;
             ForecastRequest forecastRequest = null;
             
             forecastRequest = createForecastRequest(_formUserMode, forecastXMLParams);
             if (forecastRequest == null)
             {
-                Global.DebugMessage("ForecastRequest is null", DebugMessageLevel.VERBOSE);
+                Global.DebugMessage("ForecastRequest is null", DebugMessageLevel.Dev);
                 return;
             }
             
             try
             {
-                Global.DebugMessage("Calling runForecasting()", DebugMessageLevel.VERBOSE);
+                Global.DebugMessage("Calling runForecasting()", DebugMessageLevel.Dev);
 
                 FMExcelService.runForecastingRequest request = new FMExcelService.runForecastingRequest();
                 request.request = forecastRequest;
@@ -667,7 +669,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "");
+                Global.TraceException(ex, "", Global.DebugMessageLevel.Error);
             }
         }
 
@@ -748,12 +750,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     forecastResponse = _fmExcelService.getForecastingStatus(request).forecastResponse;
                 }
                 timer.end();
-                timer.display(DebugMessageLevel.VERBOSE, 100L);
-                Global.DebugMessage("Out of Loop of forecastThreadProc", DebugMessageLevel.VERBOSE);
+                timer.display(DebugMessageLevel.Dev, 100L);
+                Global.DebugMessage("Out of Loop of forecastThreadProc", DebugMessageLevel.Dev);
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "Exception in the forecastThreadProc");
+                Global.TraceException(ex, "Exception in the forecastThreadProc", Global.DebugMessageLevel.Error);
             }
             finally
             {
@@ -771,7 +773,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             else
             {
                 showForecastError(forecastResponse);
-                Global.DebugMessage("Forecast Failed with the following error code: " + forecastResponse.resultCode, DebugMessageLevel.VERBOSE);
+                Global.DebugMessage("Forecast Failed with the following error code: " + forecastResponse.resultCode, DebugMessageLevel.Dev);
             }
             // The settings are stored with the workbook whether the forecast succeeded or failed,
             // so the next run of the wizard can prefill from them.
@@ -818,7 +820,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "Exception in the forecastThreadProc saving the forecast");
+                Global.TraceException(ex, "Exception in the forecastThreadProc saving the forecast", Global.DebugMessageLevel.Error);
             }
         }
 
@@ -843,7 +845,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 messageString = ResMgr.GetString(Constants.ForecastFailure_Resource_Prefix + "FMSForecastFailed");
             }
 
-            Global.DebugMessage("Forecast error reason is " + Enum.GetName(typeof(ModelConstants.ForecastReasonCodes), reasonFailure) + ".", DebugMessageLevel.VERBOSE);
+            Global.DebugMessage("Forecast error reason is " + Enum.GetName(typeof(ModelConstants.ForecastReasonCodes), reasonFailure) + ".", DebugMessageLevel.Dev);
 
             // Show MessageBox
             AppMessageBox.Show(messageString, ResMgr.GetString("FMSMessageBoxCaptionProduct"));
@@ -1096,7 +1098,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     memberCodes.Add(writeCode);
                     // Off-table defaults go out as extra slicers, after the ones chosen in the
                     // wizard.
-                    _outputSlicer.Add(new BookForecastSlicer(offTableHtm.dimensionTypeCode, MetaDataEntity.DisplayMode.DISPLAY_CODE, memberCodes, null));
+                    _outputSlicer.Add(new BookForecastSlicer(offTableHtm.dimensionTypeCode, MetaDataEntity.DisplayMode.Code, memberCodes, null));
                 }
             }
         }
@@ -1160,7 +1162,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     {
                         tempQH = _query.getQueryHierarchy(htm.dimensionTypeId);
                     }
-                    MetaDataEntity.DisplayMode tempDisplayMode = MetaDataEntity.DisplayMode.DISPLAY_CODE;
+                    MetaDataEntity.DisplayMode tempDisplayMode = MetaDataEntity.DisplayMode.Code;
                     if (tempQH != null)
                     {
                         tempDisplayMode = tempQH.displayModeEnum;
@@ -1449,7 +1451,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 {
                     try
                     {
-                        Global.DebugMessage("ForecastWizard: " + tempHTM.hierarchy.Code + " not valid for reuse", DebugMessageLevel.VERBOSE);
+                        Global.DebugMessage("ForecastWizard: " + tempHTM.hierarchy.Code + " not valid for reuse", DebugMessageLevel.Dev);
                     }
                     catch
                     {
@@ -1463,7 +1465,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "");
+                Global.TraceException(ex, "", Global.DebugMessageLevel.Error);
                 disableFinishButton();
             }
             return false;
@@ -1521,7 +1523,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             // ForecastWizard
             // 
             AcceptButton = next;
-            AllowClose = AllowClose.YES;
+            AllowClose = AllowClose.AskIfNotFinish;
             resources.ApplyResources(this, "$this");
             AutoScaleMode = AutoScaleMode.Font;
             CancelButton = cancel;

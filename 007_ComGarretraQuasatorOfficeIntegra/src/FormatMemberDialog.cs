@@ -8,6 +8,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Model.Parsers;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
+using GARRETRA.Shared.AddIn;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -153,7 +155,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 // Panel setup failures are traced and swallowed, so the dialog still opens,
                 // possibly with an empty member tab.
-                Global.TraceException(e, "bookmark, factId, dimensioncodes, or memberCodes are not available", Global.DebugMessageLevel.FriendlyUser);
+                Global.TraceException(e, "bookmark, factId, dimensioncodes, or memberCodes are not available", Global.DebugMessageLevel.Error);
             }
             // Reattached only after the panel exists, so later dimension changes can save it
             // first.
@@ -185,7 +187,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             bool[] hselected = new bool[h.Length];
             for ( int i = 0; i<hselected.Length; i++) hselected[i] = true;
 
-            _hierarchySelectorOrder = new HierarchyOrderSelector(h, allUsedQueryHierarchies.ToArray(),hselected, false, m, mspSelector, _table.getQuery());
+            _hierarchySelectorOrder = new HierarchyOrderSelector(h, allUsedQueryHierarchies.ToArray(),hselected, false, m, (AddRemoveQueryHierarchy)mspSelector, _table.getQuery());
             tabPage2.Controls.Add(_hierarchySelectorOrder);
         }
         #endregion public methods
@@ -398,7 +400,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             this.msp.queryChunk = null;
             this.msp.queryHierarchy = null;
             this.msp.selectedMember = null;
-            this.msp.wizardLaunchReason = Com.Garretra.Quasator.OfficeIntegration.Model.Constants.CTWLaunchReason.ReadOnlyTable;
+            this.msp.wizardLaunchReason = Constants.CTWLaunchReason.ReadOnlyTable;
             // 
             // panel3
             // 

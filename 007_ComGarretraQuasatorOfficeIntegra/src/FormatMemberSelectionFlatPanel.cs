@@ -909,17 +909,17 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
 				// mode
 				MetaDataEntity.DisplayMode m = this._modeSrc;
-				if (m == MetaDataEntity.DisplayMode.CODE)
+				if (m == MetaDataEntity.DisplayMode.Code)
 					miCode.Checked = true;
-				else if (m == MetaDataEntity.DisplayMode.NAME)
+				else if (m == MetaDataEntity.DisplayMode.Name)
 					miName.Checked = true;
-				else if (m == MetaDataEntity.DisplayMode.DESCRIPTION)
+				else if (m == MetaDataEntity.DisplayMode.Description)
 					miDesc.Checked = true;
-				else if (m == MetaDataEntity.DisplayMode.NAME_AND_CODE)
+				else if (m == MetaDataEntity.DisplayMode.CodeAndName)
 					miCodeName.Checked = true;
-				else if (m == MetaDataEntity.DisplayMode.DESCRIPTION_AND_CODE)
+				else if (m == MetaDataEntity.DisplayMode.CodeAndDescription)
 					miCodeDesc.Checked = true;
-				else if (Global.AdvancedMemberLabelingMode && m == MetaDataEntity.DisplayMode.DESCRIPTION_AND_ID)
+				else if (Global.AdvancedMemberLabelingMode && m == MetaDataEntity.DisplayMode.IdAndDescription)
 					miIdDesc.Checked = true;
 				contextMenu1.MenuItems.Add(miCode);
 				contextMenu1.MenuItems.Add(miName);
@@ -948,39 +948,39 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 			MetaDataEntity.DisplayMode dm;
 			if (sender == contextMenu1.MenuItems[0])
 			{
-				dm = MetaDataEntity.DisplayMode.CODE;
+				dm = MetaDataEntity.DisplayMode.Code;
 				contextMenu1.MenuItems[0].Checked = true;
 			}
 			else if (sender == contextMenu1.MenuItems[1])
 			{
-				dm = MetaDataEntity.DisplayMode.NAME;
+				dm = MetaDataEntity.DisplayMode.Name;
 				contextMenu1.MenuItems[1].Checked = true;
 			}
 			else if (sender == contextMenu1.MenuItems[2])
 			{
-				dm = MetaDataEntity.DisplayMode.DESCRIPTION;
+				dm = MetaDataEntity.DisplayMode.Description;
 				contextMenu1.MenuItems[2].Checked = true;
 			}
 			else if (sender == contextMenu1.MenuItems[3])
 			{
-				dm = MetaDataEntity.DisplayMode.NAME_AND_CODE;
+				dm = MetaDataEntity.DisplayMode.CodeAndName;
 				contextMenu1.MenuItems[3].Checked = true;
 			}
 			else if (sender == contextMenu1.MenuItems[4])
 			{
-				dm = MetaDataEntity.DisplayMode.DESCRIPTION_AND_CODE;
+				dm = MetaDataEntity.DisplayMode.CodeAndDescription;
 				contextMenu1.MenuItems[4].Checked = true;
 			}
 			else if (Global.AdvancedMemberLabelingMode)
 			{
 				if (sender == contextMenu1.MenuItems[5])
 				{
-					dm = MetaDataEntity.DisplayMode.DESCRIPTION_AND_ID;
+					dm = MetaDataEntity.DisplayMode.IdAndDescription;
 					contextMenu1.MenuItems[5].Checked = true;
 				}
 				else
 				{
-					dm = MetaDataEntity.DisplayMode.CODE;
+					dm = MetaDataEntity.DisplayMode.Code;
 					contextMenu1.MenuItems[0].Checked = true;
 				}
 			}
@@ -1104,22 +1104,22 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 		{
 			MetaDataEntity.DisplayMode dm;
 			if (cbMode.SelectedIndex == 0)
-				dm = MetaDataEntity.DisplayMode.CODE;
+				dm = MetaDataEntity.DisplayMode.Code;
 			else if (cbMode.SelectedIndex == 1)
-				dm = MetaDataEntity.DisplayMode.NAME;
+				dm = MetaDataEntity.DisplayMode.Name;
 			else if (cbMode.SelectedIndex == 2)
-				dm = MetaDataEntity.DisplayMode.DESCRIPTION;
+				dm = MetaDataEntity.DisplayMode.Description;
 			else if (cbMode.SelectedIndex == 3)
-				dm = MetaDataEntity.DisplayMode.NAME_AND_CODE;
+				dm = MetaDataEntity.DisplayMode.CodeAndName;
 			else if (cbMode.SelectedIndex == 4)
-				dm = MetaDataEntity.DisplayMode.DESCRIPTION_AND_CODE;
+				dm = MetaDataEntity.DisplayMode.CodeAndDescription;
 			else if (Global.AdvancedMemberLabelingMode)
 				if (cbMode.SelectedIndex == 5)
-					dm = MetaDataEntity.DisplayMode.DESCRIPTION_AND_ID;
+					dm = MetaDataEntity.DisplayMode.IdAndDescription;
 				else
-					dm = MetaDataEntity.DisplayMode.NAME;
+					dm = MetaDataEntity.DisplayMode.Name;
 			else
-				dm = MetaDataEntity.DisplayMode.NAME;
+				dm = MetaDataEntity.DisplayMode.Name;
 			// switch display mode
 			if (_modeSrc == dm)
 				return;
@@ -1224,7 +1224,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 				val = sw.code;
 				sn.Text += String.Format(this._rmT.GetString("StyleFormat"), sw.ToString());
 				// A styled member gets the plain include rule with no leaves or rollups.
-				int newDefault = Helper.getRuleFromStringRep(Helper.getRule(true, QueryHierarchy.IncludeLeavesRollups.NONE, QueryHierarchy.IncludeLeavesRollups.NONE));
+				int newDefault = Helper.getRuleFromStringRep(Helper.getRule(true, QueryHierarchy.IncludeLeavesRollups.None, QueryHierarchy.IncludeLeavesRollups.None));
 				if (dictRuleType.ContainsKey(sn.member.Id))
 					modifyDictRuleType(mid, newDefault);
 				else

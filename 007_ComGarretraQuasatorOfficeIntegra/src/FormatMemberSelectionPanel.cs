@@ -862,7 +862,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 return false;
             disableEventHandlers();
 
-            Global.DebugMessage("Lazy loading the source tree", Global.DebugMessageLevel.Low);
+            Global.DebugMessage("Lazy loading the source tree", Global.DebugMessageLevel.Dev);
 
             _lazyLoadingTvHelperSrcTV.UpdateIcons = true;
             long ptrNonVirtual = 0 ;
@@ -1020,7 +1020,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "", Global.DebugMessageLevel.Exception);
+                Global.TraceException(ex, "", Global.DebugMessageLevel.Error);
             }
         }
 
@@ -1105,7 +1105,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
         private void _dataComboBox_OnSelectionChangeCommitted(object sender, System.EventArgs e)
         {
-            Global.DebugMessage("_dataComboBox_OnSelectionChangeCommitted", Global.DebugMessageLevel.Medium);
+            Global.DebugMessage("_dataComboBox_OnSelectionChangeCommitted", Global.DebugMessageLevel.Info);
             try
             {
                 disableEventHandlers();
@@ -1126,7 +1126,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, ex.Message, Global.DebugMessageLevel.Low);
+                Global.TraceException(ex, ex.Message, Global.DebugMessageLevel.Dev);
             }
             finally
             {
@@ -1140,7 +1140,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         /// </summary>
         private void updateStyleInSource()
         {
-            Global.DebugMessage("updateStyleInSource", Global.DebugMessageLevel.Medium);
+            Global.DebugMessage("updateStyleInSource", Global.DebugMessageLevel.Info);
             String style = "";
             StyleWrapper sw = null;
             
@@ -1252,7 +1252,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         }
         private void cbInclude_OnSelectionChangeCommitted(object sender, System.EventArgs e)
         {
-            Global.DebugMessage("cbInclude_OnSelectionChangeCommitted", Global.DebugMessageLevel.Medium);
+            Global.DebugMessage("cbInclude_OnSelectionChangeCommitted", Global.DebugMessageLevel.Info);
             this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
             // memIdFromSelectedNode reads the node currently selected in treeViewSrc.
             // BAD_OPTION_STRING_C means no usable option, and then nothing changes.
@@ -1399,7 +1399,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
         private void treeViewSrc_OnAfterSelect(object sender, TreeViewEventArgs e)
         {
-            Global.DebugMessage("treeViewSrc_OnAfterSelect", Global.DebugMessageLevel.Medium);
+            Global.DebugMessage("treeViewSrc_OnAfterSelect", Global.DebugMessageLevel.Info);
             if (e.Node == null)
                 return;
 
@@ -1437,7 +1437,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
         private void treeViewSrc_OnBeforeSelect(object sender, TreeViewCancelEventArgs e)
         {
-            Global.DebugMessage("treeViewSrc_OnBeforeSelect", Global.DebugMessageLevel.Medium);
+            Global.DebugMessage("treeViewSrc_OnBeforeSelect", Global.DebugMessageLevel.Info);
             if (e.Node == null)
             {
                 e.Cancel = true;
@@ -1450,7 +1450,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
         private void treeViewSrc_OnAfterCheck(object sender, TreeViewEventArgs e)
         {
-            Global.DebugMessage("treeViewSrc_OnAfterCheck", Global.DebugMessageLevel.Medium);
+            Global.DebugMessage("treeViewSrc_OnAfterCheck", Global.DebugMessageLevel.Info);
             
 
             this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
@@ -1520,7 +1520,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
         private void updateTVDest()
         {
-            Global.DebugMessage("updateTVDest", Global.DebugMessageLevel.Medium);
+            Global.DebugMessage("updateTVDest", Global.DebugMessageLevel.Info);
             // Handlers stay detached while tvDest is rebuilt, so programmatic changes do not
             // re-enter the check and select logic.
             disableEventHandlers();            
@@ -1573,7 +1573,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     
                 }
                 MemberTreeNode[] allMembers = getTreeNodesAsFlatList(tvDest.Nodes);
-                Global.DebugMessage(" updateTVDest count " + allMembers.Length, Global.DebugMessageLevel.Medium);
+                Global.DebugMessage(" updateTVDest count " + allMembers.Length, Global.DebugMessageLevel.Info);
                 // With no hierarchy-wide style, each member gets its own style. When qh.data is
                 // set, that single style applies to every member node.
                 if (qh.data == null || qh.data.Equals(""))
@@ -1626,7 +1626,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         
         private void treeViewSrc_OnBeforeCheck(object sender, TreeViewCancelEventArgs e)
         {
-            Global.DebugMessage("treeViewSrc_OnBeforeCheck", Global.DebugMessageLevel.Medium);
+            Global.DebugMessage("treeViewSrc_OnBeforeCheck", Global.DebugMessageLevel.Info);
 
             // This flag is set by treeViewSrc_OnAfterCheck just before it unchecks a node. Setting
             // Checked raises BeforeCheck again, and this branch cancels that one nested event and
@@ -1744,7 +1744,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "mtn " + tn, Global.DebugMessageLevel.Exception);
+                Global.TraceException(ex, "mtn " + tn, Global.DebugMessageLevel.Error);
             }
 
             // Reached only when an exception is thrown. Index 0 is the Member rule.
@@ -1826,7 +1826,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
         protected void contextMenu1_Popup(object sender, System.EventArgs e)
         {
-            Global.DebugMessage("contextMenu1_Popup", Global.DebugMessageLevel.Low);
+            Global.DebugMessage("contextMenu1_Popup", Global.DebugMessageLevel.Dev);
             MenuItem mi1 = new MenuItem(_rmT.GetString("FMSMemberSelectMenuCode"), new EventHandler(contextMenu1_changeMode));
             MenuItem mi2 = new MenuItem(_rmT.GetString("FMSMemberSelectMenuName"), new EventHandler(contextMenu1_changeMode));
             MenuItem mi3 = new MenuItem(_rmT.GetString("FMSMemberSelectMenuDescription"), new EventHandler(contextMenu1_changeMode));
@@ -1881,7 +1881,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
         private void contextMenu1_changeMode(object sender, System.EventArgs e)
         {
-            Global.DebugMessage("contextMenu1_changeMode", Global.DebugMessageLevel.Low);
+            Global.DebugMessage("contextMenu1_changeMode", Global.DebugMessageLevel.Dev);
             contextMenu1.MenuItems[0].Checked = false;
             contextMenu1.MenuItems[1].Checked = false;
             contextMenu1.MenuItems[2].Checked = false;
@@ -1947,28 +1947,28 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         {
             switch (dimTypeRole)
             {
-                case (int)Constants.DimensionTypeRole.Account:
+                case (int)Constants.DimensionType.ACCOUNT:
                     treeViewSrc.ImageList = ilAccount;
                     break;
-                case (int)Constants.DimensionTypeRole.Adjustment:
+                case (int)Constants.DimensionType.ADJUSTMENT:
                     treeViewSrc.ImageList = ilAdjustment;
                     break;
-                case (int)Constants.DimensionTypeRole.Analysis:
+                case (int)Constants.DimensionType.ANALYSIS:
                     treeViewSrc.ImageList = ilAnalysis;
                     break;
-                case (int)Constants.DimensionTypeRole.Currency:
+                case (int)Constants.DimensionType.CURRENCY:
                     treeViewSrc.ImageList = ilCurrency;
                     break;
-                case (int)Constants.DimensionTypeRole.Organization:
+                case (int)Constants.DimensionType.ORGANIZATION:
                     treeViewSrc.ImageList = ilOrganization;
                     break;
-                case (int)Constants.DimensionTypeRole.Time:
+                case (int)Constants.DimensionType.TIME:
                     treeViewSrc.ImageList = ilTime;
                     break;
-                case (int)Constants.DimensionTypeRole.Trader:
+                case (int)Constants.DimensionType.TRADER:
                     treeViewSrc.ImageList = ilTrader;
                     break;
-                case (int)Constants.DimensionTypeRole.Frequency:
+                case (int)Constants.DimensionType.FREQUENCY:
                     treeViewSrc.ImageList = ilFrequency;
                     break;
                 default:
@@ -2020,7 +2020,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
         private void clearAllRules()
         {
-            Global.DebugMessage("clearAllRules", Global.DebugMessageLevel.Low);
+            Global.DebugMessage("clearAllRules", Global.DebugMessageLevel.Dev);
             
             treeViewSrc.BeginUpdate();
             treeViewSrc.Nodes.Clear();
@@ -2049,13 +2049,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
         private void btn_ClearAll_Click(object sender, EventArgs e)
         {
-            Global.DebugMessage("btn_ClearAll_Click", Global.DebugMessageLevel.Low);
+            Global.DebugMessage("btn_ClearAll_Click", Global.DebugMessageLevel.Dev);
             clearAllRules();
         }
 
         private void cbMode_SelectedIndexChanged(object sender, EventArgs e)
         {
-            Global.DebugMessage("cbMode_SelectedIndexChanged", Global.DebugMessageLevel.Low);
+            Global.DebugMessage("cbMode_SelectedIndexChanged", Global.DebugMessageLevel.Dev);
             Com.Garretra.Quasator.OfficeIntegration.Model.MetaDataEntity.DisplayMode dMode;
             if (cbMode.SelectedIndex == (int)Constants.ModeIndex.Code)
             {
@@ -2214,7 +2214,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 }
                 if (found == false)
                 {
-                    Global.DebugMessage("FormatMemberSelectionPanel, attempt to set style string to " + style, Global.DebugMessageLevel.Low);
+                    Global.DebugMessage("FormatMemberSelectionPanel, attempt to set style string to " + style, Global.DebugMessageLevel.Dev);
                 }
             }
         }
@@ -2330,7 +2330,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
         private void cbVirtualChildren_CheckedChanged(Object o, EventArgs e)
         {
-            Global.DebugMessage("cbVirtualChildren_CheckedChanged", Global.DebugMessageLevel.Low);
+            Global.DebugMessage("cbVirtualChildren_CheckedChanged", Global.DebugMessageLevel.Dev);
             setVcFilter();
             updateTVDest();
         }

@@ -29,7 +29,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             Model.TargetProviderInterface targetProviderInterface = null;
             // Stays none when there is no server or target provider, so in Excel write-back is not
             // blocked in that case.
-            Com.Garretra.Quasator.OfficeIntegration.Model.Constants.WorkflowMethod workflowMethod = Model.Constants.WorkflowMethod.none;
+            Com.Garretra.Quasator.OfficeIntegration.Model.Constants.WorkflowMethod workflowMethod = Model.Constants.WorkflowMethod.None;
             if (_table.book.serverProvider != null)
             {
                 targetProviderInterface = _table.book.serverProvider.getTPI();
@@ -119,7 +119,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 {
                     allowComments.Checked = true;
                     dontAllowComments.Checked = false;
-                    if (rb.reportScope == Comment.CommentScope.REPORT)
+                    if (rb.reportScope == Comment.CommentScope.FORMSET)
                         reportScope.Checked = true;
                     else
                         cycleScope.Checked = true;
@@ -197,7 +197,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 rval = new Model.CommentDetails();
                 rval.commentsAllowed = this.allowComments.Checked;
                 if (this.reportScope.Checked)
-                    rval.scope = Comment.CommentScope.REPORT;
+                    rval.scope = Comment.CommentScope.FORMSET;
                 else
                     rval.scope = Comment.CommentScope.CYCLE;
                 rval.deleteComments = removeAllComments.Checked;

@@ -66,7 +66,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception e)
             {
-                Global.TraceException(e);
+                Global.TraceException(e, "", Global.DebugMessageLevel.Error);
             }
             lv.Focus();
         } //=************************ moveItemUp ************************=
@@ -103,7 +103,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception e)
             {
-                Global.TraceException(e);
+                Global.TraceException(e, "", Global.DebugMessageLevel.Error);
             }
             lv.Focus();
         } //=************************ moveItemDown ************************=
@@ -374,8 +374,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             // is 0 for NONE, 1 for CHILDREN and 2 for any other value. For example, include with
             // leaves only gives "102".
             int includeint = (include)? 1 : 0;
-            int ilint = (il == QueryHierarchy.IncludeLeavesRollups.NONE) ? 0 : (il == QueryHierarchy.IncludeLeavesRollups.CHILDREN) ? 1 : 2;
-            int iruint = (iru == QueryHierarchy.IncludeLeavesRollups.NONE) ? 0 : (iru == QueryHierarchy.IncludeLeavesRollups.CHILDREN) ? 1 : 2;
+            int ilint = (il == QueryHierarchy.IncludeLeavesRollups.None) ? 0 : (il == QueryHierarchy.IncludeLeavesRollups.Children) ? 1 : 2;
+            int iruint = (iru == QueryHierarchy.IncludeLeavesRollups.None) ? 0 : (iru == QueryHierarchy.IncludeLeavesRollups.Children) ? 1 : 2;
             return includeint.ToString() + iruint.ToString() + ilint.ToString();
         }
         public static string getRule(QueryMember qm)
@@ -419,8 +419,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             bool inc = false;
             if (include == 1) { inc = true; }
-            QueryHierarchy.IncludeLeavesRollups iruIlr = (iru == 0) ? QueryHierarchy.IncludeLeavesRollups.NONE : (iru == 1) ? QueryHierarchy.IncludeLeavesRollups.CHILDREN : QueryHierarchy.IncludeLeavesRollups.LEAVES;
-            QueryHierarchy.IncludeLeavesRollups ilIlr = (il == 0) ? QueryHierarchy.IncludeLeavesRollups.NONE : (il == 1) ? QueryHierarchy.IncludeLeavesRollups.CHILDREN : QueryHierarchy.IncludeLeavesRollups.LEAVES;
+            QueryHierarchy.IncludeLeavesRollups iruIlr = (iru == 0) ? QueryHierarchy.IncludeLeavesRollups.None : (iru == 1) ? QueryHierarchy.IncludeLeavesRollups.Children : QueryHierarchy.IncludeLeavesRollups.Descendants;
+            QueryHierarchy.IncludeLeavesRollups ilIlr = (il == 0) ? QueryHierarchy.IncludeLeavesRollups.None : (il == 1) ? QueryHierarchy.IncludeLeavesRollups.Children : QueryHierarchy.IncludeLeavesRollups.Descendants;
             return QueryHierarchy.getRuleInt(inc, iruIlr, ilIlr);
         }
         /// <summary>
@@ -591,21 +591,21 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
                 switch (lazyLoader.mode)
                 {
-                    case MetaDataEntity.DisplayMode.CODE:
+                    case MetaDataEntity.DisplayMode.Code:
                         filterType = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.FindMemberIdsSearchConstants.FindMemberIdsSearch_Code;
                         break;
-                    case MetaDataEntity.DisplayMode.NAME:
+                    case MetaDataEntity.DisplayMode.Name:
                         filterType = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.FindMemberIdsSearchConstants.FindMemberIdsSearch_Name;
                         break;
-                    case MetaDataEntity.DisplayMode.DESCRIPTION:
+                    case MetaDataEntity.DisplayMode.Description:
                         filterType = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.FindMemberIdsSearchConstants.FindMemberIdsSearch_Description;
                         break;
-                    case MetaDataEntity.DisplayMode.CODE_OR_NAME:
+                    case MetaDataEntity.DisplayMode.CodeAndDescription:
                         // Filter types are flags that are added together, so a mode that matches
                         // on two fields sends the sum of both search constants.
                         filterType = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.FindMemberIdsSearchConstants.FindMemberIdsSearch_Code + Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.FindMemberIdsSearchConstants.FindMemberIdsSearch_Description;
                         break;
-                    case MetaDataEntity.DisplayMode.NAME_OR_DESC:
+                    case MetaDataEntity.DisplayMode.CodeAndName:
                         filterType = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.FindMemberIdsSearchConstants.FindMemberIdsSearch_Code + Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.FindMemberIdsSearchConstants.FindMemberIdsSearch_Name;
                         break;
                 }
@@ -649,7 +649,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 ServerProviderInterface spi = lazyLoader.cube.serverProvider;
                 if (spi == null)
                 {
-                    Global.DebugMessage(@"GoToMember serverProvider is null", Global.DebugMessageLevel.INFO);
+                    Global.DebugMessage(@"GoToMember serverProvider is null", Global.DebugMessageLevel.Info);
                     return false;
                 }
 
@@ -707,7 +707,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 Member target = _hier.getMember(memberResult);
                 if (target == null)
                 {
-                    Global.DebugMessage(string.Format(@"Member {0} was not found in hierarchy.", memberResult), Global.DebugMessageLevel.WARNING);
+                    Global.DebugMessage(string.Format(@"Member {0} was not found in hierarchy.", memberResult), Global.DebugMessageLevel.Warn);
 
 
                     // initIndexAtFirstNull records where the run of missing members began, so the
@@ -1001,7 +1001,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         }
                         else
                         {
-                            Global.DebugMessage(@"Found member " + tn2.Text, Global.DebugMessageLevel.INFO);
+                            Global.DebugMessage(@"Found member " + tn2.Text, Global.DebugMessageLevel.Info);
                             tnFound = tn2; return;
                         }
                     }
@@ -1013,7 +1013,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     if (ancestors == null || ancestors.Count == 0)
                         if (((MemberTreeNode)tn).member.Id == mid)
                     {
-                        Global.DebugMessage(@"Found member " + tn.Text, Global.DebugMessageLevel.INFO);
+                        Global.DebugMessage(@"Found member " + tn.Text, Global.DebugMessageLevel.Info);
                         tnFound = tn;
                         return;
                     }

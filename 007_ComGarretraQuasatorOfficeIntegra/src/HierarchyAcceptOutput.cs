@@ -103,7 +103,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
              Member[] mems = qh.getNavigableMembersFlat(cube, query);
              if (mems == null || mems.Length == 0)
              {
-                Global.DebugMessage("Empty members for hierarchy: " + _hierarchy.Code, Global.DebugMessageLevel.MINOR_USER_MSG);
+                Global.DebugMessage("Empty members for hierarchy: " + _hierarchy.Code, Global.DebugMessageLevel.Info);
                 // Returning here leaves both arrays null rather than empty, so callers must check
                 // for null.
                 return;

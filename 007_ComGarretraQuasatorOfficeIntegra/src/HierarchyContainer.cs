@@ -1,4 +1,4 @@
-using Com.Garretra.Quasator.OfficeIntegration.Model.Constants;
+using static Com.Garretra.Quasator.OfficeIntegration.Model.Constants;
 using System.ComponentModel;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs

@@ -25,7 +25,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         public HierarchyListNode(Hierarchy h) 
 		{
             hierarchy = h;
-            _displayMode = MetaDataEntity.DisplayMode.User;
+            _displayMode = MetaDataEntity.DisplayMode.Name;
 
 			if(h == null || h.DTO == null)
 				this.Text = Constants.Dialogs_ErrorNoInfo;
@@ -44,7 +44,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         public HierarchyListNode(Hierarchy h, bool swapDisplayText)
         {
             hierarchy = h;
-            _displayMode = MetaDataEntity.DisplayMode.User;
+            _displayMode = MetaDataEntity.DisplayMode.Name;
 
             if (h == null || h.DTO == null)
                 this.Text = Constants.Dialogs_ErrorNoInfo;

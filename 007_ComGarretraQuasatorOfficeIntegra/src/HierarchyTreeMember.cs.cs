@@ -11,7 +11,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         public object results = null;
         protected string _hierarchyString = "";
 
-        protected Com.Garretra.Quasator.OfficeIntegration.Model.MetaDataEntity.DisplayMode _memberMode = Com.Garretra.Quasator.OfficeIntegration.Model.MetaDataEntity.DisplayMode.PrimaryCode;
+        protected Com.Garretra.Quasator.OfficeIntegration.Model.MetaDataEntity.DisplayMode _memberMode = Com.Garretra.Quasator.OfficeIntegration.Model.MetaDataEntity.DisplayMode.Code;
 
 
         public HierarchyTreeMember()

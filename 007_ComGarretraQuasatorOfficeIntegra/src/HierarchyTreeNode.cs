@@ -20,7 +20,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         public HierarchyTreeNode(Hierarchy h) 
 		{
             hierarchy = h;
-            _displayMode = MetaDataEntity.DisplayMode.User;
+            _displayMode = MetaDataEntity.DisplayMode.Name;
 
 			if(h == null || h.DTO == null)
 				this.Text = Constants.Dialogs_ErrorNoInfo;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
-using Com.Garretra.Quasator.OfficeIntegration.View.Table;
+using static Com.Garretra.Quasator.OfficeIntegration.View.Table;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -595,7 +595,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 setCheckOnTreeView(mtn, isChecked);
                 _treeViewMembers.AfterCheck += new System.Windows.Forms.TreeViewEventHandler(treeViewMembers_AfterCheck);
                 notifyObservers();
-                Global.DebugMessage("NumChecked " + _numberCheckedMembers, Global.DebugMessageLevel.TERSE);
+                Global.DebugMessage("NumChecked " + _numberCheckedMembers, Global.DebugMessageLevel.Info);
             }
         }
 

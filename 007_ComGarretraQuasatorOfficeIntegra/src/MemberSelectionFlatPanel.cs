@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.Resources;
 using System.Text;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
-using Com.Garretra.Quasator.OfficeIntegration.Dialogs.Helper;
+using static Com.Garretra.Quasator.OfficeIntegration.Dialogs.Helper;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
@@ -960,27 +960,27 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             if (contextMenu1.SourceControl == treeViewSrc)
             {
                 MetaDataEntity.DisplayMode dm = _modeSrc;
-                if (dm == MetaDataEntity.DisplayMode.CODE)
+                if (dm == MetaDataEntity.DisplayMode.Code)
                 {
                     contextMenu1_Code.Checked = true;
                 }
-                else if (dm == MetaDataEntity.DisplayMode.NAME)
+                else if (dm == MetaDataEntity.DisplayMode.Name)
                 {
                     contextMenu1_Name.Checked = true;
                 }
-                else if (dm == MetaDataEntity.DisplayMode.DESCRIPTION)
+                else if (dm == MetaDataEntity.DisplayMode.Description)
                 {
                     contextMenu1_Description.Checked = true;
                 }
-                else if (dm == MetaDataEntity.DisplayMode.CODENAME)
+                else if (dm == MetaDataEntity.DisplayMode.CodeAndName)
                 {
                     contextMenu1_CodeAndName.Checked = true;
                 }
-                else if (dm == MetaDataEntity.DisplayMode.CODEDESCRIPTION)
+                else if (dm == MetaDataEntity.DisplayMode.CodeAndDescription)
                 {
                     contextMenu1_CodeAndDescription.Checked = true;
                 }
-                else if(Global.AdvancedMemberLabelingMode == true && dm == MetaDataEntity.DisplayMode.ID_DESCRIPTION)
+                else if(Global.AdvancedMemberLabelingMode == true && dm == MetaDataEntity.DisplayMode.IdAndDescription)
                 {
                     ccontextMenu1_IdAndDescription.Checked = true;
                 }
@@ -1018,39 +1018,39 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             MetaDataEntity.DisplayMode dm;
             if (sender == contextMenu1.MenuItems[0])
             {
-                dm = MetaDataEntity.DisplayMode.CODE;
+                dm = MetaDataEntity.DisplayMode.Code;
                 contextMenu1.MenuItems[0].Checked = true;
             }
             else if (sender == contextMenu1.MenuItems[1])
             {
-                dm = MetaDataEntity.DisplayMode.NAME;
+                dm = MetaDataEntity.DisplayMode.Name;
                 contextMenu1.MenuItems[1].Checked = true;
             }
             else if (sender == contextMenu1.MenuItems[2])
             {
-                dm = MetaDataEntity.DisplayMode.DESCRIPTION;
+                dm = MetaDataEntity.DisplayMode.Description;
                 contextMenu1.MenuItems[2].Checked = true;
             }
             else if (sender == contextMenu1.MenuItems[3])
             {
-                dm = MetaDataEntity.DisplayMode.CODENAME;
+                dm = MetaDataEntity.DisplayMode.CodeAndName;
                 contextMenu1.MenuItems[3].Checked = true;
             }
             else if (sender == contextMenu1.MenuItems[4])
             {
-                dm = MetaDataEntity.DisplayMode.CODEDESCRIPTION;
+                dm = MetaDataEntity.DisplayMode.CodeAndDescription;
                 contextMenu1.MenuItems[4].Checked = true;
             }
             else if (Global.AdvancedMemberLabelingMode == true)
             {
                 if (sender == contextMenu1.MenuItems[5])
                 {
-                    dm = MetaDataEntity.DisplayMode.ID_DESCRIPTION;
+                    dm = MetaDataEntity.DisplayMode.IdAndDescription;
                     contextMenu1.MenuItems[5].Checked = true;
                 }
                 else
                 {
-                    dm = MetaDataEntity.DisplayMode.CODE;
+                    dm = MetaDataEntity.DisplayMode.Code;
                     contextMenu1.MenuItems[0].Checked = true;
                 }
             }
@@ -1178,38 +1178,38 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             MetaDataEntity.DisplayMode dm;
             if (cbMode.SelectedIndex == 0)
             {
-                dm = MetaDataEntity.DisplayMode.CODE;
+                dm = MetaDataEntity.DisplayMode.Code;
             }
             else if (cbMode.SelectedIndex == 1)
             {
-                dm = MetaDataEntity.DisplayMode.NAME;
+                dm = MetaDataEntity.DisplayMode.Name;
             }
             else if (cbMode.SelectedIndex == 2)
             {
-                dm = MetaDataEntity.DisplayMode.DESCRIPTION;
+                dm = MetaDataEntity.DisplayMode.Description;
             }
             else if (cbMode.SelectedIndex == 3)
             {
-                dm = MetaDataEntity.DisplayMode.CODENAME;
+                dm = MetaDataEntity.DisplayMode.CodeAndName;
             }
             else if (cbMode.SelectedIndex == 4)
             {
-                dm = MetaDataEntity.DisplayMode.CODEDESCRIPTION;
+                dm = MetaDataEntity.DisplayMode.CodeAndDescription;
             }
             else if (Global.AdvancedMemberLabelingMode == true)
             {
                 if (cbMode.SelectedIndex == 5)
                 {
-                    dm = MetaDataEntity.DisplayMode.ID_DESCRIPTION;
+                    dm = MetaDataEntity.DisplayMode.IdAndDescription;
                 }
                 else
                 {
-                    dm = MetaDataEntity.DisplayMode.NAME;
+                    dm = MetaDataEntity.DisplayMode.Name;
                 }
             }
             else
             {
-                dm = MetaDataEntity.DisplayMode.NAME;
+                dm = MetaDataEntity.DisplayMode.Name;
             }
 
             if (_modeSrc == dm)

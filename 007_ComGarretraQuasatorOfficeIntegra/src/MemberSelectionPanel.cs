@@ -249,7 +249,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 this.cbMode.Items.Add(this._rmT.GetString("FMSMemberSelectCBoxIdAndDescription"));  
             }
-            this._modeSrc = Com.Garretra.Quasator.OfficeIntegration.Model.MetaDataEntity.DisplayMode.NAME;
+            this._modeSrc = Com.Garretra.Quasator.OfficeIntegration.Model.MetaDataEntity.DisplayMode.Name;
 
             this.InitEventHandlers();
             tvDest.Invalidated += new InvalidateEventHandler(tvDest_Invalidated);
@@ -1155,7 +1155,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     {
                         Hierarchy tempDH = (Hierarchy)_queryHierarchy.getMainBlockDisplayHierarchy(cube, opi);
                         long cacheKeyToken = 0;
-                        Global.DebugMessage("Lazy loading the destination tree", Global.DebugMessageLevel.LEVEL_3);
+                        Global.DebugMessage("Lazy loading the destination tree", Global.DebugMessageLevel.Dev);
                         // The destination tree is lazy loaded with EXPANSION traversal and cache
                         // token 0. The source tree uses SELECTION with token 2, so the two trees
                         // keep separate load caches.
@@ -1193,7 +1193,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 tvDest.BackColor = SystemColors.Control;
                 Hierarchy tempDH = (Hierarchy)_queryHierarchy.getMainBlockDisplayHierarchy(cube, opi);
 
-                Global.DebugMessage("Fully loading the destination tree for CDA", Global.DebugMessageLevel.LEVEL_3);
+                Global.DebugMessage("Fully loading the destination tree for CDA", Global.DebugMessageLevel.Dev);
                 tempDH.fetchAllMemberStrings(_modeSrc);
 
                 tvDest.Nodes.Clear();
@@ -1448,7 +1448,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 return false;
             }
 
-            Global.DebugMessage("Lazy loading the source tree", Global.DebugMessageLevel.LEVEL_3);
+            Global.DebugMessage("Lazy loading the source tree", Global.DebugMessageLevel.Dev);
             // Token 2 separates the source tree's cached member strings from the destination
             // tree's, which uses token 0.
             long cacheKeyToken = 2;
@@ -2242,24 +2242,24 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 // set which member has the check mark
                 switch (this._modeSrc)
                 {
-                    case MetaDataEntity.DisplayMode.CODE:
+                    case MetaDataEntity.DisplayMode.Code:
                         menuItem1.Checked = true;
                         break;
-                    case MetaDataEntity.DisplayMode.NAME:
+                    case MetaDataEntity.DisplayMode.Name:
                         menuItem2.Checked = true;
                         break;
-                    case MetaDataEntity.DisplayMode.DESCRIPTION:
+                    case MetaDataEntity.DisplayMode.Description:
                         menuItem3.Checked = true;
                         break;
-                    case MetaDataEntity.DisplayMode.CODE_AND_NAME:
+                    case MetaDataEntity.DisplayMode.CodeAndName:
                         menuItem4.Checked = true;
                         break;
-                    case MetaDataEntity.DisplayMode.CODE_AND_DESCRIPTION:
+                    case MetaDataEntity.DisplayMode.CodeAndDescription:
                         menuItem5.Checked = true;
                         break;
                         
                     default:
-                        if (Global.AdvancedMemberLabelingMode && this._modeSrc == MetaDataEntity.DisplayMode.ID_AND_DESCRIPTION)
+                        if (Global.AdvancedMemberLabelingMode && this._modeSrc == MetaDataEntity.DisplayMode.IdAndDescription)
                         {
                             menuItem6.Checked = true;
                         }
@@ -2304,39 +2304,39 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
             if (sender == this.contextMenu1.MenuItems[0])
             {
-                dm = MetaDataEntity.DisplayMode.CODE;
+                dm = MetaDataEntity.DisplayMode.Code;
                 this.contextMenu1.MenuItems[0].Checked = true;
             }
             else if (sender == this.contextMenu1.MenuItems[1])
             {
-                dm = MetaDataEntity.DisplayMode.NAME;
+                dm = MetaDataEntity.DisplayMode.Name;
                 this.contextMenu1.MenuItems[1].Checked = true;
             }
             else if (sender == this.contextMenu1.MenuItems[2])
             {
-                dm = MetaDataEntity.DisplayMode.DESCRIPTION;
+                dm = MetaDataEntity.DisplayMode.Description;
                 this.contextMenu1.MenuItems[2].Checked = true;
             }
             else if (sender == this.contextMenu1.MenuItems[3])
             {
-                dm = MetaDataEntity.DisplayMode.CODE_AND_NAME;
+                dm = MetaDataEntity.DisplayMode.CodeAndName;
                 this.contextMenu1.MenuItems[3].Checked = true;
             }
             else if (sender == this.contextMenu1.MenuItems[4])
             {
-                dm = MetaDataEntity.DisplayMode.CODE_AND_DESCRIPTION;
+                dm = MetaDataEntity.DisplayMode.CodeAndDescription;
                 this.contextMenu1.MenuItems[4].Checked = true;     
             }
             else if (Global.AdvancedMemberLabelingMode)
             {
                 if (sender == this.contextMenu1.MenuItems[5])
                 {
-                    dm = MetaDataEntity.DisplayMode.ID_AND_DESCRIPTION;
+                    dm = MetaDataEntity.DisplayMode.IdAndDescription;
                     this.contextMenu1.MenuItems[5].Checked = true;
                 }
                 else //default
                 {
-                    dm = MetaDataEntity.DisplayMode.CODE;
+                    dm = MetaDataEntity.DisplayMode.Code;
                     this.contextMenu1.MenuItems[0].Checked = true;
                 }
             }
@@ -2521,7 +2521,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 // path otherwise.
                 if (_wizardLaunchReason == Constants.CTWLaunchReason.CDATable)
                 {
-                    Global.DebugMessage("Fully loading the destination tree for CDA", Global.DebugMessageLevel.LEVEL_3);
+                    Global.DebugMessage("Fully loading the destination tree for CDA", Global.DebugMessageLevel.Dev);
                     ((Hierarchy)tempDH1).fetchAllMemberStrings(_modeSrc);
                     ((Hierarchy)tempDH1).getMembersAsTree(tvDest.Nodes, _modeSrc, 0, null);
 
@@ -2571,38 +2571,38 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             // advanced labeling mode, and anything unknown falls back to NAME.
             if (cbMode.SelectedIndex == 0)
             {
-                newMode = MetaDataEntity.DisplayMode.CODE;
+                newMode = MetaDataEntity.DisplayMode.Code;
             }
             else if (cbMode.SelectedIndex == 1)
             {
-                newMode = MetaDataEntity.DisplayMode.NAME;
+                newMode = MetaDataEntity.DisplayMode.Name;
             }
             else if (cbMode.SelectedIndex == 2)
             {
-                newMode = MetaDataEntity.DisplayMode.DESCRIPTION;
+                newMode = MetaDataEntity.DisplayMode.Description;
             }
             else if (cbMode.SelectedIndex == 3)
             {
-                newMode = MetaDataEntity.DisplayMode.CODE_AND_NAME;
+                newMode = MetaDataEntity.DisplayMode.CodeAndName;
             }
             else if (cbMode.SelectedIndex == 4)
             {
-                newMode = MetaDataEntity.DisplayMode.CODE_AND_DESCRIPTION;
+                newMode = MetaDataEntity.DisplayMode.CodeAndDescription;
             }
             else if (Global.AdvancedMemberLabelingMode)
             {
                 if (cbMode.SelectedIndex == 5)
                 {
-                    newMode = MetaDataEntity.DisplayMode.ID_AND_DESCRIPTION;
+                    newMode = MetaDataEntity.DisplayMode.IdAndDescription;
                 }
                 else //default
                 {
-                    newMode = MetaDataEntity.DisplayMode.NAME;
+                    newMode = MetaDataEntity.DisplayMode.Name;
                 }
             }
             else
             {
-                newMode = MetaDataEntity.DisplayMode.NAME;
+                newMode = MetaDataEntity.DisplayMode.Name;
             }
 
             if (this._modeSrc == newMode)

@@ -56,7 +56,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 cbMode.Items.Add(_rmT.GetString("FMSMemberSelectCBoxIdAndDescription"));
             }
 
-            this._modeSrc = MetaDataEntity.DisplayMode.NAME;
+            this._modeSrc = MetaDataEntity.DisplayMode.Name;
             InitEventHandlers();
         }
         /// <summary>
@@ -306,7 +306,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             else
                 dispH = _queryHierarchy.getMainBlockDisplayHierarchy(cube, opi);
             //lazy load pre-expanded tree-nodes
-            Global.DebugMessage("Lazy loading the destination tree", Global.DebugMessageLevel.NORMAL);
+            Global.DebugMessage("Lazy loading the destination tree", Global.DebugMessageLevel.Info);
             // Only the first levels are loaded here; deeper nodes are filled by lazyLoadTVHelper
             // on BeforeExpand, which needs the same hierarchy and mode passed in updateParams
             // below.
@@ -499,17 +499,17 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 MetaDataEntity.DisplayMode md = _modeSrc;
 
-                if (md == MetaDataEntity.DisplayMode.CODE)
+                if (md == MetaDataEntity.DisplayMode.Code)
                     mi_member.Checked = true;
-                else if (md == MetaDataEntity.DisplayMode.NAME)
+                else if (md == MetaDataEntity.DisplayMode.Name)
                     mi_name.Checked = true;
-                else if (md == MetaDataEntity.DisplayMode.DESCRIPTION)
+                else if (md == MetaDataEntity.DisplayMode.Description)
                     mi_description.Checked = true;
-                else if (md == MetaDataEntity.DisplayMode.CODEANDNAME)
+                else if (md == MetaDataEntity.DisplayMode.CodeAndName)
                     mi_codename.Checked = true;
-                else if (md == MetaDataEntity.DisplayMode.CODEANDDESCRIPTION)
+                else if (md == MetaDataEntity.DisplayMode.CodeAndDescription)
                     mi_codedescription.Checked = true;
-                else if (Global.AdvancedMemberLabelingMode && md == MetaDataEntity.DisplayMode.IDANDDESCRIPTION)
+                else if (Global.AdvancedMemberLabelingMode && md == MetaDataEntity.DisplayMode.IdAndDescription)
                     mi_idDescription.Checked = true;
 
                 this.contextMenu1.MenuItems.Add(mi_member);
@@ -542,39 +542,39 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             MetaDataEntity.DisplayMode newMode;
             if (sender == this.contextMenu1.MenuItems[0])
             {
-                newMode = MetaDataEntity.DisplayMode.CODE;
+                newMode = MetaDataEntity.DisplayMode.Code;
                 this.contextMenu1.MenuItems[0].Checked = true;
             }
             else if (sender == this.contextMenu1.MenuItems[1])
             {
-                newMode = MetaDataEntity.DisplayMode.NAME;
+                newMode = MetaDataEntity.DisplayMode.Name;
                 this.contextMenu1.MenuItems[1].Checked = true;
             }
             else if (sender == this.contextMenu1.MenuItems[2])
             {
-                newMode = MetaDataEntity.DisplayMode.DESCRIPTION;
+                newMode = MetaDataEntity.DisplayMode.Description;
                 this.contextMenu1.MenuItems[2].Checked = true;
             }
             else if (sender == this.contextMenu1.MenuItems[3])
             {
-                newMode = MetaDataEntity.DisplayMode.CODEANDNAME;
+                newMode = MetaDataEntity.DisplayMode.CodeAndName;
                 this.contextMenu1.MenuItems[3].Checked = true;
             }
             else if (sender == this.contextMenu1.MenuItems[4])
             {
-                newMode = MetaDataEntity.DisplayMode.CODEANDDESCRIPTION;
+                newMode = MetaDataEntity.DisplayMode.CodeAndDescription;
                 this.contextMenu1.MenuItems[4].Checked = true;
             }
             else if (Global.AdvancedMemberLabelingMode)
             {
                 if (sender == this.contextMenu1.MenuItems[5])
                 {
-                    newMode = MetaDataEntity.DisplayMode.IDANDDESCRIPTION;
+                    newMode = MetaDataEntity.DisplayMode.IdAndDescription;
                     this.contextMenu1.MenuItems[5].Checked = true;
                 }
                 else
                 {
-                    newMode = MetaDataEntity.DisplayMode.CODE;
+                    newMode = MetaDataEntity.DisplayMode.Code;
                     this.contextMenu1.MenuItems[0].Checked = true;
                 }
             }
@@ -656,38 +656,38 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             MetaDataEntity.DisplayMode newMode;
             if (cbMode.SelectedIndex == 0)
             {
-                newMode = MetaDataEntity.DisplayMode.CODE;
+                newMode = MetaDataEntity.DisplayMode.Code;
             }
             else if (cbMode.SelectedIndex == 1)
             {
-                newMode = MetaDataEntity.DisplayMode.NAME;
+                newMode = MetaDataEntity.DisplayMode.Name;
             }
             else if (cbMode.SelectedIndex == 2)
             {
-                newMode = MetaDataEntity.DisplayMode.DESCRIPTION;
+                newMode = MetaDataEntity.DisplayMode.Description;
             }
             else if (cbMode.SelectedIndex == 3)
             {
-                newMode = MetaDataEntity.DisplayMode.CODEANDNAME;
+                newMode = MetaDataEntity.DisplayMode.CodeAndName;
             }
             else if (cbMode.SelectedIndex == 4)
             {
-                newMode = MetaDataEntity.DisplayMode.CODEANDDESCRIPTION;
+                newMode = MetaDataEntity.DisplayMode.CodeAndDescription;
             }
             else if (Global.AdvancedMemberLabelingMode)
             {
                 if (cbMode.SelectedIndex == 5)
                 {
-                    newMode = MetaDataEntity.DisplayMode.IDANDDESCRIPTION;
+                    newMode = MetaDataEntity.DisplayMode.IdAndDescription;
                 }
                 else
                 {
-                    newMode = MetaDataEntity.DisplayMode.NAME;
+                    newMode = MetaDataEntity.DisplayMode.Name;
                 }
             }
             else
             {
-                newMode = MetaDataEntity.DisplayMode.NAME;
+                newMode = MetaDataEntity.DisplayMode.Name;
             }
 
             // The current mode is kept when nothing changes, which avoids relabeling the whole
@@ -814,9 +814,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 return true;
             }
 
-            if (tpi.getBudgetMode() == Constants.BudgetMode.View)
+            if (tpi.getBudgetMode() == Constants.BudgetMode.None)
             {
-                if (Helper.getBudgetWorkFlowMethod(tpi) == Constants.WorkflowMethod.Single)
+                if (Helper.getBudgetWorkFlowMethod(tpi) == Constants.WorkflowMethod.TopDown)
                 {
                     // The box is forced checked, which means virtual children are shown, and the
                     // same inverse is written to the query hierarchy at once.

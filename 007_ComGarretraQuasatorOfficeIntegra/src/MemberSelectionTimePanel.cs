@@ -90,7 +90,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 			}
 
             //current state info?
-            _modeSrc = DisplayMode.NAME;
+            _modeSrc = DisplayMode.Name;
             InitEventHandlers();
             tvDest.Invalidated += new InvalidateEventHandler(tvDest_Invalidated);
             treeViewSrc.EnabledChanged += new EventHandler(treeViewSrc_EnabledChanged);
@@ -1026,22 +1026,22 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 switch (_modeSrc)
                 {
-                    case DisplayMode.CODE:
+                    case DisplayMode.Code:
                         mi1.Checked = true;
                         break;
-                    case DisplayMode.NAME:
+                    case DisplayMode.Name:
                         mi2.Checked = true;
                         break;
-                    case DisplayMode.DESCRIPTION:
+                    case DisplayMode.Description:
                         mi3.Checked = true;
                         break;
-                    case DisplayMode.CODE_AND_NAME:
+                    case DisplayMode.CodeAndName:
                         mi4.Checked = true;
                         break;
-                    case DisplayMode.CODE_AND_DESCRIPTION:
+                    case DisplayMode.CodeAndDescription:
                         mi5.Checked = true;
                         break;
-					case DisplayMode.ID_AND_DESCRIPTION:
+					case DisplayMode.IdAndDescription:
 						if(Global.AdvancedMemberLabelingMode)
 						{
 							mi6.Checked = true;
@@ -1079,39 +1079,39 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             DisplayMode dmSrc;
             if (sender == contextMenu1.MenuItems[0])
             {
-                dmSrc = DisplayMode.CODE;
+                dmSrc = DisplayMode.Code;
                 contextMenu1.MenuItems[0].Checked = true;
             }
             else if (sender == contextMenu1.MenuItems[1])
             {
-                dmSrc = DisplayMode.NAME;
+                dmSrc = DisplayMode.Name;
                 contextMenu1.MenuItems[1].Checked = true;
             }
             else if (sender == contextMenu1.MenuItems[2])
             {
-                dmSrc = DisplayMode.DESCRIPTION;
+                dmSrc = DisplayMode.Description;
                 contextMenu1.MenuItems[2].Checked = true;
             }
             else if (sender == contextMenu1.MenuItems[3])
             {
-                dmSrc = DisplayMode.CODE_AND_NAME;
+                dmSrc = DisplayMode.CodeAndName;
                 contextMenu1.MenuItems[3].Checked = true;
             }
             else if (sender == contextMenu1.MenuItems[4])
             {
-                dmSrc = DisplayMode.CODE_AND_DESCRIPTION;
+                dmSrc = DisplayMode.CodeAndDescription;
                 contextMenu1.MenuItems[4].Checked = true;
             }
 			else if (Global.AdvancedMemberLabelingMode)
 			{
 				if(sender == contextMenu1.MenuItems[5])
 				{
-					dmSrc = DisplayMode.ID_AND_DESCRIPTION;
+					dmSrc = DisplayMode.IdAndDescription;
 					contextMenu1.MenuItems[5].Checked = true;
 				}
 				else
 				{
-					dmSrc = DisplayMode.CODE;
+					dmSrc = DisplayMode.Code;
 					contextMenu1.MenuItems[0].Checked = true;
 				}
 			}
@@ -1545,24 +1545,24 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         {
 			DisplayMode dm;
             if (cbMode.SelectedIndex == 0)
-                dm = DisplayMode.CODE;
+                dm = DisplayMode.Code;
             else if (cbMode.SelectedIndex == 1)
-                dm = DisplayMode.NAME;
+                dm = DisplayMode.Name;
             else if (cbMode.SelectedIndex == 2)
-                dm = DisplayMode.DESCRIPTION;
+                dm = DisplayMode.Description;
             else if (cbMode.SelectedIndex == 3)
-                dm = DisplayMode.CODE_AND_NAME;
+                dm = DisplayMode.CodeAndName;
             else if (cbMode.SelectedIndex == 4)
-                dm = DisplayMode.CODE_AND_DESCRIPTION;
+                dm = DisplayMode.CodeAndDescription;
 			else if (Global.AdvancedMemberLabelingMode)
 			{
 				if(cbMode.SelectedIndex == 5)
-					dm = DisplayMode.ID_AND_DESCRIPTION;
+					dm = DisplayMode.IdAndDescription;
 				else
-					dm = DisplayMode.NAME;
+					dm = DisplayMode.Name;
 			}
 			else
-				dm = DisplayMode.NAME;
+				dm = DisplayMode.Name;
             // Only a real change updates the hierarchy, relabels the destination tree and reloads
             // the source labels.
             if (_modeSrc == dm)
@@ -1904,7 +1904,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
             // DataItem mode without read-only locks every rule action, overriding the choices made
             // above.
-            if (_productState == ProductState.DataItem && !istablereadonly)
+            if (_productState == ProductState.FormEntry && !istablereadonly)
             {
                 btnEdit.Enabled = false;
                 btnAdd.Enabled = false;
@@ -1979,7 +1979,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     }
                     catch (Exception e)
                     {
-                        Global.TraceException(e, string.Empty, Global.DebugMessageLevel.ALL);
+                        Global.TraceException(e, string.Empty, Global.DebugMessageLevel.Dev);
                     }
                 }
             }
@@ -2154,10 +2154,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             int second;
             switch (qh.getIncludeLeavesRollupsEnum(qm.includeLeaves))
             {
-                case QueryHierarchy.IncludeLeavesRollups.DESCENDANTS:
+                case QueryHierarchy.IncludeLeavesRollups.Descendants:
                     second = 0;
                     break;
-                case QueryHierarchy.IncludeLeavesRollups.PRIMARY:
+                case QueryHierarchy.IncludeLeavesRollups.Children:
                     second = 1;
                     break;
                 default:
@@ -2168,10 +2168,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             int third;
             switch (qh.getIncludeLeavesRollupsEnum(qm.includeRollups))
             {
-                case QueryHierarchy.IncludeLeavesRollups.DESCENDANTS:
+                case QueryHierarchy.IncludeLeavesRollups.Descendants:
                     third = 0;
                     break;
-                case QueryHierarchy.IncludeLeavesRollups.PRIMARY:
+                case QueryHierarchy.IncludeLeavesRollups.Children:
                     third = 1;
                     break;
                 default:

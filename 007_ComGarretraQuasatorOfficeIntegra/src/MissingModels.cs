@@ -8,6 +8,7 @@ using System.Windows.Forms;
 
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.View;
+using GARRETRA.Shared.AddIn;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -523,7 +524,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             AvailableCube availableCube = (AvailableCube) cbModels.SelectedItem;
             Cube cube = availableCube.cube;
             ((MissingCubeListNode) lvModels.SelectedItems[0]).newCube = cube;
-            string selectedModelString = MetaDataEntity.getDisplayString(cube.DTO, MetaDataEntity.DisplayMode.Design,
+            string selectedModelString = MetaDataEntity.getDisplayString(cube.DTO, MetaDataEntity.DisplayMode.Name,
                 Constants.Character_Null);
             // Unhooked while the items are rebuilt, so this handler does not run again for its own
             // changes. With DropDownList style, setting Text reselects the item whose text
@@ -613,7 +614,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     Text = oldNameOverride;
             }
             else
-                Text = MetaDataEntity.getDisplayString(c.DTO, MetaDataEntity.DisplayMode.Design,
+                Text = MetaDataEntity.getDisplayString(c.DTO, MetaDataEntity.DisplayMode.Name,
                     Constants.Character_Null);
         }
 

@@ -1,3 +1,4 @@
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
 	using System;
@@ -539,7 +540,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 			}
 			catch (Exception ex)
 			{
-				Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.EVERYTHING);
+				Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.Dev);
 			}
 		}
 
@@ -849,7 +850,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 			}
 			catch (Exception ex)
 			{
-				Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.EVERYTHING);
+				Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.Dev);
 			}
 		}
 
@@ -891,7 +892,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 			}
 			catch (Exception ee)
 			{
-				Global.TraceException(ee, String.Empty, Global.DebugMessageLevel.EVERYTHING);
+				Global.TraceException(ee, String.Empty, Global.DebugMessageLevel.Dev);
 			}
 		}
 
@@ -1290,7 +1291,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 					try
 					{
 						Global.DebugMessage("validate: Time member is locked. Removing the saved value " 
-							+ lockedMems[0].Code, Global.DebugMessageLevel.INTERESTING);
+							+ lockedMems[0].Code, Global.DebugMessageLevel.Info);
 					}
 					catch
 					{ return false; }
@@ -1529,19 +1530,19 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 			{
 				if (lvAcctVars.Items == null || lvAcctVars.Items.Count != 1)
 				{
-					Global.DebugMessage("OpRiskBusinessDriver: Account Variable ListView items is not one", Global.DebugMessageLevel.INTERESTING);
+					Global.DebugMessage("OpRiskBusinessDriver: Account Variable ListView items is not one", Global.DebugMessageLevel.Info);
 					return false;
 				}
 				if (lvAnalVars.Items == null || lvAnalVars.Items.Count != 1)
 				{
-					Global.DebugMessage("OpRiskBusinessDriver: Analysis Variable ListView items is not one", Global.DebugMessageLevel.INTERESTING);
+					Global.DebugMessage("OpRiskBusinessDriver: Analysis Variable ListView items is not one", Global.DebugMessageLevel.Info);
 					return false;
 				}
 				// The time count must lie in [_minValTime, _maxValTime] and must never be zero.
 				// For example, min 2 and max 4 allows 2, 3 or 4 periods.
 				if (lvTimeVars.Items == null || lvTimeVars.Items.Count == 0 || lvTimeVars.Items.Count < _minValTime || lvTimeVars.Items.Count > _maxValTime)
 				{
-					Global.DebugMessage("OpRiskBusinessDriver: Time Variable ListView items is less than one", Global.DebugMessageLevel.INTERESTING);
+					Global.DebugMessage("OpRiskBusinessDriver: Time Variable ListView items is less than one", Global.DebugMessageLevel.Info);
 					return false;
 				}
 				if (!_isOutputCombo)
@@ -1609,7 +1610,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 			catch(Exception ex)
 			{
 				Global.DebugMessage("OpRiskBusinessStep_Validate exception: " +
-					ex.Message, Global.DebugMessageLevel.INTERESTING);
+					ex.Message, Global.DebugMessageLevel.Info);
 				return false;
 			}
 		}
@@ -1632,7 +1633,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 			{
                 Com.Garretra.Quasator.OfficeIntegration.Model.Constants.MemberWriteability mw = query.getMemberWriteability(hierarchy, m, true);
                 // if member is read only
-                if (mw != Com.Garretra.Quasator.OfficeIntegration.Model.Constants.MemberWriteability.WRITEABLE_PARENT && mw != Com.Garretra.Quasator.OfficeIntegration.Model.Constants.MemberWriteability.WRITEABLE)
+                if (mw != Com.Garretra.Quasator.OfficeIntegration.Model.Constants.MemberWriteability.WritableRollUpMember && mw != Com.Garretra.Quasator.OfficeIntegration.Model.Constants.MemberWriteability.Writeable)
                 {
                     hasNonWriteables = true;
                     String s = m.getDisplayString(dm, false);
@@ -1640,13 +1641,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
                     try
                     {
-                        Global.DebugMessage("OpRiskBusinessDriverStep_Validate member invalid " + s + " " + mw.ToString(), Global.DebugMessageLevel.INTERESTING);
+                        Global.DebugMessage("OpRiskBusinessDriverStep_Validate member invalid " + s + " " + mw.ToString(), Global.DebugMessageLevel.Info);
                     }
                     catch { }
                 }
 				
 				// if the member is writable parent
-				if (mw == Com.Garretra.Quasator.OfficeIntegration.Model.Constants.MemberWriteability.WRITEABLE_PARENT)
+				if (mw == Com.Garretra.Quasator.OfficeIntegration.Model.Constants.MemberWriteability.WritableRollUpMember)
 				{
                     bool rollUp = table.nonTimeRollUpWritable;
                         
@@ -1669,7 +1670,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
                         try
                         {
-                            Global.DebugMessage("OpRiskBusinessDriverStep_Validate member invalid " + s + " " + mw.ToString(), Global.DebugMessageLevel.INTERESTING);
+                            Global.DebugMessage("OpRiskBusinessDriverStep_Validate member invalid " + s + " " + mw.ToString(), Global.DebugMessageLevel.Info);
                         }
                         catch { }
                     }
@@ -1681,7 +1682,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
                         try
                         {
-                            Global.DebugMessage("OpRiskBusinessDriverStep_Validate member invalid " + s + " " + mw.ToString(), Global.DebugMessageLevel.INTERESTING);
+                            Global.DebugMessage("OpRiskBusinessDriverStep_Validate member invalid " + s + " " + mw.ToString(), Global.DebugMessageLevel.Info);
                         }
                         catch { }
                     }

@@ -15,6 +15,7 @@ using Constants = Com.Garretra.Quasator.OfficeIntegration.Model.Constants;
 using DisplayMode = Com.Garretra.Quasator.OfficeIntegration.Model.MetaDataEntity.DisplayMode;
 using Com.Garretra.Quasator.OfficeIntegration.Common;
 using QUASATORWizards;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
 #endregion
 
@@ -303,7 +304,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception exc)
             {
-                Global.DebugMessage("OpRiskBySlicerStep_Validate exception: " + exc.Message, Global.DebugMessageLevel.ExceptionError);
+                Global.DebugMessage("OpRiskBySlicerStep_Validate exception: " + exc.Message, Global.DebugMessageLevel.Error);
                 return false;
             }
         }
@@ -334,14 +335,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 Constants.MemberWriteability mw = _query.getMemberWriteability(hierarchy, m, true);
                 // Anything other than Calculated or FullyWriteable is unwritable, whatever the
                 // table setting.
-                if ((mw != Constants.MemberWriteability.Calculated) && (mw != Constants.MemberWriteability.FullyWriteable))
+                if ((mw != Constants.MemberWriteability.WritableRollUpMember) && (mw != Constants.MemberWriteability.Writeable))
                 {
                     hasIssue = true;
                     lReadMems.Add(m);
 
                     try
                     {
-                        Global.DebugMessage("OpRiskBySlicerStep_Validate member invalid " + m.Name + " " + mw.ToString(), Global.DebugMessageLevel.ExceptionError);
+                        Global.DebugMessage("OpRiskBySlicerStep_Validate member invalid " + m.Name + " " + mw.ToString(), Global.DebugMessageLevel.Error);
                     }
                     catch
                     {
@@ -350,13 +351,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
                 // A calculated member passes the first test but still counts as unwritable unless
                 // the table allows non-time roll-ups to be written.
-                if ((mw == Constants.MemberWriteability.Calculated) && (!((OpRiskWizard)Wizard).table.nonTimeRollUpWritable))
+                if ((mw == Constants.MemberWriteability.WritableRollUpMember) && (!((OpRiskWizard)Wizard).table.nonTimeRollUpWritable))
                 {
                     hasIssue = true;
                     lReadMems.Add(m);
                     try
                     {
-                        Global.DebugMessage("OpRiskBySlicerStep_Validate member invalid " + m.Name + " " + mw.ToString(), Global.DebugMessageLevel.ExceptionError);
+                        Global.DebugMessage("OpRiskBySlicerStep_Validate member invalid " + m.Name + " " + mw.ToString(), Global.DebugMessageLevel.Error);
                     }
                     catch
                     {
@@ -733,7 +734,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 {
                     // Member strings are fetched in both display modes so the panel can show
                     // business names or codes.
-                    _defaultHierDict[dimTypeCode].hierarchy.fetchAllMemberStrings(DisplayMode.BusinessName);
+                    _defaultHierDict[dimTypeCode].hierarchy.fetchAllMemberStrings(DisplayMode.Name);
                     _defaultHierDict[dimTypeCode].hierarchy.fetchAllMemberStrings(DisplayMode.Code);
                     _dictHiers.Add(dimTypeCode, new HierarchyMembersClass(_defaultHierDict[dimTypeCode]));
                     cbDimsItemsNoFilter.Add(dimTypeCode);

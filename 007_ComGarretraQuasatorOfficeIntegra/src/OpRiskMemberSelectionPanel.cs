@@ -99,7 +99,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs {
 			if(Global.AdvancedMemberLabelingMode) {
 				this.cbMode.Items.Add(_rmT.GetString("FMSMemberSelectCBoxIdAndDescription"));
 			}
-			this._modeSrc = MetaDataEntity.DisplayMode.NAME;
+			this._modeSrc = MetaDataEntity.DisplayMode.Name;
 
 			cbVirtualChildren.Visible=false;
 			InitEventHandlers();
@@ -844,7 +844,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs {
 				else{
 					// initialize raw selections
 					QueryHierarchy.DisplayHierarchy displayHierarchy = _queryHierarchy.getMainBlockDisplayHierarchy(cube,opi);
-					Global.DebugMessage("Lazy loading the destination tree", Global.DebugMessageLevel.DIAGNOSTIC);				
+					Global.DebugMessage("Lazy loading the destination tree", Global.DebugMessageLevel.Dev);				
 					displayHierarchy.getMembersAsTree(tvDest.Nodes, _modeSrc, Helper.getMembersAsTreeRequest(2,0,0,true,null));
 					// initialize the lazy loader
 					this.lazyLoadingTvHelperDestTV.updateParams(displayHierarchy, cube, _modeSrc, this);
@@ -952,11 +952,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs {
 		//sets: treeViewSrc.Nodes, dictRuleType
 		private bool init(bool isClearing) {
 			if(treeViewSrc.Nodes == null)return false;
-			Global.DebugMessage("Lazy loading the source tree", Global.DebugMessageLevel.DIAGNOSTIC);				
+			Global.DebugMessage("Lazy loading the source tree", Global.DebugMessageLevel.Dev);				
 			// Strings for both combined modes are fetched up front, presumably so that later mode
 			// switches do not need another fetch.
-			_hierarchy.fetchAllMemberStrings(MetaDataEntity.DisplayMode.CODE_AND_NAME);
-			_hierarchy.fetchAllMemberStrings(MetaDataEntity.DisplayMode.ID_AND_DESCRIPTION);
+			_hierarchy.fetchAllMemberStrings(MetaDataEntity.DisplayMode.CodeAndName);
+			_hierarchy.fetchAllMemberStrings(MetaDataEntity.DisplayMode.IdAndDescription);
 			
 			long mid = 2;
 			_hierarchy.getMembersAsTree(treeViewSrc.Nodes, _modeSrc,  Helper.getMembersAsTreeRequest(1, mid, 0, true, null));
@@ -1565,22 +1565,22 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs {
 			contextMenu1.MenuItems.Clear();
 			if((contextMenu1.SourceControl == treeViewSrc) || (contextMenu1.SourceControl == tvDest)){
 				switch (_modeSrc) {
-					case MetaDataEntity.DisplayMode.KEY:
+					case MetaDataEntity.DisplayMode.Code:
 						menuItemCode.Checked = true;
 						break;
-					case MetaDataEntity.DisplayMode.NAME:
+					case MetaDataEntity.DisplayMode.Name:
 						menuItemName.Checked = true;
 						break;
-					case MetaDataEntity.DisplayMode.DESCRIPTION:
+					case MetaDataEntity.DisplayMode.Description:
 						menuItemDes.Checked = true;
 						break;	 
-					case MetaDataEntity.DisplayMode.CODE_AND_NAME:
+					case MetaDataEntity.DisplayMode.CodeAndName:
 						menuItemCodeName.Checked = true;
 						break;	 
-					case MetaDataEntity.DisplayMode.CODE_AND_DESCRIPTION:
+					case MetaDataEntity.DisplayMode.CodeAndDescription:
 						menuItemCodeDes.Checked = true;
 						break;	
-					case MetaDataEntity.DisplayMode.ID_AND_DESCRIPTION:
+					case MetaDataEntity.DisplayMode.IdAndDescription:
 						if(Global.AdvancedMemberLabelingMode) {
 							menuIdAndDes.Checked = true;
 						}
@@ -1612,26 +1612,26 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs {
 			}
 			MetaDataEntity.DisplayMode modeType;
 			if (sender == contextMenu1.MenuItems[0]) {
-				modeType = MetaDataEntity.DisplayMode.KEY;
+				modeType = MetaDataEntity.DisplayMode.Code;
 				contextMenu1.MenuItems[0].Checked = true;
 			} else if(sender == contextMenu1.MenuItems[1]) {
-				modeType = MetaDataEntity.DisplayMode.NAME;
+				modeType = MetaDataEntity.DisplayMode.Name;
 				contextMenu1.MenuItems[1].Checked = true;
 			} else if(sender == contextMenu1.MenuItems[2]) {
-				modeType = MetaDataEntity.DisplayMode.DESCRIPTION;
+				modeType = MetaDataEntity.DisplayMode.Description;
 				contextMenu1.MenuItems[2].Checked = true;
 			} else if(sender == contextMenu1.MenuItems[3]) {
-				modeType = MetaDataEntity.DisplayMode.CODE_AND_NAME;
+				modeType = MetaDataEntity.DisplayMode.CodeAndName;
 				contextMenu1.MenuItems[3].Checked = true;
 			}	else if(sender == contextMenu1.MenuItems[4]) {
-				modeType = MetaDataEntity.DisplayMode.CODE_AND_DESCRIPTION;
+				modeType = MetaDataEntity.DisplayMode.CodeAndDescription;
 				contextMenu1.MenuItems[4].Checked = true;
 			}	else if(Global.AdvancedMemberLabelingMode) {
 				if(sender == contextMenu1.MenuItems[5]) {
-					modeType = MetaDataEntity.DisplayMode.ID_AND_DESCRIPTION;
+					modeType = MetaDataEntity.DisplayMode.IdAndDescription;
 					contextMenu1.MenuItems[5].Checked = true;
 				} else {
-					modeType = MetaDataEntity.DisplayMode.KEY;
+					modeType = MetaDataEntity.DisplayMode.Code;
 					contextMenu1.MenuItems[0].Checked = true;
 				}
 			} else {
@@ -1762,7 +1762,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs {
 					mainBlk = displayedQH.getDisplayHierarchies(cube,opi)[0];
 				}
 				if(_wizardLaunchReason==Constants.CTWLaunchReason.CDATable) {
-					Global.DebugMessage("Fully loading the destination tree for CDA", Global.DebugMessageLevel.DIAGNOSTIC);				
+					Global.DebugMessage("Fully loading the destination tree for CDA", Global.DebugMessageLevel.Dev);				
 					mainBlk.fetchAllMemberStrings(_modeSrc);
 					mainBlk.getMembersAsTree(tvDest.Nodes, _modeSrc, 0, null);
 					DisableEventHandlers();
@@ -1771,7 +1771,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs {
 					tvDest.ShowPlusMinus=false;
 					// queryHierarchy and the ID_AND_DESCRIPTION-only menu item are handled
 					// separately from mode changes.
-					if(this.getMemberSelectionType(queryHierarchy, cube) == Constants.MSPType.Time) {
+					if(getMemberSelectionType(queryHierarchy, cube) == Constants.MSPType.Time) {
 						cbVirtualChildren.Enabled = false;
 					}
 				} else {
@@ -1790,21 +1790,21 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs {
 		private void cbMode_SelectedIndexChanged(object sender, EventArgs e) {
 			MetaDataEntity.DisplayMode modeType;
 			if(this.cbMode.SelectedIndex == 0) {
-				modeType = MetaDataEntity.DisplayMode.KEY;
+				modeType = MetaDataEntity.DisplayMode.Code;
 			}else if(this.cbMode.SelectedIndex == 1) {
-				modeType = MetaDataEntity.DisplayMode.NAME;
+				modeType = MetaDataEntity.DisplayMode.Name;
 			}else if(this.cbMode.SelectedIndex == 2) {
-				modeType = MetaDataEntity.DisplayMode.DESCRIPTION;
+				modeType = MetaDataEntity.DisplayMode.Description;
 			}else if(this.cbMode.SelectedIndex == 3) {
-				modeType = MetaDataEntity.DisplayMode.CODE_AND_NAME;
+				modeType = MetaDataEntity.DisplayMode.CodeAndName;
 			}else if(this.cbMode.SelectedIndex == 4) {
-				modeType = MetaDataEntity.DisplayMode.CODE_AND_DESCRIPTION;
+				modeType = MetaDataEntity.DisplayMode.CodeAndDescription;
 			}else if(Global.AdvancedMemberLabelingMode && (this.cbMode.SelectedIndex == 5)) {
-				modeType = MetaDataEntity.DisplayMode.ID_AND_DESCRIPTION;
+				modeType = MetaDataEntity.DisplayMode.IdAndDescription;
 			}else {
 				// An index outside the known range, including 5 without advanced mode, falls back
 				// to NAME.
-				modeType = MetaDataEntity.DisplayMode.NAME;
+				modeType = MetaDataEntity.DisplayMode.Name;
 			}
 			if(_modeSrc == modeType){
 				return;

@@ -260,7 +260,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.CRITICAL);
+                Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.Error);
                 // A server failure cancels the step instead of propagating, and is only traced.
                 return false;
             }
@@ -310,7 +310,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 }
                 catch(Exception e)
                 {
-                    Global.TraceException(e, "OpRisk Exception creating Prompt Values from stored XML.", Global.DebugMessageLevel.CRITICAL);
+                    Global.TraceException(e, "OpRisk Exception creating Prompt Values from stored XML.", Global.DebugMessageLevel.Error);
                     // Bad stored XML leaves pvRet null, which makes the method return false below.
                     pvRet = null;
                 }
@@ -531,7 +531,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception e)
             {
-                Global.TraceException(e, "OpRisk Exception creating Start Prompt Group.", Global.DebugMessageLevel.CRITICAL);
+                Global.TraceException(e, "OpRisk Exception creating Start Prompt Group.", Global.DebugMessageLevel.Error);
                 // After a failed parse pg is always null, so the method returns null and no
                 // PromptValues is built.
                 if (pg == null)
@@ -555,7 +555,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             string promptGroupXML = amresp.promptValsXML;
             if (promptGroupXML != null)
                 Global.DebugMessage("CustomAnalyticsPrompting XML received from midTier()\n" + promptGroupXML,
-                    Global.DebugMessageLevel.VERBOSE);
+                    Global.DebugMessageLevel.Dev);
 
             return promptGroupXML;
         }

@@ -61,7 +61,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                 if (_table != null)
                     return (Hierarchy.DimensionDisplayMode)System.Enum.Parse(typeof(Hierarchy.DimensionDisplayMode), _table.dimDisplayMode);
 
-                return Hierarchy.DimensionDisplayMode.BothDesc;
+                return Hierarchy.DimensionDisplayMode.DimensionDescription;
             }
         }
         public bool IncludeConfidenceValues {
@@ -122,7 +122,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             // so a second run is not offered.
             if (previousJobProcessing())
             {
-                Com.Garretra.Quasator.OfficeIntegration.Model.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskUnavailablePreviousForecast"), null);
+                GARRETRA.FM.Common.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskUnavailablePreviousForecast"), null);
                 valid = false;
                 return;
             }
@@ -152,7 +152,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             try
             {
 
-                AllowClose = AllowClose.Instance;
+                AllowClose = AllowClose.AlwaysAllow;
 
                 //test to see if server is there
                 _table.book.serverProvider.getLocaleids();               
@@ -162,7 +162,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                 // A resultCode of -1 means the list could not be fetched.
                 if (sPListRE.resultCode == -1)
                 {
-                    Com.Garretra.Quasator.OfficeIntegration.Model.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskUnavailablePromptGroup"), null);
+                    GARRETRA.FM.Common.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskUnavailablePromptGroup"), null);
                     valid = false;
                     this.Close();
                     return;
@@ -172,7 +172,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                 // present and non-empty.
                 if (sPListRE.SPDescriptions == null || sPListRE.SPDescriptions.Length < 1 ||  sPListRE.storedProcesses == null || sPListRE.storedProcesses.Length < 1)
                 {
-                    Com.Garretra.Quasator.OfficeIntegration.Model.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskUnavailablePromptGroup"), null);
+                    GARRETRA.FM.Common.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskUnavailablePromptGroup"), null);
                     valid = false;
                     this.Close();
                     return;
@@ -207,7 +207,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                     //logic here for a form user with a table with a different stp as the one saved in book - unavailable for this form.
                     else if (_formUserMode && !table.allowFormEntryAnalyticsChangeSTP)
                     {
-                        Com.Garretra.Quasator.OfficeIntegration.Model.AppMessageBox.Show(string.Format(ResMgr.GetString("FMSOpRiskUnavailableSTP"), analytics.bookAnalytics.StpName), null);
+                        GARRETRA.FM.Common.AppMessageBox.Show(string.Format(ResMgr.GetString("FMSOpRiskUnavailableSTP"), analytics.bookAnalytics.StpName), null);
                         valid = false;
                         this.Close();
                         return;
@@ -221,7 +221,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                     // has nothing to run.
                     if (_formUserMode && !table.allowFormEntryAnalyticsChangeSTP)
                     {
-                        Com.Garretra.Quasator.OfficeIntegration.Model.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskFomUserUnavailableSTP"), null);
+                        GARRETRA.FM.Common.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskFomUserUnavailableSTP"), null);
                         valid = false;
                         this.Close();
                         return;
@@ -247,7 +247,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                         // them is off the table, the wizard is unavailable.
                         if (h.dimensionTypeCode == "ACCOUNT" || h.dimensionTypeCode == "ANALYSIS" || h.dimensionTypeCode == "TIME")
                         {
-                            Com.Garretra.Quasator.OfficeIntegration.Model.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskNonTable"), null);
+                            GARRETRA.FM.Common.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskNonTable"), null);
                             valid = false;
                             this.Close();
                             return;
@@ -255,7 +255,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                     }
                 }
 
-                Global.DebugMessage("Prompting XML received from midTier()\n" + _promptGroupXML, Global.DebugMessageLevel.ALERT);
+                Global.DebugMessage("Prompting XML received from midTier()\n" + _promptGroupXML, Global.DebugMessageLevel.Warn);
                 string errorDimension;
                 string errorMember;
                 // Every off-table dimension needs a writable default member. The out values fill
@@ -264,7 +264,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                 {
                     if (_pbw != null)
                         _pbw.StopAndClose();
-                    Com.Garretra.Quasator.OfficeIntegration.Model.AppMessageBox.Show(string.Format(ResMgr.GetString("FMSOpRiskUnavailableNontableDefaults"), errorMember, errorDimension), null);
+                    GARRETRA.FM.Common.AppMessageBox.Show(string.Format(ResMgr.GetString("FMSOpRiskUnavailableNontableDefaults"), errorMember, errorDimension), null);
                     valid = false;
                     return;
                 }
@@ -272,8 +272,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             catch (Exception ex)
             {
                 valid = false;
-                Com.Garretra.Quasator.OfficeIntegration.Model.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskUnavailablePromptGroup"), null);
-                Com.Garretra.Quasator.OfficeIntegration.Model.Global.TraceException(ex, "OpRisk Exception calling midTier.");
+                GARRETRA.FM.Common.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskUnavailablePromptGroup"), null);
+                Com.Garretra.Quasator.OfficeIntegration.Model.Global.TraceException(ex, "OpRisk Exception calling midTier.", Global.DebugMessageLevel.Error);
                 this.Close();
                 return;
             }
@@ -358,9 +358,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
 
                     // Only ADJ and ALLOW_INPUT_IN_2_OR_JS count as writable here. Any other
                     // writeability rejects the default.
-                    if (mbrWriteability != Com.Garretra.Quasator.OfficeIntegration.Model.Constants.MemberWriteability.ADJ &&  mbrWriteability != Com.Garretra.Quasator.OfficeIntegration.Model.Constants.MemberWriteability.ALLOW_INPUT_IN_2_OR_JS)
+                    if (mbrWriteability != Com.Garretra.Quasator.OfficeIntegration.Model.Constants.MemberWriteability.Writeable &&  mbrWriteability != Com.Garretra.Quasator.OfficeIntegration.Model.Constants.MemberWriteability.WritableRollUpMember)
                     {
-                        hierarchy = h.getDimensionDisplayString(Hierarchy.DimensionDisplayMode.Description);
+                        hierarchy = h.getDimensionDisplayString(Hierarchy.DimensionDisplayMode.DimensionDescription);
                         member = defaultMember.Name;
                         return false;
                     }
@@ -436,7 +436,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                     {
                         // Logging is wrapped so that a failure building the message cannot change
                         // the result.
-                        Global.DebugMessage("Saved Bys did not validate." + bforecastby.getDimensionCode(table) + " Dimension is not on the table", Global.DebugMessageLevel.ALERT);
+                        Global.DebugMessage("Saved Bys did not validate." + bforecastby.getDimensionCode(table) + " Dimension is not on the table", Global.DebugMessageLevel.Warn);
                     }
                     catch { }
                     return false;
@@ -447,7 +447,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                 {
                     try
                     {
-                        Global.DebugMessage("Saved Bys did not validate." + bforecastby.getDimensionCode(table), Global.DebugMessageLevel.ALERT);
+                        Global.DebugMessage("Saved Bys did not validate." + bforecastby.getDimensionCode(table), Global.DebugMessageLevel.Warn);
                     }
                     catch { }
                     return false;
@@ -477,7 +477,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                     {
                         try
                         {
-                            Global.DebugMessage("Saved Slicers did not validate." + bslicer.getDimensionCode(_table), Global.DebugMessageLevel.ALERT);
+                            Global.DebugMessage("Saved Slicers did not validate." + bslicer.getDimensionCode(_table), Global.DebugMessageLevel.Warn);
                         }
                         catch { }
                         return false;
@@ -490,7 +490,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                     {
                         try
                         {
-                            Global.DebugMessage("Saved NonTable Slicers did not validate." + bslicer.getDimensionCode(table), Global.DebugMessageLevel.ALERT);
+                            Global.DebugMessage("Saved NonTable Slicers did not validate." + bslicer.getDimensionCode(table), Global.DebugMessageLevel.Warn);
                         }
                         catch { }
                         return false;
@@ -501,7 +501,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                     //saved dimension not on the table anymore.
                     try
                     {
-                        Global.DebugMessage("Saved Slicers did not validate." + bslicer.getDimensionCode(_table) + " Dimension not found.", Global.DebugMessageLevel.ALERT);
+                        Global.DebugMessage("Saved Slicers did not validate." + bslicer.getDimensionCode(_table) + " Dimension not found.", Global.DebugMessageLevel.Warn);
                     }
                     catch { }
                     return false;
@@ -567,7 +567,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             }
             catch (System.Exception ex)
             {
-                Com.Garretra.Quasator.OfficeIntegration.Model.Global.TraceException(ex, "OpRisk Exception creating Start Prompt Group.");
+                Com.Garretra.Quasator.OfficeIntegration.Model.Global.TraceException(ex, "OpRisk Exception creating Start Prompt Group.", Global.DebugMessageLevel.Error);
                 if (pg == null)
                     return null;
             }
@@ -674,7 +674,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             string[] byMbrCodes = _orpManager.getByOutput(out byDimCodes);
             if (byMbrCodes == null)
             {
-                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("CreateAnalyticsRequest By Mem Codes are NULL", Global.DebugMessageLevel.ALERT);
+                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("CreateAnalyticsRequest By Mem Codes are NULL", Global.DebugMessageLevel.Warn);
                 return null;
             }
             amr.byVarDIMCodes = byDimCodes;
@@ -698,18 +698,18 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             // being returned.
             try
             {
-                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("AnalyticsRequest STPName is \n" + amr.analyticsStoredProcessName.ToString(), Global.DebugMessageLevel.ALERT);
-                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("AnalyticsRequest applyVCDeltaLogic is \n" + amr.applyVCDeltaLogic.ToString(), Global.DebugMessageLevel.ALERT);
-                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("AnalyticsRequest clientTable is \n" + amr.clientTableId, Global.DebugMessageLevel.ALERT);
-                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("AnalyticsRequest formsetId, formId, lockToken, and vcubeId are \n" + amr.formsetId.ToString() + "\r\n" + amr.formId.ToString() + "\r\n" + amr.lockToken.ToString() + "\r\n" + amr.vCubeId.ToString() + "\r\n", Global.DebugMessageLevel.ALERT);
-                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("AnalyticsRequest By Dim Codes:  \n" + ConvertStringArrayToStringJoin(amr.byVarDIMCodes), Global.DebugMessageLevel.ALERT);
-                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("AnalyticsRequest By Mem Codes:  \n" + ConvertStringArrayToStringJoin(amr.encodedByVarDIMMemberCodes), Global.DebugMessageLevel.ALERT);
-                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("AnalyticsRequest Slicer Dim Codes:  \n" + ConvertStringArrayToStringJoin(amr.slicerDIMCodes), Global.DebugMessageLevel.ALERT);
-                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("AnalyticsRequest Slicer Mem Codes:  \n" + ConvertStringArrayToStringJoin(amr.encodedSlicerDIMMemberCodes), Global.DebugMessageLevel.ALERT);
+                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("AnalyticsRequest STPName is \n" + amr.analyticsStoredProcessName.ToString(), Global.DebugMessageLevel.Warn);
+                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("AnalyticsRequest applyVCDeltaLogic is \n" + amr.applyVCDeltaLogic.ToString(), Global.DebugMessageLevel.Warn);
+                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("AnalyticsRequest clientTable is \n" + amr.clientTableId, Global.DebugMessageLevel.Warn);
+                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("AnalyticsRequest formsetId, formId, lockToken, and vcubeId are \n" + amr.formsetId.ToString() + "\r\n" + amr.formId.ToString() + "\r\n" + amr.lockToken.ToString() + "\r\n" + amr.vCubeId.ToString() + "\r\n", Global.DebugMessageLevel.Warn);
+                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("AnalyticsRequest By Dim Codes:  \n" + ConvertStringArrayToStringJoin(amr.byVarDIMCodes), Global.DebugMessageLevel.Warn);
+                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("AnalyticsRequest By Mem Codes:  \n" + ConvertStringArrayToStringJoin(amr.encodedByVarDIMMemberCodes), Global.DebugMessageLevel.Warn);
+                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("AnalyticsRequest Slicer Dim Codes:  \n" + ConvertStringArrayToStringJoin(amr.slicerDIMCodes), Global.DebugMessageLevel.Warn);
+                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("AnalyticsRequest Slicer Mem Codes:  \n" + ConvertStringArrayToStringJoin(amr.encodedSlicerDIMMemberCodes), Global.DebugMessageLevel.Warn);
 
-                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("Prompting Values sent to midTier()\n" + displayPromptValues(_pv) + "\r\n\r\n", Global.DebugMessageLevel.ALERT);
+                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("Prompting Values sent to midTier()\n" + displayPromptValues(_pv) + "\r\n\r\n", Global.DebugMessageLevel.Warn);
 
-                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("Prompting XML sent to midTier()\n" + amr.analyticsPromptValuesXML + "\r\n\r\n", Global.DebugMessageLevel.ALERT);
+                Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("Prompting XML sent to midTier()\n" + amr.analyticsPromptValuesXML + "\r\n\r\n", Global.DebugMessageLevel.Warn);
             }
             catch { }
             return amr;
@@ -838,7 +838,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "OpRisk Exception createBookAnalytics.");
+                Global.TraceException(ex, "OpRisk Exception createBookAnalytics.", Global.DebugMessageLevel.Error);
                 bookAnalytics = null;
             }
             return bookAnalytics;
@@ -852,7 +852,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             _analyticsModelRequest = createAnalyticsRequest(_formUserMode);
             if (_analyticsModelRequest == null)
             {
-                Global.DebugMessage("AnalyticalRequest is null", Global.DebugMessageLevel.ALERT);
+                Global.DebugMessage("AnalyticalRequest is null", Global.DebugMessageLevel.Warn);
                 return false;
             }
 
@@ -901,7 +901,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "OpRisk Exception isOutputByReadyForFinish.");
+                Global.TraceException(ex, "OpRisk Exception isOutputByReadyForFinish.", Global.DebugMessageLevel.Error);
             }
             return false;
         }
@@ -924,7 +924,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             FMExcelService.AnalyticsModelResponse analyticsModelResp = null;
             try
             {
-                Global.DebugMessage("Calling runCustomAnalytics()", Global.DebugMessageLevel.ALERT);
+                Global.DebugMessage("Calling runCustomAnalytics()", Global.DebugMessageLevel.Warn);
                 FMExcelService.runCustomAnalyticsRequest runAnalyticsReq = new FMExcelService.runCustomAnalyticsRequest();
                 runAnalyticsReq.analyticsModel = _analyticsModelRequest;
                 analyticsModelResp = this.FmExcelService.runCustomAnalytics(runAnalyticsReq).analyticsModel;
@@ -941,7 +941,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "");
+                Global.TraceException(ex, "", Global.DebugMessageLevel.Error);
             }
         }
 
@@ -970,7 +970,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             // it again after polling.
             bool oldVal = this.TopMost;
             this.TopMost = true;
-            Com.Garretra.Quasator.OfficeIntegration.Model.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskSubmitted"), null);
+            GARRETRA.FM.Common.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskSubmitted"), null);
             this.TopMost = oldVal;
             FMExcelService.AnalyticsModelResponse analyticsModelResp = null;
             try
@@ -1005,12 +1005,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                     analyticsModelResp = this.FmExcelService.getCustomAnalyticsStatus(reqLoop).analyticsModel;
                 }
                 pt.end();
-                pt.display(Global.DebugMessageLevel.ALERT, 100);
-                Global.DebugMessage("Out of Loop of OpRiskThreadProc", Global.DebugMessageLevel.ALERT);
+                pt.display(Global.DebugMessageLevel.Warn, 100);
+                Global.DebugMessage("Out of Loop of OpRiskThreadProc", Global.DebugMessageLevel.Warn);
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "Exception in the opRiskThreadProc");
+                Global.TraceException(ex, "Exception in the opRiskThreadProc", Global.DebugMessageLevel.Error);
             }
             finally
             {
@@ -1019,12 +1019,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             // Any final status other than import complete is shown as an error.
             if (analyticsModelResp.resultCode == Com.Garretra.Quasator.OfficeIntegration.Model.Constants.FORECASTRESPONSE_IMPORTCOMPLETE)
             {
-                Com.Garretra.Quasator.OfficeIntegration.Model.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskCompleted"), null);
+                GARRETRA.FM.Common.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskCompleted"), null);
             }
             else
             {
                 showError(analyticsModelResp);                
-                Global.DebugMessage("Custom Analytics failed with the following error code: " + analyticsModelResp.resultCode.ToString(), Global.DebugMessageLevel.ALERT);
+                Global.DebugMessage("Custom Analytics failed with the following error code: " + analyticsModelResp.resultCode.ToString(), Global.DebugMessageLevel.Warn);
             }
             // Settings are saved whether the run succeeded or failed.
             saveAnalyticsToBook();
@@ -1055,7 +1055,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "Exception in the AnalyticsThreadProc saving the analysis");
+                Global.TraceException(ex, "Exception in the AnalyticsThreadProc saving the analysis", Global.DebugMessageLevel.Error);
             }
         }
 
@@ -1077,8 +1077,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                 returnString = ResMgr.GetString(Constants.OpRiskFailure_Resource_Prefix + "FMSOpRiskFailed");
             }
 
-            Global.DebugMessage("Custom Analytics error reason is " + Enum.GetName(typeof(Com.Garretra.Quasator.OfficeIntegration.Model.Constants.AnalyticsModelReasonCodes), analyticsmodelReasonCode) + ".", Global.DebugMessageLevel.ALERT);
-            Com.Garretra.Quasator.OfficeIntegration.Model.AppMessageBox.Show(returnString, ResMgr.GetString("FMSMessageBoxCaptionProduct"));
+            Global.DebugMessage("Custom Analytics error reason is " + Enum.GetName(typeof(Com.Garretra.Quasator.OfficeIntegration.Model.Constants.AnalyticsModelReasonCodes), analyticsmodelReasonCode) + ".", Global.DebugMessageLevel.Warn);
+            GARRETRA.FM.Common.AppMessageBox.Show(returnString, ResMgr.GetString("FMSMessageBoxCaptionProduct"));
         }
 
         public Com.Garretra.Quasator.OfficeIntegration.Model.Constants.AnalyticsModelReasonCodes getAnalyticsReasonCode(AnalyticsModelResponse anr)
@@ -1255,7 +1255,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                         qh = _query.getQueryHierarchy(h.dimensionTypeId);
                     }
 
-                    MetaDataEntity.DisplayMode hierarchyDispMode = MetaDataEntity.DisplayMode.Hierarchy;
+                    MetaDataEntity.DisplayMode hierarchyDispMode = MetaDataEntity.DisplayMode.Name;
                     if (qh != null)
                     {
                         hierarchyDispMode = qh.displayModeEnum;
@@ -1385,7 +1385,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             resources.ApplyResources(this.finish, "finish");
 
 	        AcceptButton = next;
-            AllowClose = QUASATORWizards.AllowClose.Master;
+            AllowClose = QUASATORWizards.AllowClose.AskIfNotFinish;
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             CancelButton = cancel;

@@ -7,6 +7,7 @@ using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 
 using GARRETRA.FM.Images;
 using System.Resources;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -45,7 +46,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             // InitializeComponent.
             if ((propDetToPropDetailRulesD == null) || (propDetToPropDetailRulesD.Count <= 0))
             {
-                Global.DebugMessage("PropertMemberSelectionAdd dictionary of propertyDetails is null", Global.DebugMessageLevel.LEVEL_ERROR);
+                Global.DebugMessage("PropertMemberSelectionAdd dictionary of propertyDetails is null", Global.DebugMessageLevel.Error);
                 return;
             }
             _hierarchy = hierarchy;
@@ -84,7 +85,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 this.propertiesCB.SelectedIndex = thisIndex;
                 if (!this._propStringToPropDetailRulesD.TryGetValue(updatingPropertyDetails.code, out thisPropertyDetailRule))
                 {
-                    Global.DebugMessage("PropertMemberSelectionAdd no rule associated", Global.DebugMessageLevel.LEVEL_ERROR);
+                    Global.DebugMessage("PropertMemberSelectionAdd no rule associated", Global.DebugMessageLevel.Error);
                     return;
                 }
 
@@ -163,7 +164,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             PropertyDetailRule propertyRule;
             if (!this._propStringToPropDetailRulesD.TryGetValue(propertyCode, out propertyRule))
             {
-                Global.DebugMessage("PropertyMemberSelectionAdd propertiesCB selected index no pdr", Global.DebugMessageLevel.LEVEL_ERROR);
+                Global.DebugMessage("PropertyMemberSelectionAdd propertiesCB selected index no pdr", Global.DebugMessageLevel.Error);
                 return;
             }
             int propType = propertyRule.propertyDetails.type;

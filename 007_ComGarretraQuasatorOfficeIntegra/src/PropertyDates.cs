@@ -40,9 +40,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             switch ( _ruleType )
             {
                     // greater or equal date
-                case (PropertyFilterRule.RuleType.DATE_GREATER_OR_EQUAL) :
+                case (PropertyFilterRule.RuleType.GreaterThanEqual) :
                     // less than or equal
-                case (PropertyFilterRule.RuleType.DATE_LESSTHAN_OR_EQUAL) :
+                case (PropertyFilterRule.RuleType.LessThanEqual) :
                     // Single-date rules need only date1, and today is already a valid choice, so
                     // Add is enabled at once.
                     updateSingleDateRuleLabels();
@@ -50,8 +50,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     _pbms.enableDisableAdd(true);
                     date1.MaxDate = DateTimePicker.MaximumDateTime;
                     break;
-                case (PropertyFilterRule.RuleType.DATE_RANGE_INCLUSIVE) :
-                case (PropertyFilterRule.RuleType.DATE_RANGE_EXCLUSIVE) :
+                case (PropertyFilterRule.RuleType.InclusiveBetween) :
+                case (PropertyFilterRule.RuleType.ExclusiveNotBetween) :
                     updateTwoDateRuleLabels();
                     date2.Enabled = true;
                     break;
@@ -181,19 +181,19 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             switch ( _ruleType )
             {
                     // Equals
-                case ( PropertyFilterRule.RuleType.DATE_EQUALS ) :
+                case ( PropertyFilterRule.RuleType.Equals ) :
 
                     // greater or equal date
-                case ( PropertyFilterRule.RuleType.DATE_GREATER_OR_EQUAL ) :
+                case ( PropertyFilterRule.RuleType.GreaterThanEqual ) :
                     // less than or equal
-                case ( PropertyFilterRule.RuleType.DATE_LESSTHAN_OR_EQUAL ) :
+                case ( PropertyFilterRule.RuleType.LessThanEqual ) :
                     if (_pdr.configured)
                         _pbms.changeAddToUpdate();
                     _pbms.enableDisableAdd(true);
                     break;
 
-                case ( PropertyFilterRule.RuleType.DATE_RANGE_INCLUSIVE ) :
-                case ( PropertyFilterRule.RuleType.DATE_RANGE_EXCLUSIVE ) :
+                case ( PropertyFilterRule.RuleType.InclusiveBetween ) :
+                case ( PropertyFilterRule.RuleType.ExclusiveNotBetween ) :
                     // do not limit date1 because then the user might be confused
                     date2.Enabled = true;
                     // If date1 moves past date2, date2 is first set to date1. Raising MinDate to
@@ -221,9 +221,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             switch ( _ruleType )
             {
                     // greater or equal date
-                case ( PropertyFilterRule.RuleType.DATE_GREATER_OR_EQUAL ) :
-                case ( PropertyFilterRule.RuleType.DATE_RANGE_INCLUSIVE ) :
-                case ( PropertyFilterRule.RuleType.DATE_RANGE_EXCLUSIVE ) :
+                case ( PropertyFilterRule.RuleType.GreaterThanEqual ) :
+                case ( PropertyFilterRule.RuleType.InclusiveBetween ) :
+                case ( PropertyFilterRule.RuleType.ExclusiveNotBetween ) :
                     date2.MinDate = date1.Value.AddDays(1);
                     date2.MaxDate = DateTimePicker.MaximumDateTime;
                     _pbms.enableDisableAdd(true);
@@ -241,19 +241,19 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             switch ( _ruleType )
             {
                     // Equals
-                case ( PropertyFilterRule.RuleType.DATE_EQUALS ) :
+                case ( PropertyFilterRule.RuleType.Equals ) :
                     // does not equal
-                case ( PropertyFilterRule.RuleType.DATE_DOES_NOT_EQUAL ) :
+                case ( PropertyFilterRule.RuleType.NotEquals ) :
                    _pdr.valuesChosenL = _pbms.getStringChosenValues();
                    break;
-                case ( PropertyFilterRule.RuleType.DATE_GREATER_OR_EQUAL ) :
-                case ( PropertyFilterRule.RuleType.DATE_LESSTHAN_OR_EQUAL ) :
+                case ( PropertyFilterRule.RuleType.GreaterThanEqual ) :
+                case ( PropertyFilterRule.RuleType.LessThanEqual ) :
                     // One entry for single-date rules and two for ranges. setDates reads them by
                     // position.
                     l.Add(date1.Value.ToString(CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern));
                     break;
-                case ( PropertyFilterRule.RuleType.DATE_RANGE_INCLUSIVE ) :
-                case ( PropertyFilterRule.RuleType.DATE_RANGE_EXCLUSIVE ) :
+                case ( PropertyFilterRule.RuleType.InclusiveBetween ) :
+                case ( PropertyFilterRule.RuleType.ExclusiveNotBetween ) :
                     l.Add(date1.Value.ToString(CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern));
                     l.Add(date2.Value.ToString(CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern));
                     break;

@@ -175,8 +175,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             : base(propertyDetails, pfr, hierarchy)
         {
             ruleDisplayStringD.Clear();
-            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.EQUALS, _rmT.GetString("PropertiesEquals"));
-            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.DOES_NOT_EQUAL, _rmT.GetString("PropertiesDoesNotEqual"));
+            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.Equals, _rmT.GetString("PropertiesEquals"));
+            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.NotEquals, _rmT.GetString("PropertiesDoesNotEqual"));
         }
 
         public override string getDisplayString()
@@ -204,12 +204,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             ruleDisplayStringD.Clear();
             // This lists six date rules. Only the four on, before, after and range rules get
             // pickers in PropertyDates.
-            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.DATE_EQUALS, _rmT.GetString("PropertiesEquals"));
-            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.DATE_DOES_NOT_EQUAL, _rmT.GetString("PropertiesDoesNotEqual"));
-            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.DATE_LESSTHAN_OR_EQUAL, _rmT.GetString("PropertiesOnOrBeforeDate"));
-            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.DATE_GREATER_OR_EQUAL, _rmT.GetString("PropertiesOnOrAfterDate"));
-            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.DATE_RANGE_INCLUSIVE, _rmT.GetString("PropertiesWithinRangeInclusive"));
-            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.DATE_RANGE_EXCLUSIVE, _rmT.GetString("PropertiesAllExclusive"));
+            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.Equals, _rmT.GetString("PropertiesEquals"));
+            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.NotEquals, _rmT.GetString("PropertiesDoesNotEqual"));
+            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.LessThanEqual, _rmT.GetString("PropertiesOnOrBeforeDate"));
+            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.GreaterThanEqual, _rmT.GetString("PropertiesOnOrAfterDate"));
+            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.InclusiveBetween, _rmT.GetString("PropertiesWithinRangeInclusive"));
+            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.ExclusiveNotBetween, _rmT.GetString("PropertiesAllExclusive"));
         }
         /// <summary>
         /// This is set by the PropertyDates constructor. It is null until that control exists, and
@@ -255,8 +255,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             : base(propertyDetails, pfr, hierarchy)
         {
             ruleDisplayStringD.Clear();
-            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.BOOL_EQUALS, _rmT.GetString("PropertiesEquals"));
-            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.BOOL_DOES_NOT_EQUAL, _rmT.GetString("PropertiesDoesNotEqual"));
+            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.Equals, _rmT.GetString("PropertiesEquals"));
+            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.NotEquals, _rmT.GetString("PropertiesDoesNotEqual"));
         }
 
         public override string getDisplayString()
@@ -315,21 +315,21 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             : base(propertyDetails, pfr, hierarchy)
         {
             // Every property type other than INT is treated as DOUBLE.
-            if ( propertyDetails.type == (int)Constants.PropertyTypes.INT )
+            if ( propertyDetails.type == (int)Constants.PropertyTypes.Integer )
             {
-                _propertyType = Constants.PropertyTypes.INT;
+                _propertyType = Constants.PropertyTypes.Integer;
             }
             else
             {
-                _propertyType = Constants.PropertyTypes.DOUBLE;
+                _propertyType = Constants.PropertyTypes.Double;
             }
             ruleDisplayStringD.Clear();
-            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.EQUALS, _rmT.GetString("PropertiesEquals"));
-            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.DOES_NOT_EQUAL, _rmT.GetString("PropertiesDoesNotEqual"));
-            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.RANGE_INCLUSIVE, _rmT.GetString("PropertiesWithinRangeInclusive"));
-            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.RANGE_EXCLUSIVE, _rmT.GetString("PropertiesOutsideRangeExclusive"));
-            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.GREATER_OR_EQUAL, _rmT.GetString("PropertiesGreaterThanEqual"));
-            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.LESSTHAN_OR_EQUAL, _rmT.GetString("PropertiesLessThanEqual"));
+            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.Equals, _rmT.GetString("PropertiesEquals"));
+            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.NotEquals, _rmT.GetString("PropertiesDoesNotEqual"));
+            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.InclusiveBetween, _rmT.GetString("PropertiesWithinRangeInclusive"));
+            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.ExclusiveNotBetween, _rmT.GetString("PropertiesOutsideRangeExclusive"));
+            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.GreaterThanEqual, _rmT.GetString("PropertiesGreaterThanEqual"));
+            ruleDisplayStringD.Add((int)PropertyFilterRule.RuleType.LessThanEqual, _rmT.GetString("PropertiesLessThanEqual"));
         }
         public override void persistBeforeConfigure()
         {

@@ -71,13 +71,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
       }
       switch (this._ruleType)
       {
-        case PropertyFilterRule.RuleType.AtOrAboveInt:
-        case PropertyFilterRule.RuleType.AtOrBelowInt:
+        case PropertyFilterRule.RuleType.GreaterThanEqual:
+        case PropertyFilterRule.RuleType.LessThanEqual:
           this.singleIntLabelChange();
           this.int2hide();
           break;
-        case PropertyFilterRule.RuleType.BetweenInt:
-        case PropertyFilterRule.RuleType.NotBetweenInt:
+        case PropertyFilterRule.RuleType.InclusiveBetween:
+        case PropertyFilterRule.RuleType.ExclusiveNotBetween:
           this.twoIntLabelChange();
           this.int2CB.Enabled = true;
           break;
@@ -93,12 +93,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
       this.setValues(pdr.valuesChosenL);
       switch (this._ruleType)
       {
-        case PropertyFilterRule.RuleType.AtOrAboveInt:
-        case PropertyFilterRule.RuleType.AtOrBelowInt:
+        case PropertyFilterRule.RuleType.GreaterThanEqual:
+        case PropertyFilterRule.RuleType.LessThanEqual:
           this.int1Changed();
           break;
-        case PropertyFilterRule.RuleType.BetweenInt:
-        case PropertyFilterRule.RuleType.NotBetweenInt:
+        case PropertyFilterRule.RuleType.InclusiveBetween:
+        case PropertyFilterRule.RuleType.ExclusiveNotBetween:
           this.twoIntLabelChange();
           this.int2CB.Enabled = true;
           this.int1Changed();
@@ -163,12 +163,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
       this._propertyDetailRule.valuesChosenL.Clear();
       switch (this._ruleType)
       {
-        case PropertyFilterRule.RuleType.AtOrAboveInt:
-        case PropertyFilterRule.RuleType.AtOrBelowInt:
+        case PropertyFilterRule.RuleType.GreaterThanEqual:
+        case PropertyFilterRule.RuleType.LessThanEqual:
           this._propertyDetailRule.valuesChosenL.Add(this.int1CB.Text.Trim());
           break;
-        case PropertyFilterRule.RuleType.BetweenInt:
-        case PropertyFilterRule.RuleType.NotBetweenInt:
+        case PropertyFilterRule.RuleType.InclusiveBetween:
+        case PropertyFilterRule.RuleType.ExclusiveNotBetween:
           this._propertyDetailRule.valuesChosenL.Add(this.int1CB.Text.Trim());
           this._propertyDetailRule.valuesChosenL.Add(this.int2CB.Text.Trim());
           break;
@@ -208,13 +208,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
       }
       switch (this._ruleType)
       {
-        case PropertyFilterRule.RuleType.AtOrAboveInt:
-        case PropertyFilterRule.RuleType.AtOrBelowInt:
+        case PropertyFilterRule.RuleType.GreaterThanEqual:
+        case PropertyFilterRule.RuleType.LessThanEqual:
           this._propertMemberSelectionAdd.enableDisableAdd(this.singleIntRuleShouldEnableAdd());
           break;
-        case PropertyFilterRule.RuleType.BetweenInt:
+        case PropertyFilterRule.RuleType.InclusiveBetween:
         // Between rules also depend on the second bound, so they use the combined check.
-        case PropertyFilterRule.RuleType.NotBetweenInt:
+        case PropertyFilterRule.RuleType.ExclusiveNotBetween:
           this.validateNumbersEnableAdd2IntRule();
           break;
       }

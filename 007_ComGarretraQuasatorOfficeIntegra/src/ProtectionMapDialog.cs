@@ -6,6 +6,8 @@ using System.Windows.Forms;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.View;
 using System.Linq;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
+using GARRETRA.Shared.AddIn;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -415,7 +417,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 {
                     item.Text = (rule.order).ToString();
                 }
-                if (_pState == ProductState.RuleMgmt && _protectType == Model.Constants.CELL_PROTECTION_PROTECT_TYPE_READ)
+                if (_pState == ProductState.ProtectionMapCreation && _protectType == Model.Constants.CELL_PROTECTION_PROTECT_TYPE_READ)
                 {
                     if (rule.ruleLevel.CompareTo(Model.Constants.CELL_VISIBILITY_MODEL) == 0)
                     {

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using static Com.Garretra.Quasator.OfficeIntegration.View.CellMetadataHandler;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
+using GARRETRA.Shared.AddIn;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {

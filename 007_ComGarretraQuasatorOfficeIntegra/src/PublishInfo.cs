@@ -100,58 +100,58 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     case SaveLocation.docManager:
                         if (String.IsNullOrEmpty(_filePath))
                         {
-                            Global.DebugMessage("PublishDistribution validate filePath is null or empty", Global.DebugMessageLevel.ERROR);
+                            Global.DebugMessage("PublishDistribution validate filePath is null or empty", Global.DebugMessageLevel.Error);
                             return false;
                         }
                         if (String.IsNullOrEmpty(_fileName))
                         {
-                            Global.DebugMessage("PublishDistribution validate fileName is null or empty", Global.DebugMessageLevel.ERROR);
+                            Global.DebugMessage("PublishDistribution validate fileName is null or empty", Global.DebugMessageLevel.Error);
                             return false;
                         }
                         if (String.IsNullOrEmpty(_parentFolderId))
                         {
-                            Global.DebugMessage("PublishDistribution validate parentFolderId is null or empty", Global.DebugMessageLevel.ERROR);
+                            Global.DebugMessage("PublishDistribution validate parentFolderId is null or empty", Global.DebugMessageLevel.Error);
                             return false;
                         }
                         break;
                     case SaveLocation.local:
                         if (String.IsNullOrEmpty(_filePath))
                         {
-                            Global.DebugMessage("PublishDistribution validate filePath is null or empty", Global.DebugMessageLevel.ERROR);
+                            Global.DebugMessage("PublishDistribution validate filePath is null or empty", Global.DebugMessageLevel.Error);
                             return false;
                         }
                         if (String.IsNullOrEmpty(_fileName))
                         {
-                            Global.DebugMessage("PublishDistribution validate fileName is null or empty", Global.DebugMessageLevel.ERROR);
+                            Global.DebugMessage("PublishDistribution validate fileName is null or empty", Global.DebugMessageLevel.Error);
                             return false;
                         }
                         break;
                     case SaveLocation.email:
                         if (String.IsNullOrEmpty(_smtpAddress))
                         {
-                            Global.DebugMessage("PublishDistribution validate smtpAddress is null or empty", Global.DebugMessageLevel.ERROR);
+                            Global.DebugMessage("PublishDistribution validate smtpAddress is null or empty", Global.DebugMessageLevel.Error);
                             return false;
                         }
                         if (_emailTo == null || _emailTo.Length == 0)
                         {
-                            Global.DebugMessage("PublishDistribution validate emailTo is null or empty", Global.DebugMessageLevel.ERROR);
+                            Global.DebugMessage("PublishDistribution validate emailTo is null or empty", Global.DebugMessageLevel.Error);
                             return false;
                         }
                         // A null or empty first entry is reported here, separately from the
                         // general address check that follows.
                         if (String.IsNullOrEmpty(_emailTo[0]))
                         {
-                            Global.DebugMessage("PublishDistribution validate emailTo[0] is null or empty", Global.DebugMessageLevel.ERROR);
+                            Global.DebugMessage("PublishDistribution validate emailTo[0] is null or empty", Global.DebugMessageLevel.Error);
                             return false;
                         }
                         if (!Com.Garretra.Quasator.OfficeIntegration.Dialogs.PublishInfo.isValidEmailArray(_emailTo))
                         {
-                            Global.DebugMessage("PublishDistribution validate emailTo is not valid email addresses", Global.DebugMessageLevel.ERROR);
+                            Global.DebugMessage("PublishDistribution validate emailTo is not valid email addresses", Global.DebugMessageLevel.Error);
                             return false;
                         }
                         if (String.IsNullOrEmpty(_fileName))
                         {
-                            Global.DebugMessage("PublishDistribution validate fileName is null or empty", Global.DebugMessageLevel.ERROR);
+                            Global.DebugMessage("PublishDistribution validate fileName is null or empty", Global.DebugMessageLevel.Error);
                             return false;
                         }
                         break;
@@ -164,7 +164,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             /// location, and an incomplete email, folder or portal item throws an ArgumentException
             /// with a translated message.
             /// </summary>
-            public PublishDistribution(Distribution distribution, Com.Garretra.Quasator.OfficeIntegration.Dialogs.QUASATORWizards.PublishVariant publishVariant)
+            public PublishDistribution(Distribution distribution, QUASATORWizards.PublishVariant publishVariant)
             {
                 _rmT = new System.Resources.ResourceManager("Com.Garretra.Quasator.OfficeIntegration.Dialogs.Translate", this.GetType().Assembly);
 
@@ -226,7 +226,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             /// This constructor and the two below do no checking of their own. Callers must run
             /// validate() before publishing.
             /// </summary>
-            public PublishDistribution(string emailFrom, string[] emailTo, string title, string fileName, string smtpAddress, string body, Com.Garretra.Quasator.OfficeIntegration.Dialogs.QUASATORWizards.PublishVariant publishVariant)
+            public PublishDistribution(string emailFrom, string[] emailTo, string title, string fileName, string smtpAddress, string body, QUASATORWizards.PublishVariant publishVariant)
             {
                 _rmT = new System.Resources.ResourceManager("Com.Garretra.Quasator.OfficeIntegration.Dialogs.Translate", this.GetType().Assembly);
                 _emailFrom = emailFrom;
@@ -243,7 +243,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             /// saveLocation is taken as given. Passing email leaves the SMTP and recipient fields
             /// null, so validate() fails.
             /// </summary>
-            public PublishDistribution(string filePath, string fileName, SaveLocation saveLocation, Com.Garretra.Quasator.OfficeIntegration.Dialogs.QUASATORWizards.PublishVariant publishVariant)
+            public PublishDistribution(string filePath, string fileName, SaveLocation saveLocation, QUASATORWizards.PublishVariant publishVariant)
             {
                 _rmT = new System.Resources.ResourceManager("Com.Garretra.Quasator.OfficeIntegration.Dialogs.Translate", this.GetType().Assembly);
                 _filePath = filePath;
@@ -251,7 +251,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 _saveLocation = saveLocation;
                 ensureEndingOfFilename(publishVariant);
             }
-            public PublishDistribution(string filePath, string fileName, string contentType, string parentFolderId, string description, Com.Garretra.Quasator.OfficeIntegration.Dialogs.QUASATORWizards.PublishVariant publishVariant)
+            public PublishDistribution(string filePath, string fileName, string contentType, string parentFolderId, string description, QUASATORWizards.PublishVariant publishVariant)
             {
                 _rmT = new System.Resources.ResourceManager("Com.Garretra.Quasator.OfficeIntegration.Dialogs.Translate", this.GetType().Assembly);
                 _filePath = filePath;
@@ -289,8 +289,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         private Table _sourceTable;
         private Query _query;
         public bool _fromBatchPublish;//flag indicating that publish is coming from a batch publish
-        private Com.Garretra.Quasator.OfficeIntegration.Dialogs.QUASATORWizards.PublishScope _publishScope;
-        public Com.Garretra.Quasator.OfficeIntegration.Dialogs.QUASATORWizards.PublishScope publishScope
+        private QUASATORWizards.PublishScope _publishScope;
+        public QUASATORWizards.PublishScope publishScope
         {
             get { return _publishScope; }
             set { _publishScope = value; }
@@ -343,7 +343,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
         //QUASATOR publish variant
         private List<int> _createSepFilesWithDistribution = new List<int>();
-        private Com.Garretra.Quasator.OfficeIntegration.Dialogs.QUASATORWizards.PublishVariant _publishVariant;
+        private QUASATORWizards.PublishVariant _publishVariant;
 
         public bool isRom()
         {
@@ -371,7 +371,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             return false;
         }
-        public Com.Garretra.Quasator.OfficeIntegration.Dialogs.QUASATORWizards.PublishVariant publishVariant
+        public QUASATORWizards.PublishVariant publishVariant
         {
             get { return _publishVariant; }
             set { _publishVariant = value; }
@@ -443,7 +443,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                                 // set.
                                 if (!_publishDistributionsSepFiles.TryGetValue(memberName.Code, out pd) || !pd.validate())
                                 {
-                                    Global.DebugMessage("Distribution could not be found for " + pair.Key.code + " : " + memberName.Code, Global.DebugMessageLevel.ERROR);
+                                    Global.DebugMessage("Distribution could not be found for " + pair.Key.code + " : " + memberName.Code, Global.DebugMessageLevel.Error);
                                     return false;
                                 }
                             }//end for each member
@@ -459,12 +459,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 if (_publishDistribution == null)
                 {
-                    Global.DebugMessage("Loading publish info and loaded publishDistribution is null", Global.DebugMessageLevel.ERROR);
+                    Global.DebugMessage("Loading publish info and loaded publishDistribution is null", Global.DebugMessageLevel.Error);
                     return false;
                 }
                 if (!_publishDistribution.validate())
                 {
-                    Global.DebugMessage("Publish distribution is not fully configured", Global.DebugMessageLevel.ERROR);
+                    Global.DebugMessage("Publish distribution is not fully configured", Global.DebugMessageLevel.Error);
                     return false;
                 }
                 if (!validQHMSD())
@@ -517,21 +517,21 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 if (_batchPublish.Format == Com.Garretra.Quasator.OfficeIntegration.Model.BatchPublishFormat.excel)
                 {
-                    _publishVariant = Com.Garretra.Quasator.OfficeIntegration.Dialogs.QUASATORWizards.PublishVariant.excelStatic;
+                    _publishVariant = QUASATORWizards.PublishVariant.excelStatic;
                 }
                 else if (_batchPublish.Format == Com.Garretra.Quasator.OfficeIntegration.Model.BatchPublishFormat.rom)
                 {
-                    _publishVariant = Com.Garretra.Quasator.OfficeIntegration.Dialogs.QUASATORWizards.PublishVariant.garretraROM;
+                    _publishVariant = QUASATORWizards.PublishVariant.garretraROM;
                     // Separate files in ROM format pick the dedicated ROM variant. Excel and PDF
                     // keep their plain variant and rely only on _createSeparateFiles.
                     if (_batchPublish.CreateSeparateFiles != null)
                     {
-                        _publishVariant = Com.Garretra.Quasator.OfficeIntegration.Dialogs.QUASATORWizards.PublishVariant.garretraROMcreateSeparateFiles;
+                        _publishVariant = QUASATORWizards.PublishVariant.garretraROMcreateSeparateFiles;
                     }
                 }
                 else if (_batchPublish.Format == Com.Garretra.Quasator.OfficeIntegration.Model.BatchPublishFormat.excelPDF)
                 {
-                    _publishVariant = Com.Garretra.Quasator.OfficeIntegration.Dialogs.QUASATORWizards.PublishVariant.PDF;
+                    _publishVariant = QUASATORWizards.PublishVariant.PDF;
                 }
                 // Separate files apply only to the Report type. For Dynamic, _createSeparateFiles
                 // stays false, even though getHierarchyAndMembers still reads the separate-files
@@ -547,10 +547,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 // dynamic ROM or PDF variant.
                 if (_batchPublish.Format != Com.Garretra.Quasator.OfficeIntegration.Model.BatchPublishFormat.excel)
                 {
-                    Global.DebugMessage("BatchPublish: Error: ReportType is Dynamic but Format is not excel", Global.DebugMessageLevel.ERROR);
+                    Global.DebugMessage("BatchPublish: Error: ReportType is Dynamic but Format is not excel", Global.DebugMessageLevel.Error);
                     throw new ArgumentException(_rmT.GetString("PublishDynBadFormat"));
                 }
-                _publishVariant = Com.Garretra.Quasator.OfficeIntegration.Dialogs.QUASATORWizards.PublishVariant.excelDynamic;
+                _publishVariant = QUASATORWizards.PublishVariant.excelDynamic;
             }
 
             if (_batchPublish.ReportScope == Com.Garretra.Quasator.OfficeIntegration.Model.BatchPublishReportScope.workbook)
@@ -573,7 +573,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 }
                 catch (Exception ex)
                 {
-                    Global.TraceException(ex, ex.Message, Global.DebugMessageLevel.ERROR);
+                    Global.TraceException(ex, ex.Message, Global.DebugMessageLevel.Error);
                     // Rethrowing with "throw ex" resets the stack trace. The trace logged just
                     // above is the one that still holds the original location.
                     throw ex;
@@ -590,7 +590,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 if (batchPublish.Distribution == null && !_allSepFilesHaveDistribution)
                 {
-                    Global.DebugMessage("BatchPublish: Error: One or more of the separate files does not have report location information.", Global.DebugMessageLevel.ERROR);
+                    Global.DebugMessage("BatchPublish: Error: One or more of the separate files does not have report location information.", Global.DebugMessageLevel.Error);
                     throw new ArgumentException(_rmT.GetString("PublishNotAllHaveDistribution"));
                 }
             }
@@ -628,13 +628,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 Model.BatchPublishCreateSeparateFiles multipleFiles = batchPublish.CreateSeparateFiles;
                 if (String.IsNullOrEmpty(multipleFiles.hierarchy))
                 {
-                    Global.DebugMessage("BatchPublish: Error: CreateSepFiles dim is null or empty", Global.DebugMessageLevel.ERROR);
+                    Global.DebugMessage("BatchPublish: Error: CreateSepFiles dim is null or empty", Global.DebugMessageLevel.Error);
                     throw new ArgumentException(_rmT.GetString("MultipleFileDistEmpty"));
                 }
                 dimension = multipleFiles.hierarchy;
                 if (multipleFiles.MemberAndDist == null || multipleFiles.MemberAndDist.Length == 0)
                 {
-                    Global.DebugMessage("BatchPublish: Error: CreateSepFiles files dimension and members is null or empty", Global.DebugMessageLevel.ERROR);
+                    Global.DebugMessage("BatchPublish: Error: CreateSepFiles files dimension and members is null or empty", Global.DebugMessageLevel.Error);
                     throw new ArgumentException(_rmT.GetString("MultFilesDimMemberEmpty"));
                 }
                 for (int x = 0; x < multipleFiles.MemberAndDist.Length; x++)
@@ -642,7 +642,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     Model.BatchPublishCreateSeparateFilesMemberAndDist multi = multipleFiles.MemberAndDist[x];
                     if (String.IsNullOrEmpty(multi.Member))
                     {
-                        Global.DebugMessage(string.Format("BatchPublish: Error: Multiple files member in position {0} is null or empty", x), Global.DebugMessageLevel.ERROR);
+                        Global.DebugMessage(string.Format("BatchPublish: Error: Multiple files member in position {0} is null or empty", x), Global.DebugMessageLevel.Error);
                         throw new ArgumentException(string.Format(_rmT.GetString("MultipleFilesMemberEmptry"), x));
                     }
                     members.Add(multi.Member);
@@ -658,7 +658,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         }
                         catch (Exception ex)
                         {
-                            Global.DebugMessage("BatchPublish: Error: CreateSeparateFiles Member " + multi.Member, Global.DebugMessageLevel.ERROR);
+                            Global.DebugMessage("BatchPublish: Error: CreateSeparateFiles Member " + multi.Member, Global.DebugMessageLevel.Error);
                             // The original exception is folded into the message text. The message
                             // is the translated prefix, then the member code, then the inner
                             // message, with no separator.
@@ -685,7 +685,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 // The member-style dictionary stays empty, and validQHMSD then passes vacuously.
                 if (dimensionToMembers.Count <= 0)
                 {
-                    Global.DebugMessage("BatchPublish: Error: Error reading XML for batch publishing, no Dimensions and Members", Global.DebugMessageLevel.ERROR);
+                    Global.DebugMessage("BatchPublish: Error: Error reading XML for batch publishing, no Dimensions and Members", Global.DebugMessageLevel.Error);
                     return;
                 }
             }
@@ -698,7 +698,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     members = new List<string>();
                     if (hierarchyAndMembers.Member == null || hierarchyAndMembers.Member.Length == 0)
                     {
-                        Global.DebugMessage("BatchPublish: Error: Members not configured for " + dimension, Global.DebugMessageLevel.ERROR);
+                        Global.DebugMessage("BatchPublish: Error: Members not configured for " + dimension, Global.DebugMessageLevel.Error);
                         throw new ArgumentException(_rmT.GetString("memberNotConfigured") + dimension);
                     }
                     members.AddRange(hierarchyAndMembers.Member);
@@ -736,7 +736,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         // batch.
                         if (qh == null)
                         {
-                            Global.DebugMessage("BatchPublish: Error: Table " + table.name + " does not have " + pair.Key + " as a slicer", Global.DebugMessageLevel.ERROR);
+                            Global.DebugMessage("BatchPublish: Error: Table " + table.name + " does not have " + pair.Key + " as a slicer", Global.DebugMessageLevel.Error);
                             throw new ArgumentException(string.Format(_rmT.GetString("TableMissingSlicer"), table.name, pair.Key));
                         }
                         List<Member> validMembers = new List<Member>();
@@ -750,7 +750,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                             // an empty bundle, and validate() then rejects it.
                             if (!qh.isMemberNavigable(m, q.cube, q))
                             {
-                                Global.DebugMessage("BatchPublish: Error: Table " + table.name + " Member " + member + " is not navigable", Global.DebugMessageLevel.ERROR);
+                                Global.DebugMessage("BatchPublish: Error: Table " + table.name + " Member " + member + " is not navigable", Global.DebugMessageLevel.Error);
                                 continue;
                             }
                             validMembers.Add(m);

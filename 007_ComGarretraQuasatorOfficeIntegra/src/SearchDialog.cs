@@ -6,6 +6,7 @@ using System.Resources;
 using COMIMPLib;
 
 using Com.Garretra.Quasator.OfficeIntegration.Model;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {

@@ -538,7 +538,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 						}
 						catch (Exception ex)
 						{
-							Global.TraceException(ex, "", Global.DebugMessageLevel.ERROR);
+							Global.TraceException(ex, "", Global.DebugMessageLevel.Error);
 						}
 					}
 				}

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Com.Garretra.Quasator.OfficeIntegration.View;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -330,7 +331,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             if (lvProviders.SelectedItems.Count <= 0)
             {
                 Wizard.NextEnabled = false;
-                Wizard.AllowClose = AllowClose.Yes;
+                Wizard.AllowClose = AllowClose.AskIfNotFinish;
                 Wizard.disableFinishButton();
             }
             else
@@ -376,7 +377,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 catch (System.Exception ex)
                 {
                     String msg = SupplementalTableWizard.ResMgr.GetString("ProviderSelectionError");
-                    Global.TraceException(ex, msg, Global.DebugMessageLevel.NORMAL);
+                    Global.TraceException(ex, msg, Global.DebugMessageLevel.Info);
                     AppMessageBox.Show(msg, null, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             } else { 
@@ -449,8 +450,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     String usrMsg = SupplementalTableWizard.ResMgr.GetString("SuppProviderCreationException");
                     usrMsg = String.Format(usrMsg, e2.Message);
 
-                    Global.TraceException(e2, str, Global.DebugMessageLevel.LOG);
-                    Global.TraceException(e2, usrMsg, Global.DebugMessageLevel.LOG);
+                    Global.TraceException(e2, str, Global.DebugMessageLevel.Info);
+                    Global.TraceException(e2, usrMsg, Global.DebugMessageLevel.Info);
                     AppMessageBox.Show(usrMsg, null, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     // Cancelling keeps the wizard on this step and skips creating the next one.
                     e.Cancel = true;

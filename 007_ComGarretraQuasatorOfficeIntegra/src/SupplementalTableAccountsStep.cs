@@ -59,7 +59,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 _suppTable = value;
             }
         }
-        private MetaDataEntity.DisplayMode _mode = MetaDataEntity.DisplayMode.VisualMode;
+        private MetaDataEntity.DisplayMode _mode = MetaDataEntity.DisplayMode.Name;
         public MetaDataEntity.DisplayMode Mode
         {
             get
@@ -101,7 +101,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             this._bConfigStepPresent = configStepPresent;
             this._dictFMMemInfo = dictFMMemInfo;
             this._scope = scope;
-            _mode = MetaDataEntity.DisplayMode.VisualMode;
+            _mode = MetaDataEntity.DisplayMode.Name;
             //
             // Required for Windows Form Designer support
             //
@@ -121,7 +121,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             _detailSourceHierarchy = null;
             _measureSourceHierarchy = null;
             _sourceMeasureMembers = null;
-            this._mode = MetaDataEntity.DisplayMode.VisualMode;
+            this._mode = MetaDataEntity.DisplayMode.Name;
             //
             // Required for Windows Form Designer support
             //
@@ -452,7 +452,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     Wizard.NextEnabled = false;
                     // With nothing checked, Finish is also disabled.
                     Wizard.disableFinishButton();
-                    Wizard.AllowClose = QUASATORWizards.AllowClose.Pass;
+                    Wizard.AllowClose = QUASATORWizards.AllowClose.AskIfNotFinish;
                 }
             }
             else if (sender is System.Windows.Forms.ListView)

@@ -85,13 +85,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             // When the wizard already holds a scope, it is fixed: the step shows it but is
             // disabled so it cannot be changed.
             SupplementalDetailsScope retrievedScope = ((SupplementalTableWizard)(this.Wizard)).detailsScope;
-            if (SupplementalDetailsScope.NotAvailable.Equals(retrievedScope))
+            if (SupplementalDetailsScope.NotSet.Equals(retrievedScope))
             {
                 this.Enabled = true;
                 if (stepExists == false)
                 {
                     // On the first visit the default is merge.
-                    _suppConfig = SupplementalDetailsScope.SameMerge;
+                    _suppConfig = SupplementalDetailsScope.Merge;
                 }
             }
             else
@@ -112,13 +112,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         /// </summary>
         private void checkCorrectButton()
         {
-            if (_suppConfig.Equals(SupplementalDetailsScope.SameGlobal))
+            if (_suppConfig.Equals(SupplementalDetailsScope.Global))
             {
                 rbGlobalDetails.Checked = true;
             }
             else
             {
-                if (_suppConfig.Equals(SupplementalDetailsScope.SameFormSet))
+                if (_suppConfig.Equals(SupplementalDetailsScope.Formset))
                 {
                     rbFormsetDetails.Checked = true;
                 }
@@ -140,11 +140,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         private void saveScope()
         {
             if (rbGlobalDetails.Checked)
-                _suppConfig = SupplementalDetailsScope.SameGlobal;
+                _suppConfig = SupplementalDetailsScope.Global;
             else if (rbFormsetDetails.Checked)
-                _suppConfig = SupplementalDetailsScope.SameFormSet;
+                _suppConfig = SupplementalDetailsScope.Formset;
             else
-                _suppConfig = SupplementalDetailsScope.SameMerge;
+                _suppConfig = SupplementalDetailsScope.Merge;
         }
 
         /// <summary>

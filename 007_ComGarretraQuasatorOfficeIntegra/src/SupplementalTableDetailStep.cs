@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using Com.Garretra.Quasator.OfficeIntegration.View;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -326,7 +327,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             catch(Exception e)
             {
                 String text = "Exception in getting valid dimensions: " + e.Message;
-                Global.TraceException(e, text, Global.DebugMessageLevel.MESSAGE);            
+                Global.TraceException(e, text, Global.DebugMessageLevel.Info);            
             }
 
 
@@ -521,7 +522,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         {
             // Abort with a forced close lets the wizard close without the usual close checks.
             Wizard.DialogResult = DialogResult.Abort;
-            Wizard.AllowClose = QUASATORWizards.AllowClose.ForceClose;
+            Wizard.AllowClose = QUASATORWizards.AllowClose.AlwaysAllow;
             Wizard.Close();
         }
 

@@ -8,6 +8,7 @@ using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using Com.Garretra.Quasator.OfficeIntegration.View;
 using QUASATORWizards;
 using System.Linq;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -93,7 +94,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
 		private Dictionary<string, Member> _dictFMMemCodes = null;
 
-		private MetaDataEntity.DisplayMode _mode = MetaDataEntity.DisplayMode.CODE;
+		private MetaDataEntity.DisplayMode _mode = MetaDataEntity.DisplayMode.Code;
 		public MetaDataEntity.DisplayMode Mode { get { return _mode; } }
         
         public SupplementalTableMeasureMembersStep(OlapTable sourceTable, SupplementalDataProviderInterface supplementalDataProviderInterface
@@ -107,7 +108,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             _measureSourceHierarchy = measureSourceHierarchy;
 
             _dictFMMemCodes = new Dictionary<string, Member>();
-            _mode = MetaDataEntity.DisplayMode.CODE;
+            _mode = MetaDataEntity.DisplayMode.Code;
 
             InitializeComponent();
             initLVDragDrop();
@@ -122,7 +123,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             _sourceMeasureMembers = null;
 
             _dictFMMemCodes = new Dictionary<string, Member>();
-            _mode = MetaDataEntity.DisplayMode.CODE;
+            _mode = MetaDataEntity.DisplayMode.Code;
 
             InitializeComponent();
             initLVDragDrop();
@@ -441,7 +442,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 this.Wizard.NextEnabled = false;
                 this.Wizard.disableFinishButton();
-                this.Wizard.AllowClose = AllowClose.BUSY_ONLY;
+                this.Wizard.AllowClose = AllowClose.AskIfNotFinish;
 
                 if (!this.isBuiltInFMProvider)
                 {
@@ -673,7 +674,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         {
             // The workflow method is looked up for the detail-hierarchy member at crossing (0, 0).
             // If no crossing matches, mem stays null and is still passed to getWorkflowMethod.
-            TupleHM[] crossingMems = sourceQuery.getCrossing(new QueryCoordinate(0, 0), Model.Constants.CrossingQueryMode.UseDataDimensions, false);
+            TupleHM[] crossingMems = sourceQuery.getCrossing(new QueryCoordinate(0, 0), Model.Constants.CrossingQueryMode.ReadComplete, false);
             Member mem = null;
             foreach (TupleHM tmp in crossingMems)
             {
@@ -687,7 +688,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             if (tpi != null)
             {
                 Model.Constants.WorkflowMethod wm = tpi.getWorkflowMethod(mem);
-                if (wm == Model.Constants.WorkflowMethod.TOPDOWN || wm == Model.Constants.WorkflowMethod.BOTTOMUPTOPDOWN)
+                if (wm == Model.Constants.WorkflowMethod.TopDown || wm == Model.Constants.WorkflowMethod.HybridTopDown)
                 {
                     // Besides returning true, this also marks the wizard as top-down.
                     if (Wizard != null)
@@ -1185,7 +1186,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.ERROR);
+                Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.Error);
             }
         }
 
@@ -1265,7 +1266,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.ERROR);
+                Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.Error);
             }
         }
 
@@ -1306,7 +1307,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.ERROR);
+                Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.Error);
             }
         }
 
@@ -1449,7 +1450,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 {
                     this.Wizard.AddStep(Constants.SuppTableAccStep, new SupplementalTableAccountsStep(_sourceTable,
                         _detailSourceHierarchy, _measureSourceHierarchy, _sourceMeasureMembers,
-                        _bPropertyStepPresent, _bConfigStepPresent, null, SupplementalDetailsScope.ALL));
+                        _bPropertyStepPresent, _bConfigStepPresent, null, SupplementalDetailsScope.Global));
                 }
                 else
                 {
@@ -1463,7 +1464,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     {
                         this.Wizard.AddStep(Constants.SuppTableSummStep, new SupplementalTableSummaryStep(_sourceTable,
                             _detailSourceHierarchy, _measureSourceHierarchy, _sourceMeasureMembers, setAccMembers(out dummy),
-                            _bNextAccount, _bPropertyStepPresent, _bConfigStepPresent, null, SupplementalDetailsScope.ALL));
+                            _bNextAccount, _bPropertyStepPresent, _bConfigStepPresent, null, SupplementalDetailsScope.Global));
                     }
                 }
             }
@@ -1561,13 +1562,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         }
   
         /// <summary>
-        /// AllowClose is set to ALWAYS before Close, so the close is not held back by the BUSY_ONLY
+        /// AllowClose is set to AlwaysAllow before Close, so the close is not held back by the AskIfNotFinish
         /// state set in ShowStep.
         /// </summary>
         private void abortWizard()
         {
             Wizard.DialogResult = System.Windows.Forms.DialogResult.Abort;
-            Wizard.AllowClose = AllowClose.ALWAYS;
+            Wizard.AllowClose = AllowClose.AlwaysAllow;
             Wizard.Close();
         }
         #endregion

@@ -128,7 +128,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             this._sdme = sdme;
             this._sdue = sdue;
             this.nextStepIsAccount = bNextAccount;
-            this._mode = MetaDataEntity.DisplayMode.LABELS;
+            this._mode = MetaDataEntity.DisplayMode.Name;
             InitializeComponent();
             // Column indices must be set before setColumnDataSources, which reads the combo box
             // columns through EDITRULECOLUMNINDEX and COLOPCOLUMNINDEX.
@@ -146,7 +146,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             _detailSourceHierarchy = null;
             _measureSourceHierarchy = null;
             _providerMeasureMembers = null;
-            this._mode = MetaDataEntity.DisplayMode.LABELS;
+            this._mode = MetaDataEntity.DisplayMode.Name;
             InitializeComponent();
             setColumnIndices();
             setColumnDataSources();
@@ -304,9 +304,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         dgvMembers.Rows[i].Cells[COLOPCOLUMNINDEX].Value = SupplementalTableWizard.ResMgr.GetString("ColumnOperation_" + Enum.GetName(typeof(SupplementalDataMeasureColumnOperation), fmmi.colOperationEnum));
                         // Only MEASURE and COUNT measures may change the column operation; other
                         // types keep the stored one read-only.
-                        if ((sdm.valueType != (int)SupplementalDataMeasureValueType.MEASURE)
+                        if ((sdm.valueType != (int)SupplementalDataMeasureValueType.Number)
                              &&
-                            (sdm.valueType != (int)SupplementalDataMeasureValueType.COUNT))
+                            (sdm.valueType != (int)SupplementalDataMeasureValueType.Integer))
                         {
                             dgvMembers.Rows[i].Cells[COLOPCOLUMNINDEX].ReadOnly = true;
                         }
@@ -332,16 +332,16 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             // A null value in a check box cell counts as unchecked; saveMemberProperties turns it
             // into false.
             dgvMembers.Rows[rowIdx].Cells[PROMPTCOLUMNINDEX].Value = null; //set it unchecked
-            dgvMembers.Rows[rowIdx].Cells[EDITRULECOLUMNINDEX].Value = SupplementalTableWizard.ResMgr.GetString("EditRule_" + Enum.GetName(typeof(SupplementalDataMeasureEditRule), SupplementalDataMeasureEditRule.READ_WRITE));
-            if ((valueType == (int)SupplementalDataMeasureValueType.MEASURE)
+            dgvMembers.Rows[rowIdx].Cells[EDITRULECOLUMNINDEX].Value = SupplementalTableWizard.ResMgr.GetString("EditRule_" + Enum.GetName(typeof(SupplementalDataMeasureEditRule), SupplementalDataMeasureEditRule.Always));
+            if ((valueType == (int)SupplementalDataMeasureValueType.Number)
                      ||
-                (valueType == (int)SupplementalDataMeasureValueType.COUNT))
+                (valueType == (int)SupplementalDataMeasureValueType.Integer))
             {
-                dgvMembers.Rows[rowIdx].Cells[COLOPCOLUMNINDEX].Value = SupplementalTableWizard.ResMgr.GetString("ColumnOperation_" + Enum.GetName(typeof(SupplementalDataMeasureColumnOperation), SupplementalDataMeasureColumnOperation.SUM));
+                dgvMembers.Rows[rowIdx].Cells[COLOPCOLUMNINDEX].Value = SupplementalTableWizard.ResMgr.GetString("ColumnOperation_" + Enum.GetName(typeof(SupplementalDataMeasureColumnOperation), SupplementalDataMeasureColumnOperation.Total));
             }
             else
             {
-                dgvMembers.Rows[rowIdx].Cells[COLOPCOLUMNINDEX].Value = SupplementalTableWizard.ResMgr.GetString("ColumnOperation_" + Enum.GetName(typeof(SupplementalDataMeasureColumnOperation), SupplementalDataMeasureColumnOperation.LAST_TEXT));
+                dgvMembers.Rows[rowIdx].Cells[COLOPCOLUMNINDEX].Value = SupplementalTableWizard.ResMgr.GetString("ColumnOperation_" + Enum.GetName(typeof(SupplementalDataMeasureColumnOperation), SupplementalDataMeasureColumnOperation.None));
                 dgvMembers.Rows[rowIdx].Cells[COLOPCOLUMNINDEX].ReadOnly = true;
             }
 
@@ -427,7 +427,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             if (nextStepIsAccount)
             {
                 this.Wizard.AddStep(Constants.SuppTableAccStep, new SupplementalTableAccountsStep(this._sourceTable, this._detailSourceHierarchy, this._measureSourceHierarchy,
-                                           this._sourceMeasureMembers, true, nextStepIsAccounts, this._dictFMMemInfo, SupplementalDetailsScope.MEMBERS));
+                                           this._sourceMeasureMembers, true, nextStepIsAccounts, this._dictFMMemInfo, SupplementalDetailsScope.Formset));
             }
             else
             {

@@ -160,7 +160,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 {
                     // Any other provider, or FM without a schedule, always gets the ALL scope,
                     // overwriting any scope set earlier.
-                    detailsScope = (SupplementalDetailsScope)SupplementalDetailsScope.SUPP_DETAILS_SCOPE_ALL;
+                    detailsScope = (SupplementalDetailsScope)SupplementalDetailsScope.Global;
                 }
             }
         }
@@ -343,7 +343,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             // SupplementalTableWizard
             // 
             this.AcceptButton = this.next;
-            this.AllowClose = QUASATORWizards.AllowClose.Yes;
+            this.AllowClose = QUASATORWizards.AllowClose.AskIfNotFinish;
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.cancel;
@@ -446,13 +446,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         }
 
         /// <summary>
-        /// AllowClose is set to Always first so the close below cannot be refused by the wizard's
+        /// AllowClose is set to AlwaysAllow first so the close below cannot be refused by the wizard's
         /// own close handling.
         /// </summary>
         public void OnFinish()
         {
 
-            AllowClose = QUASATORWizards.AllowClose.Always;
+            AllowClose = QUASATORWizards.AllowClose.AlwaysAllow;
 
             // Show that we finished
             DialogResult = DialogResult.OK;

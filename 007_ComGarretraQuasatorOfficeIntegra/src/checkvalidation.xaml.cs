@@ -1,6 +1,7 @@
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using Com.Garretra.Quasator.OfficeIntegration.View;
+using Crossing = Com.Garretra.Quasator.OfficeIntegration.Model.Crossing;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,6 +13,7 @@ using System.Resources;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
+using GARRETRA.Shared.AddIn;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -296,7 +298,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 System.Windows.Forms.PictureBox pb = (System.Windows.Forms.PictureBox)((ControlTemplate)FindResource("DataGridLoading")).
                     FindName("pictureBoxLoading", dataGridContent);
-                pb.Image = GARRETRA.FM.Images.Images.GetBitmap(GARRETRA.FM.Images.Images.IMAGEID.FM_16X16_ANIMATED_SPINNER_2);
+                pb.Image = GARRETRA.FM.Images.Images.GetBitmap(GARRETRA.FM.Images.Images.IMAGEID.LoadingSpinner);
             }
         }
 
@@ -352,7 +354,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             catch (Exception ex)
             {
                 // Service failures are only logged; the null response leads to an empty grid.
-                Global.DebugMessage(string.Format("Data validation failed: {0}", ex.StackTrace), Global.DebugMessageLevel.ERROR);
+                Global.DebugMessage(string.Format("Data validation failed: {0}", ex.StackTrace), Global.DebugMessageLevel.Error);
             }
             return response;
         }
@@ -373,7 +375,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         /// </summary>
         private void navigateToNextCrossing()
         {
-            NavigateToCrossingResult result = NavigateToCrossingResult.OK;
+            NavigateToCrossingResult result = NavigateToCrossingResult.SuccessChangedDisplayState;
             while (nextCrossings.Count > 0)
             {
                 if (currentCrossing != null)
@@ -383,8 +385,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     previousCrossings.Insert(0, currentCrossing);
                 }
                 currentCrossing = nextCrossings[0];
-                result = currentCrossing.table.navigateToCrossing(currentCrossing.crossing, Constants.CrossingQueryMode.Normal, false);
-                if (result == NavigateToCrossingResult.OK)
+                result = currentCrossing.table.navigateToCrossing(currentCrossing.crossing, Constants.CrossingQueryMode.Queried, false);
+                if (result == NavigateToCrossingResult.SuccessChangedDisplayState)
                 {
                     // Navigating can change which table is active and which cells are visible, so
                     // the remaining crossings are re-sorted and the first after sorting is
@@ -392,16 +394,16 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     // selected.
                     nextCrossings = sort(nextCrossings);
                     currentCrossing = nextCrossings[0];
-                    currentCrossing.table.tableController.selectCrossing(currentCrossing.crossing, Constants.CrossingQueryMode.Normal, false);
+                    currentCrossing.table.tableController.selectCrossing(currentCrossing.crossing, Constants.CrossingQueryMode.Queried, false);
                 }
-                else if (result == NavigateToCrossingResult.NotFound)
+                else if (result == NavigateToCrossingResult.FailureMemberNotSelectedForDisplay)
                 {
                     numberOfSkippedCrossings += 1;
                 }
 
                 // The selected crossing is now current, so it is removed from the pending list.
                 nextCrossings.RemoveAt(0);
-                if (result != NavigateToCrossingResult.NotFound)
+                if (result != NavigateToCrossingResult.FailureMemberNotSelectedForDisplay)
                 {
                     break;
                 }
@@ -430,7 +432,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             currentCrossing = previousCrossings[0];
             previousCrossings.RemoveAt(0);
 
-            currentCrossing.table.navigateToCrossing(currentCrossing.crossing, Constants.CrossingQueryMode.Normal, false);
+            currentCrossing.table.navigateToCrossing(currentCrossing.crossing, Constants.CrossingQueryMode.Queried, false);
             if (currentCrossing != null)
             {
                 currentCrossing.table.refresh(false, false);
@@ -610,9 +612,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 StringBuilder sortKey1 = new StringBuilder();
                 StringBuilder sortKey2 = new StringBuilder();
 
-                bool c1CrossingVisible = c1.table.isCrossingVisible(c1.crossing, Constants.CrossingQueryMode.Normal, true);
+                bool c1CrossingVisible = c1.table.isCrossingVisible(c1.crossing, Constants.CrossingQueryMode.Queried, true);
                 bool c1InActiveSheet = c1.table.tableController.isTableOnActiveWorksheet();
-                bool c2CrossingVisible = c2.table.isCrossingVisible(c2.crossing, Constants.CrossingQueryMode.Normal, true);
+                bool c2CrossingVisible = c2.table.isCrossingVisible(c2.crossing, Constants.CrossingQueryMode.Queried, true);
                 bool c2InActiveSheet = c2.table.tableController.isTableOnActiveWorksheet();
 
                 sortKey1.Append(c1CrossingVisible ? "0" : "1").Append(",");

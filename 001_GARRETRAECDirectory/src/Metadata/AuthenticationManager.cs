@@ -11,10 +11,8 @@ using log4net;
 using Microsoft.Web.Services3.Design;
 using Microsoft.Web.Services3.Security.Tokens;
 
-using Utilities;
-
 using GARRETRA.EC.Directory.WebServices;
-using GARRETRA.EC.Directory.WebServices.GARRETRATrust;
+using GARRETRA.BI.GARRETRAPlatform.CustomTokenManager.GARRETRATrust;
 
 using GARRETRA.EC.Directory.Metadata.Utilities;
 using System.Net;
@@ -88,7 +86,7 @@ namespace GARRETRA.EC.Directory.Metadata
 
                 UsernameToken username = new UsernameToken(token.User, token.Password, PasswordOption.SendPlainText);
 
-                WebServices.GARRETRATrust.GARRETRATrustService service = new WebServices.GARRETRATrust.GARRETRATrustService();
+                GARRETRATrustService service = new GARRETRATrustService();
                 service.Url = m_Provider.GetUnsecuredServiceURI("SecurityTokenService").ToString();
                 service.SetClientCredential(username);
 

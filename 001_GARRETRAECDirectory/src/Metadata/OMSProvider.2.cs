@@ -5,9 +5,7 @@ using System.Xml;
 using System.IO;
 using System.Globalization;
 using System.Runtime.InteropServices;
-using GARRETRA.EC.Directory.Base;
 using GARRETRA.EC.Directory.WebServices;
-using ECUtilities = EnterpriseContent.Utilities;
 using SASOMI;
 using log4net;
 
@@ -75,7 +73,7 @@ namespace GARRETRA.EC.Directory.Metadata
                     s_Logger.Info("WIP URI is: " + m_WIPURI);
                     // The registry is built from the string form of the URI, with null for the
                     // second argument.
-                    this.m_ServiceRegistryUnsecured = new RallaDex(new Uri(m_WIPURI), null);
+                    this.m_ServiceRegistryUnsecured = new WebServices.RallaDex(new Uri(m_WIPURI), null);
                 }
             }
             catch (Exception e)

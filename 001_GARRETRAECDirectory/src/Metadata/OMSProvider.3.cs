@@ -1,4 +1,3 @@
-using GARRETRA.EC.Directory.Utility;
 using GARRETRA.OMI.Service.Services;
 using System;
 using System.Collections.Generic;

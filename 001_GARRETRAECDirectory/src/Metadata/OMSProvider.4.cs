@@ -11,7 +11,6 @@ using System.Collections.ObjectModel;
 using log4net;
 using Microsoft.Web.Services3;
 using GARRETRA.EC.Utilities;
-using CaS = GARRETRA.EC.Utilities.CAS;
 
 namespace GARRETRA.EC.Directory.Metadata
 {

@@ -4,8 +4,6 @@ using System.IO;
 using System.Xml;
 using System.Globalization;
 
-using Metadata;
-using GARRETRA.EC.Directory.Services;
 using GARRETRA.EC.Directory.WebServices;
 
 

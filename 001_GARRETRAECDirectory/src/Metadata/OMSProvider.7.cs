@@ -10,8 +10,6 @@ using log4net;
 using Microsoft.Web.Services3.Security.Tokens;
 using Microsoft.Web.Services3.Design;
 
-using Utilities;
-
 using GARRETRA.EC.Directory;
 using GARRETRA.EC.Directory.Metadata.Utilities;
 using GARRETRA.EC.Directory.WebServices;

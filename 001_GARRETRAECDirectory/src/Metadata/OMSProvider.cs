@@ -740,8 +740,6 @@ namespace GARRETRA.EC.Directory.Metadata
             ex.Data["m_Userid"] = this.m_Userid;
         }
 
-        private static readonly ILog s_Logger = LogManager.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
-
         internal OMSProvider(
             string hostname,
             string port,

@@ -6,7 +6,6 @@ namespace GARRETRA.EC.Directory.Metadata
     using System.Collections.Specialized;
     using System.Globalization;
     using log4net;
-    using EC.Base;
     using Utilities;
 
     // <summary>

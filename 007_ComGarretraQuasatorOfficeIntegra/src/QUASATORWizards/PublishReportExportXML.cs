@@ -10,7 +10,9 @@ using System.Reflection;
 
 using Com.Garretra.Quasator.OfficeIntegration.Dialogs;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
+using Constants = Com.Garretra.Quasator.OfficeIntegration.Dialogs.Constants;
 using Extensions = Com.Garretra.Quasator.OfficeIntegration.Model.Extensions;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
 namespace QUASATORWizards
 {
@@ -149,17 +151,17 @@ namespace QUASATORWizards
                 string xmlContents = "";
                 try
                 {
-                    Global.DebugMessage("saving batch publish to external file " + _xmlFileName, Global.DebugMessageLevel.Verbose);
+                    Global.DebugMessage("saving batch publish to external file " + _xmlFileName, Global.DebugMessageLevel.Dev);
                     // The XML is built before the file is opened, so a failure there leaves any
                     // existing file untouched.
                     xmlContents = batchPublish.toXML(false);
 
-                    Global.DebugMessage("batch publish string \n" + xmlContents, Global.DebugMessageLevel.Verbose);
+                    Global.DebugMessage("batch publish string \n" + xmlContents, Global.DebugMessageLevel.Dev);
 
                     // StreamWriter overwrites an existing file at this path.
                     StreamWriter sw = new StreamWriter(_xmlFileName);
                     sw.WriteLine(xmlContents);
-                    Global.DebugMessage("saved batch publish to external file", Global.DebugMessageLevel.Verbose);
+                    Global.DebugMessage("saved batch publish to external file", Global.DebugMessageLevel.Dev);
                     sw.Close();
                 }
                 catch (System.InvalidOperationException e)

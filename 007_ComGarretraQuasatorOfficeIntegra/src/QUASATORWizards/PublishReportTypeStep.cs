@@ -464,7 +464,7 @@ namespace QUASATORWizards
             }
             catch (Exception ex)
             {
-                Com.Garretra.Quasator.OfficeIntegration.Model.AppMessageBox.Show(ex.Message, (string)null);
+                GARRETRA.FM.Common.AppMessageBox.Show(ex.Message, (string)null);
             }
             return null;
         }
@@ -521,7 +521,7 @@ namespace QUASATORWizards
                 // raises TextChanged again, so the shorter text is checked once more before the
                 // message below appears.
                 this._nameTextBox.Text = this._nameTextBox.Text.Substring(0, this._nameTextBox.Text.Length - 1);
-                Com.Garretra.Quasator.OfficeIntegration.Model.AppMessageBox.Show(this._rmT.GetString("FMSInvalidFileChar"), (string)null);
+                GARRETRA.FM.Common.AppMessageBox.Show(this._rmT.GetString("FMSInvalidFileChar"), (string)null);
                 return;
             }
             // A static name is accepted only when it is 1 to 55 characters long. Longer names fall
@@ -551,7 +551,7 @@ namespace QUASATORWizards
         {
             if (!this.validFileName(this._nameTextBox.Text))
             {
-                Com.Garretra.Quasator.OfficeIntegration.Model.AppMessageBox.Show(this._rmT.GetString("FMSInvalidFileChar"), (string)null);
+                GARRETRA.FM.Common.AppMessageBox.Show(this._rmT.GetString("FMSInvalidFileChar"), (string)null);
                 return;
             }
             char forwardSlash = '/';
@@ -615,7 +615,7 @@ namespace QUASATORWizards
             int nameStart = 0;
             if (!string.IsNullOrEmpty(this._nameTextBox.Text) && !this.validFileName(this._nameTextBox.Text))
             {
-                Com.Garretra.Quasator.OfficeIntegration.Model.AppMessageBox.Show(this._rmT.GetString("FMSInvalidFileChar"), (string)null);
+                GARRETRA.FM.Common.AppMessageBox.Show(this._rmT.GetString("FMSInvalidFileChar"), (string)null);
                 return;
             }
             // The dialog gets the name without its extension, because the extension is set

@@ -15,6 +15,9 @@ using System.Resources;
 
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Dialogs;
+using Constants = Com.Garretra.Quasator.OfficeIntegration.Dialogs.Constants;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
+using GARRETRA.Shared.AddIn;
 
 namespace WpfControlLibrary1
 {

@@ -7,6 +7,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Server.ODCS {
         private int[] dimensionIdsField;
         private int[] memberIdsField;
         private int[] readMemberIdsField;
+        private int[] writeableTimeMemberIdsField;
         
         /// <summary>
         /// IsNullable=true sends a null array as an element marked xsi:nil rather than leaving it
@@ -39,6 +40,16 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Server.ODCS {
             }
             set {
                 this.readMemberIdsField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.SoapElementAttribute(IsNullable=true)]
+        public int[] writeableTimeMemberIds {
+            get {
+                return this.writeableTimeMemberIdsField;
+            }
+            set {
+                this.writeableTimeMemberIdsField = value;
             }
         }
     }

@@ -1,4 +1,5 @@
 namespace Com.Garretra.Quasator.OfficeIntegration.Server.SOAPServiceSupplementalData {
+    using Com.Garretra.Quasator.OfficeIntegration.Model;
     
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "4.0.30319.1")]

@@ -1,0 +1,125 @@
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace QUASATORWizards
+{
+    /// <summary>
+    /// One page of a BaseWizard. The wizard shows it, raising ShowStep; Next raises ValidateStep and,
+    /// unless cancelled, moves to NextStep; Back moves to PreviousStep.
+    /// </summary>
+    public class BaseStep : UserControl
+    {
+        private BaseWizard _wizard;
+        private string _nextStep = String.Empty;
+        private string _previousStep = String.Empty;
+        private string _helpDisplayTopic = String.Empty;
+
+        // image lists the steps' designer code fills
+        protected ImageList ilDimensions = new ImageList();
+        protected ImageList ilMemberDimensions = new ImageList();
+
+        public event EventHandler ShowStep;
+        public event CancelEventHandler ValidateStep;
+
+        public BaseStep()
+        {
+        }
+
+        /// <summary>
+        /// The wizard the step was added to; null until then.
+        /// </summary>
+        [Browsable(false)]
+        public BaseWizard Wizard
+        {
+            get { return _wizard; }
+            set { _wizard = value; }
+        }
+
+        public string NextStep
+        {
+            get { return _nextStep; }
+            set { _nextStep = value; }
+        }
+
+        public string PreviousStep
+        {
+            get { return _previousStep; }
+            set { _previousStep = value; }
+        }
+
+        public string helpDisplayTopic
+        {
+            get { return _helpDisplayTopic; }
+            set { _helpDisplayTopic = value; }
+        }
+
+        /// <summary>
+        /// Raises ShowStep; called by the wizard each time the step becomes the current one.
+        /// </summary>
+        internal void raiseShowStep()
+        {
+            if (ShowStep != null)
+            {
+                ShowStep(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Raises ValidateStep; false when a handler cancelled.
+        /// </summary>
+        internal bool raiseValidateStep()
+        {
+            CancelEventArgs e = new CancelEventArgs();
+            if (ValidateStep != null)
+            {
+                ValidateStep(this, e);
+            }
+            return !e.Cancel;
+        }
+
+        internal void performNext()
+        {
+            OnNext();
+        }
+
+        internal void performBack()
+        {
+            OnBack();
+        }
+
+        internal void performFinish()
+        {
+            OnFinish();
+        }
+
+        /// <summary>
+        /// Next: the step validates itself and, unless refused, the wizard shows NextStep.
+        /// </summary>
+        protected virtual void OnNext()
+        {
+            if (_wizard != null && raiseValidateStep())
+            {
+                _wizard.showStep(_nextStep);
+            }
+        }
+
+        /// <summary>
+        /// Back: the wizard shows PreviousStep.
+        /// </summary>
+        protected virtual void OnBack()
+        {
+            if (_wizard != null)
+            {
+                _wizard.showStep(_previousStep);
+            }
+        }
+
+        /// <summary>
+        /// Finish, before the wizard closes; nothing to do here.
+        /// </summary>
+        protected virtual void OnFinish()
+        {
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using GARRETRA.FM.Common;
+using GARRETRA.FM.ExcelAddin;
+using Xunit;
+
+namespace Garretra.Tests.Common
+{
+    /// <summary>
+    /// The logon path's rules that need no server: which authentication methods are tried, and
+    /// when a batch user has no logon at all.
+    /// </summary>
+    [Collection("Addin")]
+    public class LogonTests
+    {
+        [Fact]
+        public void AuthenticationFailsWithoutProviderOrMethodsOrUsableTicket()
+        {
+            LogonInformation kept = Singleton.Instance.LogonInformation;
+            try
+            {
+                CommonServerProvider csp = new CommonServerProvider();
+                LogonUser.AuthenticationType[] reuse = { LogonUser.AuthenticationType.AuthExistingInfo };
+                Assert.False(new LogonUser(reuse).authenticate(null));
+                Assert.False(new LogonUser(new LogonUser.AuthenticationType[0]).authenticate(csp));
+
+                Singleton.Instance.LogonInformation = null;
+                Assert.False(new LogonUser(reuse).authenticate(csp));
+                Singleton.Instance.LogonInformation = new LogonInformation("http://localhost:1/r", "http://localhost:1/r", "TGT-1", true);
+                Assert.False(new LogonUser(reuse).authenticate(csp));
+
+                LogonUser.AuthenticationType[] given = { LogonUser.AuthenticationType.AuthSpecifiedParms, LogonUser.AuthenticationType.AuthEnvSpecified };
+                LogonUser specified = new LogonUser(given, null, null);
+                Assert.False(specified.authenticate(csp));
+                Assert.False(specified.localLogon());
+                Assert.False(csp.isConnected());
+            }
+            finally
+            {
+                Singleton.Instance.LogonInformation = kept;
+            }
+        }
+
+        [Fact]
+        public void BatchLogonWithoutCredentialsNeedsOnlineLogonInformation()
+        {
+            LogonInformation kept = Singleton.Instance.LogonInformation;
+            try
+            {
+                Singleton.Instance.LogonInformation = new LogonInformation("http://localhost:1/r", "http://localhost:1/r", "TGT-1", true);
+                BatchUser user = new BatchUser("Dev", "ann", null);
+                Assert.Equal(CommandIDs.LogOn, user.getCommandId());
+                Assert.Null(user.getLogonUser());
+                Singleton.Instance.LogonInformation = new LogonInformation("http://localhost:1/r", "http://localhost:1/r", "TGT-1", false);
+                Assert.NotNull(user.getLogonUser());
+                Assert.NotNull(new BatchUser(CommandIDs.Refresh).getLogonUser());
+            }
+            finally
+            {
+                Singleton.Instance.LogonInformation = kept;
+            }
+        }
+    }
+}

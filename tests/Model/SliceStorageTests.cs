@@ -1,0 +1,40 @@
+using Com.Garretra.Quasator.OfficeIntegration.Model;
+using Xunit;
+
+namespace Garretra.Tests.Model
+{
+    /// <summary>
+    /// Query results are held in slices; a jagged slice keeps a uniform row as one value.
+    /// </summary>
+    public class SliceStorageTests
+    {
+        [Fact]
+        public void JaggedRowStaysCorrectWhenOneCellOfAUniformRowChanges()
+        {
+            SliceArrayJagged<double> slice = new SliceArrayJagged<double>(2, 3);
+            slice.setRow(0, new double[] { 5, 5, 5 });
+
+            slice[0, 1] = 7;
+
+            Assert.Equal(new double[] { 5, 7, 5 }, slice.getRow(0));
+            Assert.Equal(new double[] { 0, 0, 0 }, slice.getRow(1));
+            Assert.False(slice.isEmpty());
+        }
+
+        [Fact]
+        public void ColumnsAreInsertedAndDeletedInEveryRow()
+        {
+            SliceArray2D<double> slice = new SliceArray2D<double>(2, 2);
+            slice.setRow(0, new double[] { 1, 2 });
+            slice.setRow(1, new double[] { 3, 4 });
+
+            slice.insertColumn(1, new double[] { 9, 8 });
+            Assert.Equal(3, slice.columns);
+            Assert.Equal(new double[] { 1, 9, 2 }, slice.getRow(0));
+            Assert.Equal(new double[] { 3, 8, 4 }, slice.getRow(1));
+
+            slice.deleteColumn(0);
+            Assert.Equal(new double[] { 9, 2 }, slice.getRow(0));
+        }
+    }
+}
