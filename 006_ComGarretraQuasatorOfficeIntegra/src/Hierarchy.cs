@@ -2105,7 +2105,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 getVCubeDetailsRequest gvcubedr = new getVCubeDetailsRequest();
                 gvcubedr.requestList = new VCubeDetailRequest[] { cubeDetailRequest };
                 gvcubedr.localeIdList = serverProvider.getLocaleids();
-                VCubeDetail[] dhds = ci.getVCubeDetails(gvcubedr);
+                VCubeResponse[] dhds = ci.getVCubeDetails(gvcubedr);
                 // Only one request is sent, so the first cube and its first axis hold the default
                 // for this dimension type.
                 DimHierDetails[] details = dhds[0].axes;
@@ -2177,7 +2177,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                             getVCubeDetailsRequest gvcubedr = new getVCubeDetailsRequest();
                             gvcubedr.requestList = new VCubeDetailRequest[] { cubeDetailRequest };
                             gvcubedr.localeIdList = serverProvider.getLocaleids();
-                            VCubeDetail[] dhds = ci.getVCubeDetails(gvcubedr);
+                            VCubeResponse[] dhds = ci.getVCubeDetails(gvcubedr);
                             DimHierDetails[] details = dhds[0].axes;
                             if (details[0].dfltMbrId == mid)
                             {

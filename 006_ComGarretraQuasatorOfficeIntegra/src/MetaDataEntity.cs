@@ -89,7 +89,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         }
 
         // this is called by members
-        public static String getDisplayString(BaseEntityDTO beDTO, DisplayMode displayMode, String suffix)
+        public static String getDisplayString(BaseEntityDTO beDTO, DisplayMode displayMode, String suffix = null)
         {
             if (beDTO == null)
             {

@@ -100,7 +100,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs {
 		}
 
 		private void setUpAllocMemberGraphics() {
-			if (_ahm.hierarchy.dimensionTypeRole != DimensionRoleEnums.DimensionRoleTimeId) {
+			if (_ahm.hierarchy.dimensionTypeRole != Constants.DimTypeRole_Time) {
 				rbSamePeriod.Visible = false;
 				nmPeriods.Visible = false;
 				// Non-time hierarchies get no period row. The tree moves up into that row and

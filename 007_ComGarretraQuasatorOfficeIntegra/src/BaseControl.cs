@@ -31,31 +31,31 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs {
 		/// <summary>
 		/// Roles map to indexes 0 to 8 in this order, and any role not listed gets 8.
 		/// </summary>
-		protected int getDimensionIconFromTypeRole(int dimTypeRole) {
+		protected internal static int getDimensionIconFromTypeRole(int dimTypeRole) {
 			int ret = 0;
 			switch (dimTypeRole) {
-				case DimensionRoleEnums.DimensionRoleAccountId:
+				case Constants.DimTypeRole_Account:
 					ret = 0;
 					break;
-				case DimensionRoleEnums.DimensionRoleDataSourceId:
+				case Constants.DimTypeRole_Source:
 					ret = 1;
 					break;
-				case DimensionRoleEnums.DimensionRoleAnalysisId:
+				case Constants.DimTypeRole_Analysis:
 					ret = 2;
 					break;
-				case DimensionRoleEnums.DimensionRoleCurrencyId:
+				case Constants.DimTypeRole_Currency:
 					ret = 3;
 					break;
-				case DimensionRoleEnums.DimensionRoleOrgId:
+				case Constants.DimTypeRole_Organization:
 					ret = 4;
 					break;
-				case DimensionRoleEnums.DimensionRoleTimeId:
+				case Constants.DimTypeRole_Time:
 					ret = 5;
 					break;
-				case DimensionRoleEnums.DimensionRoleTraderId:
+				case Constants.DimTypeRole_Trader:
 					ret = 6;
 					break;
-				case DimensionRoleEnums.DimensionRoleFrequencyId:
+				case Constants.DimTypeRole_Frequency:
 					ret = 7;
 					break;
 				default:
@@ -72,15 +72,15 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs {
 			int ret = 0;
 
 			switch (dimTypeRole) {
-				case DimensionRoleEnums.DimensionRoleAccountId:
+				case Constants.DimTypeRole_Account:
 					ret = 9;
 					break;
 
-				case DimensionRoleEnums.DimensionRoleOrgId:
+				case Constants.DimTypeRole_Organization:
 					ret = 10;
 					break;
 
-				case DimensionRoleEnums.DimensionRoleTimeId:
+				case Constants.DimTypeRole_Time:
 					ret = 11;
 					break;
 

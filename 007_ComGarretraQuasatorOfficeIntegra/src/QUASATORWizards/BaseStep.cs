@@ -27,6 +27,14 @@ namespace QUASATORWizards
         }
 
         /// <summary>
+        /// The dimension icon of a type role in ilDimensions (as the dialogs' panels use).
+        /// </summary>
+        protected int getDimensionIconFromTypeRole(int dimTypeRole)
+        {
+            return Com.Garretra.Quasator.OfficeIntegration.Dialogs.BaseControl.getDimensionIconFromTypeRole(dimTypeRole);
+        }
+
+        /// <summary>
         /// The wizard the step was added to; null until then.
         /// </summary>
         [Browsable(false)]
