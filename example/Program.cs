@@ -2,10 +2,14 @@
 // one workbook, hands it to the add-in, starts the add-in as Excel would (Initialize, GetCustomUI,
 // OnRibbonLoad), prints the ribbon's controls with their labels and state through the add-in's own
 // callbacks, then presses the controls whose ids it is given (arguments, or typed lines) through
-// Addin.OnButtonClick.
+// Addin.OnButtonClick. "--logon <environment> <user id> <password>" answers the add-in's logon dialog
+// when it opens: it fills the dialog's fields and presses its OK button (the controls that changed are
+// printed after each press).
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using System.Xml;
 using GARRETRA.FM.Common;
 using GARRETRA.FM.ExcelAddin;
@@ -45,6 +49,54 @@ namespace Example
         }
     }
 
+    /// <summary>
+    /// Answers the add-in's logon dialog when it shows: fills its environment, user id and password and
+    /// presses OK. A dialog still open at the next look was refused: its message is printed and it is
+    /// cancelled.
+    /// </summary>
+    internal class LogonAnswers
+    {
+        private readonly string m_Environment;
+        private readonly string m_UserId;
+        private readonly string m_Password;
+        private readonly Timer m_Timer = new Timer();
+        private Form m_Answered;
+
+        public LogonAnswers(string environment, string userId, string password)
+        {
+            m_Environment = environment;
+            m_UserId = userId;
+            m_Password = password;
+            m_Timer.Interval = 300;
+            m_Timer.Tick += OnTick;
+            m_Timer.Start();
+        }
+
+        private void OnTick(object sender, EventArgs e)
+        {
+            Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is LogonDlg && f.Visible);
+            if (dialog == null)
+                return;
+            ComboBox environment = dialog.Controls.OfType<ComboBox>().First();
+            TextBox password = dialog.Controls.OfType<TextBox>().First(t => t.UseSystemPasswordChar);
+            TextBox userId = dialog.Controls.OfType<TextBox>().First(t => t != password);
+            if (dialog == m_Answered)
+            {
+                Label message = dialog.Controls.OfType<Label>().Last();
+                Console.WriteLine("  Logon dialog refused: " + message.Text);
+                dialog.CancelButton.PerformClick();
+                m_Answered = null;
+                return;
+            }
+            Console.WriteLine("  Logon dialog offers: " + string.Join(", ", environment.Items.Cast<object>()));
+            environment.Text = m_Environment;
+            userId.Text = m_UserId;
+            password.Text = m_Password;
+            m_Answered = dialog;
+            dialog.AcceptButton.PerformClick();
+        }
+    }
+
     internal static class Program
     {
         [STAThread]
@@ -68,7 +120,14 @@ namespace Example
             Console.WriteLine("Ribbon of " + excel.ActiveWorkbook.Name + ":");
             Print(addin, doc.DocumentElement, 0, controls, excel.ActiveWorkbook);
 
-            IEnumerable<string> presses = args.Length > 0 ? (IEnumerable<string>)args : ReadLines();
+            List<string> ids = new List<string>(args);
+            int logon = ids.IndexOf("--logon");
+            if (logon >= 0 && logon + 3 < ids.Count)
+            {
+                new LogonAnswers(ids[logon + 1], ids[logon + 2], ids[logon + 3]);
+                ids.RemoveRange(logon, 4);
+            }
+            IEnumerable<string> presses = ids.Count > 0 ? (IEnumerable<string>)ids : ReadLines();
             foreach (string line in presses)
             {
                 string id = line.Trim();
@@ -81,8 +140,15 @@ namespace Example
                     continue;
                 }
                 Console.WriteLine("Press " + id);
+                Dictionary<string, string> before = controls.ToDictionary(c => c.Key, c => Describe(addin, c.Value, excel.ActiveWorkbook));
                 addin.OnButtonClick(Control(e, excel.ActiveWorkbook));
                 Console.WriteLine("  " + Describe(addin, e, excel.ActiveWorkbook));
+                foreach (KeyValuePair<string, XmlElement> c in controls)
+                {
+                    string now = Describe(addin, c.Value, excel.ActiveWorkbook);
+                    if (c.Key != id && now != before[c.Key])
+                        Console.WriteLine("  now " + now);
+                }
             }
             addin.Terminate();
             return 0;

@@ -1,4 +1,3 @@
-using Com.Garretra.Utility;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using System.Diagnostics.Contracts;
 using System.Resources;

@@ -126,7 +126,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 }
 
                 /// If it is in the measure dimension, look up property type information, AND local member property information
-                if (h.dimensionTypeRole == DimensionType.MEASUREROLE)
+                if (h.dimensionTypeRole == Constants.DimTypeRole_Account)
                 {
                     // Go to ODCS side and determine what relevant property types are available in this dimensional type
                     String[] propertyCodes = { Constants.AccountType_Property_Code, Constants.AccountBehavior_Property_Code };
@@ -297,76 +297,76 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             try
             {
                 /// if verbosity is off, the detail messages are produced at the debug level.
-                Global.DebugMessageLevel dielevel = Global.DebugMessageLevel.debug;
+                Global.DebugMessageLevel dielevel = Global.DebugMessageLevel.Dev;
                 // Matches are logged at debug, or at info when verbosity is on; mismatches are
                 // logged at error whatever the verbosity.
                 if (verbosity)
                 {
                     /// set the required detail defaults down a notch if verbosity is on.
-                    dielevel = Global.DebugMessageLevel.info;
+                    dielevel = Global.DebugMessageLevel.Info;
                 }
 
-                Global.DebugMessage("Found a dimTypeId match for cube: " + cubeid, Global.DebugMessageLevel.info);
-                Global.DebugMessage("\t\t\t\tdimTypeIds match: " + server.dimTypeId + " " + server.dimTypeName + " (" + server.dimId + " " + server.dimTypeName + ")", Global.DebugMessageLevel.info);
+                Global.DebugMessage("Found a dimTypeId match for cube: " + cubeid, Global.DebugMessageLevel.Info);
+                Global.DebugMessage("\t\t\t\tdimTypeIds match: " + server.dimTypeId + " " + server.dimTypeName + " (" + server.dimId + " " + server.dimTypeName + ")", Global.DebugMessageLevel.Info);
 
                 // Each scalar field is compared the same way; a null string field on the local
                 // record throws from Equals and stops the rest of the comparison.
                 if (local.asof == server.asof) { Global.DebugMessage("\t\t\t\tasof match: " + server.asof, dielevel); }
-                else { Global.DebugMessage("\tMISMATCH\t\t\tasof server, local: " + server.asof + " " + local.asof, Global.DebugMessageLevel.error); }
+                else { Global.DebugMessage("\tMISMATCH\t\t\tasof server, local: " + server.asof + " " + local.asof, Global.DebugMessageLevel.Error); }
 
                 if (local.dimCode.Equals(server.dimCode)) { Global.DebugMessage("\t\t\t\tdimCode match: " + server.dimCode, dielevel); }
-                else { Global.DebugMessage("\tMISMATCH\t\t\tdimCode server, local: " + server.dimCode + " " + local.dimCode, Global.DebugMessageLevel.error); }
+                else { Global.DebugMessage("\tMISMATCH\t\t\tdimCode server, local: " + server.dimCode + " " + local.dimCode, Global.DebugMessageLevel.Error); }
 
                 if (local.dimDesc.Equals(server.dimDesc)) { Global.DebugMessage("\t\t\t\tdimDesc match: " + server.dimDesc, dielevel); }
-                else { Global.DebugMessage("\tMISMATCH\t\t\tdimDesc server, local: " + server.dimDesc + " " + local.dimDesc, Global.DebugMessageLevel.error); }
+                else { Global.DebugMessage("\tMISMATCH\t\t\tdimDesc server, local: " + server.dimDesc + " " + local.dimDesc, Global.DebugMessageLevel.Error); }
 
                 if (local.dimId == server.dimId) { Global.DebugMessage("\t\t\t\tdimId match: " + server.dimId, dielevel); }
-                else { Global.DebugMessage("\tMISMATCH\t\t\tdimId server, local: " + server.dimId + " " + local.dimId, Global.DebugMessageLevel.error); }
+                else { Global.DebugMessage("\tMISMATCH\t\t\tdimId server, local: " + server.dimId + " " + local.dimId, Global.DebugMessageLevel.Error); }
 
                 if (local.dimName.Equals(server.dimName)) { Global.DebugMessage("\t\t\t\tdimName match: " + server.dimName, dielevel); }
-                else { Global.DebugMessage("\tMISMATCH\t\t\tdimName server, local: " + server.dimName + " " + local.dimName, Global.DebugMessageLevel.error); }
+                else { Global.DebugMessage("\tMISMATCH\t\t\tdimName server, local: " + server.dimName + " " + local.dimName, Global.DebugMessageLevel.Error); }
 
                 if (local.dimTypeCode.Equals(server.dimTypeCode)) { Global.DebugMessage("\t\t\t\tdimTypeCode match: " + server.dimTypeCode, dielevel); }
-                else { Global.DebugMessage("\tMISMATCH\t\t\tdimTypeCode server, local: " + server.dimTypeCode + " " + local.dimTypeCode, Global.DebugMessageLevel.error); }
+                else { Global.DebugMessage("\tMISMATCH\t\t\tdimTypeCode server, local: " + server.dimTypeCode + " " + local.dimTypeCode, Global.DebugMessageLevel.Error); }
 
                 if (local.dimTypeDesc.Equals(server.dimTypeDesc)) { Global.DebugMessage("\t\t\t\tdimTypeDesc match: " + server.dimTypeDesc, dielevel); }
-                else { Global.DebugMessage("\tMISMATCH\t\t\tdimTypeDesc server, local: " + server.dimTypeDesc + " " + local.dimTypeDesc, Global.DebugMessageLevel.error); }
+                else { Global.DebugMessage("\tMISMATCH\t\t\tdimTypeDesc server, local: " + server.dimTypeDesc + " " + local.dimTypeDesc, Global.DebugMessageLevel.Error); }
 
                 if (local.dimTypeName.Equals(server.dimTypeName)) { Global.DebugMessage("\t\t\t\tdimTypeName match: " + server.dimTypeName, dielevel); }
-                else { Global.DebugMessage("\tMISMATCH\t\t\tdimTypeName server, local: " + server.dimTypeName + " " + local.dimTypeName, Global.DebugMessageLevel.error); }
+                else { Global.DebugMessage("\tMISMATCH\t\t\tdimTypeName server, local: " + server.dimTypeName + " " + local.dimTypeName, Global.DebugMessageLevel.Error); }
 
                 // A dimension type role mismatch is logged at info, unlike the other fields, which
                 // log at error.
                 if (local.dimTypeRole == server.dimTypeRole) { Global.DebugMessage("\t\t\t\tdimTypeRole match: " + server.dimTypeRole, dielevel); }
-                else { Global.DebugMessage("\tMISMATCH\t\t\tdimTypeRole server, local: " + server.dimTypeRole + " " + local.dimTypeRole, Global.DebugMessageLevel.info); }
+                else { Global.DebugMessage("\tMISMATCH\t\t\tdimTypeRole server, local: " + server.dimTypeRole + " " + local.dimTypeRole, Global.DebugMessageLevel.Info); }
 
                 if (local.hierCode.Equals(server.hierCode)) { Global.DebugMessage("\t\t\t\thierCode match: " + server.hierCode, dielevel); }
-                else { Global.DebugMessage("\tMISMATCH\t\t\thierCode server, local: " + server.hierCode + " " + local.hierCode, Global.DebugMessageLevel.error); }
+                else { Global.DebugMessage("\tMISMATCH\t\t\thierCode server, local: " + server.hierCode + " " + local.hierCode, Global.DebugMessageLevel.Error); }
 
                 if (local.hierDesc.Equals(server.hierDesc)) { Global.DebugMessage("\t\t\t\thierDesc match: " + server.hierDesc, dielevel); }
-                else { Global.DebugMessage("\tMISMATCH\t\t\thierDesc server, local: " + server.hierDesc + " " + local.hierDesc, Global.DebugMessageLevel.error); }
+                else { Global.DebugMessage("\tMISMATCH\t\t\thierDesc server, local: " + server.hierDesc + " " + local.hierDesc, Global.DebugMessageLevel.Error); }
 
                 if (local.hierId.Equals(server.hierId)) { Global.DebugMessage("\t\t\t\thierId match: " + server.hierId, dielevel); }
-                else { Global.DebugMessage("\tMISMATCH\t\t\thierId server, local: " + server.hierId + " " + local.hierId, Global.DebugMessageLevel.error); }
+                else { Global.DebugMessage("\tMISMATCH\t\t\thierId server, local: " + server.hierId + " " + local.hierId, Global.DebugMessageLevel.Error); }
 
                 if (local.hierName.Equals(server.hierName)) { Global.DebugMessage("\t\t\t\thierName match: " + server.hierName, dielevel); }
-                else { Global.DebugMessage("\tMISMATCH\t\t\thierName server, local: " + server.hierName + " " + local.hierName, Global.DebugMessageLevel.error); }
+                else { Global.DebugMessage("\tMISMATCH\t\t\thierName server, local: " + server.hierName + " " + local.hierName, Global.DebugMessageLevel.Error); }
 
                 if (local.dfltMbrCode.Equals(server.dfltMbrCode)) { Global.DebugMessage("\t\t\t\tdfltMbrCode match: " + server.dfltMbrCode, dielevel); }
-                else { Global.DebugMessage("\tMISMATCH\t\t\tdfltMbrCode server, local: " + server.dfltMbrCode + " " + local.dfltMbrCode, Global.DebugMessageLevel.error); }
+                else { Global.DebugMessage("\tMISMATCH\t\t\tdfltMbrCode server, local: " + server.dfltMbrCode + " " + local.dfltMbrCode, Global.DebugMessageLevel.Error); }
 
                 if (local.dfltMbrDesc.Equals(server.dfltMbrDesc)) { Global.DebugMessage("\t\t\t\tdfltMbrDesc match: " + server.dfltMbrDesc, dielevel); }
-                else { Global.DebugMessage("\tMISMATCH\t\t\tdfltMbrDesc server, local: " + server.dfltMbrDesc + " " + local.dfltMbrDesc, Global.DebugMessageLevel.error); }
+                else { Global.DebugMessage("\tMISMATCH\t\t\tdfltMbrDesc server, local: " + server.dfltMbrDesc + " " + local.dfltMbrDesc, Global.DebugMessageLevel.Error); }
 
                 if (local.dfltMbrId.Equals(server.dfltMbrId)) { Global.DebugMessage("\t\t\t\tdfltMbrId match: " + server.dfltMbrId, dielevel); }
-                else { Global.DebugMessage("\tMISMATCH\t\t\tdfltMbrId server, local: " + server.dfltMbrId + " " + local.dfltMbrId, Global.DebugMessageLevel.error); }
+                else { Global.DebugMessage("\tMISMATCH\t\t\tdfltMbrId server, local: " + server.dfltMbrId + " " + local.dfltMbrId, Global.DebugMessageLevel.Error); }
 
                 if (local.dfltMbrName.Equals(server.dfltMbrName)) { Global.DebugMessage("\t\t\t\tdfltMbrName match: " + server.dfltMbrName, dielevel); }
-                else { Global.DebugMessage("\tMISMATCH\t\t\tdfltMbrName server, local: " + server.dfltMbrName + " " + local.dfltMbrName, Global.DebugMessageLevel.error); }
+                else { Global.DebugMessage("\tMISMATCH\t\t\tdfltMbrName server, local: " + server.dfltMbrName + " " + local.dfltMbrName, Global.DebugMessageLevel.Error); }
 
                 // Only time dimensions, by the local role, compare leaf members, and this makes an
                 // extra service call.
-                if (local.dimTypeRole == DimensionType.TIMEROLE)
+                if (local.dimTypeRole == Constants.DimTypeRole_Time)
                 {
                     getTimeLeafMembersRequest tlfr = new getTimeLeafMembersRequest();
                     // The request is sent with no fields set.
@@ -381,7 +381,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     {
                         if (!alstlms.Contains(x))
                         {
-                            Global.DebugMessage("\tMISMATCH\t\t\ttime leaf member in server not local: " + x, Global.DebugMessageLevel.error);
+                            Global.DebugMessage("\tMISMATCH\t\t\ttime leaf member in server not local: " + x, Global.DebugMessageLevel.Error);
                         }
                     }
 
@@ -391,7 +391,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     {
                         if (!alstlms2.Contains(x))
                         {
-                            Global.DebugMessage("\tMISMATCH\t\t\ttime leaf member local in not server: " + x, Global.DebugMessageLevel.error);
+                            Global.DebugMessage("\tMISMATCH\t\t\ttime leaf member local in not server: " + x, Global.DebugMessageLevel.Error);
                         }
                     }
                 }
@@ -423,19 +423,19 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                             // Assumes mbrCodes, mbrDescs, mbrNames, childOrdinals and parentMbrIds
                             // are parallel to mbrIds on each record.
                             if (local.mbrCodes[d].Equals(server.mbrCodes[c])) { Global.DebugMessage("\t\t\t\tmbrCode match: " + server.mbrCodes[c], dielevel); }
-                            else { Global.DebugMessage("\tMISMATCH\t\t\tmbrCode server, local: " + server.mbrCodes[c] + " " + local.mbrCodes[d], Global.DebugMessageLevel.error); }
+                            else { Global.DebugMessage("\tMISMATCH\t\t\tmbrCode server, local: " + server.mbrCodes[c] + " " + local.mbrCodes[d], Global.DebugMessageLevel.Error); }
 
                             if (local.mbrDescs[d].Equals(server.mbrDescs[c])) { Global.DebugMessage("\t\t\t\tmbrDescs match: " + server.mbrDescs[c], dielevel); }
-                            else { Global.DebugMessage("\tMISMATCH\t\t\tmbrDescs server, local: " + server.mbrDescs[c] + " " + local.mbrDescs[d], Global.DebugMessageLevel.error); }
+                            else { Global.DebugMessage("\tMISMATCH\t\t\tmbrDescs server, local: " + server.mbrDescs[c] + " " + local.mbrDescs[d], Global.DebugMessageLevel.Error); }
 
                             if (local.mbrNames[d].Equals(server.mbrNames[c])) { Global.DebugMessage("\t\t\t\tmbrNames match: " + server.mbrNames[c], dielevel); }
-                            else { Global.DebugMessage("\tMISMATCH\t\t\tmbrNames server, local: " + server.mbrNames[c] + " " + local.mbrNames[d], Global.DebugMessageLevel.error); }
+                            else { Global.DebugMessage("\tMISMATCH\t\t\tmbrNames server, local: " + server.mbrNames[c] + " " + local.mbrNames[d], Global.DebugMessageLevel.Error); }
 
                             if (local.childOrdinals[d] == server.childOrdinals[c]) { Global.DebugMessage("\t\t\t\tchildOrdinals match: " + server.childOrdinals[c], dielevel); }
-                            else { Global.DebugMessage("\tMISMATCH\t\t\tchildOrdinals server, local: " + server.childOrdinals[c] + " " + local.childOrdinals[d], Global.DebugMessageLevel.error); }
+                            else { Global.DebugMessage("\tMISMATCH\t\t\tchildOrdinals server, local: " + server.childOrdinals[c] + " " + local.childOrdinals[d], Global.DebugMessageLevel.Error); }
 
                             if (local.parentMbrIds[d] == server.parentMbrIds[c]) { Global.DebugMessage("\t\t\t\tparentMbrIds match: " + server.parentMbrIds[c], dielevel); }
-                            else { Global.DebugMessage("\tMISMATCH\t\t\tparentMbrIds server, local: " + server.parentMbrIds[c] + " " + local.parentMbrIds[d], Global.DebugMessageLevel.error); }
+                            else { Global.DebugMessage("\tMISMATCH\t\t\tparentMbrIds server, local: " + server.parentMbrIds[c] + " " + local.parentMbrIds[d], Global.DebugMessageLevel.Error); }
 
                             /// Members can be represented as user readable in both server or local or not - so long as they do not disagree.
                             if ((c < server.userReadableMbrIds.Length) && (d < local.userReadableMbrIds.Length)) /// does not hold true at top of loop, because we don't know where the match will be
@@ -452,11 +452,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                                     }
                                     else if (!sari) // error condition showing local thinks this member is supposed to be uread, but server does not
                                     {
-                                        Global.DebugMessage("\tMISMATCH\t\t\tUser readable member entry not found - server: " + sari, Global.DebugMessageLevel.error);
+                                        Global.DebugMessage("\tMISMATCH\t\t\tUser readable member entry not found - server: " + sari, Global.DebugMessageLevel.Error);
                                     }
                                     else // error condition showing local thinks this member is NOT supposed to be uread, but server does
                                     {
-                                        Global.DebugMessage("\tMISMATCH\t\t\tUser readable member entry not found - local: " + sali, Global.DebugMessageLevel.error);
+                                        Global.DebugMessage("\tMISMATCH\t\t\tUser readable member entry not found - local: " + sali, Global.DebugMessageLevel.Error);
                                     }
                                 }
                             }
@@ -476,7 +476,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                                 }
                                 else
                                 {
-                                    Global.DebugMessage("\tMISMATCH\t\t\tStatistical Account entry deviation- server, local: " + ssari + " " + slali, Global.DebugMessageLevel.error);
+                                    Global.DebugMessage("\tMISMATCH\t\t\tStatistical Account entry deviation- server, local: " + ssari + " " + slali, Global.DebugMessageLevel.Error);
                                 }
                             }
 
@@ -493,7 +493,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                                 }
                                 else
                                 {
-                                    Global.DebugMessage("\tMISMATCH\t\t\tDebit entry deviation- server, local: " + sab1i + " " + sbb1i, Global.DebugMessageLevel.error);
+                                    Global.DebugMessage("\tMISMATCH\t\t\tDebit entry deviation- server, local: " + sab1i + " " + sbb1i, Global.DebugMessageLevel.Error);
                                 }
                             }
                         }
@@ -531,7 +531,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             {
                 // Logged with a trace at error level; the comparison for this record ends without
                 // a result.
-                Global.TraceException(ee, "Exception when comparing records.", Global.DebugMessageLevel.error);
+                Global.TraceException(ee, "Exception when comparing records.", Global.DebugMessageLevel.Error);
             }
         }
 

@@ -3,18 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Net.NetworkInformation;
 using System.Linq;
-
-using Com.Garretra.srm.middle.mdstore;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
-using Com.Garretra.Quasator.OfficeIntegration.Model.ParameterPrompting;
-using Com.Garretra.Quasator.OfficeIntegration.Model.Exceptions;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
-using ExcelOIUtility = Com.Garretra.Quasator.OfficeIntegration.Controller.ExcelUtility;
-using DTOConstants = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.Constants;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using garretraParameterPrompting = GARRETRA.ParameterPrompting;
 using GARRETRA.ParameterPrompting.Model;
-using Com.Garretra.Quasator.OfficeIntegration.Model.Logging;
 using DimHierDetails = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.DimHierDetails;
 using SingleDimAxis = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.SingleDimAxis;
 using VCubeDetailRequest = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.VCubeDetailRequest;
@@ -106,7 +99,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 				// TC will be different, users need to keep using old dates, so that's not a bug
 				if (defWriteMemIdAL.Contains(defWriteMemIds[ctr]) == false)
 				{
-					Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("\tMISMATCH\t\t\tDefault write member id found in server but not local, dimId= " + i + ", member id= " + defWriteMemIds[ctr], Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessageLevel.WARNING);
+					Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("\tMISMATCH\t\t\tDefault write member id found in server but not local, dimId= " + i + ", member id= " + defWriteMemIds[ctr], Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessageLevel.Warn);
 				}
 				ctr++;  
 			}
@@ -116,7 +109,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			{
 				foreach (string warningMessage in warningMessageAL)
 				{
-					Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage(warningMessage, Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessageLevel.EXCEPTION);
+					Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage(warningMessage, Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessageLevel.Error);
 				}
 			}
 		}

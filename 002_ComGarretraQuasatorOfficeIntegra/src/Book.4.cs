@@ -409,7 +409,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // Order matters: tables build their single-dimension axes first, metadata is gathered
             // from them, then templates, result IDOs, data and cell metadata are saved, and the
             // data store is flushed last.
-            Global.DebugMessage("Saving local state in book when going offline...", Global.DebugMessageLevel.Trace);
+            Global.DebugMessage("Saving local state in book when going offline...", Global.DebugMessageLevel.Dev);
 			bool result = true; //initialize result to be true, and make any change 
 			errorText = "";
             ArrayList allTimers = new ArrayList();
@@ -617,7 +617,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             //display PerfTimer objects to the tool's trace window.
 			foreach (Object o in allTimers)
 			{
-				((PerfTimer)o).display(Global.DebugMessageLevel.Trace, 100);
+				((PerfTimer)o).display(Global.DebugMessageLevel.Dev, 100);
             }
 			return result;
 		}

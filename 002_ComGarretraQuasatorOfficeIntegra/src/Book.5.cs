@@ -1,4 +1,5 @@
 using Com.Garretra.Quasator.OfficeIntegration.Model;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using System;
 using System.Collections;
@@ -479,8 +480,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         workListExternal += vIter.clientName;
                         workListExternal += endPart;
                     }
-                    Global.DebugMessage(workListInternal, Global.DebugMessageLevel.LOGGING);
-                    Global.DebugMessage(workListExternal, Global.DebugMessageLevel.LOGGING);
+                    Global.DebugMessage(workListInternal, Global.DebugMessageLevel.Info);
+                    Global.DebugMessage(workListExternal, Global.DebugMessageLevel.Info);
                 }
                 catch
                 {
@@ -500,7 +501,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 // Make sure that we got a query for this table.
                 if (!t.doesViewNeedQuery())
                 {
-                    Global.DebugMessage("No query option found for " + t.name + ".", Global.DebugMessageLevel.LOGGING);
+                    Global.DebugMessage("No query option found for " + t.name + ".", Global.DebugMessageLevel.Info);
                     continue;
                 }
 
@@ -571,8 +572,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             ptRefreshTotal.end();
 
-            ptRefreshTotal.display(Global.DebugMessageLevel.LOGGING, 100);
-            ptFormulaCells.display(Global.DebugMessageLevel.LOGGING, 100);
+            ptRefreshTotal.display(Global.DebugMessageLevel.Info, 100);
+            ptFormulaCells.display(Global.DebugMessageLevel.Info, 100);
 
             #endregion Perf Refreshing
         }
@@ -872,7 +873,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             if (tokenSetList.Count > 0)
             {
-                Global.DebugMessage("Attempting token operation: " + dpAction.ToString() + ", Token: " + entityToken, Global.DebugMessageLevel.LOGGING);
+                Global.DebugMessage("Attempting token operation: " + dpAction.ToString() + ", Token: " + entityToken, Global.DebugMessageLevel.Info);
                 int retCode = -1;
                 try
                 {
@@ -893,7 +894,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     // time.
                     if (retCode >= 0)
                     {
-                        Global.DebugMessage("Token operation was successful according to the midtier. " + dpAction.ToString() + ", Token: " + entityToken, Global.DebugMessageLevel.LOGGING);
+                        Global.DebugMessage("Token operation was successful according to the midtier. " + dpAction.ToString() + ", Token: " + entityToken, Global.DebugMessageLevel.Info);
                         foreach (Table t in dictTable2DPInfo.Keys)
                         {
                             t.dataProtectionInfo = dictTable2DPInfo[t];
@@ -901,7 +902,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     }
                     else
                     {
-                        Global.DebugMessage("Failed to set or update tokens for data protection query objects. " + retCode, Global.DebugMessageLevel.ERROR);
+                        Global.DebugMessage("Failed to set or update tokens for data protection query objects. " + retCode, Global.DebugMessageLevel.Error);
                         return false;
                     }
                 }
@@ -913,7 +914,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
             else
             {
-                Global.DebugMessage("Token operation was NOT performed as a delta was not detected. " + dpAction.ToString() + ", Token: " + entityToken, Global.DebugMessageLevel.LOGGING);
+                Global.DebugMessage("Token operation was NOT performed as a delta was not detected. " + dpAction.ToString() + ", Token: " + entityToken, Global.DebugMessageLevel.Info);
             }
 
             return true;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using System.Linq;
-using Com.Garretra.Utility;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using System.Resources;
@@ -139,7 +138,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     if (m is AccountMember)
                     {
                         AccountMember am = (AccountMember)m;
-                        if (am.balanceType.Equals(Query.balanceType.DEBIT))
+                        if (am.balanceType.Equals(Query.balanceType.Debit))
                         {
                             debitMemIds.Add(m.Id);
                         }

@@ -220,7 +220,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                             if (t.consumerWBViewDataDict == null || !t.consumerWBViewDataDict.Any())
                             {
                                 ptCrossingQueryExpensive.start();
-                                QueryCoordinate[] qcs = t.getQueryCoordinates(wbd.writeCrossing);
+                                QueryCoordinate[] qcs = t.getQueryCoordinateFromCrossing(wbd.writeCrossing);
                                 if (!qcs.isNullOrEmpty())
                                     qc = qcs[0];
                                 ptCrossingQueryExpensive.end();
@@ -228,7 +228,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                             else if (!t.consumerWBViewDataDict.ContainsKey(wbd)) 
                             {
                                 ptCrossingQueryExpensive.start();
-                                QueryCoordinate[] qcs = t.getQueryCoordinates(wbd.writeCrossing);
+                                QueryCoordinate[] qcs = t.getQueryCoordinateFromCrossing(wbd.writeCrossing);
                                 if (!qcs.isNullOrEmpty())
                                     qc = qcs[0];
                                 ptCrossingQueryExpensive.end();
@@ -323,7 +323,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             {
                 // Each timer is shown at LOW debug level. The 100 is passed through as a threshold
                 // argument of display.
-                perfTimer.display(Global.DebugMessageLevel.LOW, 100L);
+                perfTimer.display(Global.DebugMessageLevel.Dev, 100L);
             }
         }
         /****
@@ -457,7 +457,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             foreach (PerfTimerName key in timerDict.Keys)
             {
                 int type = (int)key;
-                timerDict[(PerfTimerName)type].display(Global.DebugMessageLevel.LOW, 100L);
+                timerDict[(PerfTimerName)type].display(Global.DebugMessageLevel.Dev, 100L);
             }
         }
 
@@ -709,9 +709,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
 
             foreach (PerfTimer t in ptUpdateResultsRecord)
-                t.display(Global.DebugMessageLevel.LOW, 100L);
+                t.display(Global.DebugMessageLevel.Dev, 100L);
             totalt.end();
-            totalt.display(Global.DebugMessageLevel.LOW, 100L);
+            totalt.display(Global.DebugMessageLevel.Dev, 100L);
         }
         public OfflineData getOfflineData()
         {
@@ -738,7 +738,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         }
         private void scrapeZeroes(QueryResult ors, SingleDimAxis[] SDAs, PerfTimer diskSave)
         {
-            Global.DebugMessage("Started to scrape zeroes...", Global.DebugMessageLevel.LOW);
+            Global.DebugMessage("Started to scrape zeroes...", Global.DebugMessageLevel.Dev);
             int count = 0;
 
             try
@@ -819,7 +819,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     }
                     catch (Exception e)
                     {
-                        Global.DebugMessage("compression / uncompression failed on doubles with\n" + e.StackTrace, Global.DebugMessageLevel.LOW);
+                        Global.DebugMessage("compression / uncompression failed on doubles with\n" + e.StackTrace, Global.DebugMessageLevel.Dev);
                     }
                    
                     DataRow row;
@@ -832,9 +832,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
             catch (Exception e)
             {
-                Global.TraceException(e, "Failure during offline data scan.", Global.DebugMessageLevel.IGNORE_ME);
+                Global.TraceException(e, "Failure during offline data scan.", Global.DebugMessageLevel.Dev);
             }
-            Global.DebugMessage("Number of non-zero values for NEW DATA saved: " + count, Global.DebugMessageLevel.LOW);
+            Global.DebugMessage("Number of non-zero values for NEW DATA saved: " + count, Global.DebugMessageLevel.Dev);
         }
     }
 }

@@ -814,7 +814,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			{
 				Global.DebugMessage("Deleting Comment, but factset to commentcrossing dict null. " 
 					+ commentThread.crossing.crossingCodes
-					, Global.DebugMessageLevel.ERROR);
+					, Global.DebugMessageLevel.Error);
 			} else
 			{
 				// Contributing threads are indexed under their contributing crossing, not their
@@ -830,7 +830,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 				{
 					if(!toRet.Contains(commentThread))
 					{
-						Global.DebugMessage("Removal of comment failed for crossing: " + crossingString, Global.DebugMessageLevel.ERROR);
+						Global.DebugMessage("Removal of comment failed for crossing: " + crossingString, Global.DebugMessageLevel.Error);
 					} else
 					{
 						toRet.Remove(commentThread);
@@ -843,7 +843,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 					}
 				} else
 				{
-					Global.DebugMessage("CommentThread delete, crossing code not in dict." + crossingString, Global.DebugMessageLevel.ERROR);
+					Global.DebugMessage("CommentThread delete, crossing code not in dict." + crossingString, Global.DebugMessageLevel.Error);
 				}
 			}
 		}

@@ -1,6 +1,5 @@
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
-using Com.Garretra.Utility;
 using System;
 using System.Collections.Generic;
 using System.Linq;

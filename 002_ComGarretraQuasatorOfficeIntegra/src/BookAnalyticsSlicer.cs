@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
-using Com.Garretra.Utility;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View

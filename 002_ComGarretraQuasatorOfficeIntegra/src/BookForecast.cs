@@ -557,7 +557,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         try
                         {
                             Hierarchy byHierarchy = table.getCube().getHierarchyByDimensionType(this._dimTypeCode);
-                            Global.DebugMessage("Processing By Var. No Navigable members available for hierarchy: " + byHierarchy.dimensionDTO.code, Global.DebugMessageLevel.WARN);
+                            Global.DebugMessage("Processing By Var. No Navigable members available for hierarchy: " + byHierarchy.dimensionDTO.code, Global.DebugMessageLevel.Warn);
                         }
                         catch
                         {
@@ -635,7 +635,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                             newMems.Add(m.Code);
                         }
                     }
-                    else if (mw == Constants.MemberWriteability.WRITEABLE)
+                    else if (mw == Constants.MemberWriteability.Writeable)
                     {
                         newMems.Add(m.Code);
                     }

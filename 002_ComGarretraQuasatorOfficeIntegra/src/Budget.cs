@@ -172,7 +172,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         {
             if (isModeCreate())
             {
-                return Constants.BudgetMode.CREATE;
+                return Constants.BudgetMode.Create;
             }
             return Constants.BudgetMode.UPDATE;
         }
@@ -185,17 +185,17 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         {
             if (this.workflowMethod.ToUpper().CompareTo(Constants.Budget_workflowMethod_bottomUp.ToUpper()) == 0)
             {
-                return Constants.WorkflowMethod.BOTTOMUP;
+                return Constants.WorkflowMethod.BottomUp;
             }
             else if (this.workflowMethod.ToUpper().CompareTo(Constants.Budget_workflowMethod_hybrid.ToUpper()) == 0)
             {
-                return Constants.WorkflowMethod.HYBRID;
+                return Constants.WorkflowMethod.HybridTopDown;
             }
             else if (this.workflowMethod.ToUpper().CompareTo(Constants.Budget_workflowMethod_topDown.ToUpper()) == 0)
             {
-                return Constants.WorkflowMethod.TOPDOWN;
+                return Constants.WorkflowMethod.TopDown;
             }
-            return Constants.WorkflowMethod.NONE;
+            return Constants.WorkflowMethod.None;
         } //getWorkflowMethod
 
     } //Budget

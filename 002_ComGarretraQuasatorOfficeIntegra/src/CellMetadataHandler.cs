@@ -213,7 +213,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     {
                         if (deleteRule)
                         {
-                            Global.DebugMessage("A cell metadata rule of the proper type does not exist - nothing to delete for " + xing.crossingCodes, Global.DebugMessageLevel.LEVEL2);
+                            Global.DebugMessage("A cell metadata rule of the proper type does not exist - nothing to delete for " + xing.crossingCodes, Global.DebugMessageLevel.Info);
                         }
                         else
                         {
@@ -264,11 +264,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                                 {
                                     if (cmp.ruleType == ruleType)
                                     {
-                                        Global.DebugMessage("A cell metadata rule of the proper type already exists - nothing to add for " + xing.crossingCodes, Global.DebugMessageLevel.LEVEL2);
+                                        Global.DebugMessage("A cell metadata rule of the proper type already exists - nothing to add for " + xing.crossingCodes, Global.DebugMessageLevel.Info);
                                     }
                                     else
                                     {
-                                        Global.DebugMessage("A cell metadata rule already exists - changing the rule type to " + ruleType + " for " + xing.crossingCodes, Global.DebugMessageLevel.LEVEL2);
+                                        Global.DebugMessage("A cell metadata rule already exists - changing the rule type to " + ruleType + " for " + xing.crossingCodes, Global.DebugMessageLevel.Info);
                                         cmp.ruleType = ruleType;
                                         if (!cmAddedInLastRound && !cprModified.Contains(cmp))
                                         {
@@ -312,7 +312,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
             t.end();
 
-            t.display(Global.DebugMessageLevel.LEVEL2, 100);
+            t.display(Global.DebugMessageLevel.Info, 100);
 
             // Add
             if (cprNew.Count > 0)
@@ -418,7 +418,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
 
             if (rules != null)
-                Global.DebugMessage(String.Format("{0} total rules retrieved from server.", rules.Length), Global.DebugMessageLevel.LEVEL2);
+                Global.DebugMessage(String.Format("{0} total rules retrieved from server.", rules.Length), Global.DebugMessageLevel.Info);
 
             Dictionary<int, RuleObject> cprDict = new Dictionary<int, RuleObject>();
 
@@ -517,7 +517,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             req.ruleMask = bitMask;
             fszIntf.setCellProtectionRules(req);
 
-            Global.DebugMessage(String.Format("{0} rules set on server.",cprList.Count) , Global.DebugMessageLevel.LEVEL2);
+            Global.DebugMessage(String.Format("{0} rules set on server.",cprList.Count) , Global.DebugMessageLevel.Info);
 
             updateChangedRulesVersions(vcubeId, book, bitMask);
         }
@@ -617,7 +617,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             req.ruleMask = bitMask;
             spi.getFMExcelService().setCellProtectionRules(req);
 
-            Global.DebugMessage(String.Format("{0} rules set on server.", fmExlCprList.Count), Global.DebugMessageLevel.LEVEL2);
+            Global.DebugMessage(String.Format("{0} rules set on server.", fmExlCprList.Count), Global.DebugMessageLevel.Info);
             updateChangedRulesVersions(vcubeId, book, bitMask);
         }
 
@@ -646,10 +646,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
             catch(Exception e)
             {
-                Global.DebugMessage(e.Message + e.StackTrace , Global.DebugMessageLevel.LEVEL2);
+                Global.DebugMessage(e.Message + e.StackTrace , Global.DebugMessageLevel.Info);
                 return null;
             }
-            Global.DebugMessage(String.Format("{0} rules set on server.", cprList.Count), Global.DebugMessageLevel.LEVEL2);
+            Global.DebugMessage(String.Format("{0} rules set on server.", cprList.Count), Global.DebugMessageLevel.Info);
             updateChangedRulesVersions(vcubeId, book, level);
 
             return ret;
@@ -677,11 +677,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
             catch (Exception e)
             {
-                Global.DebugMessage(e.Message + e.StackTrace, Global.DebugMessageLevel.LEVEL2);
+                Global.DebugMessage(e.Message + e.StackTrace, Global.DebugMessageLevel.Info);
                 return;
             }
 
-            Global.DebugMessage(String.Format("{0} rules updated on server.", cprList.Count), Global.DebugMessageLevel.LEVEL2);
+            Global.DebugMessage(String.Format("{0} rules updated on server.", cprList.Count), Global.DebugMessageLevel.Info);
             updateChangedRulesVersions(vcubeId, book, level);
         }
 
@@ -704,10 +704,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
             catch (Exception e)
             {
-                Global.DebugMessage(e.Message + e.StackTrace, Global.DebugMessageLevel.LEVEL2);
+                Global.DebugMessage(e.Message + e.StackTrace, Global.DebugMessageLevel.Info);
             }
 
-            Global.DebugMessage(String.Format("{0} rules deleted from server.", deletedRuleIds.Count), Global.DebugMessageLevel.LEVEL2);
+            Global.DebugMessage(String.Format("{0} rules deleted from server.", deletedRuleIds.Count), Global.DebugMessageLevel.Info);
 
             int level;
             getTargetObjectID(vcubeId, formId, formSetId, protectType, out level);

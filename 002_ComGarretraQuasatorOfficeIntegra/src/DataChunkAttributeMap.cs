@@ -467,7 +467,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             _map[dcoord.row, dcoord.column] = CommonUtils.unsetBit(_map[dcoord.row, dcoord.column], bitToUnset);
         }
 
-        public void debugMemorySize(Global.DebugMessageLevel dbgMsgLvl = Global.DebugMessageLevel.LEVEL_2)
+        public void debugMemorySize(Global.DebugMessageLevel dbgMsgLvl = Global.DebugMessageLevel.Info)
         {
         }
 

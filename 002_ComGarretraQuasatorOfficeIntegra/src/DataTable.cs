@@ -26,7 +26,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             base.ViewDependencyAttributeChanged(sender, e);
             if (e == null || !(e is ViewRefreshEventArgs))
                 return;
-            Global.DebugMessage("Got a view refresh notification. " + this.name, Global.DebugMessageLevel.LEVEL_2);
+            Global.DebugMessage("Got a view refresh notification. " + this.name, Global.DebugMessageLevel.Info);
             if (!(e is ViewRefreshEventArgs))
                 return;
 

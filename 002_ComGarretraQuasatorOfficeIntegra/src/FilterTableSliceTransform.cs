@@ -120,22 +120,22 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             string operatorString;
             switch (dataFilterOperationEnum)
             {
-                case DataFilterSliceTransform.Operation.EQ:
+                case DataFilterSliceTransform.Operation.eq:
                     operatorString = _displayOperationEq;
                     break;
-                case DataFilterSliceTransform.Operation.GT:
+                case DataFilterSliceTransform.Operation.gt:
                     operatorString = _displayOperationGt;
                     break;
-                case DataFilterSliceTransform.Operation.GTE:
+                case DataFilterSliceTransform.Operation.gte:
                     operatorString = _displayOperationGte;
                     break;
-                case DataFilterSliceTransform.Operation.LT:
+                case DataFilterSliceTransform.Operation.lt:
                     operatorString = _displayOperationLt;
                     break;
-                case DataFilterSliceTransform.Operation.LTE:
+                case DataFilterSliceTransform.Operation.lte:
                     operatorString = _displayOperationLte;
                     break;
-                case DataFilterSliceTransform.Operation.NEQ:
+                case DataFilterSliceTransform.Operation.neq:
                     operatorString = _displayOperationNeq;
                     break;
                 default:

@@ -1,4 +1,3 @@
-using Com.Garretra.Utility;
 using System;
 using System.Diagnostics.Contracts;
 using System.Resources;

@@ -86,7 +86,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // ignored.
             if (_isRefreshing)
             {
-                Global.DebugMessage("Call to refresh the FormElement when it is already refreshing!", Global.DebugMessageLevel.LEVEL_1);
+                Global.DebugMessage("Call to refresh the FormElement when it is already refreshing!", Global.DebugMessageLevel.Warn);
                 return;
             }
 
@@ -121,7 +121,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             catch (Exception exc)
             {
                 // Exceptions are logged and not rethrown, and postRefresh then receives false.
-                Global.TraceException(exc, "Failure while trying to refresh " + name + ".", Global.DebugMessageLevel.LEVEL_0);
+                Global.TraceException(exc, "Failure while trying to refresh " + name + ".", Global.DebugMessageLevel.Error);
             }
             finally
             {

@@ -543,10 +543,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             ViewDependencyChangeEventArgs vdce = (ViewDependencyChangeEventArgs)e;
 
             // only handle slicer changes for now
-            if (vdce.getChangeType() != ViewDependencyChangeEventArgs.CHANGE_TYPES.CHANGE_TYPE_SLICER)
+            if (vdce.getChangeType() != ViewDependencyChangeEventArgs.ViewDependencyChangeType.SlicerChange)
                 return;
 
-            Global.DebugMessage("Olap table got a slicer change event. " + this.name, Global.DebugMessageLevel.LEVEL_5);
+            Global.DebugMessage("Olap table got a slicer change event. " + this.name, Global.DebugMessageLevel.Dev);
             handleSourceSlicerChange(vdce);
         }
 
@@ -628,7 +628,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 // Hierarchies without an override are skipped, so clearing twice has no effect.
                 if (queryHierarchyToClear.hierarchyOverride == null)
                 {
-                    Global.DebugMessage("QueryHierarchy already has no hierarchyOverride, not clearing!", Global.DebugMessageLevel.LEVEL_4);
+                    Global.DebugMessage("QueryHierarchy already has no hierarchyOverride, not clearing!", Global.DebugMessageLevel.Dev);
                     continue;
                 }
 
@@ -678,7 +678,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 // An existing override is never replaced here.
                 if (queryHierarchyToOverride.hierarchyOverride != null)
                 {
-                    Global.DebugMessage("QueryHierarchy already has a hierarchyOverride, not setting again!", Global.DebugMessageLevel.LEVEL_4);
+                    Global.DebugMessage("QueryHierarchy already has a hierarchyOverride, not setting again!", Global.DebugMessageLevel.Dev);
                     continue;
                 }
 
@@ -919,7 +919,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         // set to the ONLY target member
                         sda.setMemberIDs(new int[] { targetMemberId }, true);
 
-                        Global.DebugMessage("Set navigability of target hierarchy to just sliced member prior to call to getValidSlice.", Global.DebugMessageLevel.LEVEL_5);
+                        Global.DebugMessage("Set navigability of target hierarchy to just sliced member prior to call to getValidSlice.", Global.DebugMessageLevel.Dev);
                     }
                     else
                     {
@@ -1036,7 +1036,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 {
                     // A failed call is logged and not rethrown. Response then stays null or keeps
                     // the first answer, and the check below decides what happens.
-                    Global.TraceException(e, "Failed to update slicers based on visibility rules.", Global.DebugMessageLevel.LEVEL_0);
+                    Global.TraceException(e, "Failed to update slicers based on visibility rules.", Global.DebugMessageLevel.Error);
                 }
 
                 if (response == null || response.slicers == null || response.slicers.dimTypeIds == null || response.slicers.dimTypeIds.Length == 0)

@@ -103,7 +103,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             _table.book.timerDict[PerfTimerName.CellValueType].end();
 
             //If the key-ed in coordinate is not identifiable i.e. not disaggregatable along one or more NON-LIST populated dimensions, fail.
-            if (_table.getCellWriteability(_qcoord, ts) == MemberWriteability.InvalidHierarchyValues)
+            if (_table.getCellWriteability(_qcoord, ts, false, true, true) == MemberWriteability.InvalidHierarchyValues)
                 return WriteBackReturn.NotWriteable;
 
             return WriteBackReturn.Success;

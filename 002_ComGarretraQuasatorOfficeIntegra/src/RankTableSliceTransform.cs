@@ -45,7 +45,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 }
             }
             // Any operation other than TOP takes the bottom wording.
-            bool isTop = transformedFilter.rankOperationEnum == RankSliceTransform.Operation.TOP;
+            bool isTop = transformedFilter.rankOperationEnum == RankSliceTransform.Operation.top;
             if (orderbyDimension != string.Empty)
             {
                 if (RankQuerySliceTransform.isPercentBased(transformedFilter))

@@ -290,7 +290,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             foreach(var item in workToDoArray)
             {
                 if(!_viewDict.ContainsKey(item))
-                    Global.DebugMessage("View not found for name " + item + " during fetching of refresh list.", Global.DebugMessageLevel.MAJOR_MSG);
+                    Global.DebugMessage("View not found for name " + item + " during fetching of refresh list.", Global.DebugMessageLevel.Warn);
                 else
                     outputList.Add(_viewDict[item]);
             }

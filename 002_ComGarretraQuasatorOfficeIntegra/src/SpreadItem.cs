@@ -1169,7 +1169,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 sb.Append("no attribute for this coordindate");
             }
 
-            Global.DebugMessage(sb.ToString(), Global.DebugMessageLevel.LEVEL2);
+            Global.DebugMessage(sb.ToString(), Global.DebugMessageLevel.Info);
         }
 
 
@@ -1223,19 +1223,19 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 sb.Append("no attribute for this coordindate");
             }
 
-            Global.DebugMessage(sb.ToString(), Global.DebugMessageLevel.LEVEL2);
+            Global.DebugMessage(sb.ToString(), Global.DebugMessageLevel.Info);
         }
 
 
         // call the viz methods for source and destination coords
         private void displayAttributes()
         {
-            Global.DebugMessage("Source Coordinate Attributes", Global.DebugMessageLevel.LEVEL2);
+            Global.DebugMessage("Source Coordinate Attributes", Global.DebugMessageLevel.Info);
             foreach (KeyValuePair<ViewCoordinate, object> kvp in getSourceRange())
             {
                 displayEachSourceAttribute(kvp.Key);
             }
-            Global.DebugMessage("Destination Coordinate Attributes", Global.DebugMessageLevel.LEVEL2);
+            Global.DebugMessage("Destination Coordinate Attributes", Global.DebugMessageLevel.Info);
             foreach (KeyValuePair<ViewCoordinate, object> kvp in getDestinationRangeAsListOfKeyValuePair())
             {
                 displayEachDestAttribute(kvp.Key);

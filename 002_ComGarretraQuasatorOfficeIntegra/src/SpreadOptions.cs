@@ -109,7 +109,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
        
         /// <summary>
         /// Returns one weight per slot of the repeating pattern, e.g. SP445 gives {4, 4, 5}, so a
-        /// 13-unit total splits 4, 4 and 5. SP444 gives a single weight of 1, since equal weights
+        /// 13-unit total splits 4, 4 and 5. EVEN gives a single weight of 1, since equal weights
         /// spread evenly.
         /// </summary>
         public double[] getWeightsBasedOnPattern()
@@ -117,7 +117,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             List<double> weights = new List<double>();
             // Any pattern not listed here, or CUSTOM with no custom values, yields an empty array,
             // so callers must handle zero weights.
-            if (spreadPattern == SpreadPattern.SP444)
+            if (spreadPattern == SpreadPattern.EVEN)
             {
                 weights.Add(1);
             }

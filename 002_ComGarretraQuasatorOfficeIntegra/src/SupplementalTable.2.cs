@@ -2,6 +2,7 @@ using System.Xml.Serialization;
 using GARRETRA.ParameterPrompting.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
+using VCubeDTO = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.VCubeDTO;
 using System;
 using System.Linq;
 using System.Linq.Expressions;
@@ -59,7 +60,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         // hierarchy.
         Member cursor = getSourceTable().getHierarchy(getDetailHierarchy().dimensionTypeId).getMember(getDetailHierarchy().detailOwnerMemberCode);
         Constants.WorkflowMethod method = tpi.getWorkflowMethod(cursor);
-        if (method == Constants.WorkflowMethod.WMTopDown || method == Constants.WorkflowMethod.WMIndirect)
+        if (method == Constants.WorkflowMethod.TopDown || method == Constants.WorkflowMethod.WMIndirect)
           _topDown = true;
       }
 
@@ -193,7 +194,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
       catch (Exception e)
       {
         string msg = "Exception in getting valid dimensions: " + e.Message;
-        Global.TraceException(e, msg, Global.DebugMessageLevel.ERROR);
+        Global.TraceException(e, msg, Global.DebugMessageLevel.Error);
       }
       // A provider exception is logged and then handled like an empty answer. Callers get null,
       // not an empty list, when the provider reports no dimensions at all.
@@ -426,7 +427,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         detailMemberToQuery = detailOwner;
       // Writeability is checked on the virtual member when one exists. A non-writeable member
       // makes the table read-only before the supplemented-crossing test runs.
-      if (detailMemberToQuery != null && ssQuery.getMemberWriteability(hier, detailMemberToQuery, true) != Constants.MemberWriteability.WRITEABLE)
+      if (detailMemberToQuery != null && ssQuery.getMemberWriteability(hier, detailMemberToQuery, true) != Constants.MemberWriteability.Writeable)
       {
         stbl._readOnlyForSuppReason = true;
         return;

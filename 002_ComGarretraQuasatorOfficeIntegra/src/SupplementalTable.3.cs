@@ -233,7 +233,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                             if (nonFMMeasure.valueType == 0 ||
                                nonFMMeasure.valueType == 5)
                             {
-                                columnOperationEnum = SupplementalDataMeasureColumnOperation.Sum;
+                                columnOperationEnum = SupplementalDataMeasureColumnOperation.Total;
                             }
 
                             FMMeasureMemberInfo fmb = new FMMeasureMemberInfo(nonFMMeasure.code, columnOperationEnum, editRuleEnum, false, canFMMemberEdit);
@@ -740,13 +740,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     }
                     catch (FormatException ewow)
                     {
-                        Global.DebugMessage(ewow.Message, Global.DebugMessageLevel.ERROR);
+                        Global.DebugMessage(ewow.Message, Global.DebugMessageLevel.Error);
                         failMessage = String.Format(_rmT.GetString("SupplementalTableFailedValidationNotIntValue"), displayName);
                         return failMessage;
                     }
                     catch (OverflowException ewow)
                     {
-                        Global.DebugMessage(ewow.Message, Global.DebugMessageLevel.ERROR);
+                        Global.DebugMessage(ewow.Message, Global.DebugMessageLevel.Error);
                         failMessage = String.Format(_rmT.GetString("SupplementalTableFailedValidationNotIntValue"), displayName);
                         return failMessage;
                     }

@@ -662,7 +662,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                             foreach (PromptValuesInterface pvXML in rpd.PromptValuesList)
                             {
                                 string promptValuesXML = XmlUtil.promptModelToPrettyString((PersistenceInterface)pvXML);
-                                Global.DebugMessage("promptValuesXML=" + promptValuesXML + "=promptValuesXML", Global.DebugMessageLevel.NORMAL);
+                                Global.DebugMessage("promptValuesXML=" + promptValuesXML + "=promptValuesXML", Global.DebugMessageLevel.Info);
                                 promptingList = _supplementalDataProviderInterface.getDetailDimensionMemberPrompt(sdme,
                                     sdh,
                                     ((SupplementalUtils.stripVC(mhier.detailOwnerMemberCode))),

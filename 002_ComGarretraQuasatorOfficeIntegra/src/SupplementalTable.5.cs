@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View
 {
@@ -312,7 +313,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			// result cached yet".
 			if ((_cookieHasFormulaByMeasureMemberCodeLatest != Int32.MinValue && _dictHasFormulaByMeasureMemberCodeLatest != null && _cookieHasFormulaByMeasureMemberCodeLatest == q.queryCookie))
 			{
-				Global.DebugMessage("SupplementalTable::hasServerSideFormula => Query has not changed, sending previous information.", Global.DebugMessageLevel.DEBUG);
+				Global.DebugMessage("SupplementalTable::hasServerSideFormula => Query has not changed, sending previous information.", Global.DebugMessageLevel.Dev);
 				return _dictHasFormulaByMeasureMemberCodeLatest;
 			}
 
@@ -350,7 +351,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 						lookUpMeasureMemberCodes.Remove(measureMemberCode);
 					}
 				}
-				Global.DebugMessage("SupplementalTable::hasServerSideFormula => " + obtainedResForXingMemberCombination.Keys.Count + " measures have cached information.", Global.DebugMessageLevel.DEBUG);
+				Global.DebugMessage("SupplementalTable::hasServerSideFormula => " + obtainedResForXingMemberCombination.Keys.Count + " measures have cached information.", Global.DebugMessageLevel.Dev);
 			}
 			// When every requested measure came from the cache, no server query is run, but the
 			// result is still stored as the latest answer for this query cookie.
@@ -361,7 +362,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 				return dictHasFormulaResByMeasureMemberCode;
 			}
 
-			Global.DebugMessage("SupplementalTable::hasServerSideFormula => " + lookUpMeasureMemberCodes.Count + " measures will have their information obtained from the server.", Global.DebugMessageLevel.DEBUG);
+			Global.DebugMessage("SupplementalTable::hasServerSideFormula => " + lookUpMeasureMemberCodes.Count + " measures will have their information obtained from the server.", Global.DebugMessageLevel.Dev);
 			// The query is deep-copied so that the row and column changes below do not touch the
 			// live query; the providers are set again on the copy after the XML round trip.
 			Query clonedSrcQuery = q.deepCopyViaXML() as Query;

@@ -285,7 +285,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 					// A slicer that cannot be restored is only logged; the new default selection
 					// stays.
 					if (!suppQuery.setSlicedMember(slicerKVP.Key, slicerKVP.Value.Code, true, true))
-						Global.DebugMessage(String.Format("Slicer was not restored for member code {0}", slicerKVP.Value.Code), Global.DebugMessageLevel.DETAILED);
+						Global.DebugMessage(String.Format("Slicer was not restored for member code {0}", slicerKVP.Value.Code), Global.DebugMessageLevel.Dev);
 				}
 			}
 
@@ -417,7 +417,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 					oldNewSourceMember = newSourceMember;
 					oldChangedhierarchyCode = newSourceHierarchy.dimensionTypeCode;
 				}
-				else if (vc_loc != null && vc_loc.type == Chunk.ChunkType.TableBody)
+				else if (vc_loc != null && vc_loc.type == Chunk.ChunkType.Data)
 				{
 					// Find out what member within the measure hierarchy this belongs to.
 					crossings = sourceTable.getReadCompleteCrossing(vc, true);
@@ -458,11 +458,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			}
 			catch (Exception ex)
 			{
-				Global.TraceException(ex, String.Empty, Global.DebugMessageLevel.DEFAULT);
+				Global.TraceException(ex, String.Empty, Global.DebugMessageLevel.Info);
 			}
 
 			timer.end();
-			timer.display(Global.DebugMessageLevel.DETAILED, 100);
+			timer.display(Global.DebugMessageLevel.Dev, 100);
 
 			return changedDetailMember;
 		}
@@ -484,7 +484,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			}
 			catch (Exception ex)
 			{
-				Global.TraceException(ex, String.Empty, Global.DebugMessageLevel.DEFAULT);
+				Global.TraceException(ex, String.Empty, Global.DebugMessageLevel.Info);
 			}
 		}
 
@@ -505,7 +505,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 				int lastdotindex = fullname.LastIndexOf(".");
 				Global.DebugMessage(
 					(fullname.Substring(lastdotindex + 1)) + " table got a link slicer view event. ",
-					Global.DebugMessageLevel.DETAILED);
+					Global.DebugMessageLevel.Dev);
 
 				List<SharedSlicer> newListOfSSToSet = null;
 				SharedSlicer[] currentShareStack = getSharedSlicers();
@@ -555,7 +555,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 				return;
 
 			Global.DebugMessage("Supplemental table got a view dependency attribute change event. " + name,
-						 Global.DebugMessageLevel.DETAILED);
+						 Global.DebugMessageLevel.Dev);
 
 			if (cType == ViewDependencyChangeEventArgs.ViewDependencyChangeType.SlicerChange)
 			{

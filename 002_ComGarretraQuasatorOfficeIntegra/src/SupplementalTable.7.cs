@@ -443,7 +443,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
             catch (Exception e)
             {
-                Global.TraceException(e, "Failure while scraping supplemental totals.", Global.DebugMessageLevel.NORMAL);
+                Global.TraceException(e, "Failure while scraping supplemental totals.", Global.DebugMessageLevel.Info);
             }
             finally
             {

@@ -223,7 +223,7 @@ public partial class SupplementalTable : Table , SupplementalTableInterface
         // setting the same instance again calls init once more.
         if( (_supplementalDataProviderInterface!=null) && (_supplementalDataProviderInterface!=supplementalDataProviderInterface) )
         {
-            Global.DebugMessage( "!!! Attempt to change the SupplementalDataProviderInterface of a Supplemental Table midstream.  Disallowing!", Global.DebugMessageLevel.DEBUG_ONLY );
+            Global.DebugMessage( "!!! Attempt to change the SupplementalDataProviderInterface of a Supplemental Table midstream.  Disallowing!", Global.DebugMessageLevel.Dev );
         }
         else
         {

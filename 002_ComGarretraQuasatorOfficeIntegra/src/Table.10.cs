@@ -5,7 +5,7 @@ using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using AxisDescriptor = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.AxisDescriptor;
 using CellMetadataResponse = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.CellMetadataResponse;
-using DataProtectionQuery = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.DataProtectionQuery;
+using DataProtectionQuery = Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService.DataProtectionQuery;
 using SliceDescriptor = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.SliceDescriptor;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View
@@ -52,7 +52,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 CellMetadataResponse cmdResponse = serverProvider.getODCS().getCellMetadata(request).response;
 
                 pt.end();
-                pt.display(Global.DebugMessageLevel.DEBUG, 100);
+                pt.display(Global.DebugMessageLevel.Dev, 100);
 
                 // A response that is null or has no indices adds nothing, not even to the hidden
                 // and protected counters.
@@ -253,13 +253,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     }
                 }
                 
-                Global.DebugMessage("Table::carveUpSliceDescriptor produced " + sds.Count + " SliceDescriptor to meet the protection map multiplier threshold of " + scopeThreshold + ".", Global.DebugMessageLevel.DEBUG);
+                Global.DebugMessage("Table::carveUpSliceDescriptor produced " + sds.Count + " SliceDescriptor to meet the protection map multiplier threshold of " + scopeThreshold + ".", Global.DebugMessageLevel.Dev);
             }
             catch (Exception)
             {
                 sds.Clear();
                 sds.Add(sd);
-                Global.DebugMessage("Table::carveUpSliceDescriptor encountered an error, returning the original SliceDescriptor.", Global.DebugMessageLevel.ERROR);
+                Global.DebugMessage("Table::carveUpSliceDescriptor encountered an error, returning the original SliceDescriptor.", Global.DebugMessageLevel.Error);
             }
             return sds.ToArray();
         }
@@ -308,7 +308,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // The map that is actually used is not changed by this.
             if (Global.bTableCubeQuery)
             {
-                Global.DebugMessage("refreshCommentsData ProtectionMap and Table's ProtectionMap do " + ((getProtectionMap(false, null).equals(_protectionMap)) ? "" : "NOT ") + "match.", Global.DebugMessageLevel.DEBUG);
+                Global.DebugMessage("refreshCommentsData ProtectionMap and Table's ProtectionMap do " + ((getProtectionMap(false, null).equals(_protectionMap)) ? "" : "NOT ") + "match.", Global.DebugMessageLevel.Dev);
             }
             ProtectionMap pm = _protectionMap;
             // When no map is cached yet, one is fetched so that visibility rules can be checked.
@@ -325,7 +325,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
             cellCommentCrossingsDTO = cellCommentManager.getCellCommentQueryCrossings(tupleList, dpq);
 
-            Global.DebugMessage("commentsBuildDataChunk " + this.name, Global.DebugMessageLevel.DEBUG);
+            Global.DebugMessage("commentsBuildDataChunk " + this.name, Global.DebugMessageLevel.Dev);
 
             totalPerf.end();
 
@@ -339,7 +339,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 // left without comment bits. This return also skips the timing output.
                 if (cellCommentCrossingsDTO.commentIDs.Length != cellCommentCrossingsDTO.flatCubeIndicesWithComments.Length)
                 {
-                    Global.DebugMessage(" commentsBuildDataChunk: CommentIDs length and FlatCubeIndices do not match", Global.DebugMessageLevel.DEBUG);
+                    Global.DebugMessage(" commentsBuildDataChunk: CommentIDs length and FlatCubeIndices do not match", Global.DebugMessageLevel.Dev);
                     return;
                 }
                 for (int commentCounter = 0; commentCounter < cellCommentCrossingsDTO.flatCubeIndicesWithComments.Length; commentCounter++)
@@ -368,8 +368,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     }
                 }
                 readCompleteCrossingsPerf.end();
-                totalPerf.display(Global.DebugMessageLevel.DEBUG, 100);
-                readCompleteCrossingsPerf.display(Global.DebugMessageLevel.DEBUG, 100);
+                totalPerf.display(Global.DebugMessageLevel.Dev, 100);
+                readCompleteCrossingsPerf.display(Global.DebugMessageLevel.Dev, 100);
             }
         }
     }

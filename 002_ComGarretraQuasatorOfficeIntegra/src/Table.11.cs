@@ -10,7 +10,7 @@ using System.Xml.Serialization;
 using GARRETRA.ParameterPrompting.Model;
 using GARRETRA.ParameterPrompting.RunTime;
 using Com.Garretra.Quasator.OfficeIntegration.Server;
-using DataProtectionQuery = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.DataProtectionQuery;
+using DataProtectionQuery = Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService.DataProtectionQuery;
 using SingleDimAxis = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.SingleDimAxis;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View
@@ -56,7 +56,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
                 // The visibility bit mask decides which comment versions the server returns, so it
                 // must be built before the contributing comments are fetched.
-                DataProtectionInformation dpi = getProtectionInformation(cellContentsAccessViewBitMask);
+                DataProtectionInfo dpi = getProtectionInformation(cellContentsAccessViewBitMask);
                 dataProtectionQuery = dpi.convertToDPQ();
                 // we get the crossings in the selection
                 bool success = cellCommentManager.getContributingCommentCrossings(tuples, out contribCCCcrossingsDTO, dataProtectionQuery);
@@ -118,7 +118,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         // and the indices walked can disagree.
                         if (comDTO.flatCubeIndicesWithComments.Length != comDTO.commentIDs.Length)
                         {
-                            Global.DebugMessage("ERROR: Contributing comments build data chunk, the number of flat indices and the number of comments is NOT equal", Global.DebugMessageLevel.INFO);
+                            Global.DebugMessage("ERROR: Contributing comments build data chunk, the number of flat indices and the number of comments is NOT equal", Global.DebugMessageLevel.Info);
                         }
                         else
                         {
@@ -137,8 +137,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 if (q.hasSlicers)
                     totNumDimsInvolved += q.slicerQueryChunk.hierarchies.Length; //considers comment hiers
 
-                Global.DebugMessage(" Num Dimensions to consider " + totNumDimsInvolved, Global.DebugMessageLevel.INFO);
-                Global.DebugMessage("There are potentially " + potentialContributingCommentCount + " contributing comments", Global.DebugMessageLevel.INFO);
+                Global.DebugMessage(" Num Dimensions to consider " + totNumDimsInvolved, Global.DebugMessageLevel.Info);
+                Global.DebugMessage("There are potentially " + potentialContributingCommentCount + " contributing comments", Global.DebugMessageLevel.Info);
 
                 #region assoc arrays inits
                 selectedIndicesForNumberOfContributingComments = new int[totNumDimsInvolved];
@@ -620,14 +620,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 contribCommentTimer.end();
                 Global.DebugMessage(
                     "Number of contributing comments that are contributing are: " + commentContributeCount,
-                    Global.DebugMessageLevel.INFO);
+                    Global.DebugMessageLevel.Info);
 
                 // Each timer logs only when it passes the 100 threshold passed here.
-                foreach (var t in perfTimers) t.display(Global.DebugMessageLevel.INFO, 100L);
+                foreach (var t in perfTimers) t.display(Global.DebugMessageLevel.Info, 100L);
             }
             catch (Exception e)
             {
-                Global.TraceException(e, "Could not process contributing comments", Global.DebugMessageLevel.INFO);
+                Global.TraceException(e, "Could not process contributing comments", Global.DebugMessageLevel.Info);
             }
         }
 

@@ -1,17 +1,11 @@
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using System;
 using System.Collections.Generic;
-using Com.Garretra.Quasator.OfficeIntegration.Model.DataCache;
 using System.Xml.Serialization;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
-using Com.Garretra.Quasator.OfficeIntegration.Model.ODCSLocal;
-using Com.Garretra.Quasator.OfficeIntegration.Model.GARRETRACalcs;
 using static Com.Garretra.Quasator.OfficeIntegration.Model.Hierarchy;
-using Com.Garretra.Quasator.OfficeIntegration.Model.Datatypes;
-using Com.Garretra.Quasator.OfficeIntegration.Model.Author;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using GARRETRA.ParameterPrompting.Model;
-using Com.Garretra.Quasator.OfficeIntegration.Server.ANV;
 using SingleDimAxis = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.SingleDimAxis;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View
@@ -489,7 +483,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
             else
             {
-                Global.DebugMessage("There are no contributing comments", Global.DebugMessageLevel.WARNING_2);
+                Global.DebugMessage("There are no contributing comments", Global.DebugMessageLevel.Warn);
                 throw new ArgumentException();
             }
 
@@ -604,6 +598,89 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             return emptyHeaderChunk;
         }
 
+        /// <summary>
+        /// Builds the column headers: one row per hierarchy of the column query chunk and one
+        /// column per query column that survives filtering, in the order of the data chunk.
+        /// </summary>
+        private Chunk buildColumnChunk(bool ignoreColumnFilter, bool[] fcolsA, int columns, int fcolCt, Query q)
+        {
+            QueryChunk qc = q.columnQueryChunk;
+            int hierarchies = qc.numHierarchies;
+            HeaderChunk columnHeaderChunk = new HeaderChunk();
+            columnHeaderChunk.type = Chunk.ChunkType.ColumnHeader;
+            columnHeaderChunk.value = new object[hierarchies, fcolCt];
+            columnHeaderChunk.indent = new int[hierarchies, fcolCt];
+            for (int c = 0, fc = 0; c < columns; c++)
+            {
+                if (ignoreColumnFilter || fcolsA[c])
+                {
+                    for (int h = 0; h < hierarchies; h++)
+                    {
+                        int indent;
+                        columnHeaderChunk.value[h, fc] = getHeaderCell(qc, h, c, q, out indent);
+                        columnHeaderChunk.indent[h, fc] = indent;
+                    }
+                    fc++;
+                }
+            }
+            cleanupIndentation(columnHeaderChunk, fcolsA, ignoreColumnFilter);
+            return columnHeaderChunk;
+        }
+
+        /// <summary>
+        /// Builds the row headers: one column per hierarchy of the row query chunk and one row per
+        /// query row that survives filtering, in the order of the data chunk.
+        /// </summary>
+        private Chunk buildRowChunk(bool ignoreRowFilter, bool[] frowsA, int rows, int frowCt, Query q)
+        {
+            QueryChunk qc = q.rowQueryChunk;
+            int hierarchies = qc.numHierarchies;
+            HeaderChunk rowHeaderChunk = new HeaderChunk();
+            rowHeaderChunk.type = Chunk.ChunkType.RowHeader;
+            rowHeaderChunk.value = new object[frowCt, hierarchies];
+            rowHeaderChunk.indent = new int[frowCt, hierarchies];
+            for (int r = 0, fr = 0; r < rows; r++)
+            {
+                if (ignoreRowFilter || frowsA[r])
+                {
+                    for (int h = 0; h < hierarchies; h++)
+                    {
+                        int indent;
+                        rowHeaderChunk.value[fr, h] = getHeaderCell(qc, h, r, q, out indent);
+                        rowHeaderChunk.indent[fr, h] = indent;
+                    }
+                    fr++;
+                }
+            }
+            cleanupIndentation(rowHeaderChunk, frowsA, ignoreRowFilter);
+            return rowHeaderChunk;
+        }
+
+        /// <summary>
+        /// A header cell shows the member in its query hierarchy's display mode. Its indent is the
+        /// member's depth (number of ancestors) in the hierarchy it is displayed from; the header
+        /// builders then make it relative to the member's block.
+        /// </summary>
+        private string getHeaderCell(QueryChunk qc, int hierarchyIndex, int memberIndex, Query q, out int indent)
+        {
+            indent = 0;
+            Member m = qc.getMember(hierarchyIndex, memberIndex);
+            if (m == null)
+            {
+                return "";
+            }
+            Hierarchy h = qc.getHierarchy(hierarchyIndex, memberIndex, q.cube, q);
+            if (h != null)
+            {
+                Member[] ancestors = h.getAncestors(m, true);
+                if (ancestors != null)
+                {
+                    indent = ancestors.Length;
+                }
+            }
+            return m.getDisplayString(qc.hierarchies[hierarchyIndex].displayModeEnum, false);
+        }
+
 
         /// <summary>
         /// Builds the slicer section. A linked slicer is shown as single select and takes one row;
@@ -632,8 +709,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     dims[i] = slicerDimension;
 
                     LinkedQueryReturnCode lqrc = LinkedQueryReturnCode.NO_LINKED_QUERIES_FOR_HIERARCHY;
-                    LinkedQueryMember lqm = q.getLinkedQueryMember(slicerDimension.dimensionTypeId, out lqrc);
-                    if (lqm != null && lqrc == LinkedQueryReturnCode.SUCCESS)                                                  
+                    Member lqm = q.getLinkedQueryMember(slicerDimension.dimensionTypeId, out lqrc);
+                    if (lqm != null && lqrc == LinkedQueryReturnCode.LQRC_Ok)                                                  
                     {
                         singleSelect[i] = true;
                         dimRows[i] = 1;
@@ -713,7 +790,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 return true;
             }
 
-            if (chunktype == Chunk.ChunkType.CrossingIntersection)
+            if (chunktype == Chunk.ChunkType.Data)
                 return true;
 
             if (chunktype == Chunk.ChunkType.Filter || chunktype == Chunk.ChunkType.Rank)

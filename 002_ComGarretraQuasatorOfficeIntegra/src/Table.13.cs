@@ -10,12 +10,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
     using System.Linq;
 
     using Com.Garretra.Quasator.OfficeIntegration.Model;
-    using Toolkit = Com.Garretra.Quasator.OfficeIntegration.Model.Toolkit;
     using Global = Com.Garretra.Quasator.OfficeIntegration.Model.Global;
+    using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
     using ODCS = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
-    using SMS = Com.Garretra.Quasator.OfficeIntegration.Services.SMS;
-    using Localization = Com.Garretra.Quasator.OfficeIntegration.Util._Localization;
-
     #endregion
 
     /// <summary>
@@ -227,7 +224,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     // nothing is queued for this ordinal.
                     if (slicers.getMember(ordinalToBeChangedTo, 0) == memberToBeChangedTo)
                     {
-                        Global.DebugMessage("Table::processSlicerChanges() Already set to the member we need.", Global.DebugMessageLevel.VERBOSE);
+                        Global.DebugMessage("Table::processSlicerChanges() Already set to the member we need.", Global.DebugMessageLevel.Dev);
                         continue;
                     }
                     else
@@ -254,7 +251,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             {
                 Query query = this.getQuery();
                 query.updateQueryChunks(new QueryChunk[]{query.rowQueryChunk, query.columnQueryChunk}, true);
-                Global.DebugMessage("Failed to fetch table data because of FMC and calling updateQueryChunks again.", Global.DebugMessageLevel.MINOR);
+                Global.DebugMessage("Failed to fetch table data because of FMC and calling updateQueryChunks again.", Global.DebugMessageLevel.Dev);
             }
 
             // Shared slicer changes run after the visibility update, so members taken from source
@@ -273,7 +270,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         {
             if (doesViewNeedQuery() == false)
             {
-                Global.DebugMessage("No query option found for " + this.name + ".", Global.DebugMessageLevel.MINOR);
+                Global.DebugMessage("No query option found for " + this.name + ".", Global.DebugMessageLevel.Dev);
                 return;
             }
 
@@ -351,7 +348,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             postQueryTimer.end();
 
             foreach (PerfTimer pt in postQueryPTs)
-                pt.display(Global.DebugMessageLevel.MINOR, 100);
+                pt.display(Global.DebugMessageLevel.Dev, 100);
         }
 
         /// <summary>
@@ -490,11 +487,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             if (doesViewNeedQuickRender())
             {
-                Global.DebugMessage("Quick render option found for " + this.name + ".  No rebuild of chunks.", Global.DebugMessageLevel.MINOR);
+                Global.DebugMessage("Quick render option found for " + this.name + ".  No rebuild of chunks.", Global.DebugMessageLevel.Dev);
                 return;
             }
 
-            Global.DebugMessage("Table " + this.name + " starting to refresh...", Global.DebugMessageLevel.MINOR);
+            Global.DebugMessage("Table " + this.name + " starting to refresh...", Global.DebugMessageLevel.Dev);
             PerfTimer totalTimer = new PerfTimer("Table " + this.name + " spent {0} seconds refreshing.");
             totalTimer.start();
 
@@ -657,12 +654,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
                 filtTimer.end();
 
-                Global.DebugMessage("------------- Number of rows in the row query chunk " + result.rowQueryChunk.numTuples + ".", Global.DebugMessageLevel.MINOR);
+                Global.DebugMessage("------------- Number of rows in the row query chunk " + query.rowQueryChunk.numTuples + ".", Global.DebugMessageLevel.Dev);
                 if (Global.bTableCubeQuery)
                 {
-                    Global.DebugMessage("------------- Number of QCMs in the row query chunk " + result.rowQueryChunk.countQCMs() + ".", Global.DebugMessageLevel.MINOR);
+                    Global.DebugMessage("------------- Number of QCMs in the row query chunk " + query.rowQueryChunk.countQCMs() + ".", Global.DebugMessageLevel.Dev);
                 }
-                Global.DebugMessage("------------- Number of QCMs in the map " + result.rowQueryChunk.mapSize() + ".", Global.DebugMessageLevel.MINOR);
+                Global.DebugMessage("------------- Number of QCMs in the map " + query.rowQueryChunk.mapSize() + ".", Global.DebugMessageLevel.Dev);
 
                 int rows        = origRows;
                 int columns     = origColumns;
@@ -853,7 +850,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 long ticksB = tempDate.Ticks;
 
                 foreach (PerfTimer pt in PTs)
-                    pt.display(Global.DebugMessageLevel.MINOR, 100);
+                    pt.display(Global.DebugMessageLevel.Dev, 100);
                 
                 // Ticks are 100 ns units, so dividing by 10,000,000 gives seconds; for example,
                 // 25,000,000 ticks reads as 2.5 seconds.
@@ -866,7 +863,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
 
             totalTimer.end();
-            totalTimer.display(Global.DebugMessageLevel.MINOR, 100);
+            totalTimer.display(Global.DebugMessageLevel.Dev, 100);
         }
 
         /// <summary>
@@ -950,7 +947,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, ex.Message, Global.DebugMessageLevel.MINOR);
+                Global.TraceException(ex, ex.Message, Global.DebugMessageLevel.Dev);
             }
         }
 

@@ -196,17 +196,17 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             string flip = "";
             if (applyTableStylesSetting == Constants.ApplyTableStylesSetting.Static)
             {
-                if (cBT == Query.balanceType.debits)
+                if (cBT == Query.balanceType.Debit)
                     flip = string.Format(Constants.CDAGet_Method_Flip_String_Cell_Ref, (flipDebits ? -1 : +1));
-                else if (cBT == Query.balanceType.credits)
+                else if (cBT == Query.balanceType.Credit)
                     flip = string.Format(Constants.CDAGet_Method_Flip_String_Cell_Ref, (flipCredits ? -1 : +1));
             }
             else
             {
-                if (cBT == Query.balanceType.debits)
+                if (cBT == Query.balanceType.Debit)
                     flip = string.Format(Constants.CDAGet_Method_Flip_String_Cell_Ref
                         , string.Format(Constants.Generic_One_Quoted_Parm_Method_Signature, Constants.FMSConstantTableDebitPosMethodName, name));
-                else if (cBT == Query.balanceType.credits)
+                else if (cBT == Query.balanceType.Credit)
                     flip = string.Format(Constants.CDAGet_Method_Flip_String_Cell_Ref
                         , string.Format(Constants.Generic_One_Quoted_Parm_Method_Signature, Constants.FMSConstantTableCreditNegMethodName, name));
             }
@@ -244,17 +244,17 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             string flip = "";
             if (applyTableStylesSetting == Constants.ApplyTableStylesSetting.Static)
             {
-                if (cBT == Query.balanceType.debits)
+                if (cBT == Query.balanceType.Debit)
                     flip = string.Format(Constants.CDAGet_Method_Flip_String_Cell_Ref, (flipDebits ? -1 : +1));
-                else if (cBT == Query.balanceType.credits)
+                else if (cBT == Query.balanceType.Credit)
                     flip = string.Format(Constants.CDAGet_Method_Flip_String_Cell_Ref, (flipCredits ? -1 : +1));
             }
             else
             {
-                if (cBT == Query.balanceType.debits)
+                if (cBT == Query.balanceType.Debit)
                     flip = string.Format(Constants.CDAGet_Method_Flip_String_Cell_Ref
                         , string.Format(Constants.Generic_One_Quoted_Parm_Method_Signature, Constants.FMSConstantTableDebitPosMethodName, name));
-                else if (cBT == Query.balanceType.credits)
+                else if (cBT == Query.balanceType.Credit)
                     flip = string.Format(Constants.CDAGet_Method_Flip_String_Cell_Ref
                         , string.Format(Constants.Generic_One_Quoted_Parm_Method_Signature, Constants.FMSConstantTableCreditNegMethodName, name));
             }
@@ -481,7 +481,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             Verb v = null;
 
             // Expand
-            if (sp.itemReturnState(ClientStateItem.Command_ExpandDrillDownActive) == ItemReturnState.Enabled)
+            if (sp.itemReturnState(ClientStateItem.MenuExpand) == ItemReturnState.Enabled)
             {
                 v = new Verb();
                 v.name = _rmT.GetString("FMSMenuItemRMBTableExpand");
@@ -492,7 +492,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
 
             // Collapse
-            if (sp.itemReturnState(ClientStateItem.Command_CollapseDrillDownActive) == ItemReturnState.Enabled)
+            if (sp.itemReturnState(ClientStateItem.MenuCollapse) == ItemReturnState.Enabled)
             {
                 v = new Verb();
                 v.name = _rmT.GetString("FMSMenuItemRMBTableCollapse");
@@ -524,7 +524,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             verbs[verbIndex].act = DrillDown;
             verbs[verbIndex].tag = Constants.Table_Verb_DrillDown_tag;
             verbs[verbIndex].id = Constants.Table_Verb_DrillDown_id;
-            verbs[verbIndex].enabled = sp.itemReturnState(ClientStateItem.Command_DrillDownActive) == ItemReturnState.Enabled;
+            verbs[verbIndex].enabled = sp.itemReturnState(ClientStateItem.MenuDrillDown) == ItemReturnState.Enabled;
             bool enabled = (verbCount != 0) || verbs[verbIndex].enabled;
             verbIndex++;
 
@@ -534,7 +534,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             verbs[verbIndex].act = DrillUp;
             verbs[verbIndex].tag = Constants.Table_Verb_DrillUp_tag;
             verbs[verbIndex].id = Constants.Table_Verb_DrillUp_id;
-            verbs[verbIndex].enabled = sp.itemReturnState(ClientStateItem.Command_DrillUpActive) == ItemReturnState.Enabled;
+            verbs[verbIndex].enabled = sp.itemReturnState(ClientStateItem.MenuDrillUp) == ItemReturnState.Enabled;
             bool enabled2 = enabled || verbs[verbIndex].enabled;
             verbIndex++;
 
@@ -544,7 +544,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             verbs[verbIndex].act = Expand;
             verbs[verbIndex].tag = Constants.Table_Verb_Expand_tag;
             verbs[verbIndex].id = Constants.Table_Verb_Expand_id;
-            verbs[verbIndex].enabled = sp.itemReturnState(ClientStateItem.Command_ExpandDrillDownActive) == ItemReturnState.Enabled;
+            verbs[verbIndex].enabled = sp.itemReturnState(ClientStateItem.MenuExpand) == ItemReturnState.Enabled;
             bool enabled3 = enabled2 || verbs[verbIndex].enabled;
             verbIndex++;
 
@@ -554,7 +554,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             verbs[verbIndex].act = ExpandAll;
             verbs[verbIndex].tag = Constants.Table_Verb_ExpandAll_tag;
             verbs[verbIndex].id = Constants.Table_Verb_ExpandAll_id;
-            verbs[verbIndex].enabled = sp.itemReturnState(ClientStateItem.Command_ExpandAllDrillDownActive) == ItemReturnState.Enabled;
+            verbs[verbIndex].enabled = sp.itemReturnState(ClientStateItem.MenuExpandAll) == ItemReturnState.Enabled;
             bool enabled4 = enabled3 || verbs[verbIndex].enabled;
             verbIndex++;
 
@@ -564,7 +564,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             verbs[verbIndex].act = Collapse;
             verbs[verbIndex].tag = Constants.Table_Verb_Collapse_tag;
             verbs[verbIndex].id = Constants.Table_Verb_Collapse_id;
-            verbs[verbIndex].enabled = sp.itemReturnState(ClientStateItem.Command_CollapseDrillDownActive) == ItemReturnState.Enabled;
+            verbs[verbIndex].enabled = sp.itemReturnState(ClientStateItem.MenuCollapse) == ItemReturnState.Enabled;
             bool enabled5 = enabled4 || verbs[verbIndex].enabled;
             verbIndex++;
 
@@ -577,7 +577,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             verbs[verbIndex].id = Constants.Table_Verb_HideMember_id;
             // enabled is reused here to hold only the Hide Member state. The final test combines
             // it with enabled5.
-            enabled = sp.itemReturnState(ClientStateItem.Command_HideMemberActive) == ItemReturnState.Enabled;
+            enabled = sp.itemReturnState(ClientStateItem.MenuHideMember) == ItemReturnState.Enabled;
             verbs[verbIndex].enabled = enabled;
             if (!(enabled5 || enabled) && !menusAlwaysOn)
                 verbs = null;
@@ -641,7 +641,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             Chunk c = getChunk(vcoord);
 
             if (c == null || c.type != Chunk.ChunkType.Data)
-                return Query.balanceType.none;
+                return Query.balanceType.None;
 
             return getQuery().getCrossingBalanceType(vcoord.toDataChunkCoordinate((DataChunk)c).toQueryCoordinate(this));
         }

@@ -8,7 +8,6 @@ using Com.Garretra.Quasator.OfficeIntegration.Model;
 using static Com.Garretra.Quasator.OfficeIntegration.Model.Constants;
 using static Com.Garretra.Quasator.OfficeIntegration.Model.QueryHierarchy;
 using Com.Garretra.Quasator.OfficeIntegration.Server.Tools.DataUtils;
-using Com.Garretra.Quasator.OfficeIntegration.View.Dialogs.ToolForms.AggregationDefinitionBuilder;
 using Com.Garretra.Quasator.OfficeIntegration.Server.Tools;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View
@@ -95,7 +94,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 if (mw == MemberWriteability.RollUp)
                 {
                     detail = true;
-                    if (tuple.hierarchy.dimensionTypeRole == (int)HierarchyInterface.hierarchyRole.TIMEHIERARCHY)
+                    if (tuple.hierarchy.dimensionTypeRole == Constants.DimTypeRole_Time)
                     {
                         rollUp = true;
                     }
@@ -362,7 +361,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             {
                 // Only non-time dimensions are collected here. A time roll-up returns at once,
                 // without looking up the off-table dimensions.
-                if (tuple.hierarchy.dimensionTypeRole != (int)HierarchyInterface.hierarchyRole.TIMEHIERARCHY)
+                if (tuple.hierarchy.dimensionTypeRole != Constants.DimTypeRole_Time)
                 {
                     rawMembers.Add(tuple.hierarchy.dimensionDTO.ID);
                 }
@@ -384,7 +383,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             foreach (TupleHM tuple in tuples)
             {
-                if (tuple.hierarchy.dimensionTypeRole == (int)HierarchyInterface.hierarchyRole.TIMEHIERARCHY)
+                if (tuple.hierarchy.dimensionTypeRole == Constants.DimTypeRole_Time)
                 {
                     continue;
                 }
@@ -609,7 +608,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             switch (wfm)
             {
-                case WorkflowMethod.BOTTOM_UP:
+                case WorkflowMethod.BottomUp:
                 case WorkflowMethod.BOTTOM_UP_BALANCE:
                     {
                         // For bottom-up workflows, every non-filter, non-parameter dimension other
@@ -664,7 +663,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         return isAllocteable;
                     }
                 // Top-down workflows, and any method not listed, never allow cell allocation.
-                case WorkflowMethod.TOP_DOWN:
+                case WorkflowMethod.TopDown:
                 case WorkflowMethod.TOP_DOWN_BALANCE:
                     {
                         return false;
@@ -818,7 +817,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 return null;
             }
 
-            Global.DebugMessage("FormulaDetails fetched for formula ID " + fd.formulaId.ToString() + ".", Global.DebugMessageLevel.DETAILED);
+            Global.DebugMessage("FormulaDetails fetched for formula ID " + fd.formulaId.ToString() + ".", Global.DebugMessageLevel.Dev);
 
             // get formula type
             string formulaType = "";

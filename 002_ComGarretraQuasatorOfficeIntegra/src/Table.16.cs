@@ -3,10 +3,6 @@ using System.Xml.Serialization;
 using System.Collections;
 using System.Collections.Generic;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
-using Com.Garretra.Quasator.OfficeIntegration.Model.ExternalObjectInfo;
-using Com.Garretra.Quasator.OfficeIntegration.Server.BlackBox;
-using WinFormsUserInterface = Com.Garretra.Quasator.OfficeIntegration.UserInterface.Windows;
-using OfficeUserInterface = Com.Garretra.Quasator.OfficeIntegration.UserInterface.Office;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using System.Linq;
 using MemberSelectionHierarchyRule = Com.Garretra.Quasator.OfficeIntegration.Model.MemberSelectionHierarchyRule;
@@ -1101,13 +1097,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 		{
 			if (commentThreadsAr == null)
 			{
-				Global.DebugMessage("commentThreadsAr is null" + name, Global.DebugMessageLevel.Warning);
+				Global.DebugMessage("commentThreadsAr is null" + name, Global.DebugMessageLevel.Warn);
 				return null;
 			}
 
 			if (commentThreadsAr.Length == 0)
 			{
-				Global.DebugMessage("commentThreadsAr no comments" + name, Global.DebugMessageLevel.Warning);
+				Global.DebugMessage("commentThreadsAr no comments" + name, Global.DebugMessageLevel.Warn);
 				return commentThreadsAr;
 			}
 

@@ -4,13 +4,8 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-
-using DspCommon;
 using Hashtable = System.Collections.Hashtable;
-
-using Com.Garretra.Quasator.ODSClient;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
-using Com.Garretra.Quasator.OfficeIntegration.Model.Services;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View

@@ -23,7 +23,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         // part of the workflow, but due to time constraints and risk, it is at this moment a flag/conditionally applied.
         private static bool _subsetAxesByVisibleMembersAPI = true;
 
-        public enum TableActionType { standardupdate, slicerchange };
+        public enum TableActionType { standardupdate, slicerchange, TableAction_None };
 
         public static Dictionary<String, String> refreshedLinkedTables = new Dictionary<string, string>();
 
@@ -105,7 +105,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 // forces a new version, so a stale query is never reused.
                 if ((table._queryMetadataVersion == null) || (query == null) || (table._queryMetadataVersion.obj.query != query))
                 {
-                    Global.DebugMessage("Either the Table's Query or the QueryMetadataVersion is missing, or they don't match.  This should not happen!", Global.DebugMessageLevel.WARN);
+                    Global.DebugMessage("Either the Table's Query or the QueryMetadataVersion is missing, or they don't match.  This should not happen!", Global.DebugMessageLevel.Warn);
                     newVersion = true;
                 }
                 else if (table._queryMetadataVersion.update())

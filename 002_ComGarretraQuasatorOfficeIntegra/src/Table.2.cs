@@ -302,7 +302,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         {
             get
             {
-                Global.DebugMessage("ERROR: Table::crossingLattice is being accessed.", Global.DebugMessageLevel.ERROR);
+                Global.DebugMessage("ERROR: Table::crossingLattice is being accessed.", Global.DebugMessageLevel.Error);
                 return null;
             }
         }
@@ -466,7 +466,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             {
                 if (this.book != null && this.book.serverProvider != null && this.book.serverProvider.getTPI() != null)
                 {
-                    Constants.WorkflowMethod wfMethod = this.book.serverProvider.getTPI().getWorkflowMethod();
+                    Constants.WorkflowMethod wfMethod = this.book.serverProvider.getTPI().getWorkflowMethod(null);
                     // In plan read or plan writeback workflows the stored allocation is disabled
                     // as a side effect of this getter but still returned, so its settings stay
                     // serialized.
@@ -502,7 +502,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             {
                 if(this.book != null && this.book.serverProvider != null && this.book.serverProvider.getTPI() != null )
                 {
-                    Constants.WorkflowMethod wfMethod = this.book.serverProvider.getTPI().getWorkflowMethod();
+                    Constants.WorkflowMethod wfMethod = this.book.serverProvider.getTPI().getWorkflowMethod(null);
                     if (wfMethod == Constants.WorkflowMethod.PLAN_READ || 
                         wfMethod == Constants.WorkflowMethod.PLAN_WRITEBACK)
                     {
@@ -544,7 +544,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             {
                 if(this.book != null && this.book.serverProvider != null && this.book.serverProvider.getTPI() != null )
                 {
-                    Constants.WorkflowMethod wfMethod = this.book.serverProvider.getTPI().getWorkflowMethod();
+                    Constants.WorkflowMethod wfMethod = this.book.serverProvider.getTPI().getWorkflowMethod(null);
                     if (wfMethod == Constants.WorkflowMethod.PLAN_READ ||
                         wfMethod == Constants.WorkflowMethod.PLAN_WRITEBACK)
                     {
@@ -566,7 +566,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             {
                 if(this.book != null && this.book.serverProvider != null && this.book.serverProvider.getTPI() != null )
                 {
-                    Constants.WorkflowMethod wfMethod = this.book.serverProvider.getTPI().getWorkflowMethod();
+                    Constants.WorkflowMethod wfMethod = this.book.serverProvider.getTPI().getWorkflowMethod(null);
                     if (wfMethod == Constants.WorkflowMethod.PLAN_READ ||
                         wfMethod == Constants.WorkflowMethod.PLAN_WRITEBACK)
                     {
@@ -941,13 +941,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 {
                     if (this is SupplementalTable)
                     {
-                        Global.DebugMessage("Skipping pre-query visibility rule filtering for " + queryChunkStr + " due to it being a Supplemental Table.", Global.DebugMessageLevel.SPAM);
+                        Global.DebugMessage("Skipping pre-query visibility rule filtering for " + queryChunkStr + " due to it being a Supplemental Table.", Global.DebugMessageLevel.Dev);
 
                     }
                     else
                     {
 
-                        Global.DebugMessage("Started pre-query visibility rule filtering for " + queryChunkStr + ".", Global.DebugMessageLevel.DEBUG);
+                        Global.DebugMessage("Started pre-query visibility rule filtering for " + queryChunkStr + ".", Global.DebugMessageLevel.Dev);
 
 
                         if (anyVisibilityRulesImpactQueryChunk(qc))
@@ -974,7 +974,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                                         "Resetting opposite axis (" +
                                         query.getDebugLocationString(oppositeQueryChunk) +
                                         ") to pick up any effects from this axis' rules.",
-                                        Global.DebugMessageLevel.DEBUG);
+                                        Global.DebugMessageLevel.Dev);
 
                                     oppositeQueryChunk.reset();
                                 }
@@ -1005,7 +1005,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                                             break;
                                         }
                                     }
-                                    Global.DebugMessage(">>> old and new Table::filter results do " + (entriesAreIdentical ? "" : "NOT ") + "match.", Global.DebugMessageLevel.DEBUG);
+                                    Global.DebugMessage(">>> old and new Table::filter results do " + (entriesAreIdentical ? "" : "NOT ") + "match.", Global.DebugMessageLevel.Dev);
                                 }
 
                             }
@@ -1024,19 +1024,19 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         }
                         else
                         {
-                            Global.DebugMessage("No visibility rules affect " + queryChunkStr + ".", Global.DebugMessageLevel.DEBUG);
+                            Global.DebugMessage("No visibility rules affect " + queryChunkStr + ".", Global.DebugMessageLevel.Dev);
                         }
 
 
 
 
-                        Global.DebugMessage("Finished pre-query visibility rule filtering for " + queryChunkStr + ".", Global.DebugMessageLevel.DEBUG);
+                        Global.DebugMessage("Finished pre-query visibility rule filtering for " + queryChunkStr + ".", Global.DebugMessageLevel.Dev);
 
                     }
                 }
                 else
                 {
-                    Global.DebugMessage("Not doing pre-query visibility rule filtering for " + queryChunkStr + ".", Global.DebugMessageLevel.SPAM);
+                    Global.DebugMessage("Not doing pre-query visibility rule filtering for " + queryChunkStr + ".", Global.DebugMessageLevel.Dev);
 
                 }
 
@@ -1069,8 +1069,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
             catch (Exception x)
             {
-                Global.DebugMessage(">>> Exception encountered with pre-query filtering.", Global.DebugMessageLevel.WARNING);
-                Global.TraceException(x, "pre-query filtering", Global.DebugMessageLevel.WARNING);
+                Global.DebugMessage(">>> Exception encountered with pre-query filtering.", Global.DebugMessageLevel.Warn);
+                Global.TraceException(x, "pre-query filtering", Global.DebugMessageLevel.Warn);
             }
             finally
             {
@@ -1108,7 +1108,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 // failing the whole list.
                 if (origTuples == null)
                 {
-                    Global.DebugMessage("No crossing found for filter definition, skipping.", Global.DebugMessageLevel.SPAM);
+                    Global.DebugMessage("No crossing found for filter definition, skipping.", Global.DebugMessageLevel.Dev);
                     continue;
                 }
 
@@ -1242,7 +1242,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             if (matchingTuples > 0)
             {
-                Global.DebugMessage(matchingTuples.ToString() + " client tuples from axis " + query.getDebugLocationString(qc) + " filtered by filter member combinations.", Global.DebugMessageLevel.DEBUG);
+                Global.DebugMessage(matchingTuples.ToString() + " client tuples from axis " + query.getDebugLocationString(qc) + " filtered by filter member combinations.", Global.DebugMessageLevel.Dev);
             }
 
 

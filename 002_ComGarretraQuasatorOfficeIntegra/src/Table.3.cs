@@ -4,7 +4,6 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
   using System.Collections;
   using System.Collections.Generic;
   using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
-  using Com.Garretra.Quasator.OfficeIntegration.Server.TargetServices;
   using Com.Garretra.Quasator.OfficeIntegration.Model;
   using System.Linq;
   using Crossing = Com.Garretra.Quasator.OfficeIntegration.Model.Crossing;
@@ -84,7 +83,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         catch (System.NotImplementedException) { } // Ignore.
         catch (Exception ex)
         {
-          Global.TraceException(ex, ex.Message, Global.DebugMessageLevel.ERROR);
+          Global.TraceException(ex, ex.Message, Global.DebugMessageLevel.Error);
         } //  Ignore.
         // An empty selector set means no dimension type has a visible-member map.
         // trimAxisToTuplesWithVisibleMembers then leaves msgTupleToHide true for every tuple
@@ -265,7 +264,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
       }
       Global.DebugMessage(tupleList.Count + " of " + nTuples + " " + getQuery().getDebugLocationString(qc) + 
                           " tuples required according to getMembersFilteredByVisibilityRules().",
-                          Global.DebugMessageLevel.VERBOSE);
+                          Global.DebugMessageLevel.Dev);
 
       // visibleToAllMap[v] is the original tuple index of the v-th kept tuple. Example: with kept
       // flags [T, F, T], the map is [0, 2].
@@ -332,7 +331,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
       }
       Global.DebugMessage(numRemaining + " of " + isFiltered.Length + 
         " tuples survived filtering (by getMembersFilteredByVisibilityRules and getCellMetadata).",
-                          Global.DebugMessageLevel.VERBOSE);
+                          Global.DebugMessageLevel.Dev);
 
       return isFiltered;
     }
@@ -546,7 +545,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
     /// <summary>
     /// Hierarchy and level labels can be displayed in Excel in several formats
     /// </summary>
-    private Hierarchy.DimensionDisplayMode _dimDisplayMode = Hierarchy.DimensionDisplayMode.BY_NAMES;
+    private Hierarchy.DimensionDisplayMode _dimDisplayMode = Hierarchy.DimensionDisplayMode.DimensionName;
 
     /// <summary>
     /// Controller for where (top or left) to show the slicer dimensions
@@ -790,12 +789,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
       {
         int dimID = tup.hierarchy.dimensionTypeId;
         QueryHierarchy qh = query.getQueryHierarchy(dimID);
-        MetaDataEntity.DisplayMode memDispMode = MetaDataEntity.DisplayMode.BY_NAME;
+        MetaDataEntity.DisplayMode memDispMode = MetaDataEntity.DisplayMode.Name;
         if (qh != null)
         {
           memDispMode = qh.displayModeEnum;
         }
-        members.Add(tup.member.getDisplayString(memDispMode));
+        members.Add(tup.member.getDisplayString(memDispMode, false));
       }
     }
 
@@ -860,7 +859,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
       Query q = getQuery();
       Hierarchy timeH = q.cube.getTimeHierarchy();
       QueryChunk qcForTime = q.getQueryChunkContainingHierarchy(timeH.dimensionTypeId);
-      QueryHierarchy qhTime = getQueryHierarchy(timeH.dimensionTypeId);
+      QueryHierarchy qhTime = getQueryHierarchy(timeH.dimensionTypeId, true);
       if (qhTime == null)
         return false;
       if (isFloatingTimeRuleEditable(qhTime))

@@ -353,7 +353,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
                         {
                             break;
                         }
-                        Global.DebugMessage("Converting cell protection rule with crossing: " + mungedCrossing, Global.DebugMessageLevel.MEDIUM);
+                        Global.DebugMessage("Converting cell protection rule with crossing: " + mungedCrossing, Global.DebugMessageLevel.Info);
 
                         // Get the dims
                         List<DimTypeMemberSelectorDTO> dtmslect = new List<DimTypeMemberSelectorDTO>();
@@ -544,7 +544,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
                 cmreq.sliceDescriptor = sdone;
                 CellMetadataResponse cmresp = serviceInterface.getCellMetadata(cmreq).response;
                 observeDC.end();
-                observeDC.display(Global.DebugMessageLevel.HIGH);
+                observeDC.display(Global.DebugMessageLevel.Error);
                 if (cmresp == null || cmresp.flatIndices == null || ( cmresp.flatIndices.Length == 0) )
                 {
                     // When the slice was split, an empty piece is skipped, but its size still
@@ -608,7 +608,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
             // With several members, metadata is fetched once per combination of slicer members.
             // Each bundle gets the fixed selectors plus the selectors for that combination.
             MultipleListCollection<DimTypeMemberSelectorDTO> mlc = new MultipleListCollection<DimTypeMemberSelectorDTO>(slicersWithMembersL);
-            foreach (var dtmsList in mlc)
+            foreach (List<DimTypeMemberSelectorDTO> dtmsList in mlc)
             {
                 var sDesc = getSliceDescriptorWithSubsititutions( dtmsList );
                 combo = getCellMetadataInChunks(serviceInterface, dpi.bitMask, dpi.convertToODCSDPQ(), sDesc);

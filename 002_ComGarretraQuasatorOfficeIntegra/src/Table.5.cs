@@ -189,7 +189,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
                 return null;
             }
             if (cmdr.protectionBits.Length != cmdr.flatIndices.Length) {
-                Global.DebugMessage("When going offline, the flat indices length is not == protection bits length", Global.DebugMessageLevel.WARNING);
+                Global.DebugMessage("When going offline, the flat indices length is not == protection bits length", Global.DebugMessageLevel.Warn);
                 return null;
             }
 
@@ -551,7 +551,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
                 foundMatch = true;
             } finally {
                 if (!foundMatch) {
-                    Global.DebugMessage("Reconcile option being disabled as dimensions do not match.", Global.DebugMessageLevel.WARNING);
+                    Global.DebugMessage("Reconcile option being disabled as dimensions do not match.", Global.DebugMessageLevel.Warn);
                     reconcileRulesInfo = null;
                 }
             }

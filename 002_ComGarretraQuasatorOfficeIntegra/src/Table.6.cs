@@ -67,7 +67,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // per-member lookups of style names below do not each go to the metadata separately.
             if (metaDataHierarchy != null)
             {
-                metaDataHierarchy.fetchMemberStrings(members.Select(member => member.Id).ToArray(), MetaDataEntity.DisplayMode.Default);
+                metaDataHierarchy.fetchMemberStrings(members.Select(member => member.Id).ToArray(), MetaDataEntity.DisplayMode.Name);
             }
 
             Hashtable styleNameVMSBHash = new Hashtable();
@@ -251,7 +251,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // moves to the first data row; one in a column header keeps its row and moves to the
             // first data column; anything else goes to the data chunk's top-left cell.
             Chunk dataChunk = getExistingChunk(Chunk.ChunkType.Data);
-            ViewCoordinate retVC = null;
+            ViewCoordinate retVC = ViewCoordinate.Invalid;
             if (ctype == Chunk.ChunkType.RowHeader)
             {
                 retVC = new ViewCoordinate(dataChunk.startRow, preVcoord.column);

@@ -1,4 +1,5 @@
 using Com.Garretra.Quasator.OfficeIntegration.Model;
+using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using System;
 using System.Collections;
@@ -203,7 +204,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
                         // skipped, because only slicers can be changed here.
                         if (ordinal != -1) {
                           Global.DebugMessage(mdh.dimensionTypeCode + " at ordinal " + ordinal +
-                            " slicing to " + m.Code + ".", Global.DebugMessageLevel.Medium);
+                            " slicing to " + m.Code + ".", Global.DebugMessageLevel.Info);
                           ChangeSlicerInternal(ordinal, m, lSlicersChangedOrdinals);
                         }
                       }
@@ -212,7 +213,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
                 }
               }
             } catch(Exception e) {
-              Global.TraceException(e, "Failed to get and set a valid slicer state for newly sliced member, reverting to previous behavior.", Global.DebugMessageLevel.Medium);
+              Global.TraceException(e, "Failed to get and set a valid slicer state for newly sliced member, reverting to previous behavior.", Global.DebugMessageLevel.Info);
             }
           }
         }
@@ -251,7 +252,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
           }
         }
       } catch (Exception e) {
-        Global.TraceException(e, "onChangeSlicer failure.", Global.DebugMessageLevel.ErrorsOnly);
+        Global.TraceException(e, "onChangeSlicer failure.", Global.DebugMessageLevel.Error);
       }
       return;
     }
@@ -504,7 +505,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
       CalculatedMember uiMember = null;
       CalculatedMemberState uiState = null;
       // we really want both row and column tuples in order to determine which calculatedMember to attach to.
-      TupleHM[] tuples = getQuery().getCrossing(qcoord);
+      TupleHM[] tuples = getQuery().getCrossing(qcoord, Constants.CrossingQueryMode.RowAndColumnOnly);
       foreach (TupleHM c2t in tuples) {
         // skip scenario and source in search for revised member(s)
         if (!c2t.hierarchy.isFilter() && c2t.member.isClientCalculatedMember()) {

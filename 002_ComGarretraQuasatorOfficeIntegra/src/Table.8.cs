@@ -1,12 +1,5 @@
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
-using Com.Garretra.Quasator.OfficeIntegration.Server.ODS;
-using Com.Garretra.Quasator.OfficeIntegration.View.io;
-using Com.Garretra.Quasator.OfficeIntegration.View.io.origin;
-using Com.Garretra.Quasator.OfficeIntegration.View.io.origin.cda;
-using Com.Garretra.Quasator.OfficeIntegration.View.io.query;
-using Com.Garretra.Quasator.OfficeIntegration.View.io.tableoutputhtml;
-using Com.Garretra.Quasator.OfficeIntegration.View.model;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -392,12 +385,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 				return regularQH;
 			}
 			QueryHierarchy linkedQR = query.getLinkedQueryHierarchy(dimensionTypeId, out LinkedQueryReturnCode returnCode);
-			if (linkedQR == null || returnCode != LinkedQueryReturnCode.SUCCESS)
+			if (linkedQR == null || returnCode != LinkedQueryReturnCode.LQRC_Ok)
 			{
 				return regularQH;
 			}
 			Member linkedMember = query.getLinkedQueryMember(dimensionTypeId, out returnCode);
-			if (linkedMember == null || returnCode != LinkedQueryReturnCode.SUCCESS)
+			if (linkedMember == null || returnCode != LinkedQueryReturnCode.LQRC_Ok)
 			{
 				return regularQH;
 			}

@@ -90,7 +90,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 				sWatch.Start();
 				wMask = q.retrieveWriteabilityMask();
 				sWatch.Stop();
-				Global.DebugMessage("Query::retrieveWriteabilityMask took " + sWatch.ElapsedMilliseconds + "ms.", Global.DebugMessageLevel.VERBOSE);
+				Global.DebugMessage("Query::retrieveWriteabilityMask took " + sWatch.ElapsedMilliseconds + "ms.", Global.DebugMessageLevel.Dev);
 			}
 
 			Query.balanceType[] balanceTypes;
@@ -349,7 +349,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			int fr = 0;
 			for (int r = 0; r < rows; r++)
 			{
-				QueryCoordinate queryCoordinate = null;
+				QueryCoordinate queryCoordinate = QueryCoordinate.Invalid;
 				// Slicer tuples are fetched once per filtered-in row, and only when the table is
 				// not read-only. They are read at filtered column 0, so the whole row uses the
 				// same slicer crossing.
@@ -792,7 +792,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 					// the cached one. Only the result is logged, and the cached map is still
 					// returned.
 					ProtectionMap newPM = this.getProtectionMap(sd, dpi, null, false);
-					Global.DebugMessage("ProtectionMap using cache and ProtectionMap not using cache comparison: " + newPM.equals(pm).ToString(), Global.DebugMessageLevel.VERBOSE);
+					Global.DebugMessage("ProtectionMap using cache and ProtectionMap not using cache comparison: " + newPM.equals(pm).ToString(), Global.DebugMessageLevel.Dev);
 				}
 			}
 			catch (Exception e)

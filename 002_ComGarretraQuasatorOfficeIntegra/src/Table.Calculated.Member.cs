@@ -36,7 +36,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			{
 				Global.TraceException(exc,
 					"Failure to get hidden slicer members based on visibility rules.",
-					Global.DebugMessageLevel.MEDIUM);
+					Global.DebugMessageLevel.Info);
 			}
 			return rVal;
 		}
@@ -368,7 +368,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 								LinkedQueryReturnCode linkedQueryReturnCode;
 								Query linkedQuery = query.getLinkedQuerySource(dimTypeId, out linkedQueryReturnCode);
 								if (linkedQuery != null &&
-									linkedQueryReturnCode == LinkedQueryReturnCode.GetLinkedQuerySuccess &&
+									linkedQueryReturnCode == LinkedQueryReturnCode.LQRC_Ok &&
 							        linkedQuery.hasSlicers)
 								{
 									Table linkedQueryTable = null;
@@ -442,7 +442,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 						// I would like to do this to prevent a large number of refreshes.
 						if (dirty)
 						{
-							Global.DebugMessage("Calling ITableController::selectCrossing due to changed slicer members.", Global.DebugMessageLevel.MEDIUM);
+							Global.DebugMessage("Calling ITableController::selectCrossing due to changed slicer members.", Global.DebugMessageLevel.Info);
 							if(tableController.selectCrossing(crossing, cqm, removeEquivalents))
 								return NavigateToCrossingResult.SuccessChangedDisplayState;
 						}
@@ -450,7 +450,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 				}
 				#endregion
 				
-				Global.DebugMessage("Calling Query::navigateToCrossing as crossing still not shown.", Global.DebugMessageLevel.MEDIUM);
+				Global.DebugMessage("Calling Query::navigateToCrossing as crossing still not shown.", Global.DebugMessageLevel.Info);
 				if(!query.navigateToCrossing(crossing))
 					return NavigateToCrossingResult.FailureMemberNotSelectedForDisplay;
 				result = NavigateToCrossingResult.SuccessChangedDisplayState;
@@ -515,7 +515,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 		public void calculatedMembersUpdated() 
 		{
 			if (book.inCalculatedMembersDialogOwner == null)
-				Global.DebugMessage( ">>> Table.calculatedMembersUpdated() calling for a refresh in the non-CM dialog case.", Global.DebugMessageLevel.MEDIUM );
+				Global.DebugMessage( ">>> Table.calculatedMembersUpdated() calling for a refresh in the non-CM dialog case.", Global.DebugMessageLevel.Info );
 			
 			// While the calculated members dialog is open, only its owning table reacts; other
 			// tables ignore the update.

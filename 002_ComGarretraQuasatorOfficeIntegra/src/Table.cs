@@ -372,7 +372,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             if (type == ViewDependencyChangeEventArgs.ViewDependencyChangeType.ViewDeleteNotification)
             {
-                Model.Global.DebugMessage("Table got a delete view event. " + this.name, Model.Global.DebugMessageLevel.FULL);
+                Model.Global.DebugMessage("Table got a delete view event. " + this.name, Model.Global.DebugMessageLevel.Dev);
 
                 // The cast holds because a delete notification arrives as ViewDeleteEventArgs. Any
                 // other argument class would throw here.
@@ -384,7 +384,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
             if (type == ViewDependencyChangeEventArgs.ViewDependencyChangeType.ViewPivotOperation)
             {
-                Model.Global.DebugMessage("Table got a view pivot operation event. " + this.name, Model.Global.DebugMessageLevel.FULL);
+                Model.Global.DebugMessage("Table got a view pivot operation event. " + this.name, Model.Global.DebugMessageLevel.Dev);
 
                 ViewPivotOperationEventArgs pivotargs = (ViewPivotOperationEventArgs)e;
 
@@ -544,8 +544,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         //This method should only be used for user display, NOT Query()
         public bool isDisplayFlipped(Query.balanceType bt)
         {
-            // Any balance type other than CRDT_BALANCE is treated as a debit balance.
-            if (bt == Query.balanceType.CRDT_BALANCE)
+            // Any balance type other than Credit is treated as a debit balance.
+            if (bt == Query.balanceType.Credit)
                 return flipCredits;
             else
                 return flipDebits;

@@ -64,7 +64,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // The slice now has the time members on rows and the single version member on columns,
             // so column 0 of the map holds one protection value per requested time member, in the
             // order of timeMembers.
-            ProtectionMap protectionMap = getProtectionMap(sliceDescriptor, protectionInformation, retrieveProtectionCellMetadata: false);
+            ProtectionMap protectionMap = getProtectionMap(sliceDescriptor, protectionInformation, cacheRatherThanSetBitsInMap: false);
             // Returns an empty array when no period carries the period-lock flag; the result keeps
             // the order of timeMembers.
             List<Member> lockedTimeMembers = new List<Member>(timeMembers.Length);
@@ -73,14 +73,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // axis was built from timeMembers in that order.
             for (int i = 0; i < protectedResults.Length; i++)
             {
-                if (protectedResults[i].optionSet(Constants.CELL_PROTECTION_PERIOD_LOCK))
+                if (CommonUtils.optionSet(protectedResults[i], Constants.CELL_PROTECTION_PERIOD_LOCK))
                     lockedTimeMembers.Add(timeMembers[i]);
             }
 
             return lockedTimeMembers.ToArray();
         }
 
-        public void debugMemorySize(Global.DebugMessageLevel dbgMsgLvl = Global.DebugMessageLevel.Verbose)
+        public void debugMemorySize(Global.DebugMessageLevel dbgMsgLvl = Global.DebugMessageLevel.Dev)
         {
             // the query and the protection map were always the focus, they're the biggest and most important objects stored
             getQuery().debugMemorySize(dbgMsgLvl);

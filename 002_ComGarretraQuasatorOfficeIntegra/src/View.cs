@@ -640,13 +640,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             foreach (View noLongerSource in noLongerSources)
             {
-                Global.DebugMessage("Destroying listener " + this.name + " from source " + noLongerSource.name, Global.DebugMessageLevel.debug);
+                Global.DebugMessage("Destroying listener " + this.name + " from source " + noLongerSource.name, Global.DebugMessageLevel.Dev);
                 noLongerSource.ViewDependencyAttributeChange -= this.ViewDependencyAttributeChanged;
             }
 
             foreach (View newlySource in newlySources)
             {
-                Global.DebugMessage("Creating listener " + this.name + " to source " + newlySource.name, Global.DebugMessageLevel.debug);
+                Global.DebugMessage("Creating listener " + this.name + " to source " + newlySource.name, Global.DebugMessageLevel.Dev);
                 newlySource.ViewDependencyAttributeChange += this.ViewDependencyAttributeChanged;
             }
 

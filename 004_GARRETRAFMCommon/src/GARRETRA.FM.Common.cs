@@ -777,6 +777,46 @@ namespace GARRETRA.FM.Common
             }
         }
 
+        /// <summary>
+        /// Shows the text with one button per entry of buttons and returns the index of the button
+        /// chosen (-1 when the box is closed otherwise). When boxes are disabled, the text is logged
+        /// and the first button is taken.
+        /// </summary>
+        public static int Show(string text, string caption, System.Collections.Generic.List<string> buttons)
+        {
+            if (caption == null)
+            {
+                caption = _rmT.GetString("Msg.Caption.Product");
+            }
+
+            if (!CommonGlobal.bMessageBoxEnabled)
+            {
+                text += _rmT.GetString("Msg.Log.MessageBoxDisabled");
+                CommonGlobal.DebugMessage(caption + Constants.Colon_Space + text, CommonGlobal.DebugMessageLevel.Error);
+                return 0;
+            }
+            using (Form box = new Form())
+            {
+                box.Text = caption;
+                box.FormBorderStyle = FormBorderStyle.FixedDialog;
+                box.StartPosition = FormStartPosition.CenterScreen;
+                box.MinimizeBox = box.MaximizeBox = false;
+                FlowLayoutPanel row = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
+                int chosen = -1;
+                for (int i = buttons.Count - 1; i >= 0; i--)
+                {
+                    int index = i;
+                    Button button = new Button { Text = buttons[i], AutoSize = true };
+                    button.Click += delegate { chosen = index; box.Close(); };
+                    row.Controls.Add(button);
+                }
+                box.Controls.Add(new Label { Text = text, Dock = DockStyle.Fill, Padding = new Padding(10) });
+                box.Controls.Add(row);
+                box.ShowDialog();
+                return chosen;
+            }
+        }
+
         // createDialogResult
         static private DialogResult createDialogResult(MessageBoxButtons buttons)
         {

@@ -2,8 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Net;
 using System.Resources;
 using System.Windows.Forms;
+using System.Xml;
 
 namespace GARRETRA.FM.Common
 {
@@ -11,11 +13,14 @@ namespace GARRETRA.FM.Common
 	/// The logon dialog: pick an environment (or type a service registry URL), give user id and
 	/// password; OK logs on through the provider and closes only when the server accepts.
 	/// Environments come from the configuration file: each setting "Environment.&lt;name&gt;" holds
-	/// "soapURL" or "soapURL|restURL".
+	/// "soapURL" or "soapURL|restURL"; the setting "PlanningServerURL" names a server whose own
+	/// environments are added.
 	/// </summary>
 	public class LogonDlg : Form
 	{
 		public const string EnvironmentSettingPrefix = "Environment.";
+		/// <summary>The setting naming a server whose environments are offered too.</summary>
+		public const string EnvironmentServerSetting = "PlanningServerURL";
 
 		private readonly CommonServerProvider m_Csp;
 		private readonly ResourceManager m_Rm = new ResourceManager(typeof(Translate));
@@ -120,8 +125,37 @@ namespace GARRETRA.FM.Common
 					CommonGlobal.TraceException(ex, "LogonDlg: bad environment setting " + key, CommonGlobal.DebugMessageLevel.Error);
 				}
 			}
+			string server = CommonGlobal.ConfigSettings[EnvironmentServerSetting];
+			if (server.Length > 0)
+			{
+				addServerEnvironments(list, server);
+			}
 			list.Sort(delegate(serverDetails a, serverDetails b) { return string.Compare(a.Environment, b.Environment, StringComparison.OrdinalIgnoreCase); });
 			return list;
+		}
+
+		/// <summary>
+		/// The environments a server offers: GET &lt;server&gt;/environments answers
+		/// &lt;environments&gt;&lt;environment name="" soapURL="" restURL=""/&gt;...&lt;/environments&gt;.
+		/// </summary>
+		private static void addServerEnvironments(List<serverDetails> list, string server)
+		{
+			try
+			{
+				XmlDocument doc = new XmlDocument();
+				using (WebClient client = new WebClient())
+				{
+					doc.LoadXml(client.DownloadString(server.TrimEnd('/') + "/environments"));
+				}
+				foreach (XmlElement e in doc.DocumentElement.SelectNodes("environment"))
+				{
+					list.Add(new serverDetails(e.GetAttribute("name"), new ServiceURLInformation(e.GetAttribute("soapURL"), e.GetAttribute("restURL"))));
+				}
+			}
+			catch (Exception ex)
+			{
+				CommonGlobal.TraceException(ex, "LogonDlg: environments of " + server, CommonGlobal.DebugMessageLevel.Error);
+			}
 		}
 
 		/// <summary>"soapURL|restURL" or just "soapURL" (then the REST URL is the same).</summary>

@@ -40,6 +40,20 @@ namespace GARRETRA.FM.Common
 			get { return m_SupplementalDataService; }
 		}
 
+		/// <summary>
+		/// Takes the ticket granting ticket of the current logon, which a new logon replaces, and
+		/// returns it.
+		/// </summary>
+		public string getCASTicket()
+		{
+			GARRETRA.FM.ExcelAddin.LogonInformation logon = GARRETRA.FM.ExcelAddin.Singleton.Instance.LogonInformation;
+			if (logon != null && !string.IsNullOrEmpty(logon.TicketGrantingTicket))
+			{
+				m_TicketGrantingTicket = logon.TicketGrantingTicket;
+			}
+			return m_TicketGrantingTicket;
+		}
+
 		protected override WebRequest GetWebRequest(Uri uri)
 		{
 			WebRequest request = base.GetWebRequest(uri);

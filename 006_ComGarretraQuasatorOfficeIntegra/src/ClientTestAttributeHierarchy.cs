@@ -13,7 +13,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
     {
         private int _numValues;
 
-        public ClientTestAttributeHierarchy(string attributeCode, string attributeName, string attributeDescription, Hierarchy serverHierarchy, ServerProviderInterface serverProvider, int nId, Hashtable dmHash, int nDimensionTypeId, int numValues, int clientHierarchyDimensionId, int clientHierarchyHierarchyId) : base(attributeCode, attributeName, attributeDescription, serverHierarchy, serverProvider, nId, dmHash, nDimensionTypeId, Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.Constants.PropertyTypes.String, clientHierarchyDimensionId, clientHierarchyHierarchyId)
+        public ClientTestAttributeHierarchy(string attributeCode, string attributeName, string attributeDescription, Hierarchy serverHierarchy, ServerProviderInterface serverProvider, int nId, Hashtable dmHash, int nDimensionTypeId, int numValues, int clientHierarchyDimensionId, int clientHierarchyHierarchyId) : base(attributeCode, attributeName, attributeDescription, serverHierarchy, serverProvider, nId, dmHash, nDimensionTypeId, Constants.PropertyTypes.String, clientHierarchyDimensionId, clientHierarchyHierarchyId)
         {
             _numValues = numValues;
         }

@@ -571,7 +571,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             vCubeDetailRequest.vcubeId = vcubeId;
 
             getVCubeDetailsRequest getVCubeDetailsRequest = new getVCubeDetailsRequest();
-            getVCubeDetailsRequest.requestList[0] = vCubeDetailRequest;
+            getVCubeDetailsRequest.requestList = new VCubeDetailRequest[] { vCubeDetailRequest };
 
             VCubeResponse[] vCubeDetailsResponses = getVCubeDetails(getVCubeDetailsRequest);
 

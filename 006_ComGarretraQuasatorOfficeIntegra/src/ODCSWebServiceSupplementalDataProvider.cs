@@ -97,7 +97,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
 				banditArraySize += hierarchies.Length;
 			}
 			string[] banditArray = new string[banditArraySize];
-			SupplementalDataHierarchy detailHier = cube.getDetailHierarchy();
+			ClientDetailHierarchy detailHier = cube.getDetailHierarchy();
 			banditArray[0] = detailHier.dimensionTypeCode;
 			ClientMeasureHierarchy measureHier = cube.getMeasureHierarchy();
 			banditArray[1] = measureHier.dimensionTypeCode;

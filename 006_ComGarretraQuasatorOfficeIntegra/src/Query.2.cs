@@ -673,7 +673,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                         // For supplemental detail members, writeability comes from the source
                         // detail hierarchy. Only children and the roll-up flag decide it, and the
                         // rest of the general checks are skipped.
-                        HashSet<Member> dtoMemberSet = cdh.getSourceDetailOwner(hier);
+                        Member dtoMemberSet = cdh.getSourceDetailOwner(hier);
                         bool hasChildren = hier.hasChildren(dtoMemberSet);
                         if (hasChildren && !rollUpsWritable)
                         {

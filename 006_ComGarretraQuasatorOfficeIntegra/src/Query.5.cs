@@ -346,7 +346,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         }
         // Builds the crossing for a row/column coordinate, adding slicer, linked query,
         // override and default tuples depending on the crossing query mode.
-        public TupleHM[] getCrossing(QueryCoordinate qcoord, Constants.CrossingQueryMode cqm, bool includeFilters)
+        public TupleHM[] getCrossing(QueryCoordinate qcoord, Constants.CrossingQueryMode cqm, bool includeFilters = false)
         {
             // <! Assumption that read complete/default part of the axis isn't changing all that much.
             if (_readCompleteTHMs == null)

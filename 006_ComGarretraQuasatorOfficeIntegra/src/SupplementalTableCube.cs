@@ -211,7 +211,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             Hierarchy sourceMeasureHierarchy = _sourceMeasureHierarchy;
             ArrayList clientHierarchyAL = new ArrayList();
             int tempId = Id;
-            string dimensionTypeCode = getClientHierarchyDimensionType();
+            int dimensionTypeCode = getClientHierarchyDimensionType();
             int clientDimId = getClientDimensionId();
             int clientHierId = getClientHierarchyId();
 

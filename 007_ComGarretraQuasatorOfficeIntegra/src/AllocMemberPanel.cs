@@ -78,7 +78,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs {
 		public void resolveMemberSpecified() {
 			if (_ahm.memberSpecified) {
 				if (_ahm.member != null) {
-					TreeNode tn = TreeUtils.findTreeNodeMember(tvMembers.Nodes, _ahm.member.Code);
+					TreeNode tn = Helper.findTreeNodeMember(tvMembers.Nodes, _ahm.member.Code);
 					// Setting SelectedNode raises AfterSelect, which writes the member back and
 					// calls memberUpdated.
 					tvMembers.SelectedNode = tn;

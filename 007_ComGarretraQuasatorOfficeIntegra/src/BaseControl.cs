@@ -68,7 +68,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs {
 		/// <summary>
 		/// Calculated members use indexes 9 to 12, and only account, org and time get their own.
 		/// </summary>
-		protected int getCalculatedMemberDimensionIconFromTypeRole(int dimTypeRole) {
+		protected internal static int getCalculatedMemberDimensionIconFromTypeRole(int dimTypeRole) {
 			int ret = 0;
 
 			switch (dimTypeRole) {

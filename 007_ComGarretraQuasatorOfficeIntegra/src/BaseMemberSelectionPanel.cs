@@ -57,7 +57,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         protected Dictionary<int, string> styles = new Dictionary<int, string>();
 
         protected List<PropertyFilterRule> propertyFilterRuleL;
-        protected List<DisplayMemberReorderRule> displayMemberReorderRuleL;
+        public List<DisplayMemberReorderRule> displayMemberReorderRuleL;
 
         public bool isSlicer;
         public bool usePropertyFiltering;

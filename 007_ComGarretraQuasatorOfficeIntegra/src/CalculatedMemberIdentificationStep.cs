@@ -5,7 +5,6 @@ using GARRETRA.FM.Images;
 using System.Resources;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.View;
-using GARRETRA.FM.Images.Dialogs;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -246,7 +245,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 				valid = false;
 				// A null, empty, or space-padded code gets its own message; any other rejection
 				// gets the general one.
-				if (_cmd._cm.code == null || _cmd._cm.code.Length <= 0 || _cmd._cm.code.StartsWith(Constants.One_Space) || _cmd._cm.code.EndsWith(Constants.One_Space)) {
+				if (_cmd._cm.code == null || _cmd._cm.code.Length <= 0 || _cmd._cm.code.StartsWith(Constants.Character_Space) || _cmd._cm.code.EndsWith(Constants.Character_Space)) {
 					MessageBox.Show(CalculatedMemberWizard.ResMgr.GetString("FMSCalculatedMemberIDInvalidValidationMessage"));
 				}
 				else {

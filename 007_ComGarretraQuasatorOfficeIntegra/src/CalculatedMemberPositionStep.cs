@@ -6,7 +6,6 @@ using GARRETRA.FM.Images;
 using System.Resources;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.View;
-using GARRETRA.FM.Images.Dialogs;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -307,7 +306,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 				// Role 11 takes its members from the query's main block display hierarchy rather
 				// than from the query hierarchy itself.
 				if (hr.dimensionTypeRole == 11) {
-					QueryMeasureHierarchy compositeMeasureHierarchy = qh.getMainBlockDisplayHierarchy(_cmd._query.cube, _cmd._query);
+					QueryHierarchy.DisplayHierarchy compositeMeasureHierarchy = qh.getMainBlockDisplayHierarchy(_cmd._query.cube, _cmd._query);
 					compositeMeasureHierarchy.getMembersAsTree(tn.Nodes, dispMode, props, null);
 				}
 				else {

@@ -473,22 +473,22 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
 		private void _btAddition_Click(object sender, System.EventArgs e)
 		{
-			addOperand(OfficeIntegration.Model.Constants.FMSAddition);
+			addOperand(Constants.FMSAddition);
 		}
 
 		private void _btSubtraction_Click(object sender, System.EventArgs e)
 		{
-			addOperand(OfficeIntegration.Model.Constants.FMSSubtraction);
+			addOperand(Constants.FMSSubtraction);
 		}
 
 		private void _btMultiplication_Click(object sender, System.EventArgs e)
 		{
-			addOperand(OfficeIntegration.Model.Constants.FMSMultiplication);
+			addOperand(Constants.FMSMultiplication);
 		}
 
 		private void _btDivision_Click(object sender, System.EventArgs e)
 		{
-			addOperand(OfficeIntegration.Model.Constants.FMSDivision);
+			addOperand(Constants.FMSDivision);
 		}
 
 
@@ -766,9 +766,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 				// Every stored formula begins with the Excel formula prefix. An empty formula
 				// becomes the prefix alone. Setting Text also fires TextChanged, which updates
 				// _cmd._strFormula.
-				if (_tbFormula.Text != null && !_tbFormula.Text.StartsWith(OfficeIntegration.Model.Constants.FMSConstantExcelFormulaPrefix))
+				if (_tbFormula.Text != null && !_tbFormula.Text.StartsWith(Constants.FMSConstantExcelFormulaPrefix))
 				{
-					_tbFormula.Text = OfficeIntegration.Model.Constants.FMSConstantExcelFormulaPrefix + _tbFormula.Text;
+					_tbFormula.Text = Constants.FMSConstantExcelFormulaPrefix + _tbFormula.Text;
 				}
 				_cmd._cm.formulaUserLocale = _tbFormula.Text;
 				// Tables are updated before Close, because Close raises Closed and that may open
@@ -815,7 +815,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
 		private void _btOpenParen_Click(object sender, System.EventArgs e)
 		{
-			addOperand(OfficeIntegration.Model.Constants.FMSParens);
+			addOperand(Constants.FMSParens);
 			// Steps the caret back one character, so typing continues before the last character of
 			// FMSParens.
 			_tbFormula.SelectionStart = _tbFormula.SelectionStart - 1;
@@ -880,13 +880,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 			// focus from switching.
 			if (_tcPanel.SelectedTab.Name.CompareTo("_tpFormula") == 0)
 			{
-                _strHelp = OfficeIntegration.Model.Constants.HelpTopic_WinCalcMembersPropertiesTabFormula;
+                _strHelp = Constants.HelpTopic_WinCalcMembersPropertiesTabFormula;
 				_tbFormula.SelectionStart = _tbFormula.Text.Length;
 				_tbFormula.Focus();
 			}
 			else if (_tcPanel.SelectedTab.Name.CompareTo("_tpGeneral") == 0)
 			{
-                _strHelp = OfficeIntegration.Model.Constants.HelpTopic_WinCalcMembersPropertiesTabGeneral;
+                _strHelp = Constants.HelpTopic_WinCalcMembersPropertiesTabGeneral;
 				_tbCode.SelectionStart = _tbCode.Text.Length;
 				_tbCode.Focus();
 			}

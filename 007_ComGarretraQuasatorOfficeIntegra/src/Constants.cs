@@ -43,6 +43,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         public static readonly String HelpFile_Name = GARRETRA.FM.Common.Constants.HelpFile_Name;
         public static readonly String HelpFile_Extension = GARRETRA.FM.Common.Constants.HelpFile_Extension;
         public const String HelpTopic_FormatMembers = "FormatMembers";
+        public const String HelpTopic_WinCalcMembersPropertiesTabFormula = "WinCalcMembersPropertiesTabFormula";
+        public const String HelpTopic_WinCalcMembersPropertiesTabGeneral = "WinCalcMembersPropertiesTabGeneral";
+        public const String HelpTopic_WizForecastSelectMembers = "WizForecastSelectMembers";
         public const String HelpTopic_ProtectionMemberPanel = "ProtectionMemberPanel";
         public const String HelpTopic_ProtectionRulesDialog = "ProtectionRulesDialog";
         public const String HelpTopic_VisibilityMemberPanel = "VisibilityMemberPanel";
@@ -88,6 +91,16 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         public const String SuppTableProviderAddBtnText = "SuppTableProviderAddBtnText";
         public const String ForecastFailure_Resource_Prefix = "ForecastFailure_";
         public const String OpRiskFailure_Resource_Prefix = "OpRiskFailure_";
+
+        // the operators the calculated member formula buttons insert; the parens go in as a pair
+        public const String FMSConstantExcelFormulaPrefix = "=";
+        public const String FMSAddition = "+";
+        public const String FMSSubtraction = "-";
+        public const String FMSMultiplication = "*";
+        public const String FMSDivision = "/";
+        public const String FMSParens = "()";
+
+        public static readonly String Registry_ProductSubKey = GARRETRA.FM.Common.Constants.Registry_ProductSubKey;
 
         public const String Dialogs_ErrorNoInfo = "<no information>";
         public const String Character_ForwardSlash = "/";

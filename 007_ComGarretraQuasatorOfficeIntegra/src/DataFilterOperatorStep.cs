@@ -16,7 +16,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         // class variable declaration
 
         #region Class Variables
-        [CodeAnalysis.RmSuppressMessage("Microsoft.Usage", "CA2213:DisposableFieldsShouldBeDisposed", 
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA2213:DisposableFieldsShouldBeDisposed", 
             Justification="The variable is tracked in the Dispose Method")]
         DataFilterOperator dfOperator;
         

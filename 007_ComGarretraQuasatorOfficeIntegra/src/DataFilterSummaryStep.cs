@@ -10,7 +10,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
     {
         #region Class Variables
 
-        [CodeAnalysis.RmSuppressMessage("Microsoft.Usage", "CA2213:DisposableFieldsShouldBeDisposed",
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA2213:DisposableFieldsShouldBeDisposed",
             Justification="The variable is tracked in the Dispose Method")]
         DataFilterSummary dfSummary;
         

@@ -16,7 +16,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
     {
 		#region Constructor/Destructor
 
-        [CodeAnalysis.RmSuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters",
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters",
             MessageId="Com.Garretra.Quasator.OfficeIntegration.Dialogs.DataFilterWizard.validate()", 
             Justification = "Not a user facing string.")]
         public static ResourceManager ResMgr = new ResourceManager("Com.Garretra.Quasator.OfficeIntegration.Dialogs.Translate", Assembly.GetExecutingAssembly());

@@ -1,4 +1,3 @@
-using Com.Garretra.Quasator.OfficeIntegration.ExcelUtilities;
 using System;
 using System.Windows.Controls;
 

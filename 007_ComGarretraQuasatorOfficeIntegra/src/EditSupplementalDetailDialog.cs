@@ -203,11 +203,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 			{
                 System.Resources.ResourceManager rMan = new System.Resources.ResourceManager("Com.Garretra.Quasator.OfficeIntegration.Dialogs.Translate", this.GetType().Assembly);
                 lblDetailScope.Visible = true;
-                FMExcelService.FMExcelServiceInterface svc = _book.serverProvider.getFMExcelService();
+                Model.FMExcelService.FMExcelServiceInterface svc = _book.serverProvider.getFMExcelService();
                 SupplementalDetailsScope scope = SupplementalDetailsScope.Global;
                 try
                 {
-                    FMExcelService.getSupplementalScopeForDetailRequest request = new FMExcelService.getSupplementalScopeForDetailRequest();
+                    Model.FMExcelService.getSupplementalScopeForDetailRequest request = new Model.FMExcelService.getSupplementalScopeForDetailRequest();
                     request.detailCode = _detailCode;
                     // The server's scope value is cast straight to the enum. A value with no
                     // matching member makes Enum.GetName return null, which leaves the middle of

@@ -96,7 +96,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         private int initAvailHierarchies()
         {
             // This value is read but not used by the selection logic below.
-            int tableDisplayMode = ((ForecastWizard)Wizard).tableDisplayMode;
+            int tableDisplayMode = (int)((ForecastWizard)Wizard).tableDisplayMode;
             _dictHiers.Clear();
 
             Dictionary<string, HierarchyTreeMember> filtHiers = ((ForecastWizard)Wizard).defaultHierDict;

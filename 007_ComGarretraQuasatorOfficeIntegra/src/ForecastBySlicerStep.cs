@@ -10,7 +10,6 @@ using Com.Garretra.Quasator.OfficeIntegration.View;
 using Com.Garretra.Quasator.OfficeIntegration.Dialogs;
 using System.ComponentModel;
 using System.Diagnostics;
-using Com.Garretra.Quasator.OfficeIntegration.View.CellSets;
 using Constants = Com.Garretra.Quasator.OfficeIntegration.Model.Constants;
 using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
@@ -96,7 +95,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         public ForecastBySlicerStep(int stepNumber )
         {
             InitializeComponent();
-            helpDisplayTopic = Com.Garretra.Quasator.OfficeIntegration.Model.Constants.HelpTopic_WizForecastSelectMembers;
+            helpDisplayTopic = Constants.HelpTopic_WizForecastSelectMembers;
             _rmT = QUASATORWizards.DemoWizard.ResMgr;
             _stepNumber = stepNumber;
             _stepName = Constants.ForecastBySlicerStep + stepNumber.ToString();
@@ -117,7 +116,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
             Constants.MSPType mSPType = BaseMemberSelectionPanel.getMemberSelectionType(_qh, _query.cube, _opi );
             bool showBrowseCheckbox = true;
-            if (_htm.hierarchy.dimensionTypeRole == MetaDataEntity.DimensionTypeRole.kTime)
+            if (_htm.hierarchy.dimensionTypeRole == Constants.DimTypeRole_Time)
                 showBrowseCheckbox = false;
             if (mSPType == Constants.MSPType.TargetHierarchy)
                 showBrowseCheckbox = false;
@@ -414,7 +413,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
         private void initAvailHierarchies()
         {
-            MetaDataEntity.DisplayMode memberMode = ((ForecastWizard)Wizard).tableDisplayMode;
+            MetaDataEntity.DisplayMode memberMode = (MetaDataEntity.DisplayMode)((ForecastWizard)Wizard).tableDisplayMode;
             _dictHiers.Clear();
 
             Dictionary<string, HierarchyTreeMember> defaultHierDict = ((ForecastWizard)Wizard).defaultHierDict;
@@ -747,7 +746,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             this._msp.queryHierarchy = null;
             this._msp.selectedMember = null;
             this._msp.usePropertyFiltering = false;
-            this._msp.wizardLaunchReason = Com.Garretra.Quasator.OfficeIntegration.Model.Constants.CTWLaunchReason.ReadOnlyTable;
+            this._msp.wizardLaunchReason = Constants.CTWLaunchReason.ReadOnlyTable;
             // 
             // panel1
             // 

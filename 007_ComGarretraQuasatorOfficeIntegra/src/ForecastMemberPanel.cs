@@ -7,8 +7,6 @@ using System.Resources;
 
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.View;
-using GARRETRAWizards = Com.Garretra.Quasator.OfficeIntegration.Dialogs.ReportWizards.ReportWizard.Wizard;
-using QUASATORWizards = Com.Garretra.Quasator.OfficeIntegration.Dialogs.DemoWizard.Wizard;
 using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
@@ -1281,7 +1279,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         }
         public int getDimensionIconFromTypeRole(int dimTypeRole)
         {
-            return base.getDimensionIconFromTypeRole(dimTypeRole);
+            return BaseControl.getDimensionIconFromTypeRole(dimTypeRole);
         }
 
         private void listView_DragDrop(object sender, DragEventArgs e)

@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Collections;
 using System.Collections.Generic;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
-using Com.Garretra.Quasator.OfficeIntegration.Model.Parsers;
 using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 using GARRETRA.Shared.AddIn;
 

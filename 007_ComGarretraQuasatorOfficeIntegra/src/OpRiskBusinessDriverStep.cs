@@ -182,7 +182,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 				return false;
 			}
 
-			return Helper.FindHelper.goToMember(curTV, member, matchWholeWord, ignoreCase, false);
+			return Helper.FindHelper.goToMember(curTV, member, matchWholeWord, ignoreCase, false, null);
 		}
 
 		// close FindDialog that may be open (really must close because FindDialog 

@@ -6,14 +6,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
-using Com.Garretra.Resources;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
-using Com.Garretra.Quasator.OfficeIntegration.Task.OpRiskTeam.Common;
 using Com.Garretra.Quasator.OfficeIntegration.View;
 using Constants = Com.Garretra.Quasator.OfficeIntegration.Model.Constants;
 using DisplayMode = Com.Garretra.Quasator.OfficeIntegration.Model.MetaDataEntity.DisplayMode;
-using Com.Garretra.Quasator.OfficeIntegration.Common;
 using QUASATORWizards;
 using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 
@@ -267,7 +264,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     if (mallowed.Count == 1)
                     {
                         s = _rmT.GetString("FMSOpRiskNonWriteableErrorSingular");
-                        appendString += mallowed[0].getDisplayString(dm);
+                        appendString += mallowed[0].getDisplayString(dm, false);
                     }
                     else
                     {
@@ -275,7 +272,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         int cnt = 0;
                         foreach (Member m1 in mallowed)
                         {
-                            appendString += m1.getDisplayString(dm) + Constants.Character_CRLF;
+                            appendString += m1.getDisplayString(dm, false) + Constants.Character_CRLF;
                             cnt++;
                             // The plural message lists at most five members: the counter breaks
                             // once it passes 4. For 8 unwritable members only the first 5 appear.
@@ -1055,7 +1052,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             this._msp.queryHierarchy = null;
             this._msp.selectedMember = null;
             this._msp.usePropertyFiltering = false;
-            this._msp.wizardLaunchReason = Com.Garretra.Quasator.OfficeIntegration.Model.Constants.CTWLaunchReason.ReadOnlyTable;
+            this._msp.wizardLaunchReason = Constants.CTWLaunchReason.ReadOnlyTable;
             // 
             // panel1
             // 

@@ -2,11 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Com.Garretra.Quasator.OfficeIntegration.ExcelUtilities;
 using System.Collections.Generic;
 using Com.Garretra.Quasator.OfficeIntegration.View;
 using System.Text;
-using Com.Garretra.Quasator.OfficeIntegration.Extensibility;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {

@@ -3,7 +3,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Resources;
-using COMIMPLib;
 
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;

@@ -36,5 +36,21 @@ namespace Garretra.Tests.Model
             slice.deleteColumn(0);
             Assert.Equal(new double[] { 9, 2 }, slice.getRow(0));
         }
+
+        [Fact]
+        public void SparseSliceCellsAreSetClearedAndMovedWithTheirRows()
+        {
+            SliceFlatIndices<double> slice = new SliceFlatIndices<double>(3, 2);
+            slice[1, 1] = 4;
+            slice[2, 0] = 6;
+            slice[2, 0] = 8;
+
+            slice.deleteRow(0);
+
+            Assert.Equal(new double[] { 0, 4 }, slice.getRow(0));
+            Assert.Equal(new double[] { 8, 0 }, slice.getRow(1));
+            slice[0, 1] = 0;
+            Assert.Equal(new double[] { 0, 0 }, slice.getRow(0));
+        }
     }
 }

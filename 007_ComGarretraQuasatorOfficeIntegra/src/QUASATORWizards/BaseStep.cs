@@ -19,6 +19,11 @@ namespace QUASATORWizards
         protected ImageList ilDimensions = new ImageList();
         protected ImageList ilMemberDimensions = new ImageList();
 
+        /// <summary>
+        /// The step name that follows the last step: a walk along the steps ends there.
+        /// </summary>
+        public const string FinishStep = "FinishStep";
+
         public event EventHandler ShowStep;
         public event CancelEventHandler ValidateStep;
 
@@ -32,6 +37,28 @@ namespace QUASATORWizards
         protected int getDimensionIconFromTypeRole(int dimTypeRole)
         {
             return Com.Garretra.Quasator.OfficeIntegration.Dialogs.BaseControl.getDimensionIconFromTypeRole(dimTypeRole);
+        }
+
+        /// <summary>
+        /// The member icon of a hierarchy's type role in ilMemberDimensions; client attribute
+        /// hierarchies use the attribute icons after the 13 plain ones.
+        /// </summary>
+        protected int getMemberIconFromTypeRole(Com.Garretra.Quasator.OfficeIntegration.Model.Hierarchy h)
+        {
+            if (h == null)
+            {
+                return 0;
+            }
+            if (h is Com.Garretra.Quasator.OfficeIntegration.Model.IMemberProperty)
+            {
+                return getDimensionIconFromTypeRole(((Com.Garretra.Quasator.OfficeIntegration.Model.IMemberProperty)h).serverHierarchy.dimensionTypeRole) + 13;
+            }
+            return getDimensionIconFromTypeRole(h.dimensionTypeRole);
+        }
+
+        protected int getCalculatedMemberDimensionIconFromTypeRole(int dimTypeRole)
+        {
+            return Com.Garretra.Quasator.OfficeIntegration.Dialogs.BaseControl.getCalculatedMemberDimensionIconFromTypeRole(dimTypeRole);
         }
 
         /// <summary>
@@ -55,6 +82,16 @@ namespace QUASATORWizards
             get { return _previousStep; }
             set { _previousStep = value; }
         }
+
+        /// <summary>
+        /// The step's own title (the wizard shows its Title and Title2).
+        /// </summary>
+        public string StepTitle { get; set; }
+
+        /// <summary>
+        /// Set by a step the wizard may finish on.
+        /// </summary>
+        public bool IsFinished { get; set; }
 
         public string helpDisplayTopic
         {

@@ -1037,7 +1037,7 @@ namespace WpfControlLibrary1
             {
                 return;
             }
-            ObservableCollection<String> oc = cct.ThdCrossingText;
+            IList<String> oc = cct.ThdCrossingText;
             foreach (String text in oc)
             {
                 TreeViewItem tviText = new TreeViewItem();

@@ -1,0 +1,104 @@
+// Stands in for the planning server's FM Excel service (part of the planning-server stand-in, see
+// Program.cs): the cubes (results) a user may open, and write-back of cell values into the planning model.
+// Document/literal, bare, in the XML the add-in's FMExcelService proxy writes and reads.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+using System.Xml.Linq;
+
+namespace PlanningServer
+{
+    internal static class FmExcelService
+    {
+        public static readonly XNamespace Svc = "http://services.core.xsd.models.finance.solutions.garretra.com";
+        public static readonly XNamespace Q = "http://query.xsd.client.odcs.solutions.garretra.com";
+
+        // write-back result codes per crossing
+        private const int OK = 0, ErrorNaN = 3, ErrorProtectedCrossing = 9, ErrorRollupNotWritable = 102;
+
+        public static XElement Answer(SoapCall c)
+        {
+            c.RequireUser();
+            PlanningModel model = c.Model;
+            XElement b = c.Body;
+            string op = b == null ? "" : b.Name.LocalName;
+            switch (op)
+            {
+                case "getAllResultIDOsRequest":
+                    return new XElement(Svc + "getAllResultIDOsResponse", model.Cubes.Select(cube => new XElement(Svc + "responseList", ResultIDO(cube))));
+                case "getResultIDORequest":
+                    return new XElement(Svc + "getResultIDOResponse", new XElement("resultIDO", ResultIDO(model.FindCube(OdcsService.Int(b, "vcubeId")))));
+                case "executeWritebackRequest":
+                    return new XElement(Svc + "executeWritebackResponse", Soap.Children(b, "dataList").Select(d => new XElement(Svc + "resultList", Write(model, d))));
+                default:
+                    throw new FaultException("soap:Client", "FMExcelService has no operation " + op + ".");
+            }
+        }
+
+        /// <summary>A cube as a result: open, unlocked, its time dimension read at its first member.</summary>
+        private static object[] ResultIDO(Cube cube)
+        {
+            Dimension time = cube.Dimensions.FirstOrDefault(d => d.Type == "TIME");
+            return new object[]
+            {
+                new XElement("objectState", 0),
+                new XElement("VCubeIdo",
+                    new XElement("code", cube.Code),
+                    new XElement("description", cube.Description ?? ""),
+                    new XElement("id", cube.Id),
+                    new XElement("name", cube.Name)),
+                new XElement("budgetFactSetId", cube.Id),
+                new XElement("compositeResult", false),
+                new XElement("displayCreditsPositive", true),
+                new XElement("displayDebitsPositive", true),
+                new XElement("locked", false),
+                new XElement("objectTypeName", "Result"),
+                new XElement("timeDefaultReadMemberId", time == null ? -1 : time.DefaultMember.Id),
+                new XElement("id", cube.Id)
+            };
+        }
+
+        /// <summary>
+        /// Writes crossingCount crossings of one cube: per dimension (dimensionIds) a compressed list of
+        /// member ids, one per crossing, and a new value per crossing. Each crossing gets a result code: 0
+        /// written, 9 protected, 102 a rollup (no leaf crossing), 3 no value.
+        /// </summary>
+        private static object[] Write(PlanningModel model, XElement data)
+        {
+            Cube cube = model.FindCube(OdcsService.Int(data, "VCube"));
+            int[] dimIds = OdcsService.Ints(data, "dimensionIds");
+            int[][] memberIds = OdcsService.Strings(data, "compressedMemberIds").Select(Codec.Uncompress).ToArray();
+            double[] values = Soap.Children(data, "newValues").Select(v => XmlConvert.ToDouble(v.Value)).ToArray();
+            int count = OdcsService.Int(data, "crossingCount", values.Length);
+            List<int> results = new List<int>();
+            for (int k = 0; k < count; k++)
+            {
+                List<Member> crossing = cube.Dimensions.Select(d => d.DefaultMember).ToList();
+                for (int i = 0; i < dimIds.Length && i < memberIds.Length; i++)
+                {
+                    int pos = cube.Dimensions.FindIndex(d => d.Id == dimIds[i]);
+                    Member m = k < memberIds[i].Length ? model.TryMember(memberIds[i][k]) : null;
+                    if (pos >= 0 && m != null && m.Hierarchy.Dimension == cube.Dimensions[pos])
+                        crossing[pos] = m;
+                }
+                if (k >= values.Length || double.IsNaN(values[k]))
+                    results.Add(ErrorNaN);
+                else if (crossing.Any(m => !m.IsLeaf))
+                    results.Add(ErrorRollupNotWritable);
+                else if (model.WhyReadOnly(cube, crossing) != null)
+                    results.Add(ErrorProtectedCrossing);
+                else
+                {
+                    model.Write(cube, crossing, values[k]);
+                    results.Add(OK);
+                }
+            }
+            return new object[]
+            {
+                new XElement(Q + "hasError", results.Any(r => r != OK)),
+                results.Select(r => new XElement(Q + "results", r))
+            };
+        }
+    }
+}

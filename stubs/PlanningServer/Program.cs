@@ -1,0 +1,103 @@
+// Stands in for the planning server the add-in logs on to and reads and writes its tables through (the
+// maker's server, which can't be had here). A small HTTP server on 127.0.0.1, port from the first argument,
+// data from PlanningModel.xml (or the file named by the second argument). It answers:
+//   GET  /environments                              the environments the logon dialog offers (REST, XML)
+//   POST /<environment>/services/<service>          SOAP 1.1 calls of the add-in's proxies:
+//        FMAuthenticationService (logon, validateTicket, getSecurityId, logoff) and
+//        ODCSExcelService (cube details, hierarchies, members, queries, cell types, protection rules) and
+//        FMExcelService (the cube list, write-back).
+// Each environment's service registry URL is <base>/<environment>/services/ServiceRegistry; the add-in finds
+// its services beside it. Calls other than logon need the ticket of a logged-on user (X-GARRETRA-Ticket header).
+// Start: mono PlanningServer.exe <port> [model file]
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Xml.Linq;
+
+namespace PlanningServer
+{
+    internal static class Program
+    {
+        private static int Main(string[] args)
+        {
+            int port;
+            if (args.Length < 1 || !int.TryParse(args[0], out port))
+            {
+                Console.Error.WriteLine("usage: PlanningServer.exe <port> [model file]");
+                return 2;
+            }
+            string file = args.Length > 1 ? args[1] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PlanningModel.xml");
+            PlanningModel model = PlanningModel.Load(file);
+
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Start();
+            Console.WriteLine("PlanningServer listening on http://127.0.0.1:" + port + "/ with " + file);
+            Console.Out.Flush();
+            while (listener.IsListening)
+            {
+                HttpListenerContext context = listener.GetContext();
+                ThreadPool.QueueUserWorkItem(delegate { Handle(model, context); });
+            }
+            return 0;
+        }
+
+        private static void Handle(PlanningModel model, HttpListenerContext context)
+        {
+            HttpListenerRequest request = context.Request;
+            string[] path = request.Url.AbsolutePath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+            string baseUrl = request.Url.GetLeftPart(UriPartial.Authority);
+            try
+            {
+                if (request.HttpMethod == "GET" && path.Length == 1 && path[0] == "environments")
+                {
+                    XElement list;
+                    lock (model)
+                    {
+                        list = new XElement("environments", model.Environments.Select(e => new XElement("environment",
+                            new XAttribute("name", e.Name),
+                            new XAttribute("soapURL", baseUrl + "/" + Uri.EscapeDataString(e.Name) + "/services/ServiceRegistry"),
+                            new XAttribute("restURL", baseUrl + "/" + Uri.EscapeDataString(e.Name) + "/rest"))));
+                    }
+                    Reply(context, 200, "text/xml; charset=utf-8", list.ToString());
+                    return;
+                }
+                if (request.HttpMethod == "POST" && path.Length == 3 && path[1] == "services")
+                {
+                    string body;
+                    using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
+                        body = reader.ReadToEnd();
+                    int status;
+                    string answer = Soap.Answer(model, Uri.UnescapeDataString(path[0]), path[2], request.Headers[Soap.TicketHeader], body, out status);
+                    Reply(context, status, "text/xml; charset=utf-8", answer);
+                    return;
+                }
+                Reply(context, 404, "text/plain", "Not found: " + request.HttpMethod + " " + request.Url.AbsolutePath);
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine(ex);
+                try
+                {
+                    Reply(context, 500, "text/plain", ex.Message);
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+
+        private static void Reply(HttpListenerContext context, int status, string contentType, string text)
+        {
+            byte[] bytes = new UTF8Encoding(false).GetBytes(text);
+            context.Response.StatusCode = status;
+            context.Response.ContentType = contentType;
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.OutputStream.Close();
+        }
+    }
+}
