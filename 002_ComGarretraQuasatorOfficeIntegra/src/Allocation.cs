@@ -264,7 +264,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             if (double.IsNaN(allocatePool))
             {
                 // No allocation numbers. Pass-thru validation.
-                return CommonUtils.WriteBackReturn.passThrough;
+                return CommonUtils.WriteBackReturn.Succeeded;
             }
             // A typed value whose sign differs from the old value is rejected before any pool
             // check. Zero on either side never counts as a flip, so 0 to 7 or -3 to 0 passes this
@@ -272,7 +272,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             if (newValue > 0 && oldValue < 0 || newValue < 0 && oldValue > 0)
             {
                 handleError(AllocFailureCode.FailedAllocationValueFlippedSign, displayValueForError);
-                return CommonUtils.WriteBackReturn.failure;
+                return CommonUtils.WriteBackReturn.FailedAllocFailureHandled;
             }
             // Only moves away from zero draw on the pool: 10 to 15 or -10 to -15. Moves toward
             // zero, such as 10 to 4, and any change that ends at zero skip the pool checks and
@@ -284,7 +284,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 if (allocatePool == 0)
                 {
                     handleError(AllocFailureCode.FailedNoAllocatePool, displayValueForError);
-                    return CommonUtils.WriteBackReturn.failure;
+                    return CommonUtils.WriteBackReturn.FailedAllocFailureHandled;
                 }
 
                 //
@@ -302,11 +302,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     if (System.Math.Abs(newValue) > System.Math.Abs(max))
                     {
                         handleError(AllocFailureCode.FailedValueExceedsAllocatePool, displayValueForError);
-                        return CommonUtils.WriteBackReturn.failure;
+                        return CommonUtils.WriteBackReturn.FailedAllocFailureHandled;
                     }
                 }
             }
-            return CommonUtils.WriteBackReturn.success;
+            return CommonUtils.WriteBackReturn.Succeeded;
         }
 
         #endregion

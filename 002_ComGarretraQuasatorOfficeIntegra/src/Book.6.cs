@@ -490,7 +490,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     wbm.efficientSynchronizeCommittedTransactions(wbdsToBeSynced, (WriteBackProviderWriteConsumerInterface)this, wbrh);
                     foreach (CommonUtils.WriteBackReturn wbr in wbrh.failureDict.Keys)
                     {
-                        if (wbr != CommonUtils.WriteBackReturn.SUCCESSFUL)
+                        if (wbr != CommonUtils.WriteBackReturn.Succeeded)
                         {
                             finalStr = CommonUtils.getWriteBackFailureString(wbr);
                             success = false;

@@ -520,7 +520,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     // cancelled before any consumer work, with a license error code.
                     if (serverProvider.getProductState() == ProductState.DEACTIVATED || serverProvider.getProductState() == ProductState.LICENSE_ERROR)
                     {
-                        wbrh.processPreprocessingFailure(cwb.keyedInCrossing, CommonUtils.WriteBackReturn.LICENSE_ERROR);
+                        wbrh.processPreprocessingFailure(cwb.keyedInCrossing, CommonUtils.WriteBackReturn.FailedInvalidProductState);
                         return;
                     }
                 }
@@ -529,7 +529,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 CommonUtils.WriteBackReturn wbReturn = wbci.getWriteBackConsumerInformation(cwb, wbrh, out writeBackConsumerInformation);
                 timerDict[PerfTimerName.ConsumerInfo].end();
 
-                if (wbReturn != CommonUtils.WriteBackReturn.SUCCESS)
+                if (wbReturn != CommonUtils.WriteBackReturn.Succeeded)
                 {
                     // The consumer's failure code is passed on as the reason the keyed-in edit is
                     // rejected.

@@ -47,7 +47,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             {
                 // Without a valid data chunk coordinate, the first query coordinate of the
                 // keyed-in crossing is used; any further matches are ignored.
-                var ocoords = _table.getQueryCoordinates(keyedInCrossing, CrossingQueryMode.Default, false, false, false);
+                var ocoords = _table.getQueryCoordinates(keyedInCrossing, CrossingQueryMode.Queried, false, false, false);
                 if (ocoords == null || ocoords.Length < 1)
                 {
                     // This early return must stop the timer itself, because the end call below is
@@ -87,26 +87,26 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             _table.book.timerDict[PerfTimerName.TableWriteable].start();
             //If this table isn't writeable, fail.
-            if (!_table.isWriteable(false)) { _table.book.timerDict[PerfTimerName.TableWriteable].end(); return WriteBackReturn.NotWriteable; }
+            if (!_table.isWriteable(false)) { _table.book.timerDict[PerfTimerName.TableWriteable].end(); return WriteBackReturn.FailedReadOnly; }
             _table.book.timerDict[PerfTimerName.TableWriteable].end();
 
             _table.book.timerDict[PerfTimerName.Supplemented].start();
             //If the key-ed in crossing is supplemented, fail.
-            if (_table.isSupplemented(keyedInCrossing)) { _table.book.timerDict[PerfTimerName.Supplemented].end(); return WriteBackReturn.Supplemented; }
+            if (_table.isSupplemented(keyedInCrossing)) { _table.book.timerDict[PerfTimerName.Supplemented].end(); return WriteBackReturn.FailedSupplemented; }
             _table.book.timerDict[PerfTimerName.Supplemented].end();
 
             _table.book.timerDict[PerfTimerName.CellValueType].start();
             //If the keyed-in value's type is incompatible with the key-ed in crossing, fail.
             var ts = keyedInCrossing.getTuples(q);
             // The tuples worked out here are reused by the writeability check below.
-            if (!_table.validCellValueType(keyedInValue, ts)) { _table.book.timerDict[PerfTimerName.CellValueType].end(); return WriteBackReturn.IncompatibleValue; }
+            if (!_table.validCellValueType(keyedInValue, ts)) { _table.book.timerDict[PerfTimerName.CellValueType].end(); return WriteBackReturn.FailedNewValueInvalid; }
             _table.book.timerDict[PerfTimerName.CellValueType].end();
 
             //If the key-ed in coordinate is not identifiable i.e. not disaggregatable along one or more NON-LIST populated dimensions, fail.
             if (_table.getCellWriteability(_qcoord, ts, false, true, true) == MemberWriteability.InvalidHierarchyValues)
-                return WriteBackReturn.NotWriteable;
+                return WriteBackReturn.FailedReadOnly;
 
-            return WriteBackReturn.Success;
+            return WriteBackReturn.Succeeded;
         }
 
         override public WriteBackReturn verifyInputData()
@@ -119,24 +119,24 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             //If the key-ed in coordinate is protected, fail.
             if (_table.isProtectedCell(_qcoord) ||
                 _table.isReadProtectedCell(_qcoord))
-            { _table.book.timerDict[PerfTimerName.Protected].end(); return WriteBackReturn.Protected; }
+            { _table.book.timerDict[PerfTimerName.Protected].end(); return WriteBackReturn.FailedProtected; }
             _table.book.timerDict[PerfTimerName.Protected].end();
 
             _table.book.timerDict[PerfTimerName.FloatProtected].start();
             //If the key-ed in crossing intersects a Float-In coordinate, fail. OPERATION UNSUPPORTED.
-            if (_table.isFloatProtected(_qcoord)) { _table.book.timerDict[PerfTimerName.FloatProtected].end(); return WriteBackReturn.FloatProtected; }
+            if (_table.isFloatProtected(_qcoord)) { _table.book.timerDict[PerfTimerName.FloatProtected].end(); return WriteBackReturn.FailedFloatProtected; }
             _table.book.timerDict[PerfTimerName.FloatProtected].end();
 
             //All the checks about the appropriateness of the keyedInCrossing.
             var wbr = crossingChecks();
-            if (wbr != WriteBackReturn.Success) return wbr;
+            if (wbr != WriteBackReturn.Succeeded) return wbr;
 
             _table.book.timerDict[PerfTimerName.QueryWriteable].start();
             //If this query isn't writeable at the key-ed in coordinate, fail.
-            if (!q.isWriteable(_qcoord, q.skipMemberWriteabilityCheckOnIsWriteable)) { _table.book.timerDict[PerfTimerName.QueryWriteable].end(); return WriteBackReturn.NotWriteable; }
+            if (!q.isWriteable(_qcoord, q.skipMemberWriteabilityCheckOnIsWriteable)) { _table.book.timerDict[PerfTimerName.QueryWriteable].end(); return WriteBackReturn.FailedReadOnly; }
             _table.book.timerDict[PerfTimerName.QueryWriteable].end();
 
-            return WriteBackReturn.Success;
+            return WriteBackReturn.Succeeded;
         }
 
         override public WriteBackReturn getWriteCrossing(out TupleHM[] wt, out Crossing wx)
@@ -149,14 +149,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             //Now, everything else in the input data for Concordance Cross has been verified. Start thinking writeback related now.
             //Cross with the query's crossing. The query's crossing has to be in writeable mode for this cross to run through.
 
-            wt = q.getCrossing(_qcoord, CrossingQueryMode.Writeable);
+            wt = q.getCrossing(_qcoord, CrossingQueryMode.WriteComplete);
             wx = new Crossing(wt, q, true);
 
             // The writeback type depends on the write crossing and on whether automatic allocation
             // is on.
             _writeBackType = _table.getWritebackType(wt, _table.automaticAllocationEnabled());
             _table.book.timerDict[PerfTimerName.CrossingStuff].end();
-            return WriteBackReturn.Success;
+            return WriteBackReturn.Succeeded;
         }
 
         override public WriteBackReturn verifyAndUpdateNumber()
@@ -166,14 +166,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             var q = _table.getQuery();
             // NaN here means the query result has no value at this coordinate.
             double n = q.previousResult.results(_qcoord);
-            if (double.IsNaN(n)) return WriteBackReturn.CoordinateResultMissingInQueryResult;
+            if (double.IsNaN(n)) return WriteBackReturn.FailedOldValueNANInvalid;
 
             //Check for No Data related values.
             if (keyedInValue == null)
             {
                 // Clearing a cell (null) that already holds zero changes nothing; otherwise a
                 // cleared cell is written as 0.
-                if (n == 0.0) return WriteBackReturn.ZeroValue;
+                if (n == 0.0) return WriteBackReturn.FailedZeroNoReplace;
                 else onumber = 0.0;
             }
             else if (keyedInValue is decimal)
@@ -181,7 +181,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 // Decimals are compared in decimal, so a value equal to the stored one is caught
                 // before any double conversion.
                 if (Convert.ToDecimal(n) == (decimal)keyedInValue)
-                    return WriteBackReturn.SameValue;
+                    return WriteBackReturn.FailedNoValueChange;
                 else
                     onumber = Decimal.ToDouble((decimal)keyedInValue);
             }
@@ -189,7 +189,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 onumber = (double)keyedInValue;
 
             //Check if the value was valid.
-            if (double.IsNaN(onumber)) return WriteBackReturn.InvalidIntValue;
+            if (double.IsNaN(onumber)) return WriteBackReturn.FailedNewValueNANInvalid;
 
             //Get the balance type for the key-ed in place. We'll convert the value accordingly.
             var bt = q.getCrossingBalanceType(_qcoord); 
@@ -206,11 +206,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 && 
                 (!Query.isToDateFrequency(q, _qcoord) && !_table.sameValueOkForWriteback(_wbrh, _qcoord))
               )
-                return WriteBackReturn.SameValue;
+                return WriteBackReturn.FailedNoValueChange;
 
             oldValue = n;
             newValue = onumber;
-            return WriteBackReturn.Success;
+            return WriteBackReturn.Succeeded;
         }
 
         public override double getDisplayValueForAllocation(double allocatePool)

@@ -753,14 +753,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 int dimTypeId = dim.getDimTypeId(eg);
                 Hierarchy dimHierarchy = dim.getMetaDataHierarchy(cube, eg);
 
-                if (dimHierarchy.dimensionTypeRole == (int)Hierarchy.DimensionTypeRole.DIMENSION_ROLE_FREQUENCY ||
-                    dimHierarchy.dimensionTypeRole == (int)Hierarchy.DimensionTypeRole.DIMENSION_ROLE_CURRENCY)
+                if (dimHierarchy.dimensionTypeRole == Constants.DimTypeRole_Frequency ||
+                    dimHierarchy.dimensionTypeRole == Constants.DimTypeRole_Currency)
                 {
                     if (moreThanOneMemberInRange(dimTypeId) == true)
                         return false;
                     continue;
                 }
-                else if (dimHierarchy.dimensionTypeRole == (int)Hierarchy.DimensionTypeRole.DIMENSION_ROLE_TIME &&
+                else if (dimHierarchy.dimensionTypeRole == Constants.DimTypeRole_Time &&
                         getUserSetSpreadDirection() == SpreadDirection.SD_Column)
                 {
                     _moreThanOneTimeMember = moreThanOneMemberInRange(dimTypeId);
@@ -776,14 +776,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 int dimTypeId = dim.getDimTypeId(eg);
                 Hierarchy dimHierarchy = dim.getMetaDataHierarchy(cube, eg);
 
-                if (dimHierarchy.dimensionTypeRole == (int)Hierarchy.DimensionTypeRole.DIMENSION_ROLE_FREQUENCY ||
-                    dimHierarchy.dimensionTypeRole == (int)Hierarchy.DimensionTypeRole.DIMENSION_ROLE_CURRENCY)
+                if (dimHierarchy.dimensionTypeRole == Constants.DimTypeRole_Frequency ||
+                    dimHierarchy.dimensionTypeRole == Constants.DimTypeRole_Currency)
                 {
                     if (moreThanOneMemberInRange(dimTypeId) == true)
                         return false;
                     continue;
                 }
-                else if (dimHierarchy.dimensionTypeRole == (int)Hierarchy.DimensionTypeRole.DIMENSION_ROLE_TIME &&
+                else if (dimHierarchy.dimensionTypeRole == Constants.DimTypeRole_Time &&
                         getUserSetSpreadDirection() == SpreadDirection.SD_Row)
                 {
                     _moreThanOneTimeMember = moreThanOneMemberInRange(dimTypeId);
@@ -808,11 +808,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             foreach (TupleHM crossings in tcrossing)
             {
-                if (crossings.hierarchy.dimensionTypeRole == (int)Hierarchy.DimensionTypeRole.DIMENSION_ROLE_FREQUENCY)
+                if (crossings.hierarchy.dimensionTypeRole == Constants.DimTypeRole_Frequency)
                 {
                     freqPartId = (crossings.member).Code;
                 }
-                else if (crossings.hierarchy.dimensionTypeRole == (int)Hierarchy.DimensionTypeRole.DIMENSION_ROLE_MEASURE)
+                else if (crossings.hierarchy.dimensionTypeRole == Constants.DimTypeRole_Account)
                 {
                     // This assumes the member of the measure dimension is always an AccountMember.
                     // The cast throws if it is not.

@@ -616,7 +616,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             if ((cwb.keyedInValue == null) || (cwb.keyedInValue is double) || (cwb.keyedInValue is decimal))
             {
                 CommonUtils.WriteBackReturn verifiedReturn = cwb.verifyAndUpdateNumber();
-                if (verifiedReturn != CommonUtils.WriteBackReturn.SUCCESS)
+                if (verifiedReturn != CommonUtils.WriteBackReturn.Succeeded)
                 {
                     return verifiedReturn;
                 }
@@ -656,7 +656,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
 
             wbci = cinfo;
-            return CommonUtils.WriteBackReturn.SUCCESS;
+            return CommonUtils.WriteBackReturn.Succeeded;
         }
 
         /// <summary>The WriteBackDataSupplemental records are done, complete them.</summary>

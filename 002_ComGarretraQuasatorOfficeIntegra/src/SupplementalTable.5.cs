@@ -216,7 +216,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			QueryCoordinate suppQueryCoordinate = new QueryCoordinate(0, 0);
 			TupleHM[] suppQueryWriteDefaultHierarchyMemberTuple = query.getCrossing(suppQueryCoordinate, Constants.CrossingQueryMode.READ|Constants.CrossingQueryMode.WRITE, false);
 			// Need a non-null query coordinate to make sure that the Xing object is not null.
-			TupleHM[] suppQueryWriteXingUpperLeft = query.getCrossing(suppQueryCoordinate, Constants.CrossingQueryMode.COLUMN, false);
+			TupleHM[] suppQueryWriteXingUpperLeft = query.getCrossing(suppQueryCoordinate, Constants.CrossingQueryMode.ColumnOnly, false);
 			#endregion Write Xing Upper Left Measure Corner
 			List<string> twMeasuresFM = new List<string>();
 			for (int i = 0; i < suppMeasureMembers.Length; ++i)
@@ -239,7 +239,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 						Crossing newCrossing = new Crossing(ssqMeasureTuple, suppQuery);
 						//calculate the coordinates
 						bool isCalcFormatAggregate = false;
-						TupleHM[] columnHierarchyMemberTuples = suppQuery.getCrossing(new QueryCoordinate(0, 0), Constants.CrossingQueryMode.COLUMN, false);
+						TupleHM[] columnHierarchyMemberTuples = suppQuery.getCrossing(new QueryCoordinate(0, 0), Constants.CrossingQueryMode.ColumnOnly, false);
 						QueryCoordinate[] qCoords = sourceTable.getQueryCoordinates(newCrossing, columnHierarchyMemberTuples, false);
 						// When no query coordinate is found, the writeability check runs with
 						// QueryCoordinate.Invalid.
@@ -498,7 +498,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			ClientMeasureHierarchy mh = getMeasureHierarchy();
 
 			QueryCoordinate qc = new QueryCoordinate(0, 0);
-			TupleHM[] suppTuple = q.getCrossing(qc, Constants.CrossingQueryMode.COLUMN, false);
+			TupleHM[] suppTuple = q.getCrossing(qc, Constants.CrossingQueryMode.ColumnOnly, false);
 
 			// The read-only status is updated only when the column crossing at (0, 0) holds
 			// tuples; the writeability check runs either way.

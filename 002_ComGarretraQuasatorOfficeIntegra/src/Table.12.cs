@@ -488,7 +488,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
 
             SingleDimAxis[] serverleafaxes = ODCSWrapper.toServerODCSSingleDimAxis(contribReturn.axes);
-            TupleHM[] tupHMA = Query.getTuples(flatCubeIndexWithComment, contribReturn.cardinalities, contribReturn.multipliers, serverleafaxes, q);
+            TupleHM[] tupHMA = BaseQuery.getTuples(flatCubeIndexWithComment, contribReturn.cardinalities, contribReturn.multipliers, serverleafaxes, q);
             
             int currencydimid = q.cube.getCurrencyHierarchy().dimensionDTO.ID;
             int freqdimid = q.cube.getFrequencyHierarchy().dimensionDTO.ID;

@@ -739,10 +739,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     // Allow if the source dimension has a write default
                     if (thmsUL[i].hierarchy.getWriteDefault() != null)
                         break;
-                    return CommonUtils.WriteBackReturn.SourceDimension;
+                    return CommonUtils.WriteBackReturn.FailedNoSourceWriteable;
                 }
             }
-            return CommonUtils.WriteBackReturn.WriteBackPermitted;
+            return CommonUtils.WriteBackReturn.Succeeded;
         }
 
         /// <summary>
@@ -761,7 +761,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // balanced.
             book.timerDict[Book.PerfTimerName.VerifyUpdateNum].start();
             CommonUtils.WriteBackReturn wbd = cwb.verifyAndUpdateNumber();
-            if (wbd != CommonUtils.WriteBackReturn.WriteBackPermitted)
+            if (wbd != CommonUtils.WriteBackReturn.Succeeded)
             {
                 book.timerDict[Book.PerfTimerName.VerifyUpdateNum].end();
                 return wbd;
@@ -769,7 +769,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             book.timerDict[Book.PerfTimerName.VerifyUpdateNum].end();
             wbd = checkSourceDimForWrite(cwb.writeCrossing, cwb.writeTuples);
-            if (wbd != CommonUtils.WriteBackReturn.WriteBackPermitted)
+            if (wbd != CommonUtils.WriteBackReturn.Succeeded)
                 return wbd;
             
             book.timerDict[Book.PerfTimerName.Allocation].start();
@@ -795,7 +795,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 // null makes the cast throw, and this method does not catch that.
                 wbd = Allocation.allocationNumberVerification(allocationAmount, (double)cwb.newValue,
                     (double)cwb.oldValue, cwb.getDisplayValueForAllocation(allocationAmount));
-                if (wbd != CommonUtils.WriteBackReturn.WriteBackPermitted)
+                if (wbd != CommonUtils.WriteBackReturn.Succeeded)
                     return wbd;
 
                 book.timerDict[Book.PerfTimerName.ConsumerObject].start();
@@ -835,7 +835,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         out automatedAllocationTargetMemberId,
                         out automatedAllocationWeights))
                     {
-                        return CommonUtils.WriteBackReturn.NoAutomatedAllocationNeighborhood;
+                        return CommonUtils.WriteBackReturn.FailedAllocUnknown;
                     }
                     autoAllocationParms = new AutoAllocationConsumerParms
                         (automatedAllocationTargetMemberId, automatedAllocationWeights);
@@ -909,7 +909,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 wbci.wbpi = book.getDataProviderInterface("ODCS_Fact");
                 
             }
-            return CommonUtils.WriteBackReturn.WriteBackPermitted;
+            return CommonUtils.WriteBackReturn.Succeeded;
 
         }
         #endregion consumer Object
@@ -925,7 +925,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             if (!isWriteable(false))
             {
                 book.timerDict[Book.PerfTimerName.TableWriteable].end();
-                return CommonUtils.WriteBackReturn.TableNotWriteable;
+                return CommonUtils.WriteBackReturn.FailedReadOnly;
             }
             book.timerDict[Book.PerfTimerName.TableWriteable].end();
 
@@ -933,7 +933,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             if (isSupplemented(wid.keyedInCrossing, null))
             {
                 book.timerDict[Book.PerfTimerName.Supplemented].end();
-                return CommonUtils.WriteBackReturn.SupplementedCrossing;
+                return CommonUtils.WriteBackReturn.FailedSupplemented;
             }
             book.timerDict[Book.PerfTimerName.Supplemented].end();
 
@@ -941,10 +941,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             if (!validCellValueType(wid.keyedInValue, wid.keyedInCrossing.getTuples(query)))
             {
                 book.timerDict[Book.PerfTimerName.CellValueType].end();
-                return CommonUtils.WriteBackReturn.NotValidType;
+                return CommonUtils.WriteBackReturn.FailedNewValueInvalid;
             }
             book.timerDict[Book.PerfTimerName.CellValueType].end();
-            return CommonUtils.WriteBackReturn.WriteBackPermitted;
+            return CommonUtils.WriteBackReturn.Succeeded;
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // The write crossing is verified and gathered before any consumer object is built. Any
             // status other than SUCCESS is passed back unchanged.
             CommonUtils.WriteBackReturn status = cwb.dataVerifyAndGatherWriteCrossing();
-            if (status != CommonUtils.WriteBackReturn.SUCCESS)
+            if (status != CommonUtils.WriteBackReturn.Succeeded)
             {
                 return status;
             }

@@ -71,7 +71,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
 		private TupleHM[] getTuples(QueryCoordinate qcoord)
 		{
-			return getQuery().getCrossing(qcoord, Constants.CrossingQueryMode.Write, false);
+			return getQuery().getCrossing(qcoord, Constants.CrossingQueryMode.WriteComplete, false);
 		}
 
 		public TupleHM[] getReadCompleteCrossing(ViewCoordinate vcoord, bool includeFilters)
@@ -81,12 +81,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
 		public TupleHM[] getWriteCompleteCrossing(ViewCoordinate vcoord, bool includeFilters)
 		{
-			return getCrossing(vcoord, Constants.CrossingQueryMode.Write, includeFilters);
+			return getCrossing(vcoord, Constants.CrossingQueryMode.WriteComplete, includeFilters);
 		}
 
 		public TupleHM[] getQueriedCrossing(ViewCoordinate vcoord, bool includeFilters)
 		{
-			return getCrossing(vcoord, Constants.CrossingQueryMode.None, includeFilters);
+			return getCrossing(vcoord, Constants.CrossingQueryMode.Queried, includeFilters);
 		}
 
 		/// <summary>
@@ -149,7 +149,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			}
 			else if (cachedChunk.type == Chunk.ChunkType.Data)
 			{
-				TupleHM[] tuples = getCrossing(vcoord, Constants.CrossingQueryMode.None, false);
+				TupleHM[] tuples = getCrossing(vcoord, Constants.CrossingQueryMode.Queried, false);
 				return getCDAString(tuples, applyTableStylesSetting, bFailOnInvalid, useUserLocaleArgumentSeparator);
 			}
 			return null;
@@ -988,7 +988,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 				AllocDelta tb = wbd.getSourceInfo(query.cube);
 				qcoord = QueryCoordinate.Invalid;
 				Crossing crossing = new Crossing(tb.sourceTupleHMs, query);
-				QueryCoordinate[] qcs = getQueryCoordinates(crossing, Constants.CrossingQueryMode.Write, false, false, false);
+				QueryCoordinate[] qcs = getQueryCoordinates(crossing, Constants.CrossingQueryMode.WriteComplete, false, false, false);
 				if (qcs != null && qcs.Length > 0)
 				{
 					qcoord = qcs[0];

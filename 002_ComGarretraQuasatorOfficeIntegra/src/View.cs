@@ -460,7 +460,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         public virtual CommonUtils.WriteBackReturn getWriteBackConsumerInformation(CrossingWriteBack cwb, WriteBackResponseHandler wbrh, out WriteBackConsumerInformation wbci)
         {
             wbci = null;
-            return CommonUtils.WriteBackReturn.CellNotFound;
+            return CommonUtils.WriteBackReturn.FailedUnknown;
         }
 
         public virtual void completeWriteBackRecords(WriteBackResponseHandler wbrh, List<WriteBackData> wbRecords)

@@ -420,8 +420,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 		public static int VCubeDetailRequestFlag_All = VCubeDetailRequestFlag_Basic | VCubeDetailRequestFlag_MemberIds | VCubeDetailRequestFlag_MemberRelationships | VCubeDetailRequestFlag_DimHierDfltMbrLabels | VCubeDetailRequestFlag_MemberCodes | VCubeDetailRequestFlag_MemberNames | VCubeDetailRequestFlag_MemberDescs | VCubeDetailRequestFlag_Debits | VCubeDetailRequestFlag_StatisticalAccounts | VCubeDetailRequestFlag_UserReadableMembers | VCubeDetailRequestFlag_IsLeaf;
 
         /// <summary>
-        /// Each member takes its value from the ANALYTICSREASON_* constants, so a cast from the
-        /// server's int lands on the right name. 0 (Unknown) is not among those constants and only
+        /// The lock reasons take their values from the ANALYTICSREASON_* constants, so a cast from
+        /// the server's int lands on the right name. 0 (Unknown) is not among those constants and only
         /// stands for a value outside them.
         /// </summary>
         public enum AnalyticsModelReasonCodes
@@ -434,7 +434,18 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             FormsetLocked = ANALYTICSREASON_FORMSET_LOCKED,
             FormsetProcessingActive = ANALYTICSREASON_FORMSET_PROCESSING_ACTIVE,
             FormCheckedout = ANALYTICSREASON_FORM_CHECKED_OUT,
-            FormLocked = ANALYTICSREASON_FORM_LOCKED
+            FormLocked = ANALYTICSREASON_FORM_LOCKED,
+            // Reasons the analytics run itself failed (the codes below the lock reasons), and the
+            // client's own general failure for any other code.
+            AXIS_DERIVE_FAILED_ROW_AND_COLUMN = 1,
+            AXIS_DERIVE_FAILED_GRID_ANALYTICS = 2,
+            AXIS_DERIVE_FORM_DEFAULT = 3,
+            MEMBER_MATCH_FAILED_ROW_AND_COLUMN = 4,
+            MEMBER_MATCH_FAILED_GRID_ANALYTICS = 5,
+            NO_SELECTED_MEMBERS_FOUND_IN_RECORDS = 6,
+            CLIENT_VALIDATION_INVALID_INPUT_DATA = 7,
+            CLIENT_VALIDATION_INVALID_TABLE_SIZE = 8,
+            FAILED_TO_RUN_FORECAST = -1
         }
 
         /// <summary>
@@ -455,7 +466,21 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             FormsetLocked = FORECASTREASON_FORMSET_LOCKED,
             FormsetProcessingActive = FORECASTREASON_FORMSET_PROCESSING_ACTIVE,
             FormCheckedout = FORECASTREASON_FORM_CHECKED_OUT,
-            FormLocked = FORECASTREASON_FORM_LOCKED
+            FormLocked = FORECASTREASON_FORM_LOCKED,
+            // Reasons the forecast itself failed (numbered after the lock reasons), and the
+            // client's own general failure for any other code.
+            FORECAST_NO_ENOUGH_HISTORY = 20,
+            FORECAST_INSUFFICIENT_TIME_RO_TARGET = 21,
+            FORECAST_DEPENDENT_VAR_MISSING = 22,
+            FORECAST_INDEPENDENT_VAR_MISSING = 23,
+            FORECAST_MULTIDIMENSIONAL_BY = 24,
+            FORECAST_MULTIDIMENSIONAL_SLICER = 25,
+            FORECAST_OVERLAP_SLICER = 26,
+            FORECAST_UNEXPECTED_INTERVALS_MISSING = 27,
+            FORECAST_NO_PREDICTORS_VALUES = 28,
+            FORECAST_PREDICTOR_VALUES_MISSING = 29,
+            FORECAST_INSUFFICIENT_LEVEL_ACCESS = 30,
+            FMS_GENERAL_FORECAST_FAILURE = -1
         }
 
 

@@ -281,7 +281,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
         public getMemberInfoResponse getMemberInfo(getMemberInfoRequest getMemberInfoRequest)
         {
-            MemberInfoRequest request = new MemberInfoRequest();
+            MemberInfoRequest request = getMemberInfoRequest.request;
             MemberInfoResponse members = new MemberInfoResponse();
 
             // Unpacking the first set of requests

@@ -13,6 +13,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         public SupplementalDataHierarchy[] dimensions;
         public SupplementalDataValue[] values;
 
+        public SupplementalDataCubeCrossings() { } // for XML serialization
+
         public SupplementalDataCubeCrossings(SupplementalDataHierarchy[] dimensions, SupplementalDataValue[] values)
         {
             this.dimensions = dimensions;

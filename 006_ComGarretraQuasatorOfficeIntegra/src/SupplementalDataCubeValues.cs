@@ -22,6 +22,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
         Dictionary<string, int> stringsToIndexes = new Dictionary<string, int>();
 
+        public SupplementalDataCubeValues() : this(null, null, null, null) { } // for XML serialization
+
         public SupplementalDataCubeValues(int[] cardinalities, int[] multipliers, double[] values, string[] strings)
         {
             this.cardinalities = cardinalities;
@@ -97,6 +99,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
     {
         public SupplementalDataHierarchy dimension;
         public string[] memberCodes;
+
+        public SupplementalDataCubeAxis() { } // for XML serialization
 
         public SupplementalDataCubeAxis(SupplementalDataHierarchy dimension, string[] memberCodes)
         {

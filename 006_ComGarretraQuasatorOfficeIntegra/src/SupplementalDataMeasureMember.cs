@@ -49,7 +49,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
         private int _valueType;
 
-        public SupplementalDataMeasureMemberValidation validation { get; private set; }
+        public SupplementalDataMeasureMemberValidation validation { get; set; }
 
         /// <summary>
         /// For boolean measures the passed validation is discarded and replaced with one built from

@@ -8,6 +8,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         public SupplementalDataHierarchy dimension;
         public string memberCode;
 
+        public SupplementalDataTuple() { } // for XML serialization
+
         public SupplementalDataTuple(SupplementalDataHierarchy dimension, string memberCode)
         {
             this.dimension = dimension;

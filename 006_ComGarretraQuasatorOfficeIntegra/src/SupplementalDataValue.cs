@@ -13,6 +13,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         public string stringValue;
         public string[] memberCodes;
 
+        public SupplementalDataValue() { } // for XML serialization
+
         public SupplementalDataValue(double value, string stringValue, string[] memberCodes)
         {
             this.value = value;

@@ -242,7 +242,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 msh.memberSelectionRuleTypes[i] = kvp.Value;
                 i++;
             }
-            qh.members = qh.setMemberSelectionHierarchyRules(_cube, msh, dataByMemberId, true, _opi).ToArray();
+            // through the override provider when there is one, so hierarchy overrides count
+            List<QueryMember> members = qh.setMemberSelectionHierarchyRules(_cube, msh, dataByMemberId, _opi == null, _opi);
+            qh.members = (members == null) ? null : members.ToArray();
             if (!isValidNavigableState(qh.getMainBlockDisplayHierarchy(_cube, _opi)))
             {
                 return null;
@@ -282,8 +284,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         }
 
         /// <summary>
-        /// Shows on each node of the list (a node and its ancestors) whether it carries a rule, or
-        /// only a descendant of it does.
+        /// Shows on each node of the list (a node and its ancestors) its own rule, marked when a
+        /// descendant carries a rule too, or, with no rule of its own, whether a descendant does.
         /// </summary>
         public virtual void setRuleIcons(List<TreeNode> tnList)
         {
@@ -294,15 +296,19 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 {
                     continue;
                 }
+                bool childrenRules = isChildrenRules(mtn.Nodes);
                 if (dictRuleType.ContainsKey(mtn.member.Id))
                 {
-                    setRuleIconFromOptionArrays(mtn);
+                    bool include;
+                    QueryHierarchy.IncludeLeavesRollups rollupRule, descRule;
+                    QueryHierarchy.getIncludeVariables(dictRuleType[mtn.member.Id], out include, out descRule, out rollupRule);
+                    mtn.ImageIndex = getParentRuleIconFromOptionString(Helper.getRule(include, descRule, rollupRule), childrenRules);
                 }
                 else
                 {
-                    mtn.ImageIndex = isChildrenRules(mtn.Nodes) ? Node_Icon_Rule : Node_Icon_NoRule;
-                    mtn.SelectedImageIndex = mtn.ImageIndex;
+                    mtn.ImageIndex = childrenRules ? Node_Icon_Rule : Node_Icon_NoRule;
                 }
+                mtn.SelectedImageIndex = mtn.ImageIndex;
             }
         }
 
@@ -710,7 +716,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 return;
             }
             Dictionary<int, string> dataByMemberId;
-            MemberSelectionHierarchyRule msh = _queryHierarchy.getMemberSelectionHierarchyRules(_cube, out dataByMemberId, true, _opi);
+            MemberSelectionHierarchyRule msh = _queryHierarchy.getMemberSelectionHierarchyRules(_cube, out dataByMemberId, _opi == null, _opi);
             if (msh == null || msh.memberIds == null)
             {
                 return;

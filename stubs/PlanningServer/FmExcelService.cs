@@ -22,7 +22,9 @@ namespace PlanningServer
             c.RequireUser();
             PlanningModel model = c.Model;
             XElement b = c.Body;
-            string op = b == null ? "" : b.Name.LocalName;
+            // A call without a request body is getAllResultIDOs without locales (the table's first call,
+            // made before the locales are known; every operation's SOAP action is empty).
+            string op = b == null ? "getAllResultIDOsRequest" : b.Name.LocalName;
             switch (op)
             {
                 case "getAllResultIDOsRequest":

@@ -1,8 +1,8 @@
 // Stands in for the planning server's ODCS Excel service (part of the planning-server stand-in, see
 // Program.cs): cube details, hierarchies, members and their properties, cube and MDX queries, cell types,
-// protection rules and cell protection, answered from the planning model. Document/literal, bare: the body element names
-// the operation (getXRequest); the answer is getXResponse, in the XML the add-in's ODCSWebService proxy
-// reads (the services namespace for the wrapper, the soap namespace for most data types).
+// protection rules and cell protection, answered from the planning model. Document/literal, bare: the body
+// element names the operation (getXRequest); the answer is getXResponse, in the XML the add-in's
+// ODCSWebService proxy reads (the services namespace for the wrapper, the soap namespace for most data types).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -34,7 +34,8 @@ namespace PlanningServer
             c.RequireUser();
             PlanningModel model = c.Model;
             XElement b = c.Body;
-            // A call without a request body is getCurrentDateTime (its only argument is empty).
+            // A call without a request body is getCurrentDateTime (its only argument is empty; every
+            // operation's SOAP action is empty).
             string op = b == null ? "getCurrentDateTimeRequest" : b.Name.LocalName;
             switch (op)
             {
@@ -78,6 +79,20 @@ namespace PlanningServer
                         .Select(r => new XElement(Svc + "cellTypeList", CellTypes(model, r))));
                 case "getCellMetadataRequest":
                     return new XElement(Svc + "getCellMetadataResponse", new XElement("response", CellMetadata(model, b)));
+                case "getValidSliceRequest":
+                    return new XElement(Svc + "getValidSliceResponse", new XElement("response", CellMetadata(model, b),
+                        Soap.Children(Soap.Children(b, "sliceDescriptor").First(), "slicers").Select(x => new XElement(S + "slicers", x.Elements().Select(e => new XElement(S + e.Name.LocalName, e.Value))))));
+                case "getMembersFilteredByVisibilityRulesRequest":
+                    // The model has no visibility rules: every member passes.
+                    return new XElement(Svc + "getMembersFilteredByVisibilityRulesResponse", Soap.Children(b, "dimTypeMemberSelectors")
+                        .Select(x => new XElement("dimTypeMemberSelectors", x.Elements().Select(e => new XElement(S + e.Name.LocalName, e.Value)))));
+                case "getRuleParticipationDimensionTypeIdsRequest":
+                    return new XElement(Svc + "getRuleParticipationDimensionTypeIdsResponse", new XElement(Svc + "compressedDimTypeIdList", RuleDimensionTypes(model, b)));
+                case "getWritebackOrderRequest":
+                    return new XElement(Svc + "getWritebackOrderResponse", WritebackOrder(model, Soap.Children(b, "request").First())
+                        .Select(i => new XElement(Svc + "writebackOrderList", i)));
+                case "findMemberIdsRequest":
+                    return new XElement(Svc + "findMemberIdsResponse", new XElement("compressedMemberIds", Codec.Compress(FindMembers(model, b), 1)));
                 case "getCellProtectionRulesRequest":
                 case "getAllCellProtectionRulesRequest":
                     return new XElement(Svc + (op.Substring(0, op.Length - "Request".Length) + "Response"), ProtectionRules(model, b));
@@ -236,7 +251,7 @@ namespace PlanningServer
             for (int i = 0; i < ids.Length; i++)
             {
                 Member m = ids[i] == 0 ? null : model.TryMember(ids[i]);
-                List<Member> children = m == null ? h.Roots : m.Children;
+                List<Member> children = m != null ? m.Children : (ids[i] == 0 ? h.Roots : new List<Member>());
                 List<int> ancestors = new List<int>();
                 List<int> caterpillar = new List<int>();
                 if (m != null)
@@ -550,14 +565,15 @@ namespace PlanningServer
 
         /// <summary>
         /// The protection of each cell of a slice (rows by columns, row-major; slicers and read defaults
-        /// fill the other dimensions): the cells a model rule locks, with their bits, when the query asks
-        /// for model protection.
+        /// fill the other dimensions): the cells a model rule locks, with their bits, when the query
+        /// options (or the data protection query's bit mask) ask for model protection.
         /// </summary>
         private static object[] CellMetadata(PlanningModel model, XElement body)
         {
             XElement sd = Soap.Children(body, "sliceDescriptor").First();
             Cube cube = CubeOf(model, sd);
-            int mask = Int(body, "queryOptions");
+            XElement dpq = Soap.Children(body, "dataProtectionQuery").FirstOrDefault();
+            int mask = Soap.Text(body, "queryOptions") != null ? Int(body, "queryOptions") : (dpq == null ? 0 : Int(dpq, "bitMask"));
             Func<string, XElement> axis = name => Soap.Children(sd, name).FirstOrDefault();
             List<List<Member>> rows = AxisTuples(model, axis("rows"));
             List<List<Member>> columns = AxisTuples(model, axis("columns"));
@@ -587,6 +603,43 @@ namespace PlanningServer
                 new XElement(S + "protectedCellCount", indices.Count),
                 new XElement(S + "protectedFormLevelCount", 0)
             };
+        }
+
+        /// <summary>The dimension types the cube's rules name (for protection, when the mask asks for it).</summary>
+        private static string RuleDimensionTypes(PlanningModel model, XElement body)
+        {
+            Cube cube = CubeOf(model, body);
+            if ((Int(body, "bitMask") & ProtectionModel) == 0)
+                return "";
+            return Codec.Compress(cube.Rules.SelectMany(r => r.Members).Select(m => m.Hierarchy.Dimension.TypeId).Distinct().OrderBy(t => t).ToList(), 0);
+        }
+
+        /// <summary>
+        /// The order to write crossings in: crossings higher in the hierarchies (the sum of their
+        /// members' levels smaller) first, so values written below them are not spread over again.
+        /// </summary>
+        private static IEnumerable<int> WritebackOrder(PlanningModel model, XElement request)
+        {
+            int[][] lists = Strings(request, "compressedMemberIds").Select(Codec.Uncompress).ToArray();
+            int count = lists.Length == 0 ? 0 : lists.Min(l => l.Length);
+            return Enumerable.Range(0, count)
+                .OrderBy(k => lists.Sum(l => model.TryMember(l[k]) == null ? 0 : model.TryMember(l[k]).Level));
+        }
+
+        /// <summary>The members of a dimension type whose code, name or description (filterType bits 1, 2, 4) contain the text.</summary>
+        private static List<int> FindMembers(PlanningModel model, XElement body)
+        {
+            Cube cube = CubeOf(model, body);
+            Dimension dim = cube.Dimensions.FirstOrDefault(d => d.TypeId == Int(body, "dimTypeId")) ?? DimensionOfType(model, Int(body, "dimTypeId"));
+            string lookup = Soap.Text(body, "lookup") ?? "";
+            int filter = Int(body, "filterType");
+            if (filter == 0)
+                filter = 1 | 2 | 4;
+            StringComparison how = Bool(body, "caseSensitive") ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+            Func<string, bool> match = text => text != null && text.IndexOf(lookup, how) >= 0;
+            return dim.Hierarchies[0].Members
+                .Where(m => ((filter & 1) != 0 && match(m.Code)) || ((filter & 2) != 0 && match(m.Name)) || ((filter & 4) != 0 && match(m.Description)))
+                .Select(m => m.Id).ToList();
         }
 
         // ---- protection rules

@@ -3,8 +3,9 @@
 // data from PlanningModel.xml (or the file named by the second argument). It answers:
 //   GET  /environments                              the environments the logon dialog offers (REST, XML)
 //   POST /<environment>/services/<service>          SOAP 1.1 calls of the add-in's proxies:
-//        FMAuthenticationService (logon, validateTicket, getSecurityId, logoff) and
-//        ODCSExcelService (cube details, hierarchies, members, queries, cell types, protection rules) and
+//        FMAuthenticationService (logon, validateTicket, getSecurityId, logoff),
+//        ODCSExcelService (cube details, hierarchies, members, properties, cube and MDX queries, cell types,
+//        protection rules and cell protection, visibility, write-back order) and
 //        FMExcelService (the cube list, write-back).
 // Each environment's service registry URL is <base>/<environment>/services/ServiceRegistry; the add-in finds
 // its services beside it. Calls other than logon need the ticket of a logged-on user (X-GARRETRA-Ticket header).

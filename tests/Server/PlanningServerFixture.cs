@@ -31,11 +31,10 @@ namespace Garretra.Tests.Server
             ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\" " + port);
             start.UseShellExecute = false;
             start.RedirectStandardOutput = true;
-            start.RedirectStandardError = true;
             m_Server = Process.Start(start);
             string line = m_Server.StandardOutput.ReadLine();
             if (line == null || !line.StartsWith("PlanningServer listening"))
-                throw new InvalidOperationException("The planning server did not start: " + line + m_Server.StandardError.ReadToEnd());
+                throw new InvalidOperationException("The planning server did not start: " + line);
 
             m_Config = Path.Combine(Path.GetTempPath(), "garretra-tests-" + port + ".config");
             File.WriteAllText(m_Config, "<configuration><assemblySettings><add key=\"PlanningServerURL\" value=\"" + Url + "\" /></assemblySettings></configuration>");
@@ -49,7 +48,10 @@ namespace Garretra.Tests.Server
             CommonGlobal.Init();
             File.Delete(m_Config);
             if (!m_Server.HasExited)
+            {
                 m_Server.Kill();
+                m_Server.WaitForExit();
+            }
             m_Server.Dispose();
         }
     }
