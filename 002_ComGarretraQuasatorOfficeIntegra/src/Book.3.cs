@@ -7,7 +7,6 @@ using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using garretraParameterPrompting = GARRETRA.ParameterPrompting;
-using GARRETRA.ParameterPrompting.Model;
 using DimHierDetails = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.DimHierDetails;
 using SingleDimAxis = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.SingleDimAxis;
 using VCubeDetailRequest = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.VCubeDetailRequest;

@@ -6,8 +6,6 @@ using System.Linq;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using System.Resources;
-using GARRETRA.Simulation.ParameterPrompting;
-using GARRETRA.Simulation.ParameterPrompting.RunTime;
 using DimHierDetails = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.DimHierDetails;
 using VCubeResponse = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.VCubeResponse;
 

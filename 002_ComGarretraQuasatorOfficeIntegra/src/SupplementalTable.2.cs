@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using GARRETRA.ParameterPrompting.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using VCubeDTO = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.VCubeDTO;

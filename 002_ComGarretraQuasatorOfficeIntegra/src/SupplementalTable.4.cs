@@ -7,7 +7,6 @@ using com.garretra.prompts.groups;
 using com.garretra.util.xmlpersist;
 using System.Text;
 using System.IO;
-using com.garretra.util.log;
 using System;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View

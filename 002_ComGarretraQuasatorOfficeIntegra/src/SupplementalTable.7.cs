@@ -13,7 +13,6 @@ using com.garretra.prompts;
 using com.garretra.prompts.definitions;
 using com.garretra.prompts.groups;
 using com.garretra.util.xmlpersist;
-using com.garretra.util.log;
 using System.Linq;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View

@@ -7,7 +7,6 @@ using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using System.Xml.Serialization;
-using GARRETRA.ParameterPrompting.Model;
 using GARRETRA.ParameterPrompting.RunTime;
 using Com.Garretra.Quasator.OfficeIntegration.Server;
 using DataProtectionQuery = Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService.DataProtectionQuery;

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using static Com.Garretra.Quasator.OfficeIntegration.Model.Hierarchy;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
-using GARRETRA.ParameterPrompting.Model;
 using SingleDimAxis = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.SingleDimAxis;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View

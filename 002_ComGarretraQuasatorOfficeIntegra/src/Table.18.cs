@@ -7,7 +7,6 @@ using System.Resources;
 using System.Xml.Serialization;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
-using GARRETRA.ParameterPrompting.Model;
 using GARRETRA.ParameterPrompting.RunTime;
 using Constants = Com.Garretra.Quasator.OfficeIntegration.Model.Constants;
 

@@ -4,8 +4,6 @@ using System.Resources;
 using System.Collections.Generic;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
-using GARRETRA.ParameterPrompting.Contract;
-using GARRETRA.ParameterPrompting.Service;
 using System.Xml.Serialization;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View {

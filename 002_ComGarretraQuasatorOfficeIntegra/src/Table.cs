@@ -7,9 +7,7 @@ using System.Windows.Forms;
 
 using System.Xml.Serialization;
 using System.Xml;
-using GARRETRA.ParameterPrompting.Model;
 using System.Media;
-using GARRETRA.ParameterPrompting.Runtime;
 using System.Runtime.ConstrainedExecution;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View
@@ -820,7 +818,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         #region "Query Metadata Versioning Support"
 
 
-        private Version<Query.QueryMetadataVersion> _queryMetadataVersion = new Version<Query.QueryMetadataVersion>();
+        private Version<Query.QueryMetadataVersion> _queryMetadataVersion;
 
 
         #endregion "Query Metadata Versioning Support"
@@ -871,8 +869,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         #endregion
 
         private List<Dictionary<string, bool>> __visibilityRuleDimTypeIdSets = new List<Dictionary<string, bool>>();
-        private Version<IVersion> _visibilityRuleDimTypeIdSetsVersionListener = new Version<IVersion>();
-        private Version<TableQueryVersion> _visibilityRuleDimTypeIdSetsQueryVersionListener = new Version<TableQueryVersion>();
+        private Version<IVersion> _visibilityRuleDimTypeIdSetsVersionListener;
+        private Version<TableQueryVersion> _visibilityRuleDimTypeIdSetsQueryVersionListener;
 
 
         /// <summary>

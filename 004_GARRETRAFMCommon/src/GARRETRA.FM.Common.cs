@@ -691,6 +691,11 @@ namespace GARRETRA.FM.Common
 
         public AppMessageBox() {}  //empty ctor needed for proper static semantics
        
+        public static DialogResult Show(string text)
+        {
+            return Show(text, null);
+        }
+
         /// <summary>
         /// A null caption is replaced by the product caption. When boxes are disabled, the text is
         /// logged at Error level so it always passes the level filter, and the method returns

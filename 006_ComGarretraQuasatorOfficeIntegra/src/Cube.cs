@@ -139,8 +139,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
         /// searched again on every call.
         /// </summary>
         public Hierarchy getHierarchyByDimensionTypeRole(int dimTypeRole) {
-            // Frequency goes through getFrequencyHierarchy, which itself looks up by role.
-            if (dimTypeRole == Constants.DimTypeRole_Frequency) return getFrequencyHierarchy();
+            // The client frequency pseudo-dimension goes to the cube's frequency hierarchy.
+            if (dimTypeRole == Constants.DimTypeRole_Frequency_Client) return getFrequencyHierarchy();
             Hierarchy rtn;
             if (_hierarchyByDimensionTypeRole.TryGetValue(dimTypeRole, out rtn)) return rtn;
             foreach (Hierarchy h in hierarchies) {
@@ -157,7 +157,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
         /// <param name="dimType"></param>
         /// <returns></returns>
         public Hierarchy getHierarchyByDimensionType(int dimType) {
-            if (dimType == Constants.DimTypeRole_Frequency) return getFrequencyHierarchy();
+            if (dimType == Constants.DimType_Frequency_Client) return getFrequencyHierarchy();
             Hierarchy rtn;
             if (_hierarchyByDimensionTypeId.TryGetValue(dimType, out rtn)) return rtn;
             foreach (Hierarchy h in hierarchies) {

@@ -267,7 +267,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
         public HierarchyMemberPropertyResponse[] getHierarchyMemberProperties(getHierarchyMemberPropertiesRequest getHierarchyMemberPropertiesRequest)
         {
-            HierarchyMemberPropertyRequest[] requests = new HierarchyMemberPropertyRequest[0];
+            HierarchyMemberPropertyRequest[] requests = getHierarchyMemberPropertiesRequest.requestList;
 
             HierarchyMemberPropertyResponse[] returnables = new HierarchyMemberPropertyResponse[requests.Length];
 
@@ -381,7 +381,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         public int[] getWritebackOrder(getWritebackOrderRequest request)
         {
             int[] res = new int[0];
-            WritebackOrderRequest wor = new WritebackOrderRequest();
+            WritebackOrderRequest wor = request.request;
             if (wor != null)
             {
                 String[] compressedMemberIds = wor.compressedMemberIds;
@@ -401,7 +401,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
         public string[] getMemberIds(getMemberIdsRequest getMemberIdsRequest)
         {
-            MemberIdRequest[] memberIdRequest = new MemberIdRequest[0];
+            MemberIdRequest[] memberIdRequest = getMemberIdsRequest.memberIdRequestList;
 
             if ((memberIdRequest == null) || (memberIdRequest.Length == 0))
             {
@@ -426,6 +426,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             vCubeDetailRequest.vcubeId = getMemberIdsRequest.vcubeId;
 
             getVCubeDetailsRequest getVCubeDetailsRequest = new getVCubeDetailsRequest();
+            getVCubeDetailsRequest.requestList = new VCubeDetailRequest[] { vCubeDetailRequest };
 
             VCubeResponse[] vCubeDetailsResponses = getVCubeDetails(getVCubeDetailsRequest);
 

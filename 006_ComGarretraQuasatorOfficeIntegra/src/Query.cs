@@ -470,7 +470,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         public bool rollUpsAreWritable
         {
             // The server's workflow method can veto writable roll-ups: HybridTopDown and
-            // NotTopDown always return false, whatever the stored value.
+            // BottomUp always return false, whatever the stored value.
             get {
                 if (serverProvider == null)
                     return _rollUpsAreWritable;

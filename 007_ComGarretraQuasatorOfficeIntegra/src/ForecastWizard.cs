@@ -16,7 +16,6 @@ using System.Windows.Forms;
 using com.garretra.prompts;
 using com.garretra.prompts.definitions;
 using com.garretra.prompts.groups;
-using com.garretra.util.log;
 using com.garretra.util.xmlpersist;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;

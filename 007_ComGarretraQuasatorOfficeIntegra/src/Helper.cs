@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using QueryHierarchy = Com.Garretra.Quasator.OfficeIntegration.Model.QueryHierarchy;
 using System.Linq;
 using Hierarchy = Com.Garretra.Quasator.OfficeIntegration.Model.Hierarchy;
-using GARRETRA.ParameterPrompting.Model;
 using System.Text.RegularExpressions;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs

@@ -1,7 +1,6 @@
 using com.garretra.prompts;
 using com.garretra.prompts.definitions;
 using GARRETRA.FM.Images;
-using GARRETRA.ParameterPrompting.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;

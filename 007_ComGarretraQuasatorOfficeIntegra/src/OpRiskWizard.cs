@@ -6,7 +6,6 @@ using System.IO;
 using com.garretra.prompts;
 using com.garretra.prompts.definitions;
 using com.garretra.prompts.groups;
-using com.garretra.prompts.values;
 using com.garretra.util.xmlpersist;
 using QUASATORWizards;
 using Com.Garretra.Quasator.OfficeIntegration.View;

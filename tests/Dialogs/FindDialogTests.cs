@@ -5,6 +5,8 @@ using Xunit;
 
 namespace Garretra.Tests.Dialogs
 {
+    // Windows Forms under Mono does not bear two threads at once: these run with the other WinForms tests
+    [Collection("Addin")]
     public class FindDialogTests
     {
         // a member list the dialog searches, as a member panel does

@@ -6,6 +6,8 @@ using Xunit;
 
 namespace Garretra.Tests.Dialogs
 {
+    // Windows Forms under Mono does not bear two threads at once: these run with the other WinForms tests
+    [Collection("Addin")]
     public class WizardTests
     {
         private class Wizard : BaseWizard
