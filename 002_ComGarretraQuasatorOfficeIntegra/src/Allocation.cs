@@ -397,11 +397,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 // data chunk at the cell for the source member. CDA is called only if that cell
                 // cannot be found or holds no number.
                 Query qry = this._table.getQuery();
-                TupleHM[] refTuples = Query.getCrossing(qry.cube, tuples, Constants.CrossingQueryMode.ALL, false);
+                TupleHM[] refTuples = Query.getCrossing(qry.cube, tuples, Constants.CrossingQueryMode.ReadComplete, false);
                 refTuples = WriteBackDataODCSFactAlloc.getSourceTuples(qry.cube, refTuples, allocSrcMem.dimensionDTO.ID, allocSrcMem.Id);
                 QueryCoordinate allocPoolCoordinates = QueryCoordinate.Invalid;
                 Crossing refCrossing = new Crossing(refTuples, qry);
-                QueryCoordinate[] refCoordinates = this._table.getQueryCoordinates(refCrossing, Constants.CrossingQueryMode.ALL, false, false, false);
+                QueryCoordinate[] refCoordinates = this._table.getQueryCoordinates(refCrossing, Constants.CrossingQueryMode.ReadComplete, false, false, false);
                 if (refCoordinates != null && refCoordinates.Length > 0)
                 {
                     // Only the first matching coordinate is used when several cells match.

@@ -157,7 +157,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
             catch (System.Exception e)
             {
-                Global.TraceException(e);
+                Global.TraceException(e, e.Message, Global.DebugMessageLevel.Error);
 
                 // When no table is passed in, the owning table is found by matching its queryId to
                 // the query name. That table is used for the message text and for the list of
@@ -210,7 +210,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         }
                         catch (System.Exception qe)
                         {
-                            Global.TraceException(qe);
+                            Global.TraceException(qe, qe.Message, Global.DebugMessageLevel.Error);
                         }
                     }
 
@@ -264,7 +264,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         }
                         catch (System.Exception qe)
                         {
-                            Global.TraceException(qe);
+                            Global.TraceException(qe, qe.Message, Global.DebugMessageLevel.Error);
                             AppMessageBox.Show(base_msg + "  " + this._rmT.GetString("FMSTableNotSwitchedCubeErrorMsg"));
                             // throw the fms add-in exception anyway so that the caller knows that
                             // the query failed (even though it did execute against a switched cube)
@@ -303,7 +303,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         // The missing-target-member check applies only in TARGET budget mode. When
                         // a target member is configured but does not exist in the cube's target
                         // hierarchy, the generic failure text is replaced.
-                        if (tpi != null && tpi.getBudgetMode() == Constants.BudgetMode.TARGET)
+                        if (tpi != null && tpi.getBudgetMode() == Constants.BudgetMode.Entry)
                         {
                             Hierarchy th = q.cube.getTargetHierarchy();
                             if (th != null)
@@ -519,7 +519,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 }
                 catch (Exception e)
                 {
-                    Global.TraceException(e, "Query failed to execute for Query " + t.getQuery().name + ".");
+                    Global.TraceException(e, "Query failed to execute for Query " + t.getQuery().name + ".", Global.DebugMessageLevel.Error);
                     // Any query failure stops the whole refresh before any view is rendered,
                     // because all queries run before the render loop.
                     throw e; // Bubbling this up.
@@ -908,7 +908,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 }
                 catch (System.Exception e)
                 {
-                    Global.TraceException(e, "Failure when attempting to set or update tokens in midtier.");
+                    Global.TraceException(e, "Failure when attempting to set or update tokens in midtier.", Global.DebugMessageLevel.Error);
                     return false;
                 }
             }

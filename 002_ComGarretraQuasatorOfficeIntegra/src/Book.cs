@@ -252,9 +252,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                                 ptUpdateValue.start();
                                 // The SELF value is preferred, with INCREMENTAL as the fallback.
                                 // If both are null the write is skipped.
-                                object objDoubleVal = wbd.getValue(WriteBackData.WBDValueType.SELF);
+                                object objDoubleVal = wbd.getValue(WriteBackData.WBDValueType.WBDdouble);
                                 if (objDoubleVal == null)
-                                    objDoubleVal = wbd.getValue(WriteBackData.WBDValueType.INCREMENTAL);
+                                    objDoubleVal = wbd.getValue(WriteBackData.WBDValueType.WBDobject);
                                 if (objDoubleVal == null)
                                 {
                                     ptUpdateValue.end();

@@ -135,14 +135,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			{
 				if (serverProvider == null)
 				{
-					global::Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("book:cubes ServerProvider is null.");
+					global::Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("book:cubes ServerProvider is null.", global::Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessageLevel.Warn);
 					return null;
 				}
 				// The data universe is built lazily from the current server provider and then
 				// kept. Changing the server provider later does not rebuild it.
 				if (this._du == null)
 				{
-					global::Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("book:cubes DataUniverse is null.");
+					global::Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessage("book:cubes DataUniverse is null.", global::Com.Garretra.Quasator.OfficeIntegration.Model.Global.DebugMessageLevel.Warn);
 					this._du = new DataUniverse(serverProvider);
 				}
 				return this._du.cubes;

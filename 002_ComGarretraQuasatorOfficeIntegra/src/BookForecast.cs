@@ -628,7 +628,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 foreach (Member m in ms)
                 {
                     Constants.MemberWriteability mw = query.getMemberWriteability(hierarchy, m,true);
-                    if (mw == Constants.MemberWriteability.UNKNOWN)
+                    if (mw == Constants.MemberWriteability.WritableRollUpMember)
                     {
                         if (table.nonTimeRollUpWritable)
                         {

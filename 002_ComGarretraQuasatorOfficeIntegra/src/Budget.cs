@@ -174,7 +174,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             {
                 return Constants.BudgetMode.Create;
             }
-            return Constants.BudgetMode.UPDATE;
+            return Constants.BudgetMode.Entry;
         }
 
         /// <summary>

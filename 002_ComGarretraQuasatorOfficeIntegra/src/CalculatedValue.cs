@@ -70,7 +70,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             _hiddenColumn = -1;
             // Every constructor sets the same type and defaults, so a deserialized value matches
             // one built in code.
-            _oldCrossingType = Model.CrossingStringType.CALCULATED_VALUE;
+            _oldCrossingType = Model.CrossingStringType.DtM;
         }
 
         public CalculatedValue(Model.TupleHM[] tuples, Model.Query query)
@@ -79,7 +79,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // by default, CalculatedValues are not treated as header crossings
             _hiddenRow = -1;
             _hiddenColumn = -1;
-            _oldCrossingType = Model.CrossingStringType.CALCULATED_VALUE;
+            _oldCrossingType = Model.CrossingStringType.DtM;
         }
 
         public CalculatedValue(int[] dtIds, int[] mIds, Model.Query query)
@@ -88,7 +88,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // by default, CalculatedValues are not treated as header crossings
             _hiddenRow = -1;
             _hiddenColumn = -1;
-            _oldCrossingType = Model.CrossingStringType.CALCULATED_VALUE;
+            _oldCrossingType = Model.CrossingStringType.DtM;
         }
 
         public void setCalculatedValueInterface(CalculatedValueInterface cvi)

@@ -105,7 +105,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             if (provider != null && provider.getTPI() != null)
             {
                 var workflowMethod = provider.getTPI().getWorkflowMethod(null);
-                if (workflowMethod == Constants.WorkflowMethod.TOP_DOWN_EXCEL ||
+                if (workflowMethod == Constants.WorkflowMethod.TopDown ||
                     workflowMethod == Constants.WorkflowMethod.TOP_DOWN_VBA)
                 {
                     _topDownForm = true;

@@ -59,7 +59,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         // hierarchy.
         Member cursor = getSourceTable().getHierarchy(getDetailHierarchy().dimensionTypeId).getMember(getDetailHierarchy().detailOwnerMemberCode);
         Constants.WorkflowMethod method = tpi.getWorkflowMethod(cursor);
-        if (method == Constants.WorkflowMethod.TopDown || method == Constants.WorkflowMethod.WMIndirect)
+        if (method == Constants.WorkflowMethod.TopDown || method == Constants.WorkflowMethod.HybridTopDown)
           _topDown = true;
       }
 

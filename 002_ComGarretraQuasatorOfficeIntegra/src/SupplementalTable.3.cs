@@ -686,7 +686,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         if (consumerWBViewDataDict[wbd].dcoord.isValid())
                         {
                             wbd.readCrossing = new Crossing(getQuery().getCrossing(consumerWBViewDataDict[wbd].dcoord.toQueryCoordinate(this),
-                                Model.Constants.CrossingQueryMode.TABLE, false), getQuery());
+                                Model.Constants.CrossingQueryMode.ReadComplete, false), getQuery());
                         }
                     }
                 }

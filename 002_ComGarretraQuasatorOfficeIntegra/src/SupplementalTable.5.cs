@@ -214,7 +214,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			Query query = getQuery();
 			// Can narrow down detail dimensions to first one as that is the only one that has crossing influence.
 			QueryCoordinate suppQueryCoordinate = new QueryCoordinate(0, 0);
-			TupleHM[] suppQueryWriteDefaultHierarchyMemberTuple = query.getCrossing(suppQueryCoordinate, Constants.CrossingQueryMode.READ|Constants.CrossingQueryMode.WRITE, false);
+			TupleHM[] suppQueryWriteDefaultHierarchyMemberTuple = query.getCrossing(suppQueryCoordinate, Constants.CrossingQueryMode.WriteComplete, false);
 			// Need a non-null query coordinate to make sure that the Xing object is not null.
 			TupleHM[] suppQueryWriteXingUpperLeft = query.getCrossing(suppQueryCoordinate, Constants.CrossingQueryMode.ColumnOnly, false);
 			#endregion Write Xing Upper Left Measure Corner
@@ -255,11 +255,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 						// A cell whose writeability is exactly WRITE combined with
 						// FILTER_OR_META_MEMBER still counts as writeable, so the measure is not
 						// blocked.
-						isCalcFormatAggregate = (cellWriteable == (Constants.MemberWriteability.WRITE| Constants.MemberWriteability.FILTER_OR_META_MEMBER));
+						isCalcFormatAggregate = (cellWriteable == (Constants.MemberWriteability.Writeable| Constants.MemberWriteability.FILTER_OR_META_MEMBER));
 
 
 						//and set the measure member accordingly
-						if (cellWriteable != Constants.MemberWriteability.WRITE && !isCalcFormatAggregate)
+						if (cellWriteable != Constants.MemberWriteability.Writeable && !isCalcFormatAggregate)
 							suppMeasureMember.setOverrideEditRule(SupplementalDataMeasureMember.EditRule_Never);
 
 						// Only FM measures still editable after the writeability check are passed

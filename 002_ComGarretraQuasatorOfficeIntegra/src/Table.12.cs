@@ -707,7 +707,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 {
                     dims[i] = slicerDimension;
 
-                    LinkedQueryReturnCode lqrc = LinkedQueryReturnCode.NO_LINKED_QUERIES_FOR_HIERARCHY;
+                    LinkedQueryReturnCode lqrc = LinkedQueryReturnCode.LQRC_NoLinkedTable;
                     Member lqm = q.getLinkedQueryMember(slicerDimension.dimensionTypeId, out lqrc);
                     if (lqm != null && lqrc == LinkedQueryReturnCode.LQRC_Ok)                                                  
                     {

@@ -305,7 +305,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         getCoordsTimer.start();
                         // Only the first coordinate matching the write crossing is bolded. A
                         // crossing outside the current view returns no coordinate and is skipped.
-                        QueryCoordinate[] qcArray = getQueryCoordinates(wbd.writeCrossing, Model.Constants.CrossingQueryMode.GENERATE_NEW, false, false, false);
+                        QueryCoordinate[] qcArray = getQueryCoordinates(wbd.writeCrossing, Model.Constants.CrossingQueryMode.WriteComplete, false, false, false);
                         // Could be null if we are looking on a different slicer, which is okay
                         if (qcArray != null && qcArray.Length > 0)
                             qc = qcArray[0];
@@ -328,7 +328,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                                 qc = QueryCoordinate.Invalid;
                                 Crossing crossingForWriteBack = new Crossing(allocDelta.sourceTupleHMs, query);
                                 getCoordsTimer.start();
-                                qcArray = getQueryCoordinates(crossingForWriteBack, Model.Constants.CrossingQueryMode.GENERATE_NEW, false, false, false);
+                                qcArray = getQueryCoordinates(crossingForWriteBack, Model.Constants.CrossingQueryMode.WriteComplete, false, false, false);
                                 // Could be null if we are looking on a different slicer, which is okay
                                 if (qcArray != null && qcArray.Length > 0)
                                     qc = qcArray[0];

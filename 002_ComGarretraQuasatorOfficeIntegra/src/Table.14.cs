@@ -677,7 +677,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             // #76296 add CALC_NAN flag
             if (((DataChunk)c).attributeMap.isCalculatedMember(dccoord) && double.TryParse(((DataChunk)c).value[dccoord.row, dccoord.column].ToString(), out double test) && double.IsNaN(test)) {
-                return ModelConstants.CellErrorCodes.Calc_NaN;
+                return ModelConstants.CellErrorCodes.MissingClientCalculatedMember;
             }
 
             QueryCoordinate qc = dccoord.toQueryCoordinate(this);
@@ -688,7 +688,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             // We don't need to ask the query/cube for the cell error code if we already got the result.
             if (query.previousResult == null || !query.previousResult.hasResultsErrorCodes())
-                return ModelConstants.CellErrorCodes.Not_Processed;
+                return ModelConstants.CellErrorCodes.Unknown;
 
             char errorFlag = query.previousResult.resultsErrorCodes(qc);
             ModelConstants.CellErrorCodes ec = ModelConstants.CellErrorCodes.None;
@@ -708,70 +708,70 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     ec = ModelConstants.CellErrorCodes.None;
                     break;
                 case '1':
-                    ec = ModelConstants.CellErrorCodes.Access;
+                    ec = ModelConstants.CellErrorCodes.Security;
                     break;
                 case '2':
-                    ec = ModelConstants.CellErrorCodes.Analysis;
+                    ec = ModelConstants.CellErrorCodes.InvalidMember;
                     break;
                 case '3':
-                    ec = ModelConstants.CellErrorCodes.Connection;
+                    ec = ModelConstants.CellErrorCodes.ExchangeRateMissing;
                     break;
                 case '4':
-                    ec = ModelConstants.CellErrorCodes.Format;
+                    ec = ModelConstants.CellErrorCodes.InvalidFrequency;
                     break;
                 case '5':
-                    ec = ModelConstants.CellErrorCodes.Network;
+                    ec = ModelConstants.CellErrorCodes.FormulaError;
                     break;
                 case '6':
-                    ec = ModelConstants.CellErrorCodes.Off_QP_Grid;
+                    ec = ModelConstants.CellErrorCodes.MissingPRate;
                     break;
                 case '7':
-                    ec = ModelConstants.CellErrorCodes.Parameter;
+                    ec = ModelConstants.CellErrorCodes.SourceAccountError;
                     break;
                 case '8':
-                    ec = ModelConstants.CellErrorCodes.Query;
+                    ec = ModelConstants.CellErrorCodes.FormulaCellLimit;
                     break;
                 case '9':
-                    ec = ModelConstants.CellErrorCodes.Store;
+                    ec = ModelConstants.CellErrorCodes.FormulaDivZero;
                     break;
                 case 'A':
-                    ec = ModelConstants.CellErrorCodes.Syntax;
+                    ec = ModelConstants.CellErrorCodes.FormulaOperandError;
                     break;
                 case 'B':
-                    ec = ModelConstants.CellErrorCodes.Busy;
+                    ec = ModelConstants.CellErrorCodes.InvalidStatisticalRollup;
                     break;
                 case 'C':
-                    ec = ModelConstants.CellErrorCodes.Result_Query_Formula;
+                    ec = ModelConstants.CellErrorCodes.FormulaLHSScopeError;
                     break;
                 case 'D':
-                    ec = ModelConstants.CellErrorCodes.Fish_Overflow;
+                    ec = ModelConstants.CellErrorCodes.IgnoredTuple;
                     break;
                 case 'E':
-                    ec = ModelConstants.CellErrorCodes.Not_Calculated;
+                    ec = ModelConstants.CellErrorCodes.FormulaCircularReference;
                     break;
                 case 'F':
-                    ec = ModelConstants.CellErrorCodes.Floating;
+                    ec = ModelConstants.CellErrorCodes.InvalidFunctionalCurrency;
                     break;
                 case 'G':
-                    ec = ModelConstants.CellErrorCodes.On_Slicer;
+                    ec = ModelConstants.CellErrorCodes.NoQuery;
                     break;
                 case 'H':
-                    ec = ModelConstants.CellErrorCodes.No_Render;
+                    ec = ModelConstants.CellErrorCodes.NoDataAvailable;
                     break;
                 case 'U':
-                    ec = ModelConstants.CellErrorCodes.Connection_Timeout;
+                    ec = ModelConstants.CellErrorCodes.InvalidPropertyValue;
                     break;
                 case 'V':
-                    ec = ModelConstants.CellErrorCodes.Server_Timeout;
+                    ec = ModelConstants.CellErrorCodes.InvalidOffset;
                     break;
                 case 'W':
-                    ec = ModelConstants.CellErrorCodes.RECAL_Failure;
+                    ec = ModelConstants.CellErrorCodes.InvalidFuncParm;
                     break;
                 case '?':
-                    ec = ModelConstants.CellErrorCodes.Not_Processed;
+                    ec = ModelConstants.CellErrorCodes.Unknown;
                     break;
                 default:
-                    ec = ModelConstants.CellErrorCodes.Not_Processed;
+                    ec = ModelConstants.CellErrorCodes.Unknown;
                     break;
             }
             return ec;
@@ -797,22 +797,22 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // Every zoom generates one call into the cube.
             // If we can quickly check for readonly types then let's do that first.
             if (readOnly)
-                return ModelConstants.MemberWriteability.TableReadOnly;
+                return ModelConstants.MemberWriteability.ReadOnlyTable;
 
             if (book != null && book.readOnly)
-                return ModelConstants.MemberWriteability.BookReadOnly;
+                return ModelConstants.MemberWriteability.ReadOnlyDocument;
 
             // Calculated members and totals
             ModelConstants.MemberWriteability qLead = getQuery().cube.fastCubeWritabilityChecks();
-            if (qLead != ModelConstants.MemberWriteability.Good)
+            if (qLead != ModelConstants.MemberWriteability.Writeable)
                 return qLead;
 
             // CellFormula Session Calc Results
             if (this.hasQueryResultFormula(qcoord))
-                return ModelConstants.MemberWriteability.ResultFormula;
+                return ModelConstants.MemberWriteability.CrossingHasFormula;
 
             // Otherwise ...
-            return ModelConstants.MemberWriteability.Good;
+            return ModelConstants.MemberWriteability.Writeable;
         }
     }
 }

@@ -84,14 +84,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 mw = query.getMemberWriteability(hier, tuple.member, true);
                 // A detail member just added to the cube is treated as writeable, even though the
                 // query reports it as detail data.
-                if (mw == MemberWriteability.DetailData && query.cube.hasNewlyAddedDetailMember(tuples))
+                if (mw == MemberWriteability.MeasureWriteableOnlyIfDetailMemberNewlyAdded && query.cube.hasNewlyAddedDetailMember(tuples))
                 {
                     mw = MemberWriteability.Writeable;
                 }
                 // Any rolled-up member marks the whole crossing as an indirect update. A roll-up
                 // on the time hierarchy is also tracked on its own, because balance accounts care
                 // only about time.
-                if (mw == MemberWriteability.RollUp)
+                if (mw == MemberWriteability.WritableRollUpMember)
                 {
                     detail = true;
                     if (tuple.hierarchy.dimensionTypeRole == Constants.DimTypeRole_Time)
@@ -106,14 +106,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     switch (mw)
                     {
                         case MemberWriteability.Writeable:
-                        case MemberWriteability.RollUp:
+                        case MemberWriteability.WritableRollUpMember:
                             continue;
                         default:
                             break;
                     }
                     break;
                 }
-                else if (mw != MemberWriteability.Writeable && mw != MemberWriteability.ReadOnlyWithFormula)
+                else if (mw != MemberWriteability.Writeable && mw != MemberWriteability.CrossingHasFormula)
                 {
                     break;
                 }
@@ -122,24 +122,24 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             switch (mw)
             {
                 case MemberWriteability.Writeable:
-                case MemberWriteability.RollUp:
+                case MemberWriteability.WritableRollUpMember:
                     // Any roll-up member anywhere in the crossing downgrades a writeable result to
                     // RollUp, so that the later checks and callers treat it as an indirect write.
                     if (detail && (mw == MemberWriteability.Writeable))
                     {
                         // Though the cell is explicitly writeable, this seems to be an indirect update
-                        mw = MemberWriteability.RollUp;
+                        mw = MemberWriteability.WritableRollUpMember;
                     }
 
                     // A balance account is read-only only when it is reached through a time
                     // roll-up. A roll-up on other dimensions does not block it.
                     if (rollUp && balanceReadOnly)
                     {
-                        return MemberWriteability.ReadOnlyBalance;
+                        return MemberWriteability.BalanceRollUpNotWritable;
                     }
-                    else if ((mw == MemberWriteability.RollUp) && statNonFreqBalance)
+                    else if ((mw == MemberWriteability.WritableRollUpMember) && statNonFreqBalance)
                     {
-                        return MemberWriteability.ReadOnlyStatisticalBalance;
+                        return MemberWriteability.StatisticalNonFrequencyRollupNotWritable;
                     }
                     else if (statNonFreqBalance)
                     {
@@ -156,7 +156,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                                     int readDefMID = aHier.getReadDefaultMemberID();
                                     if (readDefMID != 0 && aHier.hasChildren(readDefMID))
                                     {
-                                        return MemberWriteability.ReadOnlyStatisticalBalance;
+                                        return MemberWriteability.StatisticalNonFrequencyRollupNotWritable;
                                     }
                                 }
                             }
@@ -200,7 +200,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                                     // member does.
                                     if (mem != null && mem.Code != null && mem.Code.CompareTo(AdjustmentType_Default_Write_Member) != 0)
                                     {
-                                        return MemberWriteability.ReadOnlyStatisticalBalance;
+                                        return MemberWriteability.StatisticalNonFrequencyRollupNotWritable;
                                     }
                                 }
                             }
@@ -211,14 +211,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     // to the user is the first rule that failed.
                     if (protectedCheck && qcoord.isValid() && anyProtectionOn(qcoord))
                     {
-                        return MemberWriteability.ReadOnlyProtected;
+                        return MemberWriteability.ProtectedMember;
                     }
                     // Create a new coordinate object for storing the measure tuple
                     Crossing crossParam = new Crossing(tuples, query);
 
                     if (supplementedCheck && this.isSupplemented(crossParam, null))
                     {
-                        return MemberWriteability.ReadOnlySupplemented;
+                        return MemberWriteability.SupplementedMember;
                     }
 
                     break;
@@ -368,7 +368,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 else
                 {
                     // Time hierarchy
-                    if (getQuery().getMemberWriteability(tuple.hierarchy, tuple.member, false) == MemberWriteability.RollUp)
+                    if (getQuery().getMemberWriteability(tuple.hierarchy, tuple.member, false) == MemberWriteability.WritableRollUpMember)
                     {
                         timeRollUp = true;
                         return true;
@@ -389,7 +389,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 }
                 // A roll-up on a dimension that is off the table does not count. Only roll-ups the
                 // user can see on the table make the write indirect.
-                if (getQuery().getMemberWriteability(tuple.hierarchy, tuple.member, false) == MemberWriteability.RollUp
+                if (getQuery().getMemberWriteability(tuple.hierarchy, tuple.member, false) == MemberWriteability.WritableRollUpMember
                     && !lnonWributeMem.Contains(tuple.hierarchy.dimensionDTO.ID))
                 {
                     return true;
@@ -402,7 +402,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         {
             if (!getQuery().parentsAreWritable())
             {
-                return WritebackType.DataChangeNotRequired;
+                return WritebackType.LeafWrite;
             }
             bool lTimeRollUp = false;
             bool lOtherDimRollUp = false;
@@ -418,18 +418,18 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // needs no data change.
             if (lOtherDimRollUp && automaticAllocationEnabled)
             {
-                return WritebackType.AllocationWritebackRequired;
+                return WritebackType.AutoAllocationWrite;
             }
             else if (lTimeRollUp)
             {
-                return WritebackType.HierarchyUpdateRequired;
+                return WritebackType.TimeRollUpWrite;
             }
             else if (lOtherDimRollUp)
             {
-                return WritebackType.DataChangeRequired;
+                return WritebackType.NonTimeRollUpWrite;
             }
 
-            return WritebackType.DataChangeNotRequired;
+            return WritebackType.LeafWrite;
         }
 
         public WritebackType getWritebackType(Crossing crossing, bool automaticAllocationEnabled)
@@ -441,7 +441,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         public bool isCellSpreadable(ViewCoordinate vcoord)
         {
             MemberWriteability mw = getCellWriteability(vcoord, true);
-            if (mw == MemberWriteability.Writeable || mw == MemberWriteability.ReadOnlyWithFormula)
+            if (mw == MemberWriteability.Writeable || mw == MemberWriteability.CrossingHasFormula)
             {
                 return true;
             }
@@ -494,7 +494,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             if ((Double)(dch.value[dcoord.row, dcoord.column]) == 0.0)
                 return false;
 
-            if (this.getCellWriteability(vcoord) != MemberWriteability.RollUp)
+            if (this.getCellWriteability(vcoord) != MemberWriteability.WritableRollUpMember)
                 return false;
 
             return true;
@@ -609,7 +609,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             switch (wfm)
             {
                 case WorkflowMethod.BottomUp:
-                case WorkflowMethod.BOTTOM_UP_BALANCE:
+                case WorkflowMethod.HybridBottomUp:
                     {
                         // For bottom-up workflows, every non-filter, non-parameter dimension other
                         // than the target must be at a member without children. The target
@@ -664,7 +664,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     }
                 // Top-down workflows, and any method not listed, never allow cell allocation.
                 case WorkflowMethod.TopDown:
-                case WorkflowMethod.TOP_DOWN_BALANCE:
+                case WorkflowMethod.HybridTopDown:
                     {
                         return false;
                     }
@@ -726,18 +726,18 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             QueryCoordinate query = getQueryCoordinate(vcoord);
             if (!query.isValid())
             {
-                return CellTypes.NORMAL_CELL;
+                return CellTypes.Unknown;
             }
             Query qry = this.getQuery();
             if (qry == null)
             {
-                return CellTypes.NORMAL_CELL;
+                return CellTypes.Unknown;
             }
             // When the previous result carries no cell types, every cell is reported as a normal
             // cell.
             if (!qry.previousResult.hasResultsCellTypes())
             {
-                return CellTypes.NORMAL_CELL;
+                return CellTypes.Unknown;
             }
             return Query.getCellType(qry.previousResult.resultsCellTypes(query));
         }
@@ -822,27 +822,27 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // get formula type
             string formulaType = "";
             CellTypes ct = getQueryResultCellType(vcoord);
-            if (ct == CellTypes.MODEL_CELL)
+            if (ct == CellTypes.PlanningModelingFormula)
             {
                 formulaType = _rmT.GetString("FMSGetFormulaTextFormulaTypeModeling");
             }
-            else if (ct == CellTypes.DRIVER_CELL)
+            else if (ct == CellTypes.ProvisionalDriverFormula)
             {
                 formulaType = _rmT.GetString("FMSGetFormulaTextFormulaTypeDriver");
             }
-            else if (ct == CellTypes.RESULT_CELL)
+            else if (ct == CellTypes.ReportingFormula)
             {
                 formulaType = _rmT.GetString("FMSGetFormulaTextFormulaTypeReporting");
             }
-            else if (ct == CellTypes.MODEL_QUERY_CELL)
+            else if (ct == CellTypes.ModelingFormulaRollup)
             {
                 formulaType = _rmT.GetString("FMSGetFormulaTextFormulaTypeModelingRollUp");
             }
-            else if (ct == CellTypes.DRIVER_QUERY_CELL)
+            else if (ct == CellTypes.DriverFormulaRollup)
             {
                 formulaType = _rmT.GetString("FMSGetFormulaTextFormulaTypeDriverRollUp");
             }
-            else if (ct == CellTypes.RESULT_QUERY_CELL)
+            else if (ct == CellTypes.ReportingFormulaVCRollup)
             {
                 formulaType = _rmT.GetString("FMSGetFormulaTextFormulaTypeReportingRollUp");
             }

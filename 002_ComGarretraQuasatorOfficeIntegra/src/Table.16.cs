@@ -823,7 +823,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             DataChunkCoordinate dcc = new DataChunkCoordinate(0, 0);
 
-            Query.getFreqAndAcctMembers(q.getCrossing(dcc.toQueryCoordinate(this), Constants.CrossingQueryMode.Data, false),
+            Query.getFreqAndAcctMembers(q.getCrossing(dcc.toQueryCoordinate(this), Constants.CrossingQueryMode.ReadComplete, false),
                 out q.qbw.frequencyMem, out q.qbw.freqIndex, out q.qbw.acctMem, out q.qbw.acctIndex);
 
 

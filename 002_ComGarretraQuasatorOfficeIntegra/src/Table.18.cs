@@ -108,7 +108,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 TransientWBViewData tVwbd = consumerWBViewDataDict[wbdList[0]];
                 // These are the read tuples in tuple mode at the first record's cell. They are
                 // rebuilt through a Crossing so that they come back in the order getTuples gives.
-                TupleHM[] readTHMs = query.getCrossing(tVwbd.dcoord.toQueryCoordinate(this), Constants.CrossingQueryMode.TupleMode, false);
+                TupleHM[] readTHMs = query.getCrossing(tVwbd.dcoord.toQueryCoordinate(this), Constants.CrossingQueryMode.ReadComplete, false);
 
                 Crossing readCrossing = new Crossing(readTHMs, query, true);
 

@@ -32,9 +32,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
 
             // Read, table and model sources do not count here; only cube, formset and form
             // protection return true.
-            if (protectedSource == ProtectionMap.ProtectedSource.CUBE ||
-                protectedSource == ProtectionMap.ProtectedSource.FORMSET ||
-                protectedSource == ProtectionMap.ProtectedSource.FORM)
+            if (protectedSource == ProtectionMap.ProtectedSource.ProtectedModel ||
+                protectedSource == ProtectionMap.ProtectedSource.ProtectedFormset ||
+                protectedSource == ProtectionMap.ProtectedSource.ProtectedForm)
             {
                 return true;
             }
@@ -43,7 +43,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
         }
         public bool isSecuredCell(ViewCoordinate vcoord)
         {
-            return getCellErrorCode(vcoord) == Constants.CellErrorCodes.ERR_SECURITY ? true : false;
+            return getCellErrorCode(vcoord) == Constants.CellErrorCodes.Security ? true : false;
         }
         public bool isReadProtectedCell(ViewCoordinate vcoord)
         {
@@ -176,7 +176,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
             Constants.MemberWriteability mw = getCellWriteability(vcoord);
             // Only writable cells, reference-dependent cells and aggregate-computed
             // allocation-dependent cells can be protected.
-            if (mw != Constants.MemberWriteability.WRITABLE && mw != Constants.MemberWriteability.REFERENCE_DEPENDENT &&
+            if (mw != Constants.MemberWriteability.Writeable && mw != Constants.MemberWriteability.REFERENCE_DEPENDENT &&
                 mw != Constants.MemberWriteability.AGGREGATE_COMPUTED_ALLOCATION_DEPENDENT)
             {
                 return false;
@@ -628,7 +628,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
         private SliceDescriptor getSliceDescriptorWithSubsititutions( List<DimTypeMemberSelectorDTO> dtmsList )
         {
             Model.QueryCoordinate qcoord = new Model.QueryCoordinate(0, 0);
-            Model.TupleHM[] crossingTuples = getQuery().getCrossing(qcoord, Constants.CrossingQueryMode.CQM_COORD, false);
+            Model.TupleHM[] crossingTuples = getQuery().getCrossing(qcoord, Constants.CrossingQueryMode.ReadComplete, false);
             foreach( var dtmsOne in dtmsList )
             {
                 int dimensionTypeId = dtmsOne.dimensionTypeId;
@@ -665,7 +665,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
         {
             DataChunkCoordinate dcoord = new DataChunkCoordinate(0, 0);
             slicersWithMembersL = new List<List<DimTypeMemberSelectorDTO>>();
-            Model.Crossing crossing = new Model.Crossing(query.getCrossing(dcoord.toQueryCoordinate(this), Constants.CrossingQueryMode.CQM_COORD, false), query);
+            Model.Crossing crossing = new Model.Crossing(query.getCrossing(dcoord.toQueryCoordinate(this), Constants.CrossingQueryMode.ReadComplete, false), query);
             crossing = mungeCrossingToEliminateEquivalents(crossing);
             Model.TupleHM[] tuples = crossing.getTuples(query);
             // Currency, frequency and source dimensions are never added to dimIds from slicers, so

@@ -406,11 +406,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
 
         public Member tableGetLinkedQueryMember(Table sourceTable, String dimTypeCode, ArrayList detailErrorAL) {
             Query qry = getQuery();
-            LinkedQueryReturnCode lqrc = LinkedQueryReturnCode.UNINITIALIZED;
+            LinkedQueryReturnCode lqrc = LinkedQueryReturnCode.LQRC_UnknownError;
             Hierarchy lHier = qry.cube.getHierarchyByDimensionType(dimTypeCode);
             Member mbr = qry.getLinkedQueryMember(lHier.dimensionTypeId, out lqrc);
             if (mbr == null) {
-                if (lqrc == LinkedQueryReturnCode.NO_ROW) {
+                if (lqrc == LinkedQueryReturnCode.LQRC_MemberNotPresent) {
                     //Add 'No Member' entry header else duplicate lines
                     if (detailErrorAL.Count <= 0) {
                         String exceptionsHeaderE = _rmT.GetString("FMSSSNoMemberHeader");

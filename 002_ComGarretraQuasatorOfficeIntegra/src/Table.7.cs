@@ -335,7 +335,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
       Hierarchy mdh = query.slicerQueryChunk.hierarchies[slicerOrdinal].getMetaDataHierarchy(query.cube, query);
       // When a balance hierarchy is sliced, the axis that shows the summarized hierarchy is
       // re-scoped to match the sliced member.
-      if (mdh.getHierarchyType() == Hierarchy.HierarchyType.BALANCE) {
+      if (mdh.getHierarchyType() == Hierarchy.HierarchyType.ClientSummary) {
         ClientSummaryHierarchy2 balanceHierarchy = (ClientSummaryHierarchy2)mdh;
         int index = 0;
         // index receives the position of the summarized hierarchy inside the chunk that is

@@ -49,7 +49,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			{
 				Member timeMember = qc.getMember(timeHierarchyIndex, mbrIndex);
 				Constants.MemberWriteability mw = query.getMemberWriteability(timeHierarchy, timeMember, true);
-				tempTimeWritabilityParentArray[mbrIndex] = (mw == Constants.MemberWriteability.MEMBER_IS_TIME_WRITABLE_PARENT);
+				tempTimeWritabilityParentArray[mbrIndex] = (mw == Constants.MemberWriteability.WritableRollUpMember);
 			}
 
 			return tempTimeWritabilityParentArray;
@@ -235,7 +235,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 					Hashtable writeableMemHT = new Hashtable();
 					foreach (Member m in writeableMemsFromFloatingTime)
 					{
-						writeableMemHT[m.Id] = Constants.MemberWriteability.MEMBER_IS_WRITABLE;
+						writeableMemHT[m.Id] = Constants.MemberWriteability.Writeable;
 					}
 
 					int tempHierInd = -1;
@@ -797,7 +797,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			}
 			catch (Exception e)
 			{
-				Global.TraceException(e, "error retrieving protection map");
+				Global.TraceException(e, "error retrieving protection map", Global.DebugMessageLevel.Error);
 			}
 
 			return pm;

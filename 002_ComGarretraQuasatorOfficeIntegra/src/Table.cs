@@ -798,20 +798,20 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
         #endregion Events
 
-        private PerfTimer ptWriteabilityMask = new PerfTimer("writeabilityMask", false, true);
-        private PerfTimer ptCrossingBalanceType = new PerfTimer("getCrossingBalanceType", false, true);
-        private PerfTimer ptCalculatedValue = new PerfTimer("getCalculatedValue", false, true);
-        private PerfTimer ptChunkDrillPath = new PerfTimer("ptChunkDrillPath", false, true);
-        private PerfTimer ptChunkFilter = new PerfTimer("ptChunkFilter", false, true);
+        private PerfTimer ptWriteabilityMask = new PerfTimer("writeabilityMask");
+        private PerfTimer ptCrossingBalanceType = new PerfTimer("getCrossingBalanceType");
+        private PerfTimer ptCalculatedValue = new PerfTimer("getCalculatedValue");
+        private PerfTimer ptChunkDrillPath = new PerfTimer("ptChunkDrillPath");
+        private PerfTimer ptChunkFilter = new PerfTimer("ptChunkFilter");
 
-        private PerfTimer ptIsStatisticalBalance = new PerfTimer("isStatisticalBalancetimer", false, true);
-        private PerfTimer ptGetValueForDisplay = new PerfTimer("getValueForDisplay", false, true);
+        private PerfTimer ptIsStatisticalBalance = new PerfTimer("isStatisticalBalancetimer");
+        private PerfTimer ptGetValueForDisplay = new PerfTimer("getValueForDisplay");
 
-        private PerfTimer ptFloater = new PerfTimer("Floater", false, true);
+        private PerfTimer ptFloater = new PerfTimer("Floater");
 
-        private PerfTimer ptProtectedTime = new PerfTimer("ProtectedTime ", false, true);
+        private PerfTimer ptProtectedTime = new PerfTimer("ProtectedTime ");
 
-        private PerfTimer ptProtectedTimeOld = new PerfTimer("ProtectedTime Old", false, true);
+        private PerfTimer ptProtectedTimeOld = new PerfTimer("ProtectedTime Old");
         
 
 
@@ -881,31 +881,31 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         private const int row_c = 2;
 
 
-        private PerfTimer ptIsCrossingFiltered = new PerfTimer("check if crossing is filtered", false, true);
-        private PerfTimer ptIsCrossingFilteredClientFilters = new PerfTimer("check for client filters ", false, true);
-        private PerfTimer ptIsCrossingFilteredServerFilters = new PerfTimer("check for server filters", false, true);
+        private PerfTimer ptIsCrossingFiltered = new PerfTimer("check if crossing is filtered");
+        private PerfTimer ptIsCrossingFilteredClientFilters = new PerfTimer("check for client filters ");
+        private PerfTimer ptIsCrossingFilteredServerFilters = new PerfTimer("check for server filters");
 
-        private PerfTimer pt1 = new PerfTimer();
-        private PerfTimer pt2 = new PerfTimer();
-        private PerfTimer pt3 = new PerfTimer();
-        private PerfTimer pt4 = new PerfTimer();
-        private PerfTimer pt5 = new PerfTimer();
-        private PerfTimer pt6 = new PerfTimer();
-        private PerfTimer pt7 = new PerfTimer();
-        private PerfTimer pt8 = new PerfTimer();
-        private PerfTimer pt9 = new PerfTimer();
-        private PerfTimer pt10 = new PerfTimer();
+        private PerfTimer pt1 = new PerfTimer("");
+        private PerfTimer pt2 = new PerfTimer("");
+        private PerfTimer pt3 = new PerfTimer("");
+        private PerfTimer pt4 = new PerfTimer("");
+        private PerfTimer pt5 = new PerfTimer("");
+        private PerfTimer pt6 = new PerfTimer("");
+        private PerfTimer pt7 = new PerfTimer("");
+        private PerfTimer pt8 = new PerfTimer("");
+        private PerfTimer pt9 = new PerfTimer("");
+        private PerfTimer pt10 = new PerfTimer("");
 
 
-        private PerfTimer ptIsInclusiveFilteredOld = new PerfTimer("check isInclusiveFiltered old", false, true);
-        private PerfTimer ptIsInclusiveFilteredNew = new PerfTimer("check isInclusiveFiltered new", false, true);
+        private PerfTimer ptIsInclusiveFilteredOld = new PerfTimer("check isInclusiveFiltered old");
+        private PerfTimer ptIsInclusiveFilteredNew = new PerfTimer("check isInclusiveFiltered new");
 
-        public static PerfTimer ptResolveParms = new PerfTimer("check resolveParms", false, true);
-        public static PerfTimer ptRenderCMs1 = new PerfTimer("check renderCMs1", false, true);
-        public static PerfTimer ptRenderCMs2 = new PerfTimer("check renderCMs2", false, true);
-        public static PerfTimer ptRenderCMs3 = new PerfTimer("check renderCMs3", false, true);
+        public static PerfTimer ptResolveParms = new PerfTimer("check resolveParms");
+        public static PerfTimer ptRenderCMs1 = new PerfTimer("check renderCMs1");
+        public static PerfTimer ptRenderCMs2 = new PerfTimer("check renderCMs2");
+        public static PerfTimer ptRenderCMs3 = new PerfTimer("check renderCMs3");
 
-        public static PerfTimer ptResolveParmsGetAddress = new PerfTimer("get prompted value of get(address)", false, true);
+        public static PerfTimer ptResolveParmsGetAddress = new PerfTimer("get prompted value of get(address)");
         
         bool _preventVisibilityRulesAffectingSlicers;
 

@@ -736,7 +736,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         {
             if (budget == null)
             {
-                return ModelConstants.BudgetMode.Edit;
+                return ModelConstants.BudgetMode.None;
             }
             else
             {

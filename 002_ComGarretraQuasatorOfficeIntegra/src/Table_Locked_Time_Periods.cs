@@ -151,7 +151,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
 
 
-            Global.DebugMessage("Graph:");
+            Global.DebugMessage("Graph:", Global.DebugMessageLevel.Dev);
             foreach (var graphEntry in graph)
             {
                 var msg = "{ ";
@@ -161,11 +161,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 // remove last 2 chars
                 msg = msg.Substring(0, msg.Length - 2);
                 msg += " }";
-                Global.DebugMessage(msg);
+                Global.DebugMessage(msg, Global.DebugMessageLevel.Dev);
             }
 
 
-            Global.DebugMessage("Connections:");
+            Global.DebugMessage("Connections:", Global.DebugMessageLevel.Dev);
 
             // print header
             var header = " ";
@@ -173,7 +173,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // raising numVertices above 9 misaligns it.
             for (var c = 1; c <= numVertices; c++)
                 header += c;
-            Global.DebugMessage(header);
+            Global.DebugMessage(header, Global.DebugMessageLevel.Dev);
 
             // print rows
             for (int startRow = 1; startRow <= numVertices; startRow++)
@@ -199,7 +199,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                             break;
                     }
                 }
-                Global.DebugMessage(msg);
+                Global.DebugMessage(msg, Global.DebugMessageLevel.Dev);
             }
         }
 

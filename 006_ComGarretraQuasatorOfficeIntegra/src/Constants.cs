@@ -725,6 +725,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         /// is 8 here, MissingClientCalculatedMember has no character, and FormulaCellLimit is '8'.
         /// Convert through an explicit mapping, never by arithmetic on the character.
         /// </summary>
+        /// <summary>
+        /// Product states a caller compares getProductState() with.
+        /// </summary>
+        public static class ExtensionsState
+        {
+            public const ProductState VIEWER_WEB_GARRETRA = ProductState.VIEWER_WEB_GARRETRA;
+        }
+
         public enum CellErrorCodes
         {
             None = 0,
@@ -769,14 +777,27 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             RowAndColumnOnly,
             RowOnly,
             ColumnOnly,
-            ReadAllButRowAndColumn
+            ReadAllButRowAndColumn,
+            CREATE,
+            CROSSING_QUERY_INCLUDE_SLICERS,
+            CROSSING_QUERY_INCLUDE_ATTRIBS,
+            Lax,
+            MIN_LEAF,
+            NEAREST,
+            ALL_HIERARCHIES_NO_MEASURES,
+            AllExceptAnalysis
         }
 
         public enum BudgetMode
         {
             Create,
             Entry,
-            None
+            None,
+            CENTRAL_MODE,
+            Query,
+            LockMembers,
+            ProtectTarget,
+            ManageBudget
         }
 
         public enum WorkflowMethod
@@ -785,7 +806,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             BottomUp = 1,
             HybridTopDown = 2,
             HybridBottomUp = 3,
-            None = 4
+            None = 4,
+            PLAN_READ = 5,
+            PLAN_WRITEBACK = 6,
+            SelectLevel = 7,
+            TOP_DOWN_VBA = 8,
+            WorkflowInput = 9,
+            WorkflowInputSupported = 10
         }
 
 
@@ -840,7 +867,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             StatisticalNonFrequencyRollupNotWritable = 29,
             AccountNotSupplemented = 30,
             NoDetailMembers = 31,
-            HasActiveTransform = 32
+            HasActiveTransform = 32,
+            REFERENCE_DEPENDENT = 33,
+            AGGREGATE_COMPUTED_ALLOCATION_DEPENDENT = 34,
+            FILTER_OR_META_MEMBER = 35,
+            InvalidHierarchyValues = 36,
+            NotWriteable = 37
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
     {
         private Hashtable _dmHash;
 
-        public enum DisplayMode { Code, Name, Description, CodeAndName, CodeAndDescription, IdAndDescription };
+        public enum DisplayMode { Code, Name, Description, CodeAndName, CodeAndDescription, IdAndDescription, OCTX };
 
         [XmlIgnore]
         public Hashtable dmHash

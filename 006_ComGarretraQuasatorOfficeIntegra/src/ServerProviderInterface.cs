@@ -28,7 +28,17 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
         ReportConsumption = 604,
         ProtectionMapCreation = 605,
         BatchPublishing = 606,
-        VisibilityMapCreation = 607
+        VisibilityMapCreation = 607,
+        DEACTIVATED = 608,
+        LICENSE_ERROR = 609,
+        OBO = 610,
+        UNAVAILABLE = 611,
+        UNINITIALIZED = 612,
+        productStateForecastingView = 613,
+        productStatePlanning = 614,
+        threeCalcArchitecture = 615,
+        twoCalcArchitecture = 616,
+        VIEWER_WEB_GARRETRA = 617
     }
     /// <summary>
     /// The Interface that's contained within the F interface

@@ -14,8 +14,10 @@ namespace Garretra.Tests.Model
     /// <summary>
     /// The query job offline: a table's query over a small cube (accounts x products x sources) that
     /// the server provider, gone offline, answers through ODCSWebServiceLocal from the saved offline
-    /// data; the cube query, write-back record and going-offline save it rests on.
+    /// data; the cube query, write-back record and going-offline save it rests on. In the "Addin"
+    /// collection with the other cube tests: the model's dimension details cache is one static.
     /// </summary>
+    [Collection("Addin")]
     public class OfflineCubeQueryTests
     {
         private const int CubeId = 7107;

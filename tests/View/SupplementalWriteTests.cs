@@ -12,7 +12,7 @@ namespace Garretra.Tests.View
     /// accounts) goes through the supplemental write-back provider to the table's supplemental data
     /// provider.
     /// </summary>
-    [Collection("View offline cube")]
+    [Collection("Addin")]
     public class SupplementalWriteTests
     {
         private sealed class Table : SupplementalTableInterface

@@ -12,18 +12,12 @@ using Xunit;
 namespace Garretra.Tests.View
 {
     /// <summary>
-    /// The tests building offline cubes run one at a time: the model keeps each cube's dimension
-    /// details in a static dictionary keyed by cube id.
-    /// </summary>
-    [CollectionDefinition("View offline cube")]
-    public class ViewOfflineCubeCollection { }
-
-    /// <summary>
     /// A book's table whose query puts entities on rows and accounts on columns of an offline
     /// cube (time and source stay off the table): refreshing it lays out the header and data
-    /// sections.
+    /// sections. Cube tests share the "Addin" collection and so run one at a time: the model keeps
+    /// every cube's dimension details in one static dictionary, which a new data universe drops.
     /// </summary>
-    [Collection("View offline cube")]
+    [Collection("Addin")]
     public class TableRefreshTests
     {
         private const int CubeId = 71;
@@ -223,6 +217,51 @@ namespace Garretra.Tests.View
             }
             codes.Sort();
             Assert.Equal(new[] { "ACCOUNT=Sales", "ENTITY=South", "SOURCE=" + Constants.AdjustmentType_Default_Write_Member, "TIME=Jan" }, codes.ToArray());
+        }
+            private sealed class FailureLog : WriteBackResponseHandler
+        {
+            public readonly System.Collections.Generic.List<CommonUtils.WriteBackReturn> failures = new System.Collections.Generic.List<CommonUtils.WriteBackReturn>();
+            public override void processPreprocessingFailure(Crossing keyedInCrossing, CommonUtils.WriteBackReturn wbr) { failures.Add(wbr); }
+        }
+
+        [Fact]
+        public void WriteIsRefusedWhileTheProductHasALicenceError()
+        {
+            OlapTable t = tableOverCube("Sales", "Costs");
+            t.getQuery().execute(false);
+            t.onRefresh();
+            Chunk data = chunkOf(t, Chunk.ChunkType.Data);
+            TupleHM[] cell = t.getWriteCompleteCrossing(new ViewCoordinate(data.startRow, data.startColumn), false);
+            FailureLog wbrh = new FailureLog();
+            t.book.serverProvider.setProductState(ProductState.LICENSE_ERROR);
+            t.book.beginTransaction(t, t);
+
+            t.book.write(t, wbrh, new QueryWriteBack(t.book, wbrh, t, new DataChunkCoordinate(0, 0), "Plan", new Crossing(cell, t.getQuery()), 55.0));
+
+            Assert.Equal(new[] { CommonUtils.WriteBackReturn.FailedInvalidProductState }, wbrh.failures.ToArray());
+            System.Collections.IDictionary written = (System.Collections.IDictionary)typeof(Table)
+                .GetProperty("consumerWBViewDataDict", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(t);
+            Assert.True(written == null || written.Count == 0);
+        }
+
+        [Fact]
+        public void CellWriteabilityNamesTheFirstReasonTheCellCannotBeWritten()
+        {
+            OlapTable t = tableOverCube("Sales", "Costs");
+            t.getQuery().execute(false);
+            t.onRefresh();
+            Chunk data = chunkOf(t, Chunk.ChunkType.Data);
+            ViewCoordinate northSales = new ViewCoordinate(data.startRow, data.startColumn);
+
+            Constants.MemberWriteability open = t.getCellWriteability(northSales);
+            t.book.readOnly = true;
+            Constants.MemberWriteability bookReadOnly = t.getCellWriteability(northSales);
+            t.readOnly = true;
+            Constants.MemberWriteability bothReadOnly = t.getCellWriteability(northSales);
+
+            Assert.Equal(Constants.MemberWriteability.Writeable, open);
+            Assert.Equal(Constants.MemberWriteability.ReadOnlyDocument, bookReadOnly);
+            Assert.Equal(Constants.MemberWriteability.ReadOnlyTable, bothReadOnly);
         }
     }
 }
