@@ -211,7 +211,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 Member member = hier.getMember(memberCode);
                 Member parent = hier.getParent(member);
 
-                // NAMEONLY is used when the query has no hierarchy for this dimension type.
+                // Name is used when the query has no hierarchy for this dimension type.
                 MetaDataEntity.DisplayMode displayMode = MetaDataEntity.DisplayMode.Name;
                 if (qHier != null)
                 {

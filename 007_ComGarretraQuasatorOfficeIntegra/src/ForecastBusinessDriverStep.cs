@@ -358,7 +358,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     hasNonWriteable = true;
                     lReadMems.Add(m);
                 }
-                // A member that only allows allocation to lower levels counts as non-writable
+                // A writable roll-up member (written by allocation to lower levels) counts as non-writable
                 // unless the table allows writing to non-time roll-ups. The two checks are
                 // exclusive, so each member is added to the list at most once.
                 if ((iTmp == Constants.MemberWriteability.WritableRollUpMember) && (!((ForecastWizard)Wizard).table.nonTimeRollUpWritable))

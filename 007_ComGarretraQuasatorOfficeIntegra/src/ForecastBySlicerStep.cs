@@ -321,7 +321,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 Constants.MemberWriteability writeability = _query.getMemberWriteability(hierarchy, m, true);
 
-                // UnSpecified writeability counts as acceptable. Only explicit non-writeable
+                // WritableRollUpMember counts as acceptable. Only explicit non-writeable
                 // values, or Writeable on a table whose non-time roll-ups cannot be written, are
                 // collected.
                 if (writeability != Constants.MemberWriteability.Writeable &&

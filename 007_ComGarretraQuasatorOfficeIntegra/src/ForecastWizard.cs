@@ -396,7 +396,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         return false;
                     }
                     ModelConstants.MemberWriteability mWritablity = _query.getMemberWriteability(htm, defaultMbr, true);
-                    // NONE is accepted as well as WRITE. Any other writeability blocks the
+                    // WritableRollUpMember is accepted as well as Writeable. Any other writeability blocks the
                     // forecast.
                     if (mWritablity != ModelConstants.MemberWriteability.Writeable && mWritablity != ModelConstants.MemberWriteability.WritableRollUpMember)
                     {

@@ -330,7 +330,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             foreach (Member m in ms)
             {
                 Constants.MemberWriteability mw = _query.getMemberWriteability(hierarchy, m, true);
-                // Anything other than Calculated or FullyWriteable is unwritable, whatever the
+                // Anything other than WritableRollUpMember or Writeable is unwritable, whatever the
                 // table setting.
                 if ((mw != Constants.MemberWriteability.WritableRollUpMember) && (mw != Constants.MemberWriteability.Writeable))
                 {
@@ -346,7 +346,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     }
                 }
 
-                // A calculated member passes the first test but still counts as unwritable unless
+                // A writable roll-up member passes the first test but still counts as unwritable unless
                 // the table allows non-time roll-ups to be written.
                 if ((mw == Constants.MemberWriteability.WritableRollUpMember) && (!((OpRiskWizard)Wizard).table.nonTimeRollUpWritable))
                 {

@@ -355,7 +355,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
 
                     Com.Garretra.Quasator.OfficeIntegration.Model.Constants.MemberWriteability mbrWriteability = _query.getMemberWriteability(h, defaultMember, true);
 
-                    // Only ADJ and ALLOW_INPUT_IN_2_OR_JS count as writable here. Any other
+                    // Only Writeable and WritableRollUpMember count as writable here. Any other
                     // writeability rejects the default.
                     if (mbrWriteability != Com.Garretra.Quasator.OfficeIntegration.Model.Constants.MemberWriteability.Writeable &&  mbrWriteability != Com.Garretra.Quasator.OfficeIntegration.Model.Constants.MemberWriteability.WritableRollUpMember)
                     {

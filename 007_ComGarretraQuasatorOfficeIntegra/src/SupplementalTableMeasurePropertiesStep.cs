@@ -302,7 +302,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         dgvMembers.Rows[i].Cells[PROMPTCOLUMNINDEX].Value = fmmi.promptForNewDetails;
                         dgvMembers.Rows[i].Cells[EDITRULECOLUMNINDEX].Value = SupplementalTableWizard.ResMgr.GetString("EditRule_" + Enum.GetName(typeof(SupplementalDataMeasureEditRule), fmmi.editRuleEnum));
                         dgvMembers.Rows[i].Cells[COLOPCOLUMNINDEX].Value = SupplementalTableWizard.ResMgr.GetString("ColumnOperation_" + Enum.GetName(typeof(SupplementalDataMeasureColumnOperation), fmmi.colOperationEnum));
-                        // Only MEASURE and COUNT measures may change the column operation; other
+                        // Only Number and Integer measures may change the column operation; other
                         // types keep the stored one read-only.
                         if ((sdm.valueType != (int)SupplementalDataMeasureValueType.Number)
                              &&
@@ -324,8 +324,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             return;
         }
         /// <summary>
-        /// Defaults are unchecked prompt and READ_WRITE. MEASURE and COUNT get SUM; every other
-        /// type gets LAST_TEXT, locked read-only.
+        /// Defaults are unchecked prompt and Always. Number and Integer get Total; every other
+        /// type gets None, locked read-only.
         /// </summary>
         private void setDefaultValues(int rowIdx, int valueType)
         {

@@ -370,7 +370,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         }
 
         /// <summary>
-        /// Advances to the next crossing that can be shown. Crossings the table reports NotFound
+        /// Advances to the next crossing that can be shown. Crossings the table reports FailureMemberNotSelectedForDisplay
         /// are counted as skipped and dropped, and the loop moves on; any other result stops it.
         /// </summary>
         private void navigateToNextCrossing()

@@ -218,7 +218,8 @@ namespace Garretra.Tests.View
             codes.Sort();
             Assert.Equal(new[] { "ACCOUNT=Sales", "ENTITY=South", "SOURCE=" + Constants.AdjustmentType_Default_Write_Member, "TIME=Jan" }, codes.ToArray());
         }
-            private sealed class FailureLog : WriteBackResponseHandler
+
+        private sealed class FailureLog : WriteBackResponseHandler
         {
             public readonly System.Collections.Generic.List<CommonUtils.WriteBackReturn> failures = new System.Collections.Generic.List<CommonUtils.WriteBackReturn>();
             public override void processPreprocessingFailure(Crossing keyedInCrossing, CommonUtils.WriteBackReturn wbr) { failures.Add(wbr); }
@@ -262,6 +263,22 @@ namespace Garretra.Tests.View
             Assert.Equal(Constants.MemberWriteability.Writeable, open);
             Assert.Equal(Constants.MemberWriteability.ReadOnlyDocument, bookReadOnly);
             Assert.Equal(Constants.MemberWriteability.ReadOnlyTable, bothReadOnly);
+        }
+
+        [Fact]
+        public void WriteToARollUpIsAnAllocationOnlyWhenAutomaticAllocationIsOn()
+        {
+            OlapTable t = tableOverCube("Profit", "Sales");
+            t.nonTimeRollUpWritable = true;
+            t.getQuery().execute(false);
+            t.onRefresh();
+            Chunk data = chunkOf(t, Chunk.ChunkType.Data);
+            TupleHM[] northProfit = t.getWriteCompleteCrossing(new ViewCoordinate(data.startRow, data.startColumn), false);
+            TupleHM[] northSales = t.getWriteCompleteCrossing(new ViewCoordinate(data.startRow, data.startColumn + 1), false);
+
+            Assert.Equal(Constants.WritebackType.LeafWrite, t.getWritebackType(northSales, true));
+            Assert.Equal(Constants.WritebackType.NonTimeRollUpWrite, t.getWritebackType(northProfit, false));
+            Assert.Equal(Constants.WritebackType.AutoAllocationWrite, t.getWritebackType(northProfit, true));
         }
     }
 }
