@@ -12,7 +12,6 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 	/// </summary>
 	public class HierarchyOrderSelector : BaseControl
 	{
-		protected ImageList ilDimensions;
 		private Panel panel3;
 		private Hierarchy.DimensionDisplayMode _displayMode;
 
