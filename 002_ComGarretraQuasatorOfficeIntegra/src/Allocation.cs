@@ -3,7 +3,6 @@ using System.Collections;
 using System.Reflection;
 using System.Resources;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
-using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View

@@ -1,5 +1,4 @@
 using Com.Garretra.Quasator.OfficeIntegration.Model;
-using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using System;
 using System.Collections;
@@ -157,7 +156,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
             catch (System.Exception e)
             {
-                Global.TraceException(e, e.Message, Global.DebugMessageLevel.Error);
+                Global.TraceException(e);
 
                 // When no table is passed in, the owning table is found by matching its queryId to
                 // the query name. That table is used for the message text and for the list of
@@ -210,7 +209,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         }
                         catch (System.Exception qe)
                         {
-                            Global.TraceException(qe, qe.Message, Global.DebugMessageLevel.Error);
+                            Global.TraceException(qe);
                         }
                     }
 
@@ -264,7 +263,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         }
                         catch (System.Exception qe)
                         {
-                            Global.TraceException(qe, qe.Message, Global.DebugMessageLevel.Error);
+                            Global.TraceException(qe);
                             AppMessageBox.Show(base_msg + "  " + this._rmT.GetString("FMSTableNotSwitchedCubeErrorMsg"));
                             // throw the fms add-in exception anyway so that the caller knows that
                             // the query failed (even though it did execute against a switched cube)
@@ -519,7 +518,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 }
                 catch (Exception e)
                 {
-                    Global.TraceException(e, "Query failed to execute for Query " + t.getQuery().name + ".", Global.DebugMessageLevel.Error);
+                    Global.TraceException(e, "Query failed to execute for Query " + t.getQuery().name + ".");
                     // Any query failure stops the whole refresh before any view is rendered,
                     // because all queries run before the render loop.
                     throw e; // Bubbling this up.
@@ -908,7 +907,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 }
                 catch (System.Exception e)
                 {
-                    Global.TraceException(e, "Failure when attempting to set or update tokens in midtier.", Global.DebugMessageLevel.Error);
+                    Global.TraceException(e, "Failure when attempting to set or update tokens in midtier.");
                     return false;
                 }
             }

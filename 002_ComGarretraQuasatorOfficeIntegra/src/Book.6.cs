@@ -498,7 +498,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 }
                 catch(Exception ex)
                 {
-                    Global.TraceException(ex, ex.Message, Global.DebugMessageLevel.Error);
+                    Global.TraceException(ex);
                     exceptionOccured = true;
                     success = false;
                 }

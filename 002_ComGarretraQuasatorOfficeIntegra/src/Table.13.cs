@@ -11,7 +11,6 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
     using Com.Garretra.Quasator.OfficeIntegration.Model;
     using Global = Com.Garretra.Quasator.OfficeIntegration.Model.Global;
-    using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
     using ODCS = Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
     #endregion
 

@@ -1,5 +1,4 @@
 using Com.Garretra.Quasator.OfficeIntegration.Model;
-using AppMessageBox = GARRETRA.FM.Common.AppMessageBox;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using System;
 using System.Collections;

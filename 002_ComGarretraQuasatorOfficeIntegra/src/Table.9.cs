@@ -797,7 +797,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			}
 			catch (Exception e)
 			{
-				Global.TraceException(e, "error retrieving protection map", Global.DebugMessageLevel.Error);
+				Global.TraceException(e, "error retrieving protection map");
 			}
 
 			return pm;

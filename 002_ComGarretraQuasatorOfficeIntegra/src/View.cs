@@ -38,7 +38,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     }
                     catch (Exception e)
                     {
-                        Global.TraceException(e, "Failure getting vi.getSheet()", Global.DebugMessageLevel.Error);
+                        Global.TraceException(e, "Failure getting vi.getSheet()");
                     }
                     if (s != null)
                     {

@@ -88,16 +88,24 @@ namespace GARRETRA.FM.Common
 			}
 		}
 
-		private static TreeNode folderNode(string id, string guid, string name, string description)
+		/// <summary>A node for a folder or document; a document has nothing to load.</summary>
+		private static TreeNode contentNode(string id, string guid, string name, string type, string description)
 		{
 			NodeData data = new NodeData();
 			data.ID = id;
 			data.GUID = guid;
 			data.name = name;
-			data.type = Constants.MetaType_Folder;
+			data.type = type;
 			data.Description = description ?? string.Empty;
+			data.loaded = type != Constants.MetaType_Folder;
 			TreeNode node = new TreeNode(name);
 			node.Tag = data;
+			return node;
+		}
+
+		private static TreeNode folderNode(string id, string guid, string name, string description)
+		{
+			TreeNode node = contentNode(id, guid, name, Constants.MetaType_Folder, description);
 			// A placeholder child makes the folder expandable until its contents are loaded.
 			node.Nodes.Add(PlaceholderText);
 			return node;
@@ -129,16 +137,7 @@ namespace GARRETRA.FM.Common
 						}
 						else if (m_IncludeContents)
 						{
-							NodeData itemData = new NodeData();
-							itemData.ID = item.id;
-							itemData.GUID = item.guid;
-							itemData.name = item.name;
-							itemData.type = item.type;
-							itemData.Description = item.description ?? string.Empty;
-							itemData.loaded = true;
-							TreeNode child = new TreeNode(item.name);
-							child.Tag = itemData;
-							node.Nodes.Add(child);
+							node.Nodes.Add(contentNode(item.id, item.guid, item.name, item.type, item.description));
 						}
 					}
 				}

@@ -76,13 +76,8 @@ namespace GARRETRA.FM.Common
 			/// </summary>
 			public bool downloadFromDAV(string name, string path, string type, string localFile)
 			{
-				string folder = path ?? string.Empty;
-				if (folder.IndexOf(Constants.Server_URL_FirstSeparator) < 0 && authenticationInfo != null)
-				{
-					Uri registry = new Uri(authenticationInfo.soapServiceRegistryURL);
-					folder = registry.GetLeftPart(UriPartial.Authority) + Constants.Server_URL_PathSeparator + folder.TrimStart('/');
-				}
-				return download(folder.TrimEnd('/') + Constants.Server_URL_PathSeparator + Uri.EscapeDataString(name), localFile);
+				return download(ServerConnection.DAVFileURL(authenticationInfo == null ? null : authenticationInfo.soapServiceRegistryURL,
+					path, name), localFile);
 			}
 
 			/// <summary>Fetches the file from the content service found beside the service registry.</summary>
@@ -124,17 +119,27 @@ namespace GARRETRA.FM.Common
 
 		public HiddenWorksheet(Excel.Workbook wb)
 		{
+			Excel.Worksheet ws = launchSheet(wb);
+			if (ws != null)
+			{
+				m_UserString = cell(ws, 1);
+				m_FormString = cell(ws, 2);
+				m_LocationString = cell(ws, 3);
+			}
+			m_FormData = read<Launch.FormData>(m_FormString);
+		}
+
+		/// <summary>The workbook's launch information sheet, or null.</summary>
+		private static Excel.Worksheet launchSheet(Excel.Workbook wb)
+		{
 			foreach (Excel.Worksheet ws in wb.Worksheets)
 			{
 				if (string.Compare(ws.Name, SheetName, StringComparison.OrdinalIgnoreCase) == 0)
 				{
-					m_UserString = cell(ws, 1);
-					m_FormString = cell(ws, 2);
-					m_LocationString = cell(ws, 3);
-					break;
+					return ws;
 				}
 			}
-			m_FormData = read<Launch.FormData>(m_FormString);
+			return null;
 		}
 
 		private static string cell(Excel.Worksheet ws, int row)
@@ -192,14 +197,7 @@ namespace GARRETRA.FM.Common
 		/// <summary>True for a workbook that carries launch information.</summary>
 		public static bool IsLauncher(Excel.Workbook wb)
 		{
-			foreach (Excel.Worksheet ws in wb.Worksheets)
-			{
-				if (string.Compare(ws.Name, SheetName, StringComparison.OrdinalIgnoreCase) == 0)
-				{
-					return true;
-				}
-			}
-			return false;
+			return launchSheet(wb) != null;
 		}
 
 		/// <summary>The launch read from the location XML, with the form and user parts; null when there is none.</summary>

@@ -52,13 +52,7 @@ namespace GARRETRA.FM.Common
 			{
 				return false;
 			}
-			string folder = davPath ?? string.Empty;
-			if (folder.IndexOf(Constants.Server_URL_FirstSeparator) < 0)
-			{
-				folder = new Uri(m_ServerInformation.ServiceURLs.soapURL).GetLeftPart(UriPartial.Authority)
-					+ Constants.Server_URL_PathSeparator + folder.TrimStart('/');
-			}
-			string url = folder.TrimEnd('/') + Constants.Server_URL_PathSeparator + Uri.EscapeDataString(davFileName);
+			string url = DAVFileURL(m_ServerInformation.ServiceURLs.soapURL, davPath, davFileName);
 			try
 			{
 				using (System.Net.WebClient client = new System.Net.WebClient())
@@ -77,6 +71,20 @@ namespace GARRETRA.FM.Common
 				CommonGlobal.TraceException(ex, "ServerConnection: upload " + url, CommonGlobal.DebugMessageLevel.Error);
 				return false;
 			}
+		}
+
+		/// <summary>
+		/// The URL of davPath/davFileName in the server's file store: davPath is a whole URL, or relative to
+		/// the host of serverURL (when one is given).
+		/// </summary>
+		internal static string DAVFileURL(string serverURL, string davPath, string davFileName)
+		{
+			string folder = davPath ?? string.Empty;
+			if (folder.IndexOf(Constants.Server_URL_FirstSeparator) < 0 && serverURL != null)
+			{
+				folder = new Uri(serverURL).GetLeftPart(UriPartial.Authority) + Constants.Server_URL_PathSeparator + folder.TrimStart('/');
+			}
+			return folder.TrimEnd('/') + Constants.Server_URL_PathSeparator + Uri.EscapeDataString(davFileName);
 		}
 
 		/// <summary>

@@ -28,7 +28,6 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             }
             List<SingleDimAxis> result = new List<SingleDimAxis>();
             Dictionary<string, List<int>> memberIdsByKey = new Dictionary<string, List<int>>();
-            Dictionary<string, SingleDimAxis> axisByKey = new Dictionary<string, SingleDimAxis>();
             foreach (SingleDimAxis sda in SDAs)
             {
                 if (sda == null)
@@ -51,7 +50,6 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     munged.hierarchyID = sda.hierarchyID;
                     int[] excluded = sda.getExcludedMemberIDs();
                     munged.setExcludedMemberIDs(excluded ?? new int[0], true);
-                    axisByKey.Add(key, munged);
                     result.Add(munged);
                 }
                 int[] ids = sda.getMemberIDs();
@@ -354,13 +352,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             {
                 rawAxisList = new SingleDimAxis[0];
             }
-            int[] cardinalities = new int[axisList.Length];
+            int[] cardinalities = getCardinalities(axisList);
             int numCells = 1;
-            for (int i = 0; i < axisList.Length; i++)
+            foreach (int card in cardinalities)
             {
-                int[] ids = axisList[i].getMemberIDs();
-                cardinalities[i] = (ids == null) ? 0 : ids.Length;
-                numCells *= cardinalities[i];
+                numCells *= card;
             }
             int[] multipliers = CommonUtils.getMultipliers(cardinalities);
 
@@ -387,13 +383,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             int[] rawMultipliers = qr.multipliers;
             if (rawMultipliers == null || rawMultipliers.Length != rawAxisList.Length)
             {
-                int[] rawCardinalities = new int[rawAxisList.Length];
-                for (int r = 0; r < rawAxisList.Length; r++)
-                {
-                    int[] ids = rawAxisList[r].getMemberIDs();
-                    rawCardinalities[r] = (ids == null) ? 0 : ids.Length;
-                }
-                rawMultipliers = CommonUtils.getMultipliers(rawCardinalities);
+                rawMultipliers = CommonUtils.getMultipliers(getCardinalities(rawAxisList));
             }
 
             double[] rawValues = qr.values ?? new double[0];

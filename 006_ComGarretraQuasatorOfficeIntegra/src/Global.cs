@@ -164,6 +164,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             }
         }
 
+        /// <summary>
+        /// Traces at error level; without a message, the exception's own message is used.
+        /// </summary>
+        public static void TraceException(Exception ex, String message = null)
+        {
+            TraceException(ex, message ?? ex.Message, DebugMessageLevel.Error);
+        }
+
         public static String getConfigSetting(String key)
         {
             if (_configSettings != null)

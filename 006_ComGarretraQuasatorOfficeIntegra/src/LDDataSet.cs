@@ -119,7 +119,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             }
             catch (Exception exp)
             {
-                Global.TraceException(exp, exp.Message, Global.DebugMessageLevel.Error);
+                Global.TraceException(exp);
                 return false;
             }
 	    }
@@ -250,7 +250,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             }
             catch (Exception exp)
             {
-                Global.TraceException(exp, exp.Message, Global.DebugMessageLevel.Error);
+                Global.TraceException(exp);
             }
 
             return false;
@@ -301,7 +301,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             }
             catch (Exception exp)
             {
-                Global.TraceException(exp, exp.Message, Global.DebugMessageLevel.Error);
+                Global.TraceException(exp);
             }
 
             return false;

@@ -299,10 +299,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 bool childrenRules = isChildrenRules(mtn.Nodes);
                 if (dictRuleType.ContainsKey(mtn.member.Id))
                 {
-                    bool include;
-                    QueryHierarchy.IncludeLeavesRollups rollupRule, descRule;
-                    QueryHierarchy.getIncludeVariables(dictRuleType[mtn.member.Id], out include, out descRule, out rollupRule);
-                    mtn.ImageIndex = getParentRuleIconFromOptionString(Helper.getRule(include, descRule, rollupRule), childrenRules);
+                    mtn.ImageIndex = getParentRuleIconFromOptionString(getMemberRule(mtn.member.Id), childrenRules);
                 }
                 else
                 {
@@ -733,14 +730,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         /// </summary>
         protected virtual void setRuleIconFromOptionArrays(MemberTreeNode tn)
         {
-            string rule = "-100";
-            if (dictRuleType.ContainsKey(tn.member.Id))
-            {
-                bool isChildrenRule;
-                QueryHierarchy.IncludeLeavesRollups rollupRule, descRule;
-                QueryHierarchy.getIncludeVariables(dictRuleType[tn.member.Id], out isChildrenRule, out descRule, out rollupRule);
-                rule = Helper.getRule(isChildrenRule, descRule, rollupRule);
-            }
+            string rule = getMemberRule(tn.member.Id);
             int index = getRuleIndex(rule);
             if (index == Rule_None_Index)
             {
@@ -757,11 +747,28 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         }
 
         /// <summary>
-        /// The rule strings of the include combo box, in its order; the last is "no rule".
+        /// The rule string of the member's rule in dictRuleType; "-100" (no rule) without one.
+        /// </summary>
+        private string getMemberRule(int mid)
+        {
+            int ruleType;
+            if (!dictRuleType.TryGetValue(mid, out ruleType))
+            {
+                return "-100";
+            }
+            bool include;
+            QueryHierarchy.IncludeLeavesRollups rollupRule, descRule;
+            QueryHierarchy.getIncludeVariables(ruleType, out include, out descRule, out rollupRule);
+            return Helper.getRule(include, descRule, rollupRule);
+        }
+
+        /// <summary>
+        /// The rule strings of the include combo box, in its order (Constants.RuleCbBoxIndex); the
+        /// last is "no rule".
         /// </summary>
         private static readonly string[] ruleStrings = { "100", "111", "122", "102", "011", "022", "002", "000", "-100" };
 
-        private const int Rule_None_Index = 8;
+        private const int Rule_None_Index = (int)Constants.RuleCbBoxIndex.NoRule;
 
         private static int getRuleIndex(string rule)
         {

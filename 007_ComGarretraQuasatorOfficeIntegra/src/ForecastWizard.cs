@@ -534,7 +534,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "Forecasting Exception creating Start Prompt Group.", Global.DebugMessageLevel.Error);
+                Global.TraceException(ex, "Forecasting Exception creating Start Prompt Group.");
                 if (pg == null)
                 {
                     return null;
@@ -668,7 +668,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "", Global.DebugMessageLevel.Error);
+                Global.TraceException(ex, "");
             }
         }
 
@@ -754,7 +754,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "Exception in the forecastThreadProc", Global.DebugMessageLevel.Error);
+                Global.TraceException(ex, "Exception in the forecastThreadProc");
             }
             finally
             {
@@ -819,7 +819,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "Exception in the forecastThreadProc saving the forecast", Global.DebugMessageLevel.Error);
+                Global.TraceException(ex, "Exception in the forecastThreadProc saving the forecast");
             }
         }
 
@@ -1464,7 +1464,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "", Global.DebugMessageLevel.Error);
+                Global.TraceException(ex, "");
                 disableFinishButton();
             }
             return false;

@@ -466,6 +466,31 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             return request;
         }
 
+        /// <summary>
+        /// Adds OK and Cancel at the bottom right of a simple dialog, as its accept and cancel
+        /// buttons, and returns OK. Add the docked-to-fill content before, so the buttons keep
+        /// their row.
+        /// </summary>
+        public static Button addOKCancelButtons(Form form)
+        {
+            Button btnOK = new Button();
+            btnOK.Text = "OK";
+            btnOK.DialogResult = DialogResult.OK;
+            Button btnCancel = new Button();
+            btnCancel.Text = "Cancel";
+            btnCancel.DialogResult = DialogResult.Cancel;
+            FlowLayoutPanel buttons = new FlowLayoutPanel();
+            buttons.FlowDirection = FlowDirection.RightToLeft;
+            buttons.Dock = DockStyle.Bottom;
+            buttons.Height = 35;
+            buttons.Controls.Add(btnCancel);
+            buttons.Controls.Add(btnOK);
+            form.Controls.Add(buttons);
+            form.AcceptButton = btnOK;
+            form.CancelButton = btnCancel;
+            return btnOK;
+        }
+
         public class FindHelper
         {
             private class FindParams

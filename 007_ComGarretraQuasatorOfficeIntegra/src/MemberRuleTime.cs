@@ -20,20 +20,6 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             _il = il;
             _queryHierarchy = qh;
 
-            Button btnOK = new Button();
-            btnOK.Text = "OK";
-            btnOK.DialogResult = DialogResult.OK;
-            btnOK.Click += new EventHandler(btnOK_Click);
-            Button btnCancel = new Button();
-            btnCancel.Text = "Cancel";
-            btnCancel.DialogResult = DialogResult.Cancel;
-            FlowLayoutPanel buttons = new FlowLayoutPanel();
-            buttons.FlowDirection = FlowDirection.RightToLeft;
-            buttons.Dock = DockStyle.Bottom;
-            buttons.Height = 35;
-            buttons.Controls.Add(btnCancel);
-            buttons.Controls.Add(btnOK);
-
             _msp = new MemberSelectionPanel();
             _msp.Dock = DockStyle.Fill;
             _msp.productState = productState;
@@ -45,9 +31,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             _msp.displayMembers = displayMembers;
 
             Controls.Add(_msp);
-            Controls.Add(buttons);
-            AcceptButton = btnOK;
-            CancelButton = btnCancel;
+            Helper.addOKCancelButtons(this).Click += new EventHandler(btnOK_Click);
             StartPosition = FormStartPosition.CenterParent;
             Width = 640;
             Height = 480;

@@ -272,7 +272,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             {
                 valid = false;
                 GARRETRA.FM.Common.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskUnavailablePromptGroup"), null);
-                Com.Garretra.Quasator.OfficeIntegration.Model.Global.TraceException(ex, "OpRisk Exception calling midTier.", Global.DebugMessageLevel.Error);
+                Com.Garretra.Quasator.OfficeIntegration.Model.Global.TraceException(ex, "OpRisk Exception calling midTier.");
                 this.Close();
                 return;
             }
@@ -566,7 +566,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             }
             catch (System.Exception ex)
             {
-                Com.Garretra.Quasator.OfficeIntegration.Model.Global.TraceException(ex, "OpRisk Exception creating Start Prompt Group.", Global.DebugMessageLevel.Error);
+                Com.Garretra.Quasator.OfficeIntegration.Model.Global.TraceException(ex, "OpRisk Exception creating Start Prompt Group.");
                 if (pg == null)
                     return null;
             }
@@ -837,7 +837,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "OpRisk Exception createBookAnalytics.", Global.DebugMessageLevel.Error);
+                Global.TraceException(ex, "OpRisk Exception createBookAnalytics.");
                 bookAnalytics = null;
             }
             return bookAnalytics;
@@ -900,7 +900,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "OpRisk Exception isOutputByReadyForFinish.", Global.DebugMessageLevel.Error);
+                Global.TraceException(ex, "OpRisk Exception isOutputByReadyForFinish.");
             }
             return false;
         }
@@ -940,7 +940,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "", Global.DebugMessageLevel.Error);
+                Global.TraceException(ex, "");
             }
         }
 
@@ -1009,7 +1009,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "Exception in the opRiskThreadProc", Global.DebugMessageLevel.Error);
+                Global.TraceException(ex, "Exception in the opRiskThreadProc");
             }
             finally
             {
@@ -1054,7 +1054,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             }
             catch (Exception ex)
             {
-                Global.TraceException(ex, "Exception in the AnalyticsThreadProc saving the analysis", Global.DebugMessageLevel.Error);
+                Global.TraceException(ex, "Exception in the AnalyticsThreadProc saving the analysis");
             }
         }
 

@@ -28,24 +28,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             _tvMembers.AfterSelect += new TreeViewEventHandler(tvMembers_AfterSelect);
             _tvMembers.DoubleClick += new EventHandler(tvMembers_DoubleClick);
 
-            _btnOK = new Button();
-            _btnOK.Text = "OK";
-            _btnOK.DialogResult = DialogResult.OK;
-            _btnOK.Enabled = !readOnly && selectedMember != null;
-            Button btnCancel = new Button();
-            btnCancel.Text = "Cancel";
-            btnCancel.DialogResult = DialogResult.Cancel;
-            FlowLayoutPanel buttons = new FlowLayoutPanel();
-            buttons.FlowDirection = FlowDirection.RightToLeft;
-            buttons.Dock = DockStyle.Bottom;
-            buttons.Height = 35;
-            buttons.Controls.Add(btnCancel);
-            buttons.Controls.Add(_btnOK);
-
             Controls.Add(_tvMembers);
-            Controls.Add(buttons);
-            AcceptButton = _btnOK;
-            CancelButton = btnCancel;
+            _btnOK = Helper.addOKCancelButtons(this);
+            _btnOK.Enabled = !readOnly && selectedMember != null;
             StartPosition = FormStartPosition.CenterParent;
             Width = 400;
             Height = 480;

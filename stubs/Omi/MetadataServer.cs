@@ -107,11 +107,11 @@ namespace SASOMI
         {
             XmlDocument input = Parse(inMetadata);
             Dictionary<string, string> symbols = new Dictionary<string, string>(StringComparer.Ordinal);
-            List<XmlElement> added = new List<XmlElement>();
+            List<XmlElement> added = TopElements(input);
             lock (m_Sync)
             {
                 // First give every new object (no Id, or a symbolic "$name" Id) an id of this repository.
-                foreach (XmlElement e in TopElements(input))
+                foreach (XmlElement e in added)
                 {
                     string id = e.GetAttribute("Id");
                     if (id.Length == 0 || id.StartsWith("$", StringComparison.Ordinal))
@@ -124,12 +124,11 @@ namespace SASOMI
                         e.SetAttribute("Id", newId);
                     }
                 }
-                foreach (XmlElement e in TopElements(input))
+                foreach (XmlElement e in added)
                 {
                     XmlElement stored = (XmlElement)m_Store.ImportNode(e, false);
                     m_Store.DocumentElement.AppendChild(stored);
                     m_Objects[stored.GetAttribute("Id")] = stored;
-                    added.Add(e);
                 }
                 foreach (XmlElement e in added)
                 {
@@ -205,7 +204,7 @@ namespace SASOMI
             list.AppendChild(reference);
         }
 
-        private static IEnumerable<XmlElement> TopElements(XmlDocument doc)
+        private static List<XmlElement> TopElements(XmlDocument doc)
         {
             List<XmlElement> list = new List<XmlElement>();
             foreach (XmlNode n in doc.DocumentElement.ChildNodes)

@@ -184,7 +184,7 @@ namespace PlanningServer
                 if (t.Ignored)
                     return;
                 Dimension dim = Model.FindDimension(dimCode);
-                Member m = dim == null ? null : dim.Hierarchies.SelectMany(h => h.Members).FirstOrDefault(x => string.Equals(x.Code, code, StringComparison.OrdinalIgnoreCase));
+                Member m = dim == null ? null : dim.TryMember(code);
                 if (m == null)
                     t.Ignored = true;
                 else

@@ -344,7 +344,7 @@ namespace PlanningServer
 
         private static int MemberId(Dimension dim, string code)
         {
-            Member m = dim.Hierarchies.SelectMany(h => h.Members).FirstOrDefault(x => string.Equals(x.Code, code, StringComparison.OrdinalIgnoreCase));
+            Member m = dim.TryMember(code);
             return m == null ? -1 : m.Id;
         }
 
@@ -449,19 +449,8 @@ namespace PlanningServer
             int cols = q.Columns.Count, rows = q.Rows.Count;
             return Result(model, q.Cube, new[] { cols, rows }, new[] { rows, 1 }, cell =>
             {
-                List<Member> crossing = q.Cube.Dimensions.Select(d => d.DefaultMember).ToList();
-                foreach (Mdx.Tuple t in new[] { q.Where, q.Columns[cell / rows], q.Rows[cell % rows] })
-                {
-                    if (t.Ignored)
-                        return null;
-                    foreach (Member m in t.Members)
-                    {
-                        int pos = q.Cube.Dimensions.IndexOf(m.Hierarchy.Dimension);
-                        if (pos >= 0)
-                            crossing[pos] = m;
-                    }
-                }
-                return crossing;
+                Mdx.Tuple[] tuples = { q.Where, q.Columns[cell / rows], q.Rows[cell % rows] };
+                return tuples.Any(t => t.Ignored) ? null : q.Cube.Crossing(tuples.SelectMany(t => t.Members));
             }, Options(body));
         }
 
@@ -583,13 +572,7 @@ namespace PlanningServer
             for (int r = 0; r < rows.Count; r++)
                 for (int c = 0; c < columns.Count; c++)
                 {
-                    List<Member> crossing = cube.Dimensions.Select(d => d.DefaultMember).ToList();
-                    foreach (Member m in fixedMembers.Concat(rows[r]).Concat(columns[c]))
-                    {
-                        int pos = cube.Dimensions.IndexOf(m.Hierarchy.Dimension);
-                        if (pos >= 0)
-                            crossing[pos] = m;
-                    }
+                    List<Member> crossing = cube.Crossing(fixedMembers.Concat(rows[r]).Concat(columns[c]));
                     if ((mask & ProtectionModel) != 0 && cube.Rules.Any(rule => rule.Covers(crossing)))
                         indices.Add(r * columns.Count + c);
                 }

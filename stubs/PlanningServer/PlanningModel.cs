@@ -107,6 +107,12 @@ namespace PlanningServer
             get { return Hierarchies[0].Roots[0]; }
         }
 
+        /// <summary>A member of any of the dimension's hierarchies by code (in any case), or null.</summary>
+        public Member TryMember(string code)
+        {
+            return Hierarchies.SelectMany(h => h.Members).FirstOrDefault(x => string.Equals(x.Code, code, StringComparison.OrdinalIgnoreCase));
+        }
+
         /// <summary>Measures are told apart, never added together.</summary>
         public bool RollsUp
         {
@@ -137,6 +143,22 @@ namespace PlanningServer
         public readonly List<ProtectionRule> Rules = new List<ProtectionRule>();
         /// <summary>Leaf values by crossing key (member ids in dimension order).</summary>
         public readonly Dictionary<string, double> Cells = new Dictionary<string, double>();
+
+        /// <summary>
+        /// The crossing of the given members, each in its dimension's place (members of dimensions the cube
+        /// lacks are left out); the cube's other dimensions read their default member.
+        /// </summary>
+        public List<Member> Crossing(IEnumerable<Member> members)
+        {
+            List<Member> crossing = Dimensions.Select(d => d.DefaultMember).ToList();
+            foreach (Member m in members)
+            {
+                int pos = Dimensions.IndexOf(m.Hierarchy.Dimension);
+                if (pos >= 0)
+                    crossing[pos] = m;
+            }
+            return crossing;
+        }
 
         public static string Key(IList<Member> crossing)
         {

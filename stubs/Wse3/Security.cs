@@ -68,16 +68,7 @@ namespace Microsoft.Web.Services3.Security
                 throw new ArgumentNullException("envelope");
             }
             Security security = new Security(ServiceActor);
-            SoapContext previous = SoapContext.Current;
-            SoapContext.Current = envelope.Context;
-            try
-            {
-                SecureMessage(envelope, security);
-            }
-            finally
-            {
-                SoapContext.Current = previous;
-            }
+            SecureMessage(envelope, security);
             envelope.CreateHeader().AppendChild(security.GetXml(envelope));
             return SoapFilterResult.Continue;
         }

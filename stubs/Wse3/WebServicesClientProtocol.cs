@@ -49,8 +49,9 @@ namespace Microsoft.Web.Services3
         }
 
         /// <summary>
-        /// Runs the policy's filters of one direction over the envelope, in assertion order. The
-        /// filters are made once per policy and kept for the proxy's later requests.
+        /// Runs the policy's filters of one direction over the envelope, in assertion order, with the
+        /// envelope's context as SoapContext.Current. The filters are made once per policy and kept
+        /// for the proxy's later requests.
         /// </summary>
         internal void RunFilters(SoapEnvelope envelope, bool output)
         {
@@ -70,25 +71,21 @@ namespace Microsoft.Web.Services3
                 }
             }
             envelope.Context = RequestSoapContext;
-            foreach (SoapFilter filter in output ? m_OutputFilters : m_InputFilters)
+            SoapContext previous = SoapContext.Current;
+            SoapContext.Current = envelope.Context;
+            try
             {
-                if (filter == null)
+                foreach (SoapFilter filter in output ? m_OutputFilters : m_InputFilters)
                 {
-                    continue;
-                }
-                SoapContext previous = SoapContext.Current;
-                SoapContext.Current = envelope.Context;
-                try
-                {
-                    if (filter.ProcessMessage(envelope) == SoapFilterResult.Terminate)
+                    if (filter != null && filter.ProcessMessage(envelope) == SoapFilterResult.Terminate)
                     {
                         break;
                     }
                 }
-                finally
-                {
-                    SoapContext.Current = previous;
-                }
+            }
+            finally
+            {
+                SoapContext.Current = previous;
             }
         }
 

@@ -134,15 +134,6 @@ namespace Garretra.Tests.View
             return t;
         }
 
-        private static Chunk chunkOf(Table t, Chunk.ChunkType type)
-        {
-            foreach (Chunk c in t.chunks)
-            {
-                if (c != null && c.type == type) return c;
-            }
-            return null;
-        }
-
         private static HeaderChunk build(OlapTable t, string builder, bool ignoreFilter, bool[] filter, int count, int shown)
         {
             MethodInfo mi = typeof(Table).GetMethod(builder, BindingFlags.NonPublic | BindingFlags.Instance);
@@ -157,9 +148,9 @@ namespace Garretra.Tests.View
 
             t.onRefresh();
 
-            Chunk columns = chunkOf(t, Chunk.ChunkType.ColumnHeader);
-            Chunk rows = chunkOf(t, Chunk.ChunkType.RowHeader);
-            Chunk data = chunkOf(t, Chunk.ChunkType.Data);
+            Chunk columns = t.getExistingChunk(Chunk.ChunkType.ColumnHeader);
+            Chunk rows = t.getExistingChunk(Chunk.ChunkType.RowHeader);
+            Chunk data = t.getExistingChunk(Chunk.ChunkType.Data);
             Assert.Equal(new object[,] { { "Sales", "Costs" } }, columns.value);
             Assert.Equal(new object[,] { { "North" }, { "South" } }, rows.value);
             Assert.Equal(new object[,] { { 100.0, 0.0 }, { 0.0, 40.0 } }, data.value);
@@ -168,7 +159,7 @@ namespace Garretra.Tests.View
             Assert.Equal(rows.endColumn + 1, columns.startColumn);
             Assert.Equal(columns.endRow + 1, data.startRow);
             Assert.Equal(rows.endColumn + 1, data.startColumn);
-            Assert.Equal(columns.startRow, chunkOf(t, Chunk.ChunkType.Blank).startRow);
+            Assert.Equal(columns.startRow, t.getExistingChunk(Chunk.ChunkType.Blank).startRow);
         }
 
         [Fact]
@@ -197,7 +188,7 @@ namespace Garretra.Tests.View
             OlapTable t = tableOverCube("Sales", "Costs");
             t.getQuery().execute(false);
             t.onRefresh();
-            Chunk data = chunkOf(t, Chunk.ChunkType.Data);
+            Chunk data = t.getExistingChunk(Chunk.ChunkType.Data);
             // South / Sales, keyed in as 55.
             TupleHM[] cell = t.getWriteCompleteCrossing(new ViewCoordinate(data.startRow + 1, data.startColumn), false);
             WriteBackResponseHandler wbrh = new WriteBackResponseHandler();
@@ -231,7 +222,7 @@ namespace Garretra.Tests.View
             OlapTable t = tableOverCube("Sales", "Costs");
             t.getQuery().execute(false);
             t.onRefresh();
-            Chunk data = chunkOf(t, Chunk.ChunkType.Data);
+            Chunk data = t.getExistingChunk(Chunk.ChunkType.Data);
             TupleHM[] cell = t.getWriteCompleteCrossing(new ViewCoordinate(data.startRow, data.startColumn), false);
             FailureLog wbrh = new FailureLog();
             t.book.serverProvider.setProductState(ProductState.LICENSE_ERROR);
@@ -251,7 +242,7 @@ namespace Garretra.Tests.View
             OlapTable t = tableOverCube("Sales", "Costs");
             t.getQuery().execute(false);
             t.onRefresh();
-            Chunk data = chunkOf(t, Chunk.ChunkType.Data);
+            Chunk data = t.getExistingChunk(Chunk.ChunkType.Data);
             ViewCoordinate northSales = new ViewCoordinate(data.startRow, data.startColumn);
 
             Constants.MemberWriteability open = t.getCellWriteability(northSales);
@@ -272,7 +263,7 @@ namespace Garretra.Tests.View
             t.nonTimeRollUpWritable = true;
             t.getQuery().execute(false);
             t.onRefresh();
-            Chunk data = chunkOf(t, Chunk.ChunkType.Data);
+            Chunk data = t.getExistingChunk(Chunk.ChunkType.Data);
             TupleHM[] northProfit = t.getWriteCompleteCrossing(new ViewCoordinate(data.startRow, data.startColumn), false);
             TupleHM[] northSales = t.getWriteCompleteCrossing(new ViewCoordinate(data.startRow, data.startColumn + 1), false);
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 
 namespace GARRETRA.EC.Directory.Metadata
@@ -21,32 +20,30 @@ namespace GARRETRA.EC.Directory.Metadata
         }
 
         private const double c_Major = 1000000;
-        private const double c_DefaultUsageVersion = 1000000;
 
-        // The usage version this client writes and fully understands, where it is not the default.
-        private static readonly Dictionary<string, double> s_Supported = new Dictionary<string, double>(StringComparer.Ordinal);
+        // The usage version this client writes and fully understands.
+        private const double c_SupportedUsageVersion = 1000000;
 
         /// <summary>For a new object of the class: only the UsageVersion to give it.</summary>
         public VersionChecker(string className)
         {
-            UsageVersion = Supported(className).ToString("0.0", CultureInfo.InvariantCulture);
+            UsageVersion = c_SupportedUsageVersion.ToString("0.0", CultureInfo.InvariantCulture);
             AccessAllowed = eAccess.Full;
         }
 
         public VersionChecker(string name, string className, string id, string usageVersion)
         {
-            double supported = Supported(className);
             UsageVersion = usageVersion;
             double version;
             if (!double.TryParse(usageVersion, NumberStyles.Float, CultureInfo.InvariantCulture, out version))
             {
                 AccessAllowed = eAccess.NoAccess;
             }
-            else if (Math.Floor(version / c_Major) > Math.Floor(supported / c_Major))
+            else if (Math.Floor(version / c_Major) > Math.Floor(c_SupportedUsageVersion / c_Major))
             {
                 AccessAllowed = eAccess.Hide;
             }
-            else if (version > supported)
+            else if (version > c_SupportedUsageVersion)
             {
                 AccessAllowed = eAccess.Read;
             }
@@ -69,11 +66,5 @@ namespace GARRETRA.EC.Directory.Metadata
         public int MajorVersion { get; private set; }
 
         public int MinorVersion { get; private set; }
-
-        private static double Supported(string className)
-        {
-            double version;
-            return className != null && s_Supported.TryGetValue(className, out version) ? version : c_DefaultUsageVersion;
-        }
     }
 }
