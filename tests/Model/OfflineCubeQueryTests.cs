@@ -43,7 +43,7 @@ namespace Garretra.Tests.Model
             public Dictionary<int, List<int>> getAncestorOrdinals(int vcid, int dimTypeId) { return new Dictionary<int, List<int>>(); }
         }
 
-        private sealed class OneCube : CubeProviderInterface
+        internal sealed class OneCube : CubeProviderInterface
         {
             public Cube cube;
             public Cube[] getCubes() { return new[] { cube }; }
@@ -67,7 +67,7 @@ namespace Garretra.Tests.Model
             public bool isPreQueryVisibilityRuleFiltering() { return false; }
         }
 
-        private static QueryChunk chunk(string dimTypeCode, params string[] memberCodes)
+        internal static QueryChunk chunk(string dimTypeCode, params string[] memberCodes)
         {
             QueryMember[] members = new QueryMember[memberCodes.Length];
             for (int i = 0; i < members.Length; i++)

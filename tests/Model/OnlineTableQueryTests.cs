@@ -1,4 +1,3 @@
-using System.Linq;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using GARRETRA.FM.Common;
 using Garretra.Tests.Common;
@@ -15,23 +14,6 @@ namespace Garretra.Tests.Model
     [Collection("Addin")]
     public class OnlineTableQueryTests : IClassFixture<PlanningServerFixture>
     {
-        private sealed class OneCube : CubeProviderInterface
-        {
-            public Cube cube;
-            public Cube[] getCubes() { return new[] { cube }; }
-            public Cube getCube(string code) { return cube; }
-            public Query getLinkedQuery(Query listeningQuery, string dimTypeCode) { return null; }
-            public bool isQueryConsumerNonTimeWritableRollUps(Query query) { return false; }
-            public bool isQueryConsumerTimeWritableRollUps(Query query) { return false; }
-        }
-
-        private static QueryChunk chunk(string dimTypeCode, params string[] memberCodes)
-        {
-            QueryChunk qc = new QueryChunk();
-            qc.hierarchies = new[] { new QueryHierarchy(dimTypeCode) { members = memberCodes.Select(c => new QueryMember(c) { include = true }).ToArray() } };
-            return qc;
-        }
-
         [Fact]
         public void TableQueryIsOneMdxQueryLaidOutOnRowsAndColumns()
         {
@@ -40,10 +22,10 @@ namespace Garretra.Tests.Model
                 Addin.Menu.LogOn(new LogonUser(new LogonUser.AuthenticationType[] { LogonUser.AuthenticationType.AuthEnvSpecified }, "Production", "planner", "Plan-2026"));
                 ServerProvider sp = new ServerProvider(Addin.Server().ServerInformation, false, null, null);
                 Cube plan = new DataUniverse(sp).cubes[0];
-                Query query = new Query("Q", sp, new OneCube { cube = plan });
+                Query query = new Query("Q", sp, new OfflineCubeQueryTests.OneCube { cube = plan });
                 query.cube = plan;
-                query.rowQueryChunk = chunk("ACCOUNT", "SALES", "SERVICES", "REV");
-                query.columnQueryChunk = chunk("TIME", "2026M01", "2026Q1");
+                query.rowQueryChunk = OfflineCubeQueryTests.chunk("ACCOUNT", "SALES", "SERVICES", "REV");
+                query.columnQueryChunk = OfflineCubeQueryTests.chunk("TIME", "2026M01", "2026Q1");
 
                 QuerySlice slice = query.execute(false);
 
