@@ -34,7 +34,7 @@ namespace PlanningServer
                 case "executeWritebackRequest":
                     return new XElement(Svc + "executeWritebackResponse", Soap.Children(b, "dataList").Select(d => new XElement(Svc + "resultList", Write(model, d))));
                 default:
-                    throw new FaultException("soap:Client", "FMExcelService has no operation " + op + ".");
+                    return FormStore.Answer(c, op) ?? throw new FaultException("soap:Client", "FMExcelService has no operation " + op + ".");
             }
         }
 

@@ -21,6 +21,7 @@ namespace PlanningServer
     {
         public string Name;
         public readonly List<User> Users = new List<User>();
+        public ContentItem Content;
     }
 
     internal class Member
@@ -186,6 +187,7 @@ namespace PlanningServer
                 PlanningEnvironment env = new PlanningEnvironment { Name = (string)e.Attribute("name") };
                 foreach (XElement u in e.Elements("user"))
                     env.Users.Add(new User { Id = (string)u.Attribute("id"), Password = (string)u.Attribute("password"), Name = (string)u.Attribute("name") });
+                env.Content = ContentStore.Read(e);
                 model.Environments.Add(env);
             }
             foreach (XElement d in root.Elements("dimension"))

@@ -5,8 +5,9 @@
 //   POST /<environment>/services/<service>          SOAP 1.1 calls of the add-in's proxies:
 //        FMAuthenticationService (logon, validateTicket, getSecurityId, logoff),
 //        ODCSExcelService (cube details, hierarchies, members, properties, cube and MDX queries, cell types,
-//        protection rules and cell protection, visibility, write-back order) and
-//        FMExcelService (the cube list, write-back).
+//        protection rules and cell protection, visibility, write-back order),
+//        FMExcelService (the cube list, write-back; form templates, locks and information maps: FormStore.cs),
+//        FMContentManagerService (folders and published documents: ContentStore.cs).
 // Each environment's service registry URL is <base>/<environment>/services/ServiceRegistry; the add-in finds
 // its services beside it. Calls other than logon need the ticket of a logged-on user (X-GARRETRA-Ticket header).
 // Start: mono PlanningServer.exe <port> [model file]

@@ -66,6 +66,9 @@ namespace PlanningServer
                         case "FMExcelService":
                             answer = FmExcelService.Answer(c);
                             break;
+                        case "FMContentManagerService":
+                            answer = ContentStore.Answer(c);
+                            break;
                         default:
                             throw new FaultException("soap:Client", "No service " + service + ".");
                     }
