@@ -11,6 +11,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
+using Com.Garretra.Quasator.OfficeIntegration.Controller;
 using GARRETRA.FM.Common;
 using GARRETRA.FM.ExcelAddin;
 using Microsoft.Office.Core;
@@ -110,6 +111,8 @@ namespace Example
 
             Addin addin = new Addin();
             addin.Initialize();
+            ApplicationController controller = new ApplicationController();
+            controller.Initialize();
             string customUI = addin.GetCustomUI("Microsoft.Excel.Workbook");
             RibbonUI ribbon = new RibbonUI();
             addin.OnRibbonLoad(ribbon);
@@ -150,6 +153,7 @@ namespace Example
                         Console.WriteLine("  now " + now);
                 }
             }
+            controller.Terminate();
             addin.Terminate();
             return 0;
         }

@@ -1,0 +1,76 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Com.Garretra.Quasator.OfficeIntegration.Controller;
+using GARRETRA.FM.Common;
+using Garretra.Tests.Common;
+using Excel = Microsoft.Office.Interop.Excel;
+
+namespace Garretra.Tests.Controller
+{
+    /// <summary>
+    /// The controller as the host joins it (created and initialized right after the add-in), on a
+    /// fresh workbook, logged on to the planning-server stand-in; undone at the end. With it, the
+    /// tests press ribbon controls, select and type cells, and answer the dialogs that open.
+    /// </summary>
+    public class ControllerSession : IDisposable
+    {
+        public readonly AddinFixture Host;
+        public readonly ApplicationController Controller = new ApplicationController();
+        public readonly Excel.Workbook Workbook;
+
+        public ControllerSession(AddinFixture host)
+        {
+            Host = host;
+            Workbook = host.Excel.Workbooks.Add(Type.Missing);
+            Controller.Initialize();
+            Addin.Menu.LogOn(new LogonUser(new[] { LogonUser.AuthenticationType.AuthEnvSpecified }, "Production", "planner", "Plan-2026"));
+        }
+
+        public Excel.Worksheet Sheet
+        {
+            get { return (Excel.Worksheet)Workbook.ActiveSheet; }
+        }
+
+        public Excel.Range Cell(string address)
+        {
+            return Sheet.get_Range(address, Type.Missing);
+        }
+
+        public void Select(string address)
+        {
+            Host.Excel.Goto(Cell(address), false);
+        }
+
+        /// <summary>Presses a ribbon control as Excel does, answering a dialog of type T (if one opens) with the given action.</summary>
+        public void Press(string id, string tag, Action<Form> answer = null)
+        {
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += delegate
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
+                    if (dialog != null)
+                    {
+                        timer.Stop();
+                        (answer ?? (f => f.AcceptButton.PerformClick()))(dialog);
+                    }
+                };
+                timer.Start();
+                Host.Addin.OnButtonClick(new TestControl(id, tag));
+            }
+        }
+
+        public bool Enabled(string id, string tag)
+        {
+            return Host.Addin.OnGetEnabled(new TestControl(id, tag));
+        }
+
+        public void Dispose()
+        {
+            Addin.Menu.LogOff();
+            Controller.Terminate();
+            Workbook.Close(false, Type.Missing, Type.Missing);
+        }
+    }
+}
