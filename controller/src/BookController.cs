@@ -15,7 +15,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
     /// and removal (ViewEventInterface: a table gets its TableController), the locale, and the
     /// comment hooks of a table's navigation.
     /// </summary>
-    public class BookController : RefreshActiveInterface, ViewEventInterface, LocaleInterface, CommentControlInterface
+    public partial class BookController : RefreshActiveInterface, ViewEventInterface, LocaleInterface, CommentControlInterface
     {
         public readonly ApplicationController application;
         public readonly Excel.Workbook workbook;
@@ -25,7 +25,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
         {
             this.application = application;
             this.workbook = workbook;
-            book = new Book(Constants.XML_Book_Version, Constants.XML_Book_Version_String, this);
+            string xml = BookStore.read(workbook);
+            book = xml == null ? new Book(Constants.XML_Book_Version, Constants.XML_Book_Version_String, this) : BookStore.fromXml(xml);
             ServerProvider sp = new ServerProvider(Addin.Server(workbook).ServerInformation, false, null, null);
             sp.setProductState(productStateOf(sp.getTPI()));
             book.serverProvider = sp;
@@ -33,6 +34,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             book.li = this;
             book.rai = this;
             book.refreshManager.Rai = this;
+            if (xml != null)
+            {
+                relink();
+            }
         }
 
         /// <summary>

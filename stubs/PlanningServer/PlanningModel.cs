@@ -87,7 +87,7 @@ namespace PlanningServer
         public string Type;
         public readonly List<Hierarchy> Hierarchies = new List<Hierarchy>();
 
-        /// <summary>The role of the dimension type: account 1, organization 7, time 11, else analysis 3.</summary>
+        /// <summary>The role of the dimension type: account 1, organization 7, time 11, currency 5, source 14, frequency 18, else analysis 3.</summary>
         public int Role
         {
             get
@@ -97,6 +97,9 @@ namespace PlanningServer
                     case "ACCOUNT": return 1;
                     case "ORGANIZATION": return 7;
                     case "TIME": return 11;
+                    case "CURRENCY": return 5;
+                    case "SOURCE": return 14;
+                    case "FREQUENCY": return 18;
                     default: return 3;
                 }
             }
