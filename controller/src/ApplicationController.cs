@@ -123,6 +123,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
         public void Initialize()
         {
             Instance = this;
+            Global.configSettings = new ModelSettings();
             _application = (Excel.Application)Addin.OfficeApplication;
             readMenus();
             addCoordinateChecks();
@@ -533,13 +534,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
         /// <summary>The books of the workbooks whose connection is now logged on take its session.</summary>
         private bool onAfterLogOn()
         {
-            foreach (KeyValuePair<Excel.Workbook, BookController> b in _books)
+            foreach (BookController bc in _books.Values)
             {
-                ServerConnection conn = Addin.Server(b.Key);
-                if (conn.IsLoggedOn())
-                {
-                    b.Value.book.serverProvider.login(conn.ServerInformation);
-                }
+                bc.logOn();
             }
             return true;
         }
@@ -595,7 +592,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                 t.userName = t.name;
                 Query q = Query.create(t.name, book.serverProvider, book, dlg.cube,
                     dlg.queryHierarchies(InsertTableDialog.Axis.Columns), dlg.queryHierarchies(InsertTableDialog.Axis.Rows),
-                    dlg.queryHierarchies(InsertTableDialog.Axis.Slicers), new List<Member[][]>(), new List<Member[][]>(), new List<Member[][]>());
+                    dlg.queryHierarchies(InsertTableDialog.Axis.Slicers), new List<Member[][]>(), new List<Member[][]>(), dlg.slicerMembers());
                 t.queryId = q.name;
                 t.readOnly = readOnly;
                 t.sheet = cell.cell.Worksheet.Name;

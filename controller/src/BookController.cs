@@ -27,12 +27,39 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             this.workbook = workbook;
             book = new Book(Constants.XML_Book_Version, Constants.XML_Book_Version_String, this);
             ServerProvider sp = new ServerProvider(Addin.Server(workbook).ServerInformation, false, null, null);
-            sp.setProductState(productStateOf(sp.getTPI()));
             book.serverProvider = sp;
+            logOn();
+            sp.setProductState(productStateOf(sp.getTPI()));
             book.vei = this;
             book.li = this;
             book.rai = this;
             book.refreshManager.Rai = this;
+        }
+
+        /// <summary>
+        /// Takes the workbook's session when it is logged on. A workbook opened by itself has a user
+        /// without the budget of a launched form, who may write to the cubes the server offers as
+        /// writeable, at each of their analysis members.
+        /// </summary>
+        public void logOn()
+        {
+            ServerConnection conn = Addin.Server(workbook);
+            if (!conn.IsLoggedOn())
+            {
+                return;
+            }
+            book.serverProvider.login(conn.ServerInformation);
+            if (book.serverProvider.getTPI() == null)
+            {
+                User user = new User();
+                user.vcubes = (book.getCubes() ?? new Cube[0]).Where(c => c.isWriteable).Select(c => new TargetVCube
+                {
+                    id = c.Id,
+                    writeableAnalysisMembers = c.getAnalysisHierarchy() == null ? null
+                        : c.getAnalysisHierarchy().getMembers(true, false).Where(m => m != null).Select(m => new XMLMember { id = m.Id }).ToArray()
+                }).ToArray();
+                book.serverProvider.setTPI(user);
+            }
         }
 
         /// <summary>

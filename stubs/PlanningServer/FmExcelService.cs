@@ -33,6 +33,13 @@ namespace PlanningServer
                     return new XElement(Svc + "getResultIDOResponse", new XElement("resultIDO", ResultIDO(model.FindCube(OdcsService.Int(b, "vcubeId")))));
                 case "executeWritebackRequest":
                     return new XElement(Svc + "executeWritebackResponse", Soap.Children(b, "dataList").Select(d => new XElement(Svc + "resultList", Write(model, d))));
+                case "getTimeLeafMembersRequest":
+                    return MemberDefaultsService.TimeLeafMembers(model, b);
+                case "getWriteMemberArrayRequest":
+                    return MemberDefaultsService.WriteMemberArray(model, b);
+                case "setTokenRequest":
+                case "updateTokenRequest":
+                    return TokenService.Set(c, op.Replace("Request", "Response"));
                 default:
                     throw new FaultException("soap:Client", "FMExcelService has no operation " + op + ".");
             }

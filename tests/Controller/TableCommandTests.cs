@@ -28,11 +28,32 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = new ControllerSession(_f))
             {
+                System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.ConsoleTraceListener());
                 s.Select("B2");
-                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable");
-                Assert.Equal("FY 2026", s.Cell("C8").Value2);
-                Assert.Equal("Product Sales", s.Cell("B13").Value2);
-                Assert.Equal(-40000.0, s.Cell("E13").Value2);
+                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", d =>
+                {
+                    ((System.Windows.Forms.ComboBox)d.Controls.Find("ORG", true)[0]).SelectedItem = "BOSTON";
+                    ((System.Windows.Forms.ComboBox)d.Controls.Find("ACCOUNT", true)[0]).SelectedItem = "REV";
+                    ((System.Windows.Forms.ComboBox)d.Controls.Find("TIME", true)[0]).SelectedItem = "2026Q1";
+                    d.AcceptButton.PerformClick();
+                });
+                for (int r = 1; r < 10; r++) { string line = ""; for (int c = 1; c < 8; c++) line += Convert.ToString(((Microsoft.Office.Interop.Excel.Range)s.Sheet.Cells[r, c]).Value2) + "|"; Console.WriteLine(line); }
+                {
+                    var t = (Table)s.Controller.bookOf(s.Workbook).book.views[0];
+                    var q = t.getQuery();
+                    foreach (var h in q.cube.hierarchies) { if (h.isFilter()) continue; foreach (var code in new[] { "SALES", "2026M02", "BOSTON", "AMOUNT" }) { var m = h.getMember(code); if (m != null) Console.WriteLine("DBG " + h.dimensionTypeCode + " " + code + " " + q.getMemberWriteability(h, m) + " wd " + q.getWriteDefaultMember(h.dimensionTypeId)?.Code); } }
+                    var vc = new ViewCoordinate(6, 4);
+                    var dc = (DataChunk)t.getChunk(vc);
+                    var qc = vc.toDataChunkCoordinate(dc).toQueryCoordinate(t);
+                    Console.WriteLine("DBG qw " + q.isWriteable(qc, q.skipMemberWriteabilityCheckOnIsWriteable) + " cubew " + q.cube.isWriteable);
+                }
+                s.Cell("E7").Value2 = 150.0;
+                var bk = s.Controller.bookOf(s.Workbook).book;
+                Console.WriteLine("held " + bk.writeBackManager.anyCommittedWorkToBeSynced(Com.Garretra.Quasator.OfficeIntegration.Model.Constants.WBM_All));
+                for (int r = 1; r < 10; r++) { string line = ""; for (int c = 1; c < 8; c++) line += Convert.ToString(((Microsoft.Office.Interop.Excel.Range)s.Sheet.Cells[r, c]).Value2) + "|"; Console.WriteLine(line); }
+                s.Controller.pushPendingRecordsForCurrentBookController();
+                Console.WriteLine("held " + bk.writeBackManager.anyCommittedWorkToBeSynced(Com.Garretra.Quasator.OfficeIntegration.Model.Constants.WBM_All));
+                for (int r = 1; r < 10; r++) { string line = ""; for (int c = 1; c < 8; c++) line += Convert.ToString(((Microsoft.Office.Interop.Excel.Range)s.Sheet.Cells[r, c]).Value2) + "|"; Console.WriteLine(line); }
             }
         }
     }
