@@ -417,9 +417,15 @@ namespace Example
             }
         }
 
+        /// <summary>The controls inside, but not the parts of an up-down box.</summary>
+        private static IEnumerable<Control> Children(Control parent)
+        {
+            return parent is UpDownBase ? Enumerable.Empty<Control>() : parent.Controls.Cast<Control>();
+        }
+
         private static IEnumerable<Control> All(Control parent)
         {
-            foreach (Control c in parent.Controls)
+            foreach (Control c in Children(parent))
             {
                 yield return c;
                 foreach (Control child in All(c))
@@ -430,11 +436,11 @@ namespace Example
         /// <summary>The visible controls, each container with a name or text once, its children below it.</summary>
         private static void Show(Control parent, int depth)
         {
-            foreach (Control c in parent.Controls)
+            foreach (Control c in Children(parent))
             {
                 if (!c.Visible)
                     continue;
-                bool plain = c.Controls.Count > 0 && c.Name.Length == 0 && c.Text.Length == 0;
+                bool plain = Children(c).Any() && c.Name.Length == 0 && c.Text.Length == 0;
                 if (!plain)
                     Console.WriteLine(new string(' ', depth) + Describe(c));
                 Show(c, plain ? depth : depth + 2);
