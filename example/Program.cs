@@ -128,7 +128,7 @@ namespace Example
             Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
             if (dialog != null && dialog != m_Seen)
             {
-                Console.WriteLine("Dialog \"" + dialog.Text + "\" opens" + Message(dialog));
+                Console.WriteLine("Dialog \"" + dialog.Text + "\" is open" + Message(dialog));
                 if (m_Logon != null && dialog is LogonDlg)
                 {
                     lock (m_Lines)
