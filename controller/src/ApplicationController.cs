@@ -114,6 +114,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
         partial void addEditCommands();
         partial void addDataCommands();
         partial void addFileCommands();
+        partial void removeFileCommands();
 
         public object UIManager
         {
@@ -162,6 +163,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             events.beforeLogOff -= onBeforeLogOff;
             _application.SheetChange -= onSheetChange;
             _application.WorkbookBeforeClose -= onWorkbookBeforeClose;
+            removeFileCommands();
             _books.Clear();
             Instance = null;
         }

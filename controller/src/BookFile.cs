@@ -13,21 +13,16 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
     {
         /// <summary>
         /// A Book read back from its workbook: what XML does not keep is linked again (the comment
-        /// hooks, each view's book, each table's Excel name and controller), an offline book takes its
+        /// hooks, each table's Excel name and controller), an offline book takes its
         /// offline data back, then the book is converted from the version it was saved with.
         /// </summary>
         private void relink()
         {
             book.commentControlInterface = this;
-            foreach (View.View v in book.views ?? new View.View[0])
+            foreach (Table t in (book.views ?? new View.View[0]).OfType<Table>())
             {
-                v.book = book;
-                Table t = v as Table;
-                if (t != null)
-                {
-                    t.clientName = nameAt(t.sheet, t.row, t.column);
-                    new TableController(this, t);
-                }
+                t.clientName = nameAt(t.sheet, t.row, t.column);
+                new TableController(this, t);
             }
             if (book.offline && !string.IsNullOrEmpty(book.ldmFileName))
             {

@@ -29,10 +29,18 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             return xml.ToString();
         }
 
-        /// <summary>The Book as read: every XmlIgnore link (server, interfaces, view.book) is still null.</summary>
+        /// <summary>
+        /// The Book as read, each view given its book (a table reaches its server through it); the
+        /// other XmlIgnore links (server, interfaces, Excel names) are still null.
+        /// </summary>
         public static Book fromXml(string xml)
         {
-            return (Book)serializer.Deserialize(new StringReader(xml));
+            Book book = (Book)serializer.Deserialize(new StringReader(xml));
+            foreach (View.View v in book.views ?? new View.View[0])
+            {
+                v.book = book;
+            }
+            return book;
         }
 
         /// <summary>Writes the Book's XML onto the workbook's Book sheet (made very hidden on first use).</summary>

@@ -25,10 +25,31 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             commands["FMSMenuItemCreateIMap"] = createInformationMap;
             commands["FMSMenuItemSaveTemplate"] = c => saveForm(c.book, true);
             commands["FMSMenuItemSaveUserForm"] = c => saveForm(c.book, false);
-            Addin.Events.saveChangesBeforeClose += template => bookOf(_application.ActiveWorkbook)?.saveToWorkbook();
+            Addin.Events.saveChangesBeforeClose += onSaveChangesBeforeClose;
             Addin.Events.saveDynamicData += saveDynamicData;
             Addin.Events.afterLogOn += refreshRestoredBooks;
             _application.WorkbookOpen += onWorkbookOpen;
+            _application.WorkbookBeforeSave += onWorkbookBeforeSave;
+        }
+
+        partial void removeFileCommands()
+        {
+            Addin.Events.saveChangesBeforeClose -= onSaveChangesBeforeClose;
+            Addin.Events.saveDynamicData -= saveDynamicData;
+            Addin.Events.afterLogOn -= refreshRestoredBooks;
+            _application.WorkbookOpen -= onWorkbookOpen;
+            _application.WorkbookBeforeSave -= onWorkbookBeforeSave;
+        }
+
+        /// <summary>A workbook about to be saved, or closed, takes its Book along.</summary>
+        private void onWorkbookBeforeSave(Excel.Workbook wb, bool saveAsUI, ref bool cancel)
+        {
+            bookOf(wb).saveToWorkbook();
+        }
+
+        private void onSaveChangesBeforeClose(bool template)
+        {
+            bookOf(_application.ActiveWorkbook)?.saveToWorkbook();
         }
 
         /// <summary>An opened workbook that holds a Book gets it back, drawn afresh (or published, in a batch run).</summary>
@@ -47,12 +68,16 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             bc.book.refreshAllViews();
         }
 
-        /// <summary>Books read back before the logon are refreshed once their connection is logged on.</summary>
+        /// <summary>Books read back before their workbook was logged on are refreshed once it is.</summary>
         private bool refreshRestoredBooks()
         {
-            foreach (BookController bc in _books.Values.Where(b => b.book.serverProvider.isLoggedIn() && b.book.views != null))
+            foreach (BookController bc in _books.Values.Where(b => b.book.views != null && b.book.views.OfType<Table>().Any(t => t.chunks == null)))
             {
-                bc.book.refreshAllViews();
+                bc.logOn();
+                if (bc.book.serverProvider.isLoggedIn())
+                {
+                    bc.book.refreshAllViews();
+                }
             }
             return true;
         }

@@ -4,10 +4,12 @@ using System.Linq;
 using System.Windows.Forms;
 using Com.Garretra.Quasator.OfficeIntegration.Controller;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
+using Table = Com.Garretra.Quasator.OfficeIntegration.View.Table;
 using GARRETRA.FM.Common;
 using Garretra.Tests.Common;
 using Garretra.Tests.Server;
 using Xunit;
+using Excel = Microsoft.Office.Interop.Excel;
 
 namespace Garretra.Tests.Controller
 {
@@ -25,11 +27,62 @@ namespace Garretra.Tests.Controller
             _f = f;
         }
 
+        /// <summary>The first cell of the sheet (rows, then columns) that shows the text.</summary>
+        private static Excel.Range find(Excel.Worksheet sheet, string text)
+        {
+            return Enumerable.Range(1, 40).SelectMany(r => Enumerable.Range(1, 12).Select(c => (Excel.Range)sheet.Cells[r, c])).First(c => text.Equals(c.Value2));
+        }
+
         /// <summary>The insert dialog answered with the budget cube (it has the currency, frequency and source dimensions going offline needs).</summary>
         private static void budgetCube(Form dialog)
         {
             dialog.Controls.OfType<ComboBox>().First().SelectedItem = "BUDGET2026";
             dialog.AcceptButton.PerformClick();
+        }
+
+        /// <summary>
+        /// A workbook saved with a table and opened again gets its Book back from the workbook: the
+        /// same table under the same Excel name, linked to the book and its controller again, and
+        /// refreshed from the server once the workbook is logged on.
+        /// </summary>
+        [Fact]
+        public void SavedBookComesBackWithItsWorkbookRelinkedAndRefreshed()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "FileCommandTests-" + Guid.NewGuid().ToString("N") + ".xml");
+            using (PlanningServerFixture server = new PlanningServerFixture())
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                s.Select("B2");
+                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable");
+                Table saved = (Table)s.Controller.bookOf(s.Workbook).book.views[0];
+                Excel.Range sales = find(s.Sheet, "Product Sales");
+                object value = ((Excel.Range)s.Sheet.Cells[sales.Row, sales.Column + 3]).Value2;
+                s.Workbook.SaveAs(file, null, null, null, null, null, Excel.XlSaveAsAccessMode.xlNoChange, null, null, null, null, null);
+                s.Workbook.Close(false, Type.Missing, Type.Missing);
+
+                Excel.Workbook wb = _f.Excel.Workbooks.Open(file, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
+                try
+                {
+                    Addin.Menu.LogOn(new LogonUser(new[] { LogonUser.AuthenticationType.AuthEnvSpecified }, "Production", "planner", "Plan-2026"));
+                    BookController bc = s.Controller.bookOf(wb);
+                    Table t = Assert.IsAssignableFrom<Table>(Assert.Single(bc.book.views));
+                    Assert.Equal(saved.name, t.name);
+                    Assert.Equal(saved.clientName, t.clientName);
+                    Assert.Same(bc.book, t.book);
+                    TableController tc = Assert.IsType<TableController>(t.tableController);
+                    Assert.Same(tc, t.vi);
+                    Assert.Same(tc, t.rei);
+                    Assert.NotNull(t.chunks);
+                    ((Excel.Range)((Excel.Worksheet)wb.ActiveSheet).Cells[sales.Row, sales.Column + 3]).Value2 = null;
+                    bc.book.refreshAllViews();
+                    Assert.Equal(value, ((Excel.Range)((Excel.Worksheet)wb.ActiveSheet).Cells[sales.Row, sales.Column + 3]).Value2);
+                }
+                finally
+                {
+                    wb.Close(false, Type.Missing, Type.Missing);
+                    File.Delete(file);
+                }
+            }
         }
 
         /// <summary>
@@ -46,7 +99,10 @@ namespace Garretra.Tests.Controller
                 {
                     s.Select("B2");
                     s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", budgetCube);
-                    s.Select("E14");
+                    Excel.Range sales = find(s.Sheet, "Product Sales"), january = find(s.Sheet, "Jan 2026");
+                    Excel.Range cell = (Excel.Range)s.Sheet.Cells[sales.Row, january.Column];
+                    object online = cell.Value2;
+                    s.Host.Excel.Goto(cell, false);
                     s.Press("SLN.File.GoOffline", "FMSMenuItemGoOffline");
                     BookController bc = s.Controller.bookOf(s.Workbook);
                     string file = bc.offlineFileName();
@@ -54,12 +110,12 @@ namespace Garretra.Tests.Controller
                     Assert.True(bc.book.serverProvider.isOffline());
                     server.Dispose();
                     server = null;
-                    s.Cell("E14").Value2 = null;
+                    cell.Value2 = null;
 
                     bc.book.refreshAllViews();
 
-                    Assert.Equal("Product Sales", s.Cell("B14").Value2);
-                    Assert.Equal(-39000.0, s.Cell("E14").Value2);
+                    Assert.Equal(-39000.0, online);
+                    Assert.Equal(online, cell.Value2);
                     File.Delete(file);
                 }
             }
