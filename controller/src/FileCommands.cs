@@ -134,7 +134,6 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                 {
                     return;
                 }
-                dlg.SaveDocumentProperties();
                 pushToContentStore(dlg.getFileName(), dlg.contentType, dlg.getParentFolderID(), dlg.description(), dlg.fileNameWithFolderPath(), true);
             }
         }

@@ -11,7 +11,7 @@ namespace Garretra.Tests.Common
     /// </summary>
     public class CommandLineArgsTests
     {
-        private static CommandLineArgs Parse(params string[] arguments)
+        internal static CommandLineArgs Parse(params string[] arguments)
         {
             CommandLineArgs args = (CommandLineArgs)FormatterServices.GetUninitializedObject(typeof(CommandLineArgs));
             typeof(CommandLineArgs).GetField("_arguments", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(args, arguments);

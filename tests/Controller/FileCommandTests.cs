@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -8,6 +9,8 @@ using Table = Com.Garretra.Quasator.OfficeIntegration.View.Table;
 using GARRETRA.FM.Common;
 using Garretra.Tests.Common;
 using Garretra.Tests.Server;
+using GARRETRA.FM.Common.FMContentManagerService;
+using Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService;
 using Xunit;
 using Excel = Microsoft.Office.Interop.Excel;
 
@@ -124,6 +127,117 @@ namespace Garretra.Tests.Controller
                 if (server != null)
                 {
                     server.Dispose();
+                }
+            }
+        }
+
+        /// <summary>The names of a top content folder's items of the given types, as the server lists them.</summary>
+        private static string[] contents(string folder, string types)
+        {
+            FMContentManagerService cms = Addin.Server().ServerInformation.getContentManagerService();
+            FolderTO top = cms.getRootFolders().First(f => f.name == folder);
+            return cms.getFolderContents(new getFolderContentsRequest { id = top.guid, types = types }).Select(c => c.name).ToArray();
+        }
+
+        /// <summary>The publish dialog answered with the folder "Shared Reports" (it remembers the last one used).</summary>
+        private static void sharedReports(Form dialog)
+        {
+            TreeView folders = all(dialog).OfType<TreeView>().First();
+            folders.SelectedNode = folders.Nodes.Cast<TreeNode>().First(n => n.Text == "Shared Reports");
+            dialog.AcceptButton.PerformClick();
+        }
+
+        private static IEnumerable<Control> all(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
+        }
+
+        /// <summary>Publish puts a copy of the workbook, with its Book, in the folder chosen in the dialog.</summary>
+        [Fact]
+        public void PublishedWorkbookIsInTheContentStore()
+        {
+            using (PlanningServerFixture server = new PlanningServerFixture())
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                s.Select("B2");
+                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable");
+
+                s.Press("SLN.File.Publish", "FMSMenuItemPublish", sharedReports);
+
+                Assert.Contains(s.Workbook.Name + ".xlsx", contents("Shared Reports", "ExcelWorkbook"));
+            }
+        }
+
+        /// <summary>An information map of the active table's cube goes into the folder chosen in the dialog.</summary>
+        [Fact]
+        public void InformationMapOfTheTableIsInTheContentStore()
+        {
+            using (PlanningServerFixture server = new PlanningServerFixture())
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                s.Select("B2");
+                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable");
+                s.Host.Excel.Goto(find(s.Sheet, "Product Sales"), false);
+
+                s.Press("SLN.Publish.CreateIMap", "FMSMenuItemCreateIMap", sharedReports);
+
+                Assert.Contains(s.Controller.bookOf(s.Workbook).book.views[0].userName, contents("Shared Reports", "InformationMap"));
+            }
+        }
+
+        /// <summary>Save › Template keeps the workbook with its Book in the server's form store.</summary>
+        [Fact]
+        public void TemplateIsSavedToTheFormStore()
+        {
+            using (PlanningServerFixture server = new PlanningServerFixture())
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                s.Select("B2");
+                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable");
+
+                s.Press("SLN.Save.Template", "FMSMenuItemSaveTemplate");
+
+                FormTemplateDTO saved = s.Controller.bookOf(s.Workbook).book.serverProvider.getFMExcelService()
+                    .getFormTemplateById(new getFormTemplateByIdRequest { formTemplateId = 1 }).formTemplateDTO;
+                Assert.Equal(s.Workbook.Name, saved.path);
+                Assert.Null(saved.midtierLockUser);
+            }
+        }
+
+        /// <summary>
+        /// Started for a batch publish with a settings file, the add-in publishes a workbook with a Book
+        /// as it opens: it logs on as the settings say and publishes to their portal folder, with no dialog.
+        /// </summary>
+        [Fact]
+        public void BatchPublishPublishesTheOpenedWorkbook()
+        {
+            string book = Path.Combine(Path.GetTempPath(), "FileCommandTests-" + Guid.NewGuid().ToString("N") + ".xml");
+            string settings = Path.GetTempFileName();
+            using (PlanningServerFixture server = new PlanningServerFixture())
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                s.Select("B2");
+                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable");
+                s.Workbook.SaveAs(book, null, null, null, null, null, Excel.XlSaveAsAccessMode.xlNoChange, null, null, null, null, null);
+                s.Workbook.Close(false, Type.Missing, Type.Missing);
+                System.IO.File.WriteAllText(settings, "<BatchPublish Environment=\"Production\" User=\"planner\" Password=\"Plan-2026\">"
+                    + "<Distribution><Portal fileName=\"Nightly.xlsx\" filePath=\"Shared Reports\" /></Distribution></BatchPublish>");
+                CommandLineArgsTests.Parse("FMFM_Operation=BatchPublish;FM_BatchPublishSettingsFile=" + settings);
+                BatchPublishArgs args = new BatchPublishArgs();
+
+                Excel.Workbook wb = _f.Excel.Workbooks.Open(book, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
+                try
+                {
+                    Assert.False(args.performBatchPublish);
+                    Assert.Contains("Nightly.xlsx", contents("Shared Reports", "ExcelWorkbook"));
+                }
+                finally
+                {
+                    wb.Close(false, Type.Missing, Type.Missing);
+                    System.IO.File.Delete(book);
+                    System.IO.File.Delete(settings);
+                    CommandLineArgsTests.Parse("excel.exe");
+                    new BatchPublishArgs();
                 }
             }
         }
