@@ -81,7 +81,7 @@ namespace Garretra.Tests.Server
             LoggedOn(sp =>
             {
                 Cube[] cubes = new DataUniverse(sp).cubes;
-                Assert.Equal(new[] { "PLAN2026", "STAFF2026" }, cubes.Select(c => c.Code).ToArray());
+                Assert.Equal(new[] { "PLAN2026", "STAFF2026", "BUDGET2026" }, cubes.Select(c => c.Code).ToArray());
                 Assert.Equal(new[] { "ACCOUNT", "TIME", "ORG", "MEASURE" }, cubes[0].hierarchies.Take(4).Select(h => h.Code).ToArray());
                 Hierarchy accounts = cubes[0].getAccountHierarchy();
                 Assert.Equal(new[] { Revenue, Expenses }, accounts.getChildren(NetIncome).Where(id => id > 0).ToArray());
