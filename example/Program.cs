@@ -509,7 +509,8 @@ namespace Example
             Console.WriteLine("Ribbon of " + excel.ActiveWorkbook.Name + ":");
             Print(addin, doc.DocumentElement, 0, controls, excel.ActiveWorkbook);
 
-            List<string> lines = new List<string>(args);
+            // Arguments starting with "FM" are the add-in's own (its CommandLineArgs reads them, e.g. a batch publish).
+            List<string> lines = args.Where(a => !a.StartsWith("FM")).ToList();
             int logon = lines.IndexOf("--logon");
             List<string> logonLines = null;
             if (logon >= 0 && logon + 3 < lines.Count)
