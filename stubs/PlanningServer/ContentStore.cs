@@ -123,7 +123,8 @@ namespace PlanningServer
             return new XElement(Ns + (op + "Response"), new XElement(Ns + (op + "Result"), result));
         }
 
-        private static ContentItem Folder(ContentItem root, string id)
+        /// <summary>The folder of that id below the root; another id is refused.</summary>
+        public static ContentItem Folder(ContentItem root, string id)
         {
             ContentItem folder = root.Find(id);
             if (folder == null || folder.Type != ContentItem.Folder || folder == root)

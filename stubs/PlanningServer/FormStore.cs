@@ -164,9 +164,7 @@ namespace PlanningServer
             }
             if (shown.Count == 0)
                 throw new FaultException("soap:Client", "An information map needs at least one dimension.");
-            ContentItem folder = c.Environment.Content.Find(Soap.Text(b, "parentFolderID"));
-            if (folder == null || folder.Type != ContentItem.Folder || folder == c.Environment.Content)
-                throw new FaultException("soap:Client", "No folder " + Soap.Text(b, "parentFolderID") + ".");
+            ContentItem folder = ContentStore.Folder(c.Environment.Content, Soap.Text(b, "parentFolderID"));
             XElement map = new XElement("informationMap", new XAttribute("name", name), new XAttribute("cube", cube.Code),
                 shown.Select(d => new XElement("dimension", new XAttribute("code", d.Code), new XAttribute("name", d.Name),
                     d.Hierarchies.Select(h => new XElement("hierarchy", new XAttribute("code", h.Code), new XAttribute("members", h.Members.Count()))))));

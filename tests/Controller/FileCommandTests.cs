@@ -21,13 +21,22 @@ namespace Garretra.Tests.Controller
     /// back, Go Offline, Publish, Information Map, Save › Template and the batch publish settings.
     /// </summary>
     [Collection("Addin")]
-    public class FileCommandTests
+    public class FileCommandTests : IClassFixture<PlanningServerFixture>
     {
         private readonly AddinFixture _f;
 
         public FileCommandTests(AddinFixture f)
         {
             _f = f;
+        }
+
+        /// <summary>A session with a table inserted at B2 (the insert dialog answered as given, or with its defaults).</summary>
+        private ControllerSession withTable(Action<Form> answer = null)
+        {
+            ControllerSession s = new ControllerSession(_f);
+            s.Select("B2");
+            s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", answer);
+            return s;
         }
 
         /// <summary>The first cell of the sheet (rows, then columns) that shows the text.</summary>
@@ -52,11 +61,8 @@ namespace Garretra.Tests.Controller
         public void SavedBookComesBackWithItsWorkbookRelinkedAndRefreshed()
         {
             string file = Path.Combine(Path.GetTempPath(), "FileCommandTests-" + Guid.NewGuid().ToString("N") + ".xml");
-            using (PlanningServerFixture server = new PlanningServerFixture())
-            using (ControllerSession s = new ControllerSession(_f))
+            using (ControllerSession s = withTable())
             {
-                s.Select("B2");
-                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable");
                 Table saved = (Table)s.Controller.bookOf(s.Workbook).book.views[0];
                 Excel.Range sales = find(s.Sheet, "Product Sales");
                 object value = ((Excel.Range)s.Sheet.Cells[sales.Row, sales.Column + 3]).Value2;
@@ -98,10 +104,8 @@ namespace Garretra.Tests.Controller
             PlanningServerFixture server = new PlanningServerFixture();
             try
             {
-                using (ControllerSession s = new ControllerSession(_f))
+                using (ControllerSession s = withTable(budgetCube))
                 {
-                    s.Select("B2");
-                    s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", budgetCube);
                     Excel.Range sales = find(s.Sheet, "Product Sales"), january = find(s.Sheet, "Jan 2026");
                     Excel.Range cell = (Excel.Range)s.Sheet.Cells[sales.Row, january.Column];
                     object online = cell.Value2;
@@ -156,11 +160,8 @@ namespace Garretra.Tests.Controller
         [Fact]
         public void PublishedWorkbookIsInTheContentStore()
         {
-            using (PlanningServerFixture server = new PlanningServerFixture())
-            using (ControllerSession s = new ControllerSession(_f))
+            using (ControllerSession s = withTable())
             {
-                s.Select("B2");
-                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable");
 
                 s.Press("SLN.File.Publish", "FMSMenuItemPublish", sharedReports);
 
@@ -172,11 +173,8 @@ namespace Garretra.Tests.Controller
         [Fact]
         public void InformationMapOfTheTableIsInTheContentStore()
         {
-            using (PlanningServerFixture server = new PlanningServerFixture())
-            using (ControllerSession s = new ControllerSession(_f))
+            using (ControllerSession s = withTable())
             {
-                s.Select("B2");
-                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable");
                 s.Host.Excel.Goto(find(s.Sheet, "Product Sales"), false);
 
                 s.Press("SLN.Publish.CreateIMap", "FMSMenuItemCreateIMap", sharedReports);
@@ -189,11 +187,8 @@ namespace Garretra.Tests.Controller
         [Fact]
         public void TemplateIsSavedToTheFormStore()
         {
-            using (PlanningServerFixture server = new PlanningServerFixture())
-            using (ControllerSession s = new ControllerSession(_f))
+            using (ControllerSession s = withTable())
             {
-                s.Select("B2");
-                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable");
 
                 s.Press("SLN.Save.Template", "FMSMenuItemSaveTemplate");
 
@@ -213,11 +208,8 @@ namespace Garretra.Tests.Controller
         {
             string book = Path.Combine(Path.GetTempPath(), "FileCommandTests-" + Guid.NewGuid().ToString("N") + ".xml");
             string settings = Path.GetTempFileName();
-            using (PlanningServerFixture server = new PlanningServerFixture())
-            using (ControllerSession s = new ControllerSession(_f))
+            using (ControllerSession s = withTable())
             {
-                s.Select("B2");
-                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable");
                 s.Workbook.SaveAs(book, null, null, null, null, null, Excel.XlSaveAsAccessMode.xlNoChange, null, null, null, null, null);
                 s.Workbook.Close(false, Type.Missing, Type.Missing);
                 System.IO.File.WriteAllText(settings, "<BatchPublish Environment=\"Production\" User=\"planner\" Password=\"Plan-2026\">"
