@@ -221,7 +221,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                 request.data = System.IO.File.ReadAllBytes(copy);
                 System.IO.File.Delete(copy);
                 int saved = spi.getFMExcelService().updateFormTemplate(request).formTemplateId;
-                AppMessageBox.Show(string.Format("{0} saved as form template {1}.", bc.workbook.Name, saved), CommonUtils.getFMSCaptionBoxString());
+                AppMessageBox.Show(string.Format("{0} saved as {1} {2}.", bc.workbook.Name, template ? "form template" : "the design of form", saved), CommonUtils.getFMSCaptionBoxString());
             }
             finally
             {
