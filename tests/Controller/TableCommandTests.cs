@@ -1,5 +1,5 @@
-using System;
-using Com.Garretra.Quasator.OfficeIntegration.Controller;
+using System.Linq;
+using System.Windows.Forms;
 using Com.Garretra.Quasator.OfficeIntegration.View;
 using GARRETRA.FM.Common;
 using Garretra.Tests.Common;
@@ -9,9 +9,10 @@ using Xunit;
 namespace Garretra.Tests.Controller
 {
     /// <summary>
-    /// The first table jobs through the controller: a table inserted at the selected cell shows the
-    /// server's members and values, a typed value is held and then sent by a refresh, and the
-    /// ribbon's state follows the active cell.
+    /// The first table jobs through the controller, against the planning-server stand-in: a table
+    /// inserted at the selected cell shows the server's members and values, a typed value is
+    /// written back and the parent total follows, Refresh and Refresh All take their tables, and
+    /// the ribbon's state follows the active cell.
     /// </summary>
     [Collection("Addin")]
     public class TableCommandTests : IClassFixture<PlanningServerFixture>
@@ -23,37 +24,128 @@ namespace Garretra.Tests.Controller
             _f = f;
         }
 
+        /// <summary>Revenue of Boston in Q1 2026 on the rows, its months on the columns, from B2.</summary>
+        internal static void InsertRevenueTable(ControllerSession s, string cell, bool readOnly)
+        {
+            s.Select(cell);
+            s.Press(readOnly ? "SLN.Edit.InsertReadTable" : "SLN.Edit.InsertDataTable",
+                readOnly ? "FMSMenuItemCreateTable" : "FMSMenuItemInsertDataEntryTable", d =>
+                {
+                    ((ComboBox)d.Controls.Find("ORG", true)[0]).SelectedItem = "BOSTON";
+                    ((ComboBox)d.Controls.Find("ACCOUNT", true)[0]).SelectedItem = "REV";
+                    ((ComboBox)d.Controls.Find("TIME", true)[0]).SelectedItem = "2026Q1";
+                    d.AcceptButton.PerformClick();
+                });
+        }
+
         [Fact]
-        public void InsertedTableShowsTheServersMembersAndValues()
+        public void InsertedTableShowsTheServersValuesAndATypedValueReachesTheParentTotal()
         {
             using (ControllerSession s = new ControllerSession(_f))
             {
-                System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.ConsoleTraceListener());
-                s.Select("B2");
-                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", d =>
-                {
-                    ((System.Windows.Forms.ComboBox)d.Controls.Find("ORG", true)[0]).SelectedItem = "BOSTON";
-                    ((System.Windows.Forms.ComboBox)d.Controls.Find("ACCOUNT", true)[0]).SelectedItem = "REV";
-                    ((System.Windows.Forms.ComboBox)d.Controls.Find("TIME", true)[0]).SelectedItem = "2026Q1";
-                    d.AcceptButton.PerformClick();
-                });
-                for (int r = 1; r < 10; r++) { string line = ""; for (int c = 1; c < 8; c++) line += Convert.ToString(((Microsoft.Office.Interop.Excel.Range)s.Sheet.Cells[r, c]).Value2) + "|"; Console.WriteLine(line); }
-                {
-                    var t = (Table)s.Controller.bookOf(s.Workbook).book.views[0];
-                    var q = t.getQuery();
-                    foreach (var h in q.cube.hierarchies) { if (h.isFilter()) continue; foreach (var code in new[] { "SALES", "2026M02", "BOSTON", "AMOUNT" }) { var m = h.getMember(code); if (m != null) Console.WriteLine("DBG " + h.dimensionTypeCode + " " + code + " " + q.getMemberWriteability(h, m) + " wd " + q.getWriteDefaultMember(h.dimensionTypeId)?.Code); } }
-                    var vc = new ViewCoordinate(6, 4);
-                    var dc = (DataChunk)t.getChunk(vc);
-                    var qc = vc.toDataChunkCoordinate(dc).toQueryCoordinate(t);
-                    Console.WriteLine("DBG qw " + q.isWriteable(qc, q.skipMemberWriteabilityCheckOnIsWriteable) + " cubew " + q.cube.isWriteable);
-                }
+                InsertRevenueTable(s, "B2", false);
+                Assert.Equal("Boston", s.Cell("C2").Value2);
+                Assert.Equal("Feb 2026", s.Cell("E4").Value2);
+                Assert.Equal("Product Sales", s.Cell("B7").Value2);
+                Assert.Equal(-12500.0, s.Cell("E7").Value2);
+                Assert.Equal(-15600.0, s.Cell("E5").Value2);
+
                 s.Cell("E7").Value2 = 150.0;
-                var bk = s.Controller.bookOf(s.Workbook).book;
-                Console.WriteLine("held " + bk.writeBackManager.anyCommittedWorkToBeSynced(Com.Garretra.Quasator.OfficeIntegration.Model.Constants.WBM_All));
-                for (int r = 1; r < 10; r++) { string line = ""; for (int c = 1; c < 8; c++) line += Convert.ToString(((Microsoft.Office.Interop.Excel.Range)s.Sheet.Cells[r, c]).Value2) + "|"; Console.WriteLine(line); }
-                s.Controller.pushPendingRecordsForCurrentBookController();
-                Console.WriteLine("held " + bk.writeBackManager.anyCommittedWorkToBeSynced(Com.Garretra.Quasator.OfficeIntegration.Model.Constants.WBM_All));
-                for (int r = 1; r < 10; r++) { string line = ""; for (int c = 1; c < 8; c++) line += Convert.ToString(((Microsoft.Office.Interop.Excel.Range)s.Sheet.Cells[r, c]).Value2) + "|"; Console.WriteLine(line); }
+                Assert.Equal(150.0, s.Cell("E7").Value2);
+                Assert.Equal(-2950.0, s.Cell("E5").Value2);
+                s.Press("SLN.View.Refresh", null);
+                Assert.Equal(-2950.0, s.Cell("E5").Value2);
+            }
+        }
+
+        [Fact]
+        public void RefusedValuesAreToldAndTheCellShowsTheTableAgain()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                InsertRevenueTable(s, "B2", false);
+                InsertRevenueTable(s, "B12", true);
+                s.Cell("E17").Value2 = 99.0;
+                s.Cell("E8").Value2 = "abc";
+                s.Cell("D7").Value2 = 5.0;
+                Assert.Equal(-3100.0, s.Cell("E8").Value2);
+                Assert.Equal(-12000.0, s.Cell("D7").Value2);
+                s.Press("SLN.View.RefreshAll", null);
+                Assert.Equal(s.Cell("E7").Value2, s.Cell("E17").Value2);
+            }
+        }
+
+        [Fact]
+        public void RefreshTakesTheActiveSheetsTablesAndRefreshAllEveryTable()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                InsertRevenueTable(s, "B2", false);
+                Microsoft.Office.Interop.Excel.Worksheet first = s.Sheet;
+                s.Workbook.Worksheets.Add(null, first, null, null);
+                InsertRevenueTable(s, "B2", false);
+                s.Cell("F7").Value2 = -13500.0;
+                first.Activate();
+                Assert.Equal(-13000.0, first.get_Range("F7").Value2);
+                ((Microsoft.Office.Interop.Excel.Worksheet)s.Workbook.Worksheets[2]).Activate();
+                s.Cell("F7").Value2 = -14000.0;
+                first.Activate();
+                s.Press("SLN.View.Refresh", null);
+                Assert.Equal(-14000.0, first.get_Range("F7").Value2);
+                s.Cell("F7").Value2 = -13000.0;
+                ((Microsoft.Office.Interop.Excel.Worksheet)s.Workbook.Worksheets[2]).Activate();
+                Assert.Equal(-14000.0, s.Cell("F7").Value2);
+                first.Activate();
+                s.Press("SLN.View.RefreshAll", null);
+                Assert.Equal(-13000.0, ((Microsoft.Office.Interop.Excel.Worksheet)s.Workbook.Worksheets[2]).get_Range("F7").Value2);
+            }
+        }
+
+        [Fact]
+        public void EachControlsStateIsItsRuleAtTheActiveCell()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                InsertRevenueTable(s, "B2", false);
+                s.Select("B5");
+                Assert.True(s.Enabled("SLN.Menu.Navigate", "FMSMenuItemNavigate"));
+                Assert.True(s.Enabled("SLN.NavigateMenu.Collapse", "FMSMenuItemCollapse"));
+                Assert.False(s.Enabled("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable"));
+                s.Select("E7");
+                Assert.False(s.Enabled("SLN.Menu.Navigate", "FMSMenuItemNavigate"));
+                Assert.True(s.Enabled("SLN.Tools.CellInformation", "FMSMenuItemRMBCellInformation"));
+                s.Select("A20");
+                Assert.False(s.Enabled("SLN.Menu.Navigate", "FMSMenuItemNavigate"));
+                Assert.False(s.Enabled("SLN.Tools.CellInformation", "FMSMenuItemRMBCellInformation"));
+                Assert.True(s.Enabled("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable"));
+                Assert.True(_f.Addin.OnGetVisible(new TestControl("SLN.Menu.Save", null)));
+                Addin.Menu.LogOff();
+                Assert.False(s.Enabled("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable"));
+            }
+        }
+
+        [Fact]
+        public void AShrunkTableLeavesNoCellsOfItsEarlierLayout()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                InsertRevenueTable(s, "B2", false);
+                Table t = (Table)s.Controller.bookOf(s.Workbook).book.views[0];
+                t.delegatesByName["Collapse"](4, 1, null);
+                Assert.Equal("Revenue", s.Cell("B5").Value2);
+                Assert.Null(s.Cell("B7").Value2);
+                Assert.Null(s.Cell("E8").Value2);
+            }
+        }
+
+        [Fact]
+        public void AboutOpensTheAddinsDialog()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                string shown = null;
+                s.Press("SLN.Help.FMSAbout", "FMSMenuItemAbout", d => { shown = d.GetType().Name; d.Close(); });
+                Assert.Equal("HelpAboutDlg", shown);
             }
         }
     }
