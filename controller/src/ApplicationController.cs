@@ -399,6 +399,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             return false;
         }
 
+        /// <summary>The add-in shows a ribbon, which only Office 2007 and newer host.</summary>
         public bool isOffice2007OrNewer()
         {
             return true;
