@@ -18,7 +18,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
     /// and clears what an earlier, larger layout left; as its ITableController it finds, selects
     /// and highlights crossings on the sheet.
     /// </summary>
-    public class TableController : ITableController, ViewInterface, RefreshEventInterface
+    public partial class TableController : ITableController, ViewInterface, RefreshEventInterface
     {
         private static readonly Regex _reference = new Regex(@"^=?'?(?<sheet>[^'!]+)'?!\$?(?<col>[A-Z]+)\$?(?<row>\d+)(:\$?(?<col2>[A-Z]+)\$?(?<row2>\d+))?$");
 
@@ -155,6 +155,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                     height = Math.Max(height, chunk.startRow + chunk.height - 1);
                     width = Math.Max(width, chunk.startColumn + chunk.width - 1);
                 }
+                renderMembers(ws);
                 Excel.Name n = findName(table.clientName);
                 if (n != null)
                 {
@@ -166,6 +167,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                 application.EnableEvents = events;
             }
         }
+
+        /// <summary>What the view commands add to a drawing: calculated member formulas and member styles.</summary>
+        partial void renderMembers(Excel.Worksheet ws);
 
         private void clear(Excel.Worksheet ws)
         {
