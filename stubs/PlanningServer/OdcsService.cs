@@ -555,7 +555,8 @@ namespace PlanningServer
         /// <summary>
         /// The protection of each cell of a slice (rows by columns, row-major; slicers and read defaults
         /// fill the other dimensions): the cells a model rule locks, with their bits, when the query
-        /// options (or the data protection query's bit mask) ask for model protection.
+        /// options (or the data protection query's bit mask) ask for model protection, and the cells of the table's
+        /// filtered member combinations, hidden at table level.
         /// </summary>
         private static object[] CellMetadata(PlanningModel model, XElement body)
         {
@@ -568,33 +569,42 @@ namespace PlanningServer
             List<List<Member>> columns = AxisTuples(model, axis("columns"));
             List<Member> fixedMembers = AxisTuples(model, axis("readDefaults")).SelectMany(t => t)
                 .Concat(AxisTuples(model, axis("slicers")).SelectMany(t => t)).ToList();
+            List<KeyValuePair<int, int>[]> filters = MemberFilters.Of(dpq);
             List<int> indices = new List<int>();
+            List<int> bits = new List<int>();
             for (int r = 0; r < rows.Count; r++)
                 for (int c = 0; c < columns.Count; c++)
                 {
                     List<Member> crossing = cube.Crossing(fixedMembers.Concat(rows[r]).Concat(columns[c]));
-                    if ((mask & ProtectionModel) != 0 && cube.Rules.Any(rule => rule.Covers(crossing)))
+                    int bit = ((mask & ProtectionModel) != 0 && cube.Rules.Any(rule => rule.Covers(crossing)) ? ProtectionModel : 0)
+                        | (MemberFilters.Hides(filters, crossing) ? MemberFilters.TableVisibility : 0);
+                    if (bit != 0)
+                    {
                         indices.Add(r * columns.Count + c);
+                        bits.Add(bit);
+                    }
                 }
             return new object[]
             {
                 new XElement(S + "compressedFlatIndices", Codec.Compress(indices, 1)),
-                new XElement(S + "compressedProtectionBits", Codec.Compress(indices.Select(i => ProtectionModel).ToList(), 0)),
+                new XElement(S + "compressedProtectionBits", Codec.Compress(bits, 0)),
                 new XElement(S + "heldFormCellCount", 0),
                 new XElement(S + "heldFormSetCellCount", 0),
-                new XElement(S + "hiddenCellCount", 0),
-                new XElement(S + "protectedCellCount", indices.Count),
+                new XElement(S + "hiddenCellCount", bits.Count(b => (b & MemberFilters.TableVisibility) != 0)),
+                new XElement(S + "protectedCellCount", bits.Count(b => (b & ProtectionModel) != 0)),
                 new XElement(S + "protectedFormLevelCount", 0)
             };
         }
 
-        /// <summary>The dimension types the cube's rules name (for protection, when the mask asks for it).</summary>
+        /// <summary>The dimension types the cube's rules name (for protection, when the mask asks for it) and those of the table's member filters.</summary>
         private static string RuleDimensionTypes(PlanningModel model, XElement body)
         {
             Cube cube = CubeOf(model, body);
-            if ((Int(body, "bitMask") & ProtectionModel) == 0)
+            IEnumerable<int> filtered = MemberFilters.DimensionTypes(MemberFilters.Parse(Soap.Text(body, "filterMemberCombination"), Int(body, "bitMask")));
+            if ((Int(body, "bitMask") & ProtectionModel) == 0 && !filtered.Any())
                 return "";
-            return Codec.Compress(cube.Rules.SelectMany(r => r.Members).Select(m => m.Hierarchy.Dimension.TypeId).Distinct().OrderBy(t => t).ToList(), 0);
+            IEnumerable<int> ruled = (Int(body, "bitMask") & ProtectionModel) == 0 ? new int[0] : cube.Rules.SelectMany(r => r.Members).Select(m => m.Hierarchy.Dimension.TypeId);
+            return Codec.Compress(ruled.Concat(filtered).Distinct().OrderBy(t => t).ToList(), 0);
         }
 
         /// <summary>
