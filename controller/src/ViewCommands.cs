@@ -126,19 +126,15 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             {
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
-                    showMembers(t, c.vc, dlg.queryHierarchy, dlg.memberSelectionPanel.displayMembers);
+                    showMembers(t, c.vc, dlg.queryHierarchy);
                 }
             }
         }
 
-        public static void showMembers(Table t, ViewCoordinate vc, QueryHierarchy qh, Member[][] displayMembers)
+        public static void showMembers(Table t, ViewCoordinate vc, QueryHierarchy qh)
         {
             t.setQueryHierarchy(vc, qh);
             t.resetChunk(vc);
-            if (displayMembers != null)
-            {
-                t.SetDisplayedMembers(vc, displayMembers);
-            }
             t.refresh(true, false);
         }
 

@@ -147,6 +147,74 @@ namespace Garretra.Tests.Controller
             }
         }
 
+        private static void Tree(Control c, string indent)
+        {
+            Console.WriteLine(indent + c.GetType().Name + " " + c.Name + " '" + c.Text + "' " + c.Visible + (c is TreeView ? " nodes=" + ((TreeView)c).Nodes.Count + " chk=" + ((TreeView)c).CheckBoxes : ""));
+            foreach (Control k in c.Controls) Tree(k, indent + "  ");
+        }
+
+        [Fact]
+        public void ProbeShow()
+        {
+            using (ControllerSession s = Table(_f))
+            {
+                At(s, "Net Income");
+                s.Press("SLN.Members.ShowMembers", "FMSMenuItemRMBTableShowMembers", f =>
+                {
+                    Control[] found = f.Controls.Find("btnClearAll", true);
+                    ((Button)found[0]).PerformClick();
+                    TreeView src = (TreeView)f.Controls.Find("treeViewSrc", true)[0];
+                    src.Nodes[0].Expand();
+                    foreach (TreeNode n in src.Nodes[0].Nodes) Console.WriteLine("node " + n.Text);
+                    src.Nodes[0].Nodes[0].Checked = true;
+                    f.AcceptButton.PerformClick();
+                    var qh = ((ShowMembersDialog)f).queryHierarchy;
+                    Console.WriteLine("qh " + (qh == null ? "null" : (qh.members == null ? "all" : string.Join(",", qh.members.Select(m => m.code + ":" + m.include)))));
+                });
+                Dump(s);
+            }
+        }
+
+        /// <summary>Types into a text box of the dialog as a user does: focus in, text, focus out.</summary>
+        private static void Type(Form f, string box, string text)
+        {
+            TextBox tb = (TextBox)f.Controls.Find(box, true).First(c => c.Visible);
+            tb.Focus();
+            tb.Text = text;
+            f.Controls.Find("next", true)[0].Focus();
+        }
+
+        private static void Click(Form f, string button)
+        {
+            ((Button)f.Controls.Find(button, true)[0]).PerformClick();
+        }
+
+        [Fact]
+        public void ProbeCM()
+        {
+            using (ControllerSession s = Table(_f))
+            {
+                At(s, "Revenue");
+                s.Press("SLN.Members.CalculatedMembers", "FMSMenuItemRMBTableShowCalulatedMembers", f =>
+                {
+                    Application.DoEvents();
+                    Console.WriteLine("step " + ((QUASATORWizards.BaseWizard)f).currentStep.GetType().Name);
+                    Click(f, "next");
+                    Console.WriteLine("step " + ((QUASATORWizards.BaseWizard)f).currentStep.GetType().Name);
+                    Click(f, "next");
+                    Console.WriteLine("step " + ((QUASATORWizards.BaseWizard)f).currentStep.GetType().Name);
+                    Type(f, "_tbCode", "MARGIN");
+                    Type(f, "_tbName", "Margin");
+                    Click(f, "next");
+                    Console.WriteLine("step " + ((QUASATORWizards.BaseWizard)f).currentStep.GetType().Name);
+                    Type(f, "_tbFormula", "=Member(\"SALES\")-Member(\"EXP\")");
+                    Click(f, "finish");
+                });
+                Dump(s);
+                Console.WriteLine("formula " + s.Cell("C14").Formula + " " + s.Cell("E14").Formula);
+            }
+        }
+
         [Fact]
         public void ProbeX()
         {
