@@ -176,7 +176,7 @@ namespace Garretra.Tests.Controller
         }
 
         /// <summary>Types into a text box of the dialog as a user does: focus in, text, focus out.</summary>
-        private static void Type(Form f, string box, string text)
+        private static void Enter(Form f, string box, string text)
         {
             TextBox tb = (TextBox)f.Controls.Find(box, true).First(c => c.Visible);
             tb.Focus();
@@ -203,15 +203,79 @@ namespace Garretra.Tests.Controller
                     Console.WriteLine("step " + ((QUASATORWizards.BaseWizard)f).currentStep.GetType().Name);
                     Click(f, "next");
                     Console.WriteLine("step " + ((QUASATORWizards.BaseWizard)f).currentStep.GetType().Name);
-                    Type(f, "_tbCode", "MARGIN");
-                    Type(f, "_tbName", "Margin");
+                    Enter(f, "_tbCode", "MARGIN");
+                    Enter(f, "_tbName", "Margin");
                     Click(f, "next");
                     Console.WriteLine("step " + ((QUASATORWizards.BaseWizard)f).currentStep.GetType().Name);
-                    Type(f, "_tbFormula", "=Member(\"SALES\")-Member(\"EXP\")");
+                    Enter(f, "_tbFormula", "=Member(\"SALES\")-Member(\"EXP\")");
                     Click(f, "finish");
                 });
                 Dump(s);
                 Console.WriteLine("formula " + s.Cell("C14").Formula + " " + s.Cell("E14").Formula);
+            }
+        }
+
+        private static TreeNode Find(TreeNodeCollection nodes, string text)
+        {
+            foreach (TreeNode n in nodes)
+            {
+                if (n.Text == text) return n;
+                TreeNode found = Find(n.Nodes, text);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void ProbeFM()
+        {
+            using (ControllerSession s = Table(_f))
+            {
+                s.Workbook.Styles.Add("Highlight", Type.Missing);
+                At(s, "Travel");
+                s.Press("SLN.Members.FormatMembers", "FMSMenuItemRMBTableFormatMembers", f =>
+                {
+                    TreeView src = f.Controls.Find("treeViewSrc", true).Cast<TreeView>().First(t => t.Nodes.Count > 0);
+                    ComboBox styles = (ComboBox)src.Parent.Parent.Parent.Controls.Find("_dataComboBox", true)[0];
+                    foreach (object o in styles.Items) Console.WriteLine("style " + o);
+                    styles.SelectedIndex = styles.FindStringExact("Highlight");
+                    src.ExpandAll();
+                    TreeNode travel = Find(src.Nodes, "Travel");
+                    Console.WriteLine("travel " + travel);
+                    src.SelectedNode = travel;
+                    travel.Checked = true;
+                    ((Button)f.Controls.Find("btnOK", true)[0]).PerformClick();
+                });
+                Excel.Range t = Find(s, "Travel");
+                Console.WriteLine("style " + ((Excel.Style)t.Style).Name + " " + ((Excel.Style)new Excel.Range(s.Sheet, t.Row, t.Column + 2, 1, 1).Style).Name);
+            }
+        }
+
+        [Fact]
+        public void ProbeML()
+        {
+            using (ControllerSession s = Table(_f))
+            {
+                s.Select("A22");
+                s.Press("SLN.Edit.MemberLabels", "FMSMenuItemMemberBrowser", f =>
+                {
+                    Console.WriteLine("title " + f.Text);
+                    TreeView tv = ((MemberBrowser)f).memberTree;
+                    foreach (string n in new[] { "Product Sales", "Service Revenue", "Salaries" }) Find(tv.Nodes, n).Checked = true;
+                    Console.WriteLine("names " + string.Join(",", ((MemberBrowser)f).getMemberNames()));
+                    ((MemberBrowser)f).Controls.OfType<FlowLayoutPanel>().First().Controls.OfType<Button>().First(b => b.Text == "Post").PerformClick();
+                    f.CancelButton.PerformClick();
+                });
+                Dump(s);
+                s.Select("C8");
+                s.Press("SLN.Edit.TableProperties", "FMSMenuItemRMBTableProperties", f =>
+                {
+                    Tree(f, "");
+                    if (!(f is TableProperties)) { f.Close(); return; }
+                    ((CheckBox)f.Controls.Find("cbEnterNonTimeParents", true)[0]).Checked = true;
+                    f.AcceptButton.PerformClick();
+                });
+                Console.WriteLine("nontime " + s.Controller.locate(s.Cell("C8")).table.nonTimeRollUpWritable);
             }
         }
 
