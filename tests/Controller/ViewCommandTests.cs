@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Com.Garretra.Quasator.OfficeIntegration.Controller;
@@ -22,20 +23,6 @@ namespace Garretra.Tests.Controller
             _f = f;
         }
 
-        internal static void Dump(ControllerSession s)
-        {
-            for (int r = 1; r <= 25; r++)
-            {
-                string line = r + ":";
-                for (int c = 1; c <= 10; c++)
-                {
-                    object v = new Excel.Range(s.Sheet, r, c, 1, 1).Value2;
-                    line += "\t" + (v == null ? "" : v.ToString());
-                }
-                Console.WriteLine(line);
-            }
-        }
-
         /// <summary>The cell showing the text, or null.</summary>
         private static Excel.Range Find(ControllerSession s, string text)
         {
@@ -53,6 +40,20 @@ namespace Garretra.Tests.Controller
             return null;
         }
 
+        private static TreeNode Find(TreeNodeCollection nodes, string text)
+        {
+            foreach (TreeNode n in nodes)
+            {
+                TreeNode found = n.Text == text ? n : Find(n.Nodes, text);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>A data entry table of PLAN2026 inserted at B2: accounts down, time across, five slicers above.</summary>
         private static ControllerSession Table(AddinFixture f)
         {
             ControllerSession s = new ControllerSession(f);
@@ -64,6 +65,25 @@ namespace Garretra.Tests.Controller
         private static void At(ControllerSession s, string text)
         {
             s.Host.Excel.Goto(Find(s, text), false);
+        }
+
+        private static Table TableAt(ControllerSession s, string text)
+        {
+            return s.Controller.locate(Find(s, text)).table;
+        }
+
+        /// <summary>Types into a text box of the dialog as a user does: focus in, text, focus out.</summary>
+        private static void Enter(Form f, string box, string text)
+        {
+            TextBox tb = (TextBox)f.Controls.Find(box, true).First(c => c.Visible);
+            tb.Focus();
+            tb.Text = text;
+            f.Controls.Find("next", true)[0].Focus();
+        }
+
+        private static void Click(Form f, string button)
+        {
+            ((Button)f.Controls.Find(button, true)[0]).PerformClick();
         }
 
         [Fact]
@@ -114,7 +134,6 @@ namespace Garretra.Tests.Controller
                 Excel.Range rowHeader = Find(s, "Net Income"), columnHeader = Find(s, "FY 2026");
                 At(s, "Net Income");
                 s.Press("SLN.View.Pivot", "FMSMenuItemRMBPivot");
-                Dump(s);
                 Assert.Equal(rowHeader.Column, Find(s, "FY 2026").Column);
                 Assert.Equal(columnHeader.Row, Find(s, "Net Income").Row);
             }
@@ -127,7 +146,6 @@ namespace Garretra.Tests.Controller
             {
                 At(s, "Travel");
                 s.Press("SLN.Filter.MemberCombinations", "FMSMenuItemRMBTableFilterMembers");
-                Dump(s);
                 Assert.Null(Find(s, "Travel"));
                 At(s, "Rent");
                 s.Press("SLN.Filter.Filters", "FMSMenuItemRMBTableUnfilterMembers");
@@ -147,87 +165,51 @@ namespace Garretra.Tests.Controller
             }
         }
 
-        private static void Tree(Control c, string indent)
-        {
-            Console.WriteLine(indent + c.GetType().Name + " " + c.Name + " '" + c.Text + "' " + c.Visible + (c is TreeView ? " nodes=" + ((TreeView)c).Nodes.Count + " chk=" + ((TreeView)c).CheckBoxes : ""));
-            foreach (Control k in c.Controls) Tree(k, indent + "  ");
-        }
-
         [Fact]
-        public void ProbeShow()
+        public void ShowMembersShowsTheMembersPickedInThePanel()
         {
             using (ControllerSession s = Table(_f))
             {
                 At(s, "Net Income");
                 s.Press("SLN.Members.ShowMembers", "FMSMenuItemRMBTableShowMembers", f =>
                 {
-                    Control[] found = f.Controls.Find("btnClearAll", true);
-                    ((Button)found[0]).PerformClick();
-                    TreeView src = (TreeView)f.Controls.Find("treeViewSrc", true)[0];
-                    src.Nodes[0].Expand();
-                    foreach (TreeNode n in src.Nodes[0].Nodes) Console.WriteLine("node " + n.Text);
-                    src.Nodes[0].Nodes[0].Checked = true;
+                    Click(f, "btnClearAll");
+                    TreeView members = (TreeView)f.Controls.Find("treeViewSrc", true)[0];
+                    members.ExpandAll();
+                    Find(members.Nodes, "Expenses").Checked = true;
                     f.AcceptButton.PerformClick();
-                    var qh = ((ShowMembersDialog)f).queryHierarchy;
-                    Console.WriteLine("qh " + (qh == null ? "null" : (qh.members == null ? "all" : string.Join(",", qh.members.Select(m => m.code + ":" + m.include)))));
                 });
-                Dump(s);
+                Assert.NotNull(Find(s, "Expenses"));
+                Assert.Null(Find(s, "Net Income"));
+                Assert.Null(Find(s, "Revenue"));
             }
         }
 
-        /// <summary>Types into a text box of the dialog as a user does: focus in, text, focus out.</summary>
-        private static void Enter(Form f, string box, string text)
-        {
-            TextBox tb = (TextBox)f.Controls.Find(box, true).First(c => c.Visible);
-            tb.Focus();
-            tb.Text = text;
-            f.Controls.Find("next", true)[0].Focus();
-        }
-
-        private static void Click(Form f, string button)
-        {
-            ((Button)f.Controls.Find(button, true)[0]).PerformClick();
-        }
-
         [Fact]
-        public void ProbeCM()
+        public void CalculatedMemberMarginIsARowWithTheFormulaOverItsMembersCells()
         {
             using (ControllerSession s = Table(_f))
             {
                 At(s, "Revenue");
                 s.Press("SLN.Members.CalculatedMembers", "FMSMenuItemRMBTableShowCalulatedMembers", f =>
                 {
-                    Application.DoEvents();
-                    Console.WriteLine("step " + ((QUASATORWizards.BaseWizard)f).currentStep.GetType().Name);
                     Click(f, "next");
-                    Console.WriteLine("step " + ((QUASATORWizards.BaseWizard)f).currentStep.GetType().Name);
                     Click(f, "next");
-                    Console.WriteLine("step " + ((QUASATORWizards.BaseWizard)f).currentStep.GetType().Name);
                     Enter(f, "_tbCode", "MARGIN");
                     Enter(f, "_tbName", "Margin");
                     Click(f, "next");
-                    Console.WriteLine("step " + ((QUASATORWizards.BaseWizard)f).currentStep.GetType().Name);
                     Enter(f, "_tbFormula", "=Member(\"SALES\")-Member(\"EXP\")");
                     Click(f, "finish");
                 });
-                Dump(s);
-                Console.WriteLine("formula " + s.Cell("C14").Formula + " " + s.Cell("E14").Formula);
+                Excel.Range margin = Find(s, "Margin"), sales = Find(s, "Product Sales"), expenses = Find(s, "Expenses");
+                Assert.NotNull(margin);
+                Assert.Equal("=C" + sales.Row + "-C" + expenses.Row, new Excel.Range(s.Sheet, margin.Row, 3, 1, 1).Formula);
+                Assert.Equal("=E" + sales.Row + "-E" + expenses.Row, new Excel.Range(s.Sheet, margin.Row, 5, 1, 1).Formula);
             }
-        }
-
-        private static TreeNode Find(TreeNodeCollection nodes, string text)
-        {
-            foreach (TreeNode n in nodes)
-            {
-                if (n.Text == text) return n;
-                TreeNode found = Find(n.Nodes, text);
-                if (found != null) return found;
-            }
-            return null;
         }
 
         [Fact]
-        public void ProbeFM()
+        public void FormatMembersPutsTheMembersHeaderAndRowInTheStyle()
         {
             using (ControllerSession s = Table(_f))
             {
@@ -235,59 +217,108 @@ namespace Garretra.Tests.Controller
                 At(s, "Travel");
                 s.Press("SLN.Members.FormatMembers", "FMSMenuItemRMBTableFormatMembers", f =>
                 {
-                    TreeView src = f.Controls.Find("treeViewSrc", true).Cast<TreeView>().First(t => t.Nodes.Count > 0);
-                    ComboBox styles = (ComboBox)src.Parent.Parent.Parent.Controls.Find("_dataComboBox", true)[0];
-                    foreach (object o in styles.Items) Console.WriteLine("style " + o);
+                    TreeView members = f.Controls.Find("treeViewSrc", true).Cast<TreeView>().First(t => t.Nodes.Count > 0);
+                    ComboBox styles = (ComboBox)members.Parent.Parent.Parent.Controls.Find("_dataComboBox", true)[0];
                     styles.SelectedIndex = styles.FindStringExact("Highlight");
-                    src.ExpandAll();
-                    TreeNode travel = Find(src.Nodes, "Travel");
-                    Console.WriteLine("travel " + travel);
-                    src.SelectedNode = travel;
-                    travel.Checked = true;
-                    ((Button)f.Controls.Find("btnOK", true)[0]).PerformClick();
+                    members.ExpandAll();
+                    members.SelectedNode = Find(members.Nodes, "Travel");
+                    members.SelectedNode.Checked = true;
+                    Click(f, "btnOK");
                 });
-                Excel.Range t = Find(s, "Travel");
-                Console.WriteLine("style " + ((Excel.Style)t.Style).Name + " " + ((Excel.Style)new Excel.Range(s.Sheet, t.Row, t.Column + 2, 1, 1).Style).Name);
+                Excel.Range travel = Find(s, "Travel"), rent = Find(s, "Rent");
+                Assert.Equal("Highlight", ((Excel.Style)travel.Style).Name);
+                Assert.Equal("Highlight", ((Excel.Style)new Excel.Range(s.Sheet, travel.Row, travel.Column + 3, 1, 1).Style).Name);
+                Assert.Equal("Normal", ((Excel.Style)new Excel.Range(s.Sheet, rent.Row, rent.Column + 3, 1, 1).Style).Name);
             }
         }
 
         [Fact]
-        public void ProbeML()
+        public void MemberLabelsWritesTheCheckedNamesDownFromTheActiveCell()
         {
             using (ControllerSession s = Table(_f))
             {
                 s.Select("A22");
                 s.Press("SLN.Edit.MemberLabels", "FMSMenuItemMemberBrowser", f =>
                 {
-                    Console.WriteLine("title " + f.Text);
-                    TreeView tv = ((MemberBrowser)f).memberTree;
-                    foreach (string n in new[] { "Product Sales", "Service Revenue", "Salaries" }) Find(tv.Nodes, n).Checked = true;
-                    Console.WriteLine("names " + string.Join(",", ((MemberBrowser)f).getMemberNames()));
-                    ((MemberBrowser)f).Controls.OfType<FlowLayoutPanel>().First().Controls.OfType<Button>().First(b => b.Text == "Post").PerformClick();
+                    MemberBrowser browser = (MemberBrowser)f;
+                    Assert.Equal("Member Labels: Sheet1!A22", browser.Text);
+                    foreach (string name in new[] { "Product Sales", "Service Revenue", "Salaries" })
+                    {
+                        Find(browser.memberTree.Nodes, name).Checked = true;
+                    }
+                    browser.Controls.OfType<FlowLayoutPanel>().First().Controls.OfType<Button>().First(b => b.Text == "Post").PerformClick();
                     f.CancelButton.PerformClick();
                 });
-                Dump(s);
-                s.Select("C8");
-                s.Press("SLN.Edit.TableProperties", "FMSMenuItemRMBTableProperties", f =>
-                {
-                    Tree(f, "");
-                    if (!(f is TableProperties)) { f.Close(); return; }
-                    ((CheckBox)f.Controls.Find("cbEnterNonTimeParents", true)[0]).Checked = true;
-                    f.AcceptButton.PerformClick();
-                });
-                Console.WriteLine("nontime " + s.Controller.locate(s.Cell("C8")).table.nonTimeRollUpWritable);
+                Assert.Equal("Product Sales", s.Cell("A22").Value2);
+                Assert.Equal("Service Revenue", s.Cell("A23").Value2);
+                Assert.Equal("Salaries", s.Cell("A24").Value2);
             }
         }
 
         [Fact]
-        public void ProbeX()
+        public void TablePropertiesAppliesTheDataEntryPageAndTellsTheListeners()
         {
             using (ControllerSession s = Table(_f))
             {
+                Table t = TableAt(s, "Revenue");
+                List<string> told = new List<string>();
+                t.ViewDependencyAttributeChange += (sender, e) => { if (e is ViewPropertiesChangedEventArgs) told.Add(((ViewPropertiesChangedEventArgs)e).ViewName); };
                 At(s, "Revenue");
-                s.Press("SLN.NavigateMenu.DrillDown", "FMSMenuItemDrillDown");
-                Dump(s);
-                Console.WriteLine(s.Host.Excel.ActiveCell.Address);
+                s.Press("SLN.Edit.TableProperties", "FMSMenuItemRMBTableProperties", f =>
+                {
+                    ((CheckBox)f.Controls.Find("cbEnterNonTimeParents", true)[0]).Checked = true;
+                    f.AcceptButton.PerformClick();
+                });
+                Assert.True(t.nonTimeRollUpWritable);
+                Assert.True(t.getQuery().rollUpsAreWritable);
+                Assert.Equal(new[] { t.name }, told);
+            }
+        }
+
+        [Fact]
+        public void PivotTellsTheListenersThatTheRowAndColumnDimensionsMoved()
+        {
+            using (ControllerSession s = Table(_f))
+            {
+                Table t = TableAt(s, "Revenue");
+                List<ViewPivotOperationEventArgs> told = new List<ViewPivotOperationEventArgs>();
+                t.ViewDependencyAttributeChange += (sender, e) => { if (e is ViewPivotOperationEventArgs) told.Add((ViewPivotOperationEventArgs)e); };
+                At(s, "Revenue");
+                s.Press("SLN.View.Pivot", "FMSMenuItemRMBPivot");
+                Assert.Single(told);
+                Assert.Equal(new[] { "ACCOUNT", "TIME" }, told[0].dimTypeCodesMovedOnOffRowsColsList.OrderBy(c => c));
+                Assert.Empty(told[0].ssToBeLinkedOrUnlinkedList);
+            }
+        }
+
+        /// <summary>
+        /// Each command's check at a header cell (the member named), a data cell and a slicer cell
+        /// of the table: navigation and member commands need a header, table-wide ones any cell,
+        /// and member labels a cell in no table.
+        /// </summary>
+        [Theory]
+        [InlineData("SLN.NavigateMenu.DrillDown", "FMSMenuItemDrillDown", "Revenue", true, false, false)]
+        [InlineData("SLN.NavigateMenu.DrillUp", "FMSMenuItemDrillUp", "Travel", true, false, false)]
+        [InlineData("SLN.NavigateMenu.Collapse", "FMSMenuItemCollapse", "Revenue", true, false, false)]
+        [InlineData("SLN.Members.HideMembers", "FMSMenuItemHideMember", "Travel", true, false, false)]
+        [InlineData("SLN.Filter.MemberCombinations", "FMSMenuItemRMBTableFilterMembers", "Travel", true, false, false)]
+        [InlineData("SLN.Members.ShowMembers", "FMSMenuItemRMBTableShowMembers", "Revenue", true, false, true)]
+        [InlineData("SLN.Members.FormatMembers", "FMSMenuItemRMBTableFormatMembers", "Revenue", true, false, true)]
+        [InlineData("SLN.View.Pivot", "FMSMenuItemRMBPivot", "Revenue", true, true, true)]
+        [InlineData("SLN.Members.CalculatedMembers", "FMSMenuItemRMBTableShowCalulatedMembers", "Revenue", true, true, true)]
+        [InlineData("SLN.Edit.TableProperties", "FMSMenuItemRMBTableProperties", "Revenue", true, true, true)]
+        [InlineData("SLN.Edit.MemberLabels", "FMSMenuItemMemberBrowser", "Revenue", false, false, false)]
+        public void EachCommandIsEnabledOnTheCellsItActsOn(string id, string tag, string header, bool onHeader, bool onData, bool onSlicer)
+        {
+            using (ControllerSession s = Table(_f))
+            {
+                At(s, header);
+                Assert.Equal(onHeader, s.Enabled(id, tag));
+                Excel.Range sales = Find(s, "Product Sales");
+                s.Host.Excel.Goto(new Excel.Range(s.Sheet, sales.Row, sales.Column + 1, 1, 1), false);
+                Assert.Equal(onData, s.Enabled(id, tag));
+                At(s, "Corporate");
+                Assert.Equal(onSlicer, s.Enabled(id, tag));
             }
         }
     }
