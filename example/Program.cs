@@ -289,12 +289,15 @@ namespace Example
                     return;
                 case "fill":
                     Control field = Find(dialog, name, c => c is TextBoxBase || c is ComboBox || c is NumericUpDown);
+                    // as a user does: into the field, then on to the next one (fields that keep their text on leaving)
+                    field.Focus();
                     if (field is NumericUpDown)
                         ((NumericUpDown)field).Value = decimal.Parse(text, CultureInfo.InvariantCulture);
                     else if (field is ComboBox && ((ComboBox)field).DropDownStyle == ComboBoxStyle.DropDownList)
                         Pick(field, text);
                     else
                         field.Text = text;
+                    dialog.SelectNextControl(field, true, true, true, true);
                     break;
                 case "pick":
                     Pick(Find(dialog, name, c => c is ListControl || c is ListView || c is TreeView), text);
