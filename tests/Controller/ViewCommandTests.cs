@@ -213,21 +213,20 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = Table(_f))
             {
-                s.Workbook.Styles.Add("Highlight", Type.Missing);
                 At(s, "Travel");
                 s.Press("SLN.Members.FormatMembers", "FMSMenuItemRMBTableFormatMembers", f =>
                 {
                     TreeView members = f.Controls.Find("treeViewSrc", true).Cast<TreeView>().First(t => t.Nodes.Count > 0);
                     ComboBox styles = (ComboBox)members.Parent.Parent.Parent.Controls.Find("_dataComboBox", true)[0];
-                    styles.SelectedIndex = styles.FindStringExact("Highlight");
+                    styles.SelectedIndex = styles.FindStringExact("Good");
                     members.ExpandAll();
                     members.SelectedNode = Find(members.Nodes, "Travel");
                     members.SelectedNode.Checked = true;
                     Click(f, "btnOK");
                 });
                 Excel.Range travel = Find(s, "Travel"), rent = Find(s, "Rent");
-                Assert.Equal("Highlight", ((Excel.Style)travel.Style).Name);
-                Assert.Equal("Highlight", ((Excel.Style)new Excel.Range(s.Sheet, travel.Row, travel.Column + 3, 1, 1).Style).Name);
+                Assert.Equal("Good", ((Excel.Style)travel.Style).Name);
+                Assert.Equal("Good", ((Excel.Style)new Excel.Range(s.Sheet, travel.Row, travel.Column + 3, 1, 1).Style).Name);
                 Assert.Equal("Normal", ((Excel.Style)new Excel.Range(s.Sheet, rent.Row, rent.Column + 3, 1, 1).Style).Name);
             }
         }
