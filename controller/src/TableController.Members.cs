@@ -20,6 +20,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             }
             if (table.hasCalculatedMembers())
             {
+                CalculatedMembers.of(table);
                 table.renderCalculatedMembers();
                 for (int r = 0; r < data.height; r++)
                 {

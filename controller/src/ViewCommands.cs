@@ -78,7 +78,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             QueryChunk rows = q.rowQueryChunk;
             q.rowQueryChunk = q.columnQueryChunk;
             q.columnQueryChunk = rows;
-            table.filters = table.filters;
+            q.rowQueryChunk.reset();
+            q.columnQueryChunk.reset();
             table.invokedViewDependencyAttributeChangeEvent(table, new ViewPivotOperationEventArgs(moved, new List<SharedSlicer>(), new List<bool>()));
             table.refresh(true, false);
         }
