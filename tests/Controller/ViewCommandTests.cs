@@ -209,6 +209,46 @@ namespace Garretra.Tests.Controller
         }
 
         [Fact]
+        public void AFormulaNamingNoMemberIsRefusedAndTheWizardStaysOpen()
+        {
+            using (ControllerSession s = Table(_f))
+            {
+                bool refused = false, stayedOpen = false;
+                At(s, "Revenue");
+                s.Press("SLN.Members.CalculatedMembers", "FMSMenuItemRMBTableShowCalulatedMembers", f =>
+                {
+                    Click(f, "next");
+                    Click(f, "next");
+                    Enter(f, "_tbCode", "MARGIN");
+                    Click(f, "next");
+                    Enter(f, "_tbFormula", "=Member(\"SALES\")-Member(\"COSTS\")");
+                    using (Timer closer = new Timer { Interval = 100 })
+                    {
+                        closer.Tick += delegate
+                        {
+                            Form message = Application.OpenForms.Cast<Form>().LastOrDefault(m => m != f && m.Visible);
+                            if (message != null)
+                            {
+                                closer.Stop();
+                                refused = true;
+                                message.Close();
+                            }
+                        };
+                        closer.Start();
+                        Click(f, "finish");
+                    }
+                    stayedOpen = f.Visible;
+                    Enter(f, "_tbFormula", "=Member(\"SALES\")-Member(\"EXP\")");
+                    Click(f, "finish");
+                });
+                Assert.True(refused);
+                Assert.True(stayedOpen);
+                Excel.Range margin = Find(s, "MARGIN"), sales = Find(s, "Product Sales"), expenses = Find(s, "Expenses");
+                Assert.Equal("=C" + sales.Row + "-C" + expenses.Row, new Excel.Range(s.Sheet, margin.Row, 3, 1, 1).Formula);
+            }
+        }
+
+        [Fact]
         public void FormatMembersPutsTheMembersHeaderAndRowInTheStyle()
         {
             using (ControllerSession s = Table(_f))
