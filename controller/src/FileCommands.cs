@@ -25,6 +25,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             commands["FMSMenuItemCreateIMap"] = createInformationMap;
             commands["FMSMenuItemSaveTemplate"] = c => saveForm(c.book, true);
             commands["FMSMenuItemSaveUserForm"] = c => saveForm(c.book, false);
+            commands["FMSMenuItemValidateForWeb"] = c => validateForWeb(c.book);
             Addin.Events.saveChangesBeforeClose += onSaveChangesBeforeClose;
             Addin.Events.saveDynamicData += saveDynamicData;
             Addin.Events.afterLogOn += refreshRestoredBooks;
@@ -227,6 +228,30 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             {
                 ps.unlockForm(token, template ? templateId : formId);
             }
+        }
+
+        /// <summary>
+        /// Validate for Web: every calculated member of the book's tables is checked as a web form
+        /// computes it (validateCMForWeb); one message tells what would not be computed.
+        /// </summary>
+        private void validateForWeb(BookController bc)
+        {
+            List<string> problems = new List<string>();
+            int checkedMembers = 0;
+            foreach (Table t in (bc.book.views ?? new View.View[0]).OfType<Table>())
+            {
+                foreach (CalculatedMember cm in (t.calculatedMembers ?? new CalculatedMember[0]).Where(m => !string.IsNullOrEmpty(m.formulaInvariant)))
+                {
+                    List<string> messages;
+                    checkedMembers++;
+                    if (!CalculatedMembers.of(t).validateCMForWeb(cm.formulaInvariant, out messages))
+                    {
+                        problems.AddRange(messages.Select(m => t.userName + ", " + cm.name + ": " + m));
+                    }
+                }
+            }
+            AppMessageBox.Show(problems.Count > 0 ? string.Join("\n", problems)
+                : string.Format("The {0} calculated members of {1} can be computed on the web.", checkedMembers, bc.workbook.Name), CommonUtils.getFMSCaptionBoxString());
         }
 
         #endregion

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -197,6 +198,53 @@ namespace Garretra.Tests.Controller
                 Assert.Equal(s.Workbook.Name, saved.path);
                 Assert.Null(saved.midtierLockUser);
             }
+        }
+
+        /// <summary>Validate for Web names the calculated member whose formula a web form does not compute.</summary>
+        [Fact]
+        public void ValidateForWebNamesAFormulaTheWebDoesNotCompute()
+        {
+            using (ControllerSession s = withTable())
+            {
+                s.Host.Excel.Goto(find(s.Sheet, "Revenue"), false);
+                s.Press("SLN.Members.CalculatedMembers", "FMSMenuItemRMBTableShowCalulatedMembers", f =>
+                {
+                    click(f, "next");
+                    click(f, "next");
+                    enter(f, "_tbCode", "ABSSALES");
+                    click(f, "next");
+                    enter(f, "_tbFormula", "=ABS(Member(\"SALES\"))");
+                    click(f, "finish");
+                });
+                // Message boxes are off in the tests: the add-in logs their text instead.
+                StringWriter log = new StringWriter();
+                TextWriterTraceListener listener = new TextWriterTraceListener(log);
+                Trace.Listeners.Add(listener);
+                try
+                {
+                    s.Press("SLN.File.ValidateForWeb", "FMSMenuItemValidateForWeb");
+                }
+                finally
+                {
+                    Trace.Listeners.Remove(listener);
+                }
+                string shown = log.ToString();
+
+                Assert.Contains("ABSSALES: Not computed on the web: ABS", shown);
+            }
+        }
+
+        private static void enter(Form f, string box, string text)
+        {
+            TextBox tb = (TextBox)f.Controls.Find(box, true).First(c => c.Visible);
+            tb.Focus();
+            tb.Text = text;
+            f.Controls.Find("next", true)[0].Focus();
+        }
+
+        private static void click(Form f, string button)
+        {
+            ((Button)f.Controls.Find(button, true)[0]).PerformClick();
         }
 
         /// <summary>
