@@ -223,7 +223,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
         public void getLocaleComponents(out string twoLetterISOLanguageName, out string twoLetterISORegionName)
         {
             twoLetterISOLanguageName = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
-            twoLetterISORegionName = new RegionInfo(CultureInfo.CurrentCulture.LCID).TwoLetterISORegionName;
+            // The invariant culture (a host without a locale) names no region.
+            twoLetterISORegionName = CultureInfo.CurrentCulture.Equals(CultureInfo.InvariantCulture) ? "" : new RegionInfo(CultureInfo.CurrentCulture.LCID).TwoLetterISORegionName;
         }
 
         #endregion

@@ -26,6 +26,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             commands["FMSMenuItemSaveTemplate"] = c => saveForm(c.book, true);
             commands["FMSMenuItemSaveUserForm"] = c => saveForm(c.book, false);
             commands["FMSMenuItemValidateForWeb"] = c => validateForWeb(c.book);
+            addSupplementalCommands();
             Addin.Events.saveChangesBeforeClose += onSaveChangesBeforeClose;
             Addin.Events.saveDynamicData += saveDynamicData;
             Addin.Events.afterLogOn += refreshRestoredBooks;

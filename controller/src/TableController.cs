@@ -151,7 +151,15 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                 int height = 1, width = 1;
                 foreach (Chunk chunk in chunks.Where(c => c.value != null && c.height > 0 && c.width > 0))
                 {
-                    new Excel.Range(ws, table.row + chunk.startRow - 1, table.column + chunk.startColumn - 1, chunk.height, chunk.width).Value2 = chunk.value;
+                    Excel.Range cells = new Excel.Range(ws, table.row + chunk.startRow - 1, table.column + chunk.startColumn - 1, chunk.height, chunk.width);
+                    if (chunk.type == Chunk.ChunkType.TotalRow)
+                    {
+                        cells.Formula = SupplementalEvents.totalFormulas(chunk, cells);
+                    }
+                    else
+                    {
+                        cells.Value2 = chunk.value;
+                    }
                     height = Math.Max(height, chunk.startRow + chunk.height - 1);
                     width = Math.Max(width, chunk.startColumn + chunk.width - 1);
                 }

@@ -41,7 +41,7 @@ namespace PlanningServer
                 case "updateTokenRequest":
                     return TokenService.Set(c, op.Replace("Request", "Response"));
                 default:
-                    return FormStore.Answer(c, op) ?? throw new FaultException("soap:Client", "FMExcelService has no operation " + op + ".");
+                    return FormStore.Answer(c, op) ?? SupplementalService.FmAnswer(c, op) ?? throw new FaultException("soap:Client", "FMExcelService has no operation " + op + ".");
             }
         }
 

@@ -66,6 +66,9 @@ namespace PlanningServer
                         case "FMExcelService":
                             answer = FmExcelService.Answer(c);
                             break;
+                        case "SupplementalDataService":
+                            answer = SupplementalService.Answer(c);
+                            break;
                         case "FMContentManagerService":
                             answer = ContentStore.Answer(c);
                             break;

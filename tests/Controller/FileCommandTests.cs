@@ -6,6 +6,8 @@ using System.Linq;
 using System.Windows.Forms;
 using Com.Garretra.Quasator.OfficeIntegration.Controller;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
+using OlapTable = Com.Garretra.Quasator.OfficeIntegration.View.OlapTable;
+using SupplementalTable = Com.Garretra.Quasator.OfficeIntegration.View.SupplementalTable;
 using Table = Com.Garretra.Quasator.OfficeIntegration.View.Table;
 using GARRETRA.FM.Common;
 using Garretra.Tests.Common;
@@ -200,6 +202,44 @@ namespace Garretra.Tests.Controller
             }
         }
 
+        /// <summary>
+        /// Insert › Supplemental Schedule on the Salaries row: the wizard (the built-in provider, accounts
+        /// as details, the time members as measures) gives a supplemental table attached to the source
+        /// table, drawn below it with its total row.
+        /// </summary>
+        [Fact]
+        public void SupplementalScheduleIsAttachedToItsSourceTableAndDrawnBelowIt()
+        {
+            using (ControllerSession s = withTable())
+            {
+                Excel.Range salaries = find(s.Sheet, "Salaries");
+                s.Host.Excel.Goto(s.Sheet.Cells[salaries.Row, find(s.Sheet, "Jan 2026").Column], false);
+                s.Press("SLN.Edit.InsertSuppSchedule", "FMSMenuItemInsertSupplementalTable", wizard =>
+                {
+                    // Next through the steps; on the measure members step every offered member is added.
+                    for (int step = 0; step < 10 && !click(wizard, "finish"); step++)
+                    {
+                        TreeViewMS.TreeViewMS offered = all(wizard).OfType<TreeViewMS.TreeViewMS>().FirstOrDefault(t => t.Visible);
+                        if (offered != null)
+                        {
+                            offered.SelectedNodes = new System.Collections.ArrayList(offered.Nodes);
+                            click(wizard, "btnAdd");
+                        }
+                        click(wizard, "next");
+                    }
+                });
+
+                BookController bc = s.Controller.bookOf(s.Workbook);
+                OlapTable source = (OlapTable)bc.book.views[0];
+                SupplementalTable st = Assert.Single(source.getAttachedSupplementalTables());
+                Assert.Equal(source.name, st.sourceTableName);
+                Assert.Contains(st, bc.book.views);
+                Excel.Range total = find(s.Sheet, "Total of Salaries");
+                Assert.True(total.Row > salaries.Row);
+                Assert.StartsWith("=SUM(", (string)((Excel.Range)s.Sheet.Cells[total.Row, total.Column + 1]).Formula);
+            }
+        }
+
         /// <summary>Validate for Web names the calculated member whose formula a web form does not compute.</summary>
         [Fact]
         public void ValidateForWebNamesAFormulaTheWebDoesNotCompute()
@@ -242,9 +282,15 @@ namespace Garretra.Tests.Controller
             f.Controls.Find("next", true)[0].Focus();
         }
 
-        private static void click(Form f, string button)
+        /// <summary>Clicks the dialog's button of that name when it is shown and enabled.</summary>
+        private static bool click(Form f, string button)
         {
-            ((Button)f.Controls.Find(button, true)[0]).PerformClick();
+            Button b = f.Controls.Find(button, true).OfType<Button>().FirstOrDefault(x => x.Visible && x.Enabled);
+            if (b != null)
+            {
+                b.PerformClick();
+            }
+            return b != null;
         }
 
         /// <summary>

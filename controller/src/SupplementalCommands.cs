@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Forms;
+using Com.Garretra.Quasator.OfficeIntegration.Dialogs;
+using Com.Garretra.Quasator.OfficeIntegration.Model;
+using Com.Garretra.Quasator.OfficeIntegration.View;
+using Excel = Microsoft.Office.Interop.Excel;
+using Constants = Com.Garretra.Quasator.OfficeIntegration.View.Constants;
+
+namespace Com.Garretra.Quasator.OfficeIntegration.Controller
+{
+    /// <summary>
+    /// Insert › Supplemental Schedule: a supplemental table that breaks the active cell's member of a
+    /// data entry table into detail lines, attached to that table.
+    /// </summary>
+    public partial class ApplicationController
+    {
+        private void addSupplementalCommands()
+        {
+            commands["FMSMenuItemInsertSupplementalTable"] = insertSupplementalSchedule;
+        }
+
+        /// <summary>
+        /// The wizard picks the provider, the detail and measure dimensions and the measure members;
+        /// the supplemental table then gets its own query (the source query with the detail owner on
+        /// the rows and the measure members across), is attached to its source table and drawn below it.
+        /// </summary>
+        private void insertSupplementalSchedule(TableCell cell)
+        {
+            Book book = cell.book.book;
+            OlapTable source = (OlapTable)cell.table;
+            using (SupplementalTableWizard wizard = new SupplementalTableWizard(book, _application, false))
+            {
+                wizard.sourceTable = source;
+                if (wizard.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
+                Hierarchy detail = wizard.detailSourceHierarchy, measure = wizard.measureSourceHierarchy;
+                TupleHM owner = (source.getWriteCompleteCrossing(cell.vc, false) ?? new TupleHM[0])
+                    .FirstOrDefault(t => t.hierarchy.dimensionTypeCode == detail.dimensionTypeCode);
+                string ownerCode = owner != null ? owner.member.Code : detail.getReadDefault().Code;
+                string[] memberTypeNames = wizard.sdpi.getMemberTypeNames(wizard.getSupplementalDataModelEnvironment(),
+                    new[] { new SupplementalDataHierarchy(detail.dimensionTypeCode, detail.dimensionTypeRole, detail.dimensionDTO.code, detail.Code) },
+                    wizard.getSupplementalDataUserEnvironment());
+                SupplementalTable st = new SupplementalTable(source, detail.dimensionTypeCode, measure.dimensionTypeCode,
+                    wizard.providerValidSlicerDimensionTypeCodes, ownerCode, wizard.measureMembers, wizard.supplementalDataProviderCode,
+                    memberTypeNames, wizard.dictFMMemInfo);
+                st.name = book.getNextUniqueTableName();
+                st.userName = st.name;
+
+                Query sourceQuery = source.getQuery();
+                Query q = (Query)sourceQuery.deepCopyViaXML();
+                q.name = st.name;
+                q.cubeCode = sourceQuery.cubeCode + Constants.SupplementalTableCubeCodeAppender + st.name;
+                q.rowQueryChunk = queryChunk(detail.dimensionTypeCode, new[] { ownerCode });
+                q.columnQueryChunk = queryChunk(measure.dimensionTypeCode, wizard.measureMembers.Select(m => m.code));
+                q.serverProvider = sourceQuery.serverProvider;
+                q.cubeProvider = book;
+                book.addQuery(q);
+
+                st.queryId = q.name;
+                st.readOnly = false;
+                st.sheet = source.sheet;
+                st.row = source.row + Math.Max(source.height, 1) + 1;
+                st.column = source.column;
+                st.book = book;
+                st.isEverythingSupplemented = wizard.isEverythingSupplemented;
+                SupplementalEvents events = new SupplementalEvents(this);
+                source.setTableEventInterface(events);
+                st.setTableEventInterface(events);
+                st.setChunkValueFormat(events);
+                st.setSupplementalDataProviderInterface(wizard.sdpi, true);
+                st.refreshSupplementedAccounts(wizard.sourceAccMembers);
+                source.addAttachedSupplementalTable(st);
+                st.initTableStyles();
+                book.addView(st);
+            }
+        }
+
+        private static QueryChunk queryChunk(string dimensionTypeCode, IEnumerable<string> memberCodes)
+        {
+            QueryHierarchy qh = new QueryHierarchy(dimensionTypeCode);
+            qh.members = memberCodes.Select(code => new QueryMember(code) { include = true }).ToArray();
+            QueryChunk qc = new QueryChunk();
+            qc.hierarchies = new[] { qh };
+            return qc;
+        }
+    }
+
+    /// <summary>
+    /// What a supplemental table and its source table ask of their host: the selected cells, a reset,
+    /// the totals to save (TableEventInterface), and how a detail cell's value is shown and read back
+    /// (ChunkValueFormatInterface: numbers as numbers, other values as their invariant text).
+    /// </summary>
+    public class SupplementalEvents : TableEventInterface, ChunkValueFormatInterface
+    {
+        private readonly ApplicationController _application;
+
+        public SupplementalEvents(ApplicationController application)
+        {
+            _application = application;
+        }
+
+        public List<ViewCoordinate> getSelectedCellCoords()
+        {
+            TableCell cell = _application.activeCell();
+            return cell == null || cell.table == null ? new List<ViewCoordinate>() : _application.selectedCoordinates(cell);
+        }
+
+        public void onReset()
+        {
+        }
+
+        public void scrapeTotalsAndReplacementCMsToSave(SupplementalTable supplementalTable)
+        {
+        }
+
+        /// <summary>
+        /// The formulas of a supplemental table's average and total rows, drawn in the given cells:
+        /// each cell holds the rows it covers as offsets from itself.
+        /// </summary>
+        public static object[,] totalFormulas(Chunk totals, Excel.Range cells)
+        {
+            object[,] formulas = new object[totals.height, totals.width];
+            for (int r = 0; r < totals.height; r++)
+            {
+                for (int c = 0; c < totals.width; c++)
+                {
+                    int[] rows = totals.value[r, c] as int[];
+                    string column = ((Excel.Range)cells[r + 1, c + 1]).Address.Split('$')[1];
+                    formulas[r, c] = rows == null ? null : string.Format("={0}({1}{2}:{1}{3})", r == 0 ? "AVERAGE" : "SUM", column,
+                        cells.Row + r + rows[0], cells.Row + r + rows[1]);
+                }
+            }
+            return formulas;
+        }
+
+        public object format(Chunk aChunk, int aValueRowIndex, int aValueColIndex, Table aTable, int aValueType)
+        {
+            return format(aChunk.value[aValueRowIndex, aValueColIndex], aTable, aValueType);
+        }
+
+        public string format(object aValue, Table aTable, int aValueType)
+        {
+            return Convert.ToString(aValue, CultureInfo.InvariantCulture);
+        }
+
+        public object parse(object aFormatted, Table aTable, int aValueType)
+        {
+            double number;
+            if (aValueType == SupplementalDataMeasureMember.ValueType_Number
+                && double.TryParse(Convert.ToString(aFormatted, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+            {
+                return number;
+            }
+            return aFormatted;
+        }
+    }
+}
