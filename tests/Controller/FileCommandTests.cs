@@ -42,12 +42,6 @@ namespace Garretra.Tests.Controller
             return s;
         }
 
-        /// <summary>The first cell of the sheet (rows, then columns) that shows the text.</summary>
-        private static Excel.Range find(Excel.Worksheet sheet, string text)
-        {
-            return Enumerable.Range(1, 40).SelectMany(r => Enumerable.Range(1, 12).Select(c => (Excel.Range)sheet.Cells[r, c])).First(c => text.Equals(c.Value2));
-        }
-
         /// <summary>The insert dialog answered with the budget cube (it has the currency, frequency and source dimensions going offline needs).</summary>
         private static void budgetCube(Form dialog)
         {
@@ -67,7 +61,7 @@ namespace Garretra.Tests.Controller
             using (ControllerSession s = withTable())
             {
                 Table saved = (Table)s.Controller.bookOf(s.Workbook).book.views[0];
-                Excel.Range sales = find(s.Sheet, "Product Sales");
+                Excel.Range sales = ViewCommandTests.Find(s, "Product Sales");
                 object value = ((Excel.Range)s.Sheet.Cells[sales.Row, sales.Column + 3]).Value2;
                 s.Workbook.SaveAs(file, null, null, null, null, null, Excel.XlSaveAsAccessMode.xlNoChange, null, null, null, null, null);
                 s.Workbook.Close(false, Type.Missing, Type.Missing);
@@ -109,7 +103,7 @@ namespace Garretra.Tests.Controller
             {
                 using (ControllerSession s = withTable(budgetCube))
                 {
-                    Excel.Range sales = find(s.Sheet, "Product Sales"), january = find(s.Sheet, "Jan 2026");
+                    Excel.Range sales = ViewCommandTests.Find(s, "Product Sales"), january = ViewCommandTests.Find(s, "Jan 2026");
                     Excel.Range cell = (Excel.Range)s.Sheet.Cells[sales.Row, january.Column];
                     object online = cell.Value2;
                     s.Host.Excel.Goto(cell, false);
@@ -178,7 +172,7 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = withTable())
             {
-                s.Host.Excel.Goto(find(s.Sheet, "Product Sales"), false);
+                s.Host.Excel.Goto(ViewCommandTests.Find(s, "Product Sales"), false);
 
                 s.Press("SLN.Publish.CreateIMap", "FMSMenuItemCreateIMap", sharedReports);
 
@@ -212,8 +206,8 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = withTable())
             {
-                Excel.Range salaries = find(s.Sheet, "Salaries");
-                s.Host.Excel.Goto(s.Sheet.Cells[salaries.Row, find(s.Sheet, "Jan 2026").Column], false);
+                Excel.Range salaries = ViewCommandTests.Find(s, "Salaries");
+                s.Host.Excel.Goto(s.Sheet.Cells[salaries.Row, ViewCommandTests.Find(s, "Jan 2026").Column], false);
                 s.Press("SLN.Edit.InsertSuppSchedule", "FMSMenuItemInsertSupplementalTable", wizard =>
                 {
                     // Next through the steps; on the measure members step every offered member is added.
@@ -234,7 +228,7 @@ namespace Garretra.Tests.Controller
                 SupplementalTable st = Assert.Single(source.getAttachedSupplementalTables());
                 Assert.Equal(source.name, st.sourceTableName);
                 Assert.Contains(st, bc.book.views);
-                Excel.Range total = find(s.Sheet, "Total of Salaries");
+                Excel.Range total = ViewCommandTests.Find(s, "Total of Salaries");
                 Assert.True(total.Row > salaries.Row);
                 Assert.StartsWith("=SUM(", (string)((Excel.Range)s.Sheet.Cells[total.Row, total.Column + 1]).Formula);
             }
@@ -246,14 +240,14 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = withTable())
             {
-                s.Host.Excel.Goto(find(s.Sheet, "Revenue"), false);
+                s.Host.Excel.Goto(ViewCommandTests.Find(s, "Revenue"), false);
                 s.Press("SLN.Members.CalculatedMembers", "FMSMenuItemRMBTableShowCalulatedMembers", f =>
                 {
                     click(f, "next");
                     click(f, "next");
-                    enter(f, "_tbCode", "ABSSALES");
+                    ViewCommandTests.Enter(f, "_tbCode", "ABSSALES");
                     click(f, "next");
-                    enter(f, "_tbFormula", "=ABS(Member(\"SALES\"))");
+                    ViewCommandTests.Enter(f, "_tbFormula", "=ABS(Member(\"SALES\"))");
                     click(f, "finish");
                 });
                 // Message boxes are off in the tests: the add-in logs their text instead.
@@ -272,14 +266,6 @@ namespace Garretra.Tests.Controller
 
                 Assert.Contains("ABSSALES: Not computed on the web: ABS", shown);
             }
-        }
-
-        private static void enter(Form f, string box, string text)
-        {
-            TextBox tb = (TextBox)f.Controls.Find(box, true).First(c => c.Visible);
-            tb.Focus();
-            tb.Text = text;
-            f.Controls.Find("next", true)[0].Focus();
         }
 
         /// <summary>Clicks the dialog's button of that name when it is shown and enabled.</summary>

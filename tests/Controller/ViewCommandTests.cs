@@ -24,7 +24,7 @@ namespace Garretra.Tests.Controller
         }
 
         /// <summary>The cell showing the text, or null.</summary>
-        private static Excel.Range Find(ControllerSession s, string text)
+        internal static Excel.Range Find(ControllerSession s, string text)
         {
             for (int r = 1; r <= 40; r++)
             {
@@ -73,7 +73,7 @@ namespace Garretra.Tests.Controller
         }
 
         /// <summary>Types into a text box of the dialog as a user does: focus in, text, focus out.</summary>
-        private static void Enter(Form f, string box, string text)
+        internal static void Enter(Form f, string box, string text)
         {
             TextBox tb = (TextBox)f.Controls.Find(box, true).First(c => c.Visible);
             tb.Focus();
