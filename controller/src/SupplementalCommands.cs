@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Com.Garretra.Quasator.OfficeIntegration.Dialogs;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.View;
+using GARRETRA.FM.Common;
 using Excel = Microsoft.Office.Interop.Excel;
 using Constants = Com.Garretra.Quasator.OfficeIntegration.View.Constants;
 
@@ -13,13 +14,25 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
 {
     /// <summary>
     /// Insert › Supplemental Schedule: a supplemental table that breaks the active cell's member of a
-    /// data entry table into detail lines, attached to that table.
+    /// data entry table into detail lines, attached to that table; Details › New adds a line.
+    /// The controller is the supplemental tables' saver.
     /// </summary>
-    public partial class ApplicationController
+    public partial class ApplicationController : SupplementalSaverInterface
     {
         private void addSupplementalCommands()
         {
             commands["FMSMenuItemInsertSupplementalTable"] = insertSupplementalSchedule;
+            commands["FMSMenuItemRMBNew"] = c => redrawIf(c, ((SupplementalTable)c.table).addNewDetailMember(c.vc, this));
+            coordinateChecks[ClientStateItem.MenuNew] = c => c.table is SupplementalTable && ((SupplementalTable)c.table).isDetailDimensionCoord(c.vc);
+            commands["FMSMenuItemSaveSupplementalTable"] = c =>
+            {
+                string msg = SaveSupplemental(false);
+                if (!string.IsNullOrEmpty(msg))
+                {
+                    AppMessageBox.Show(msg, CommonUtils.getFMSCaptionBoxString());
+                }
+            };
+            coordinateChecks[ClientStateItem.MenuSaveSupplementalTable] = c => c.table is SupplementalTable && !c.table.readOnly;
         }
 
         /// <summary>
@@ -80,6 +93,74 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             }
         }
 
+        /// <summary>A supplemental table whose lines changed is queried and drawn again.</summary>
+        private static void redrawIf(TableCell cell, bool changed)
+        {
+            if (changed)
+            {
+                cell.table.viewNeedsRefresh();
+                cell.book.book.refresh();
+            }
+        }
+
+        #region SupplementalSaverInterface
+
+        /// <summary>Held modifications of the active book's supplemental tables are sent before their lines change.</summary>
+        public void checkForUnsavedSupplemental()
+        {
+            if (bookOf(_application.ActiveWorkbook).book.writeBackManager.anyCommittedWorkToBeSynced(Model.Constants.WBM_SuppAndItsDependencies))
+            {
+                SaveSupplemental(false);
+            }
+        }
+
+        /// <summary>
+        /// Each supplemental table's totals go to its source table, then the book sends the held
+        /// modifications of the supplemental tables and what depends on them, and the supplemental
+        /// tables are drawn again. Returns the server's message, if any.
+        /// </summary>
+        public string SaveSupplemental(bool forceSaveAll)
+        {
+            BookController bc = bookOf(_application.ActiveWorkbook);
+            foreach (SupplementalTable st in bc.book.views.OfType<SupplementalTable>())
+            {
+                scrapeTotalsAndReplacementCMsToSave(st, forceSaveAll);
+            }
+            string msg;
+            bool exc;
+            bc.book.synchronizeCommittedTransactions(Model.Constants.WBM_SuppAndItsDependencies, new WriteBackHandler(), out msg, out exc);
+            bc.book.refreshAllSuppTables();
+            return msg;
+        }
+
+        /// <summary>
+        /// The totals row as the sheet would compute it (each cell the sum, or average, of the detail
+        /// rows above it) is written to the source table.
+        /// </summary>
+        public void scrapeTotalsAndReplacementCMsToSave(SupplementalTable supplementalTable, bool forceSaveAll)
+        {
+            Chunk totals = supplementalTable.getExistingChunk(Chunk.ChunkType.TotalRow);
+            Chunk data = supplementalTable.getExistingChunk(Chunk.ChunkType.Data);
+            object[,] values = new object[totals.height, totals.width];
+            for (int r = 0; r < totals.height; r++)
+            {
+                for (int c = 0; c < totals.width; c++)
+                {
+                    int[] rows = totals.value[r, c] as int[];
+                    if (rows != null)
+                    {
+                        // Offsets count from the total cell's row: rows[0]..rows[1] of the data chunk above it.
+                        IEnumerable<double> cells = Enumerable.Range(totals.startRow + r + rows[0] - data.startRow, rows[1] - rows[0] + 1)
+                            .Select(dr => data.value[dr, c] is double ? (double)data.value[dr, c] : 0.0);
+                        values[r, c] = r == 0 ? cells.DefaultIfEmpty().Average() : cells.Sum();
+                    }
+                }
+            }
+            supplementalTable.scrapeTotalsAndReplacementCMsToSave(values, forceSaveAll, false);
+        }
+
+        #endregion
+
         private static QueryChunk queryChunk(string dimensionTypeCode, IEnumerable<string> memberCodes)
         {
             QueryHierarchy qh = new QueryHierarchy(dimensionTypeCode);
@@ -116,6 +197,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
 
         public void scrapeTotalsAndReplacementCMsToSave(SupplementalTable supplementalTable)
         {
+            _application.scrapeTotalsAndReplacementCMsToSave(supplementalTable, false);
         }
 
         /// <summary>

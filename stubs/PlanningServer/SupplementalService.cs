@@ -26,9 +26,8 @@ namespace PlanningServer
         public string Name;
         public string Description;
         public int State;
-        /// <summary>The detail owner member and the slicers' members the line belongs to.</summary>
+        /// <summary>The detail owner member the line belongs to (the details' scope is global: the same lines at every slicer member).</summary>
         public string Owner;
-        public string Slicers;
     }
 
     internal class SupplementalService
@@ -86,6 +85,11 @@ namespace PlanningServer
                     return Reply(op, store.LinesOf(b, Soap.Text(b, "detailParentMemberCode")).Select(l => new XElement(Ns + "members", Member(l.Code, l.Name, l.Description), new XElement(Ns + "memberState", l.State))));
                 case "getValues":
                     return Reply(op, store.Values(b));
+                case "setValues":
+                    store.SetValues(b);
+                    return Reply(op);
+                case "getDetailDimensionMemberPrompt":
+                    return Reply(op, new XElement(Ns + "prompts", store.NewLine(b)));
                 default:
                     throw new FaultException("soap:Client", "SupplementalDataService has no operation " + op + ".");
             }
@@ -146,16 +150,52 @@ namespace PlanningServer
             return d;
         }
 
-        /// <summary>The slicers' members of a request, as one key.</summary>
-        private static string SlicerKey(XElement b)
+        /// <summary>
+        /// A new detail line is asked for in two turns: first the prompts for its name and description,
+        /// then, given their values, the line is added under the owner (newly added until saved) and no further prompt follows.
+        /// </summary>
+        private string NewLine(XElement b)
         {
-            return string.Join(",", Soap.Children(b, "slicers").Select(t => Text(t, "dimension", "dimensionTypeCode") + "=" + Soap.Text(t, "memberCode")).OrderBy(k => k));
+            string answers = Soap.Text(b, "promptValuesXML");
+            XElement values = string.IsNullOrEmpty(answers) || !answers.TrimStart().StartsWith("<PromptValues") ? null : XElement.Parse(answers);
+            if (values == null)
+                return new XElement("PromptGroup", new XAttribute("kind", "Prompt"),
+                    new[] { "Name", "Description" }.Select(n => new XElement("Definition", new XAttribute("type", "Text"), new XAttribute("name", n),
+                        new XElement("Label", new XAttribute("culture", ""), n)))).ToString();
+            Func<string, string> value = n => (string)values.Elements("Value").FirstOrDefault(v => (string)v.Attribute("name") == n);
+            string name = value("Name");
+            if (string.IsNullOrEmpty(name))
+                throw new FaultException("soap:Client", "A detail line needs a name.");
+            Lines.Add(new DetailLine
+            {
+                Code = "DETAIL" + ++m_LastLine,
+                Name = name,
+                Description = value("Description"),
+                State = NewlyAdded,
+                Owner = Soap.Text(b, "detailParentMemberCode")
+            });
+            return "";
+        }
+
+        /// <summary>Keeps each value given at its crossing (a member code per dimension); the lines are saved.</summary>
+        private void SetValues(XElement b)
+        {
+            string schedule = Soap.Text(b, "scheduleId");
+            XElement crossings = Soap.Children(b, "crossings").First();
+            string[] dimensions = Soap.Children(crossings, "dimensions").Select(d => Soap.Text(d, "dimensionTypeCode")).ToArray();
+            foreach (XElement v in Soap.Children(crossings, "values"))
+            {
+                string[] codes = Soap.Children(v, "memberCodes").Elements().Select(m => m.Value).ToArray();
+                m_Values[schedule + "|" + string.Join(",", dimensions.Select((d, i) => d + "=" + codes[i]).OrderBy(x => x))] =
+                    double.Parse(Soap.Text(v, "value"), CultureInfo.InvariantCulture);
+            }
+            foreach (DetailLine line in Lines)
+                line.State = 0;
         }
 
         private IEnumerable<DetailLine> LinesOf(XElement b, string owner)
         {
-            string slicers = SlicerKey(b);
-            return Lines.Where(l => l.Owner == owner && l.Slicers == slicers);
+            return Lines.Where(l => l.Owner == owner);
         }
 
         /// <summary>

@@ -199,10 +199,10 @@ namespace Garretra.Tests.Controller
         /// <summary>
         /// Insert › Supplemental Schedule on the Salaries row: the wizard (the built-in provider, accounts
         /// as details, the time members as measures) gives a supplemental table attached to the source
-        /// table, drawn below it with its total row.
+        /// table, drawn below it with its total row; Details › New adds a detail line from its prompts.
         /// </summary>
         [Fact]
-        public void SupplementalScheduleIsAttachedToItsSourceTableAndDrawnBelowIt()
+        public void SupplementalScheduleIsAttachedToItsSourceTableAndTakesANewDetailLine()
         {
             using (ControllerSession s = withTable())
             {
@@ -210,13 +210,14 @@ namespace Garretra.Tests.Controller
                 s.Host.Excel.Goto(s.Sheet.Cells[salaries.Row, ViewCommandTests.Find(s, "Jan 2026").Column], false);
                 s.Press("SLN.Edit.InsertSuppSchedule", "FMSMenuItemInsertSupplementalTable", wizard =>
                 {
-                    // Next through the steps; on the measure members step every offered member is added.
+                    // Next through the steps; on the measure members step the time leaves are added.
                     for (int step = 0; step < 10 && !click(wizard, "finish"); step++)
                     {
                         TreeViewMS.TreeViewMS offered = all(wizard).OfType<TreeViewMS.TreeViewMS>().FirstOrDefault(t => t.Visible);
                         if (offered != null)
                         {
-                            offered.SelectedNodes = new System.Collections.ArrayList(offered.Nodes);
+                            // The time leaves (the other entries are the table's own measure members).
+                            offered.SelectedNodes = new System.Collections.ArrayList(offered.Nodes.Cast<TreeNode>().Where(n => !n.Text.EndsWith(" fm")).ToList());
                             click(wizard, "btnAdd");
                         }
                         click(wizard, "next");
@@ -231,6 +232,18 @@ namespace Garretra.Tests.Controller
                 Excel.Range total = ViewCommandTests.Find(s, "Total of Salaries");
                 Assert.True(total.Row > salaries.Row);
                 Assert.StartsWith("=SUM(", (string)((Excel.Range)s.Sheet.Cells[total.Row, total.Column + 1]).Formula);
+
+                s.Host.Excel.Goto(ViewCommandTests.Find(s, "There are no detail members."), false);
+                s.Press("SLN.Supplemental.New", "FMSMenuItemRMBNew", prompts =>
+                {
+                    TextBox[] boxes = all(prompts).OfType<TextBox>().ToArray();
+                    boxes[0].Text = "Pat";
+                    boxes[1].Text = "Planner";
+                    prompts.AcceptButton.PerformClick();
+                });
+                Excel.Range pat = ViewCommandTests.Find(s, "Pat");
+                Assert.NotNull(pat);
+                Assert.True(pat.Row > salaries.Row && pat.Row < ViewCommandTests.Find(s, "Total of Salaries").Row);
             }
         }
 
