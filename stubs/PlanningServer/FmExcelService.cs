@@ -33,6 +33,11 @@ namespace PlanningServer
                     return new XElement(Svc + "getResultIDOResponse", new XElement("resultIDO", ResultIDO(model.FindCube(OdcsService.Int(b, "vcubeId")))));
                 case "executeWritebackRequest":
                     return new XElement(Svc + "executeWritebackResponse", Soap.Children(b, "dataList").Select(d => new XElement(Svc + "resultList", Write(model, d))));
+                case "addCellRulesRequest":
+                case "updateCellRulesRequest":
+                case "deleteCellRulesRequest":
+                case "setCellProtectionRulesRequest":
+                    return CellRuleService.Answer(model, b, op);
                 default:
                     throw new FaultException("soap:Client", "FMExcelService has no operation " + op + ".");
             }

@@ -23,8 +23,6 @@ namespace PlanningServer
         private const int MemberFlags = MemberIds | Relationships | Codes | Names | Descs | Debits | StatAccounts | UserReadable | IsLeaf;
         // getHierarchyMemberRelations option flags
         private const int ParentChain = 1, Siblings = 2, Descendents = 4, LeafDescendents = 8, AncestorCaterpillar = 16;
-        // cell protection: rules of the model level
-        private const int ProtectionModel = 0x1;
         // selection rule byte of a rule member: the member and all below it
         private const byte SelectMemberAndDescendents = 9;
         private const int EnglishUS = 1033;
@@ -568,23 +566,24 @@ namespace PlanningServer
             List<List<Member>> columns = AxisTuples(model, axis("columns"));
             List<Member> fixedMembers = AxisTuples(model, axis("readDefaults")).SelectMany(t => t)
                 .Concat(AxisTuples(model, axis("slicers")).SelectMany(t => t)).ToList();
-            List<int> indices = new List<int>();
+            int formSetId = dpq == null ? -1 : Int(dpq, "formSetId", -1), formId = dpq == null ? -1 : Int(dpq, "formId", -1);
+            List<int> indices = new List<int>(), bits = new List<int>();
             for (int r = 0; r < rows.Count; r++)
                 for (int c = 0; c < columns.Count; c++)
                 {
                     List<Member> crossing = cube.Crossing(fixedMembers.Concat(rows[r]).Concat(columns[c]));
-                    if ((mask & ProtectionModel) != 0 && cube.Rules.Any(rule => rule.Covers(crossing)))
+                    int cellBits = CellRuleService.Bits(cube, crossing, mask, formSetId, formId);
+                    if (cellBits != 0)
+                    {
                         indices.Add(r * columns.Count + c);
+                        bits.Add(cellBits);
+                    }
                 }
             return new object[]
             {
                 new XElement(S + "compressedFlatIndices", Codec.Compress(indices, 1)),
-                new XElement(S + "compressedProtectionBits", Codec.Compress(indices.Select(i => ProtectionModel).ToList(), 0)),
-                new XElement(S + "heldFormCellCount", 0),
-                new XElement(S + "heldFormSetCellCount", 0),
-                new XElement(S + "hiddenCellCount", 0),
-                new XElement(S + "protectedCellCount", indices.Count),
-                new XElement(S + "protectedFormLevelCount", 0)
+                new XElement(S + "compressedProtectionBits", Codec.Compress(bits, 0)),
+                CellRuleService.Counts(bits)
             };
         }
 
@@ -592,9 +591,7 @@ namespace PlanningServer
         private static string RuleDimensionTypes(PlanningModel model, XElement body)
         {
             Cube cube = CubeOf(model, body);
-            if ((Int(body, "bitMask") & ProtectionModel) == 0)
-                return "";
-            return Codec.Compress(cube.Rules.SelectMany(r => r.Members).Select(m => m.Hierarchy.Dimension.TypeId).Distinct().OrderBy(t => t).ToList(), 0);
+            return Codec.Compress(cube.Rules.Where(r => (r.Level & Int(body, "bitMask")) != 0).SelectMany(r => r.Members).Select(m => m.Hierarchy.Dimension.TypeId).Distinct().OrderBy(t => t).ToList(), 0);
         }
 
         /// <summary>
@@ -631,10 +628,9 @@ namespace PlanningServer
         private static IEnumerable<XElement> ProtectionRules(PlanningModel model, XElement request)
         {
             Cube cube = CubeOf(model, request);
-            if ((Int(request, "ruleMask") & ProtectionModel) == 0)
-                yield break;
             int order = 0;
-            foreach (ProtectionRule rule in cube.Rules)
+            foreach (ProtectionRule rule in cube.Rules.Where(r => (r.Level & Int(request, "ruleMask")) != 0
+                && CellRuleService.AppliesTo(r, Int(request, "formSetId", -1), Int(request, "formId", -1))))
             {
                 yield return new XElement(Svc + "cellProtectionRuleList",
                     rule.Members.GroupBy(m => m.Hierarchy.Dimension).Select(g => new XElement("dimTypeMemberSelectors",
@@ -645,11 +641,11 @@ namespace PlanningServer
                         new XElement("memberSelectionRule", Convert.ToBase64String(g.Select(m => SelectMemberAndDescendents).ToArray())),
                         new XElement("selector", rule.Reason))),
                     new XElement("id", rule.Id),
-                    new XElement("level", ProtectionModel),
+                    new XElement("level", rule.Level),
                     new XElement("order", order++),
-                    new XElement("protectType", ProtectionModel),
-                    new XElement("ruleType", ProtectionModel),
-                    new XElement("targetObjectId", -1),
+                    new XElement("protectType", rule.Level),
+                    new XElement("ruleType", rule.RuleType),
+                    new XElement("targetObjectId", rule.TargetObjectId),
                     new XElement("vcubeId", cube.Id));
             }
         }

@@ -124,12 +124,21 @@ namespace PlanningServer
     {
         public int Id;
         public string Reason;
+        /// <summary>The scope bits (model 0x1, form set 0x2, form 0x4, visibility 0x8..0x40, held 0x100/0x200).</summary>
+        public int Level = 0x1;
+        /// <summary>0 blocks (protects, hides, holds) the crossings it covers; 1 allows them again.</summary>
+        public int RuleType;
+        /// <summary>The form or form set a form (set) level rule belongs to; -1 for the model.</summary>
+        public int TargetObjectId = -1;
         public readonly List<Member> Members = new List<Member>();
 
-        /// <summary>A rule locks every crossing that has one of its members, or a member below one.</summary>
+        /// <summary>
+        /// A rule covers every crossing that has, in each dimension the rule names, one of its members
+        /// there or a member below one.
+        /// </summary>
         public bool Covers(IEnumerable<Member> crossing)
         {
-            return crossing.Any(c => Members.Any(m => m.IsSelfOrAncestorOf(c)));
+            return Members.GroupBy(m => m.Hierarchy.Dimension).All(g => crossing.Any(c => g.Any(m => m.IsSelfOrAncestorOf(c))));
         }
     }
 
@@ -388,12 +397,15 @@ namespace PlanningServer
             return 'O';
         }
 
-        /// <summary>A crossing can take input when it is all leaves and no protection rule covers it.</summary>
+        /// <summary>Rule levels that refuse input: model, form set and form protection, form set and form holds.</summary>
+        public const int WriteBlockingLevels = 0x7 | 0x300;
+
+        /// <summary>A crossing can take input when it is all leaves and no protection or hold rule covers it.</summary>
         public string WhyReadOnly(Cube cube, IList<Member> crossing)
         {
             if (crossing.Any(m => !m.IsLeaf))
                 return "The crossing holds a parent member; its value is calculated.";
-            ProtectionRule rule = cube.Rules.FirstOrDefault(r => r.Covers(crossing));
+            ProtectionRule rule = cube.Rules.FirstOrDefault(r => r.RuleType == 0 && (r.Level & WriteBlockingLevels) != 0 && r.Covers(crossing));
             return rule == null ? null : rule.Reason;
         }
 
