@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
+using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.View
 {
@@ -1099,8 +1100,67 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             maintainAndRefresh(vcoord);
         }
 
-        public void DrillDetail(ViewCoordinate vcoord, object userInfo)
+        /// <summary>
+        /// The detail of a data cell: the leaf crossings that make up its value (each member of the
+        /// cell's crossing replaced by the leaves below it) that hold a value, one row each with the
+        /// leaf members' names and the value. Null when the coordinate is not a data cell.
+        /// </summary>
+        public System.Data.DataTable DrillDetail(ViewCoordinate vcoord, object userInfo)
         {
+            TupleHM[] tuples = getWriteCompleteCrossing(vcoord, false);
+            if (tuples == null || tuples.Length == 0)
+            {
+                return null;
+            }
+            Query q = getQuery();
+            System.Data.DataTable detail = new System.Data.DataTable("Detail");
+            List<SingleDimAxis> axes = new List<SingleDimAxis>();
+            foreach (TupleHM tuple in tuples)
+            {
+                List<int> leaves = new List<int>();
+                Stack<int> open = new Stack<int>(new[] { tuple.member.Id });
+                while (open.Count > 0)
+                {
+                    int id = open.Pop();
+                    List<int> children = tuple.hierarchy.getChildren(id);
+                    if (children == null || children.Count == 0)
+                        leaves.Add(id);
+                    else
+                        children.AsEnumerable().Reverse().ToList().ForEach(open.Push);
+                }
+                SingleDimAxis sda = new SingleDimAxis();
+                sda.dimensionID = tuple.hierarchy.dimensionDTO.ID;
+                sda.hierarchyID = tuple.hierarchy.Id;
+                sda.setMemberIDs(leaves.ToArray(), true);
+                axes.Add(sda);
+            }
+            SingleDimAxis[] resultAxes;
+            string diagnostics, history;
+            QueryResult qr = BaseQuery.execute(book.serverProvider, q.cube, axes.ToArray(), out resultAxes, out diagnostics, out history, null, false, false, false);
+            if (qr == null)
+            {
+                return null;
+            }
+            Hierarchy[] hierarchies = resultAxes.Select(a => tuples.First(t => t.hierarchy.Id == a.hierarchyID).hierarchy).ToArray();
+            foreach (Hierarchy h in hierarchies)
+            {
+                detail.Columns.Add(h.Name);
+            }
+            detail.Columns.Add("Value", typeof(double));
+            for (int i = 0; qr.valuesIndices != null && i < qr.valuesIndices.Length; i++)
+            {
+                if (Double.IsNaN(qr.values[i]))
+                    continue;
+                object[] row = new object[hierarchies.Length + 1];
+                for (int a = 0; a < hierarchies.Length; a++)
+                {
+                    int memberId = resultAxes[a].getMemberIDs()[qr.valuesIndices[i] / qr.multipliers[a] % qr.cardinalities[a]];
+                    row[a] = hierarchies[a].getMember(memberId).Name;
+                }
+                row[hierarchies.Length] = qr.values[i];
+                detail.Rows.Add(row);
+            }
+            return detail;
         }
 
         /**********************************************************

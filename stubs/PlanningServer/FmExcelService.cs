@@ -38,6 +38,8 @@ namespace PlanningServer
                 case "deleteCellRulesRequest":
                 case "setCellProtectionRulesRequest":
                     return CellRuleService.Answer(model, b, op);
+                case "getCellDetailsRequest":
+                    return CellDetailsService.Answer(model, b);
                 default:
                     throw new FaultException("soap:Client", "FMExcelService has no operation " + op + ".");
             }

@@ -297,6 +297,22 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://services.core.xsd.models.finance.solutions.garretra.com")]
     public partial class getCellDetailsResponse {
+        
+        /// <remarks>Whether the crossing holds a value, and the value.</remarks>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public bool hasValue { get; set; }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public double value { get; set; }
+        
+        /// <remarks>The cell type (leaf, rollup kind).</remarks>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string cellType { get; set; }
+        
+        /// <remarks>Why the crossing takes no input; empty when it does.</remarks>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string readOnlyReason { get; set; }
     }
     
     /// <remarks/>
