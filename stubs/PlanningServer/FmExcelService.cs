@@ -40,6 +40,12 @@ namespace PlanningServer
                     return CellRuleService.Answer(model, b, op);
                 case "getCellDetailsRequest":
                     return CellDetailsService.Answer(model, b);
+                case "createCellCommentRequest":
+                case "getCellCommentsRequest":
+                case "updateCellCommentRequest":
+                case "removeCellCommentRequest":
+                case "getCellCommentCrossingsDPQRequest":
+                    return CommentService.Answer(c, op);
                 default:
                     throw new FaultException("soap:Client", "FMExcelService has no operation " + op + ".");
             }
