@@ -1,0 +1,148 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Com.Garretra.Quasator.OfficeIntegration.Controller;
+using Com.Garretra.Quasator.OfficeIntegration.View;
+using Garretra.Tests.Common;
+using Garretra.Tests.Server;
+using Xunit;
+using Excel = Microsoft.Office.Interop.Excel;
+
+namespace Garretra.Tests.Controller
+{
+    /// <summary>
+    /// The Data and Tools commands through the controller, on a PLAN2026 table with accounts and
+    /// offices on the rows and months on the columns (G47 is Product Sales, Boston, Feb 2026).
+    /// </summary>
+    [Collection("Addin")]
+    public class DataCommandTests : IClassFixture<PlanningServerFixture>
+    {
+        private readonly AddinFixture _f;
+
+        public DataCommandTests(AddinFixture f)
+        {
+            _f = f;
+        }
+
+        private static void InsertTable(ControllerSession s)
+        {
+            s.Select("B2");
+            s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", d =>
+            {
+                ((ListBox)d.Controls["Rows"]).SelectedItems.Add("ORG");
+                d.AcceptButton.PerformClick();
+            });
+        }
+
+        private static TableCell At(ControllerSession s, string address)
+        {
+            return s.Controller.locate(s.Cell(address));
+        }
+
+        /// <summary>
+        /// The book opened as a budget form for entry by a user who may write amounts (its
+        /// launch user, where the product state is read from).
+        /// </summary>
+        private static void EnterForm(ControllerSession s)
+        {
+            BookController bc = s.Controller.bookOf(s.Workbook);
+            User user = new User
+            {
+                budget = new Budget { mode = "entry", targetDimensionId = -1, formSetId = -1, formId = -1 },
+                vcubes = new[] { new TargetVCube { id = 100, writeableAnalysisMembers = new[] { new XMLMember { id = 4001 } } } }
+            };
+            bc.book.serverProvider.setTPI(user);
+            bc.book.serverProvider.setProductState(BookController.productStateOf(user));
+            GARRETRA.FM.Common.Addin.Menu.Refresh();
+        }
+
+        [Fact]
+        public void ProtectedCellRefusesATypedValueUntilUnprotected()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                InsertTable(s);
+                EnterForm(s);
+                s.Select("G47");
+                Assert.True(s.Enabled("SLN.Data.ProtectCell", "FMSMenuItemRMBProtectCell"));
+                s.Press("SLN.Data.ProtectCell", "FMSMenuItemRMBProtectCell");
+                Assert.True(At(s, "G47").table.isFormProtected(At(s, "G47").vc));
+                s.Cell("G47").Value2 = -15000.0;
+                Assert.Equal(-12500.0, s.Cell("G47").Value2);
+
+                s.Press("SLN.Data.UnprotectCell", "FMSMenuItemRMBUnprotectCell");
+                Assert.False(At(s, "G47").table.isFormProtected(At(s, "G47").vc));
+                s.Cell("G47").Value2 = -15000.0;
+                Assert.Equal(-15000.0, s.Cell("G47").Value2);
+            }
+        }
+
+        [Fact]
+        public void AHoldOnATotalCoversTheCellsBelowItOnly()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                InsertTable(s);
+                s.Select("G45");
+                s.Press("SLN.Data.HoldCell", "FMSMenuItemRMBHoldCell");
+                // Product Sales in the East Region in February: Boston and New York below it, not Denver or January.
+                Assert.Equal(new[] { true, true, true, false, false }, new[] { "G45", "G47", "G48", "G51", "F47" }
+                    .Select(a => At(s, a).table.isFormsetHeld(At(s, a).vc)).ToArray());
+                s.Select("G51");
+                s.Press("SLN.Data.UnHoldAllCells", "FMSMenuItemRMBUnHoldAllCells");
+                Assert.False(At(s, "G47").table.isFormsetHeld(At(s, "G47").vc));
+            }
+        }
+
+        /// <summary>What a press shows in its message box (the tests' boxes are written to the trace instead).</summary>
+        private static string Shown(ControllerSession s, string id, string tag)
+        {
+            StringWriter text = new StringWriter();
+            TextWriterTraceListener listener = new TextWriterTraceListener(text);
+            Trace.Listeners.Add(listener);
+            try
+            {
+                s.Press(id, tag);
+            }
+            finally
+            {
+                Trace.Listeners.Remove(listener);
+            }
+            return text.ToString();
+        }
+
+        [Fact]
+        public void CellInformationShowsTheCrossingValueAndProtection()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                InsertTable(s);
+                s.Select("F47");
+                string info = Shown(s, "SLN.Tools.CellInformation", "FMSMenuItemRMBCellInformation");
+                Assert.Contains("Product Sales (SALES)", info);
+                Assert.Contains("Boston (BOSTON)", info);
+                Assert.Contains("Jan 2026 (2026M01)", info);
+                Assert.Contains("Value: 12000", info);
+                Assert.Contains("Read only: January is closed", info);
+                Assert.Contains("Protected: yes", info);
+            }
+        }
+
+        [Fact]
+        public void ContributingDataListsTheLeavesUnderATotal()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                InsertTable(s);
+                s.Select("G45");
+                string detail = Shown(s, "SLN.Tools.ContributingData", "FMSMenuItemRMBShowDetails");
+                // Product Sales in the East Region in February: Boston and New York.
+                Assert.Contains("(2 leaf values)", detail);
+                Assert.Contains("Product Sales, Boston, Feb 2026, Amount: 12500", detail);
+                Assert.Contains("Product Sales, New York, Feb 2026, Amount: 21000", detail);
+            }
+        }
+    }
+}
