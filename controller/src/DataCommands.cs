@@ -261,7 +261,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             Dictionary<int, CellMetadataHandler.RuleObject> rules = CellMetadataHandler.getCellProtectionRules(spi, cube, cube.Id, formId(spi), formSetId(spi), mask);
             ProtectionMapFields fields = new ProtectionMapFields(cell.book, cube.Id, formSetId(spi), formId(spi));
             using (ProtectionMapDialog dlg = new ProtectionMapDialog(cube, hiers, rules, fields, false, t.dimDisplayModeEnum,
-                new Dictionary<string, MetaDataEntity.DisplayMode>(), getProductState(), q, protectType, getProductState() == ProductState.FormEntry))
+                hiers.ToDictionary(h => h.Key, h => h.Value.mode), getProductState(), q, protectType, getProductState() == ProductState.FormEntry))
             {
                 dlg.ShowDialog();
             }

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Com.Garretra.Quasator.OfficeIntegration.Controller;
 using Com.Garretra.Quasator.OfficeIntegration.View;
+using GARRETRA.FM.Common;
 using Garretra.Tests.Common;
 using Garretra.Tests.Server;
 using Xunit;
@@ -26,7 +27,7 @@ namespace Garretra.Tests.Controller
             _f = f;
         }
 
-        private static void InsertTable(ControllerSession s)
+        internal static void InsertTable(ControllerSession s)
         {
             s.Select("B2");
             s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", d =>
@@ -36,7 +37,7 @@ namespace Garretra.Tests.Controller
             });
         }
 
-        private static TableCell At(ControllerSession s, string address)
+        internal static TableCell At(ControllerSession s, string address)
         {
             return s.Controller.locate(s.Cell(address));
         }
@@ -142,6 +143,61 @@ namespace Garretra.Tests.Controller
                 Assert.Contains("(2 leaf values)", detail);
                 Assert.Contains("Product Sales, Boston, Feb 2026, Amount: 12500", detail);
                 Assert.Contains("Product Sales, New York, Feb 2026, Amount: 21000", detail);
+            }
+        }
+    }
+
+    /// <summary>The protection map dialog changes the cube's rules: on a server of its own.</summary>
+    [Collection("Addin")]
+    public class ProtectionMapTests : IClassFixture<PlanningServerFixture>
+    {
+        private readonly AddinFixture _f;
+
+        public ProtectionMapTests(AddinFixture f)
+        {
+            _f = f;
+        }
+
+        [Fact]
+        public void ProtectionMapOpensWithTheCubesRulesAndSavesADeletion()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                DataCommandTests.InsertTable(s);
+                s.Select("F47");
+                Assert.True(DataCommandTests.At(s, "F47").table.isProtectedCell(DataCommandTests.At(s, "F47").vc));
+                string[] rules = null;
+                CommonGlobal.bMessageBoxEnabled = true;
+                try
+                {
+                    s.Press("SLN.Data.EditProtectionMap", "FMSMenuItemRMBEditProtectionMap", d =>
+                    {
+                        ListView list = d.Controls.Find("lvProtectionRules", true).OfType<ListView>().Single();
+                        rules = list.Items.Cast<ListViewItem>().Select(item => string.Join(" ", item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(x => x.Text).Where(x => x != ""))).ToArray();
+                        list.Items[0].Selected = true;
+                        // The deletion asks first: Yes.
+                        Timer yes = new Timer { Interval = 100 };
+                        yes.Tick += delegate
+                        {
+                            Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f != d);
+                            Button button = box == null ? null : box.Controls.OfType<Button>().FirstOrDefault(b => b.Text == "Yes");
+                            if (button != null)
+                            {
+                                yes.Stop();
+                                button.PerformClick();
+                            }
+                        };
+                        yes.Start();
+                        d.Controls.Find("btnDeleteRule", true).OfType<Button>().Single().PerformClick();
+                        d.Controls.Find("btnOK", true).OfType<Button>().Single().PerformClick();
+                    });
+                }
+                finally
+                {
+                    CommonGlobal.bMessageBoxEnabled = false;
+                }
+                Assert.Equal(new[] { "1 Protect Jan 2026" }, rules);
+                Assert.False(DataCommandTests.At(s, "F47").table.isProtectedCell(DataCommandTests.At(s, "F47").vc));
             }
         }
     }
