@@ -132,12 +132,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             }
 
             /// <summary>
-            /// The crossing of the active data cell of this query's table: its column members and
-            /// slicers (the rows are ranked or filtered by them), as the crossing string, with its tuples.
+            /// The crossing of the active data cell of this query's table: its row members and
+            /// slicers (the columns are ranked or filtered by them), as the crossing string, with its tuples.
             /// </summary>
             public string getCellCrossing(Query query, out Constants.Axis axisChosen, out List<TupleHM> xings, DataFilterUserInfo dfuInfo = null)
             {
-                axisChosen = Constants.Axis.Column;
+                axisChosen = Constants.Axis.Row;
                 xings = new List<TupleHM>();
                 TableCell cell = _application.activeCell();
                 TupleHM[] tuples = cell == null || cell.table == null || cell.table.getQuery() != query ? null : cell.table.getCrossing(cell.vc, Constants.CrossingQueryMode.Queried, false);
@@ -145,8 +145,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                 {
                     return "";
                 }
-                HashSet<int> rowDims = new HashSet<int>(query.rowQueryChunk.hierarchies.Select(qh => qh.getDimTypeId(query)));
-                xings = tuples.Where(th => !rowDims.Contains(th.hierarchy.dimensionTypeId)).ToList();
+                HashSet<int> columnDims = new HashSet<int>(query.columnQueryChunk.hierarchies.Select(qh => qh.getDimTypeId(query)));
+                xings = tuples.Where(th => !columnDims.Contains(th.hierarchy.dimensionTypeId)).ToList();
                 return new Crossing(xings.ToArray(), query).crossingCodes;
             }
 

@@ -2,7 +2,9 @@
 // statements the add-in writes for a table, read into column and row tuples, a slicer tuple and the cube:
 //   [with set <name> as {<set>} ...] select {<set>} on columns, {<set>} on rows from <cube> [where <tuple>]
 //   [exclude {<set>}]
-// A set lists tuples, sets, named sets and CrossJoin(<set>, <set>); a tuple is <member> or (<member>, ...);
+// A set lists tuples, sets, named sets, CrossJoin(<set>, <set>), TopCount/BottomCount/TopPercent/BottomPercent(<set>,
+// <n>, <tuple>) and Filter(<set>, <condition>) (comparisons of [-1 *] tuples and numbers joined by AND, OR); a tuple
+// is <member> or (<member>, ...);
 // a member is <dimension code>.<member code> (names in [] when they need it), ".Ignore" marks a member only
 // the client knows (its cells are not read), ".VC" a virtual child (read as the member).
 using System;
@@ -34,6 +36,8 @@ namespace PlanningServer
             private int m_At;
             public readonly Dictionary<string, List<Tuple>> Sets = new Dictionary<string, List<Tuple>>(StringComparer.OrdinalIgnoreCase);
             public PlanningModel Model;
+            /// <summary>The cube and where tuple, known on the second reading, that ranks and filters are computed in.</summary>
+            public Query Context;
 
             public Reader(string text)
             {
@@ -121,6 +125,37 @@ namespace PlanningServer
                     Next();
                     return list;
                 }
+                foreach (string f in new[] { "TopCount", "BottomCount", "TopPercent", "BottomPercent" })
+                    if (IsWord(f) && Peek(1) == "(")
+                    {
+                        Next();
+                        Next();
+                        List<Tuple> ranked = Set();
+                        Expect(",");
+                        double n = double.Parse(Next(), System.Globalization.CultureInfo.InvariantCulture);
+                        Expect(",");
+                        Tuple measure = TupleOf();
+                        Expect(")");
+                        return Rank(ranked, f.StartsWith("Top"), f.EndsWith("Percent"), n, measure);
+                    }
+                if (IsWord("Filter") && Peek(1) == "(")
+                {
+                    Next();
+                    Next();
+                    List<Tuple> filtered = Set();
+                    Expect(",");
+                    int condition = m_At;
+                    List<Tuple> kept = new List<Tuple>();
+                    foreach (Tuple t in filtered.DefaultIfEmpty(new Tuple()))
+                    {
+                        m_At = condition;
+                        bool keep = Condition(t);
+                        if (filtered.Count > 0 && (Context == null || keep))
+                            kept.Add(t);
+                    }
+                    Expect(")");
+                    return kept;
+                }
                 if (IsWord("CrossJoin") && Peek(1) == "(")
                 {
                     Next();
@@ -129,6 +164,9 @@ namespace PlanningServer
                     Expect(",");
                     List<Tuple> right = Set();
                     Expect(")");
+                    // The add-in crosses an axis with {} when it has no other hierarchy: the set itself.
+                    if (left.Count == 0 || right.Count == 0)
+                        return left.Count == 0 ? right : left;
                     List<Tuple> list = new List<Tuple>();
                     foreach (Tuple l in left)
                         foreach (Tuple r in right)
@@ -149,6 +187,95 @@ namespace PlanningServer
                     return set;
                 }
                 return new List<Tuple> { TupleOf() };
+            }
+
+            /// <summary>The value of a tuple crossed with the where tuple and the given members (null when no value).</summary>
+            private double? Value(Tuple t, Tuple measure)
+            {
+                return Model.Value(Context.Cube, Context.Cube.Crossing(Context.Where.Members.Concat(t.Members).Concat(measure.Members)));
+            }
+
+            /// <summary>
+            /// The n tuples with the highest (top) or lowest values of the measure, or those that make up
+            /// the first n percent of its total; tuples without a value last. Unranked until the cube is known.
+            /// </summary>
+            private List<Tuple> Rank(List<Tuple> set, bool top, bool percent, double n, Tuple measure)
+            {
+                if (Context == null)
+                    return set;
+                List<Tuple> ordered = set.OrderBy(t => Value(t, measure).HasValue ? 0 : 1)
+                    .ThenBy(t => (top ? -1 : 1) * (Value(t, measure) ?? 0)).ToList();
+                if (!percent)
+                    return ordered.Take((int)n).ToList();
+                double total = ordered.Sum(t => Value(t, measure) ?? 0), sum = 0;
+                return ordered.TakeWhile(t => (sum += Value(t, measure) ?? 0) - (Value(t, measure) ?? 0) < total * n / 100).ToList();
+            }
+
+            /// <summary>A filter condition: comparisons of [-1 *] tuples or numbers, joined by AND and OR, in parentheses.</summary>
+            private bool Condition(Tuple t)
+            {
+                bool result = Comparison(t);
+                while (IsWord("AND") || IsWord("OR"))
+                {
+                    bool and = IsWord("AND");
+                    Next();
+                    bool next = Comparison(t);
+                    result = and ? result && next : result || next;
+                }
+                return result;
+            }
+
+            private bool Comparison(Tuple t)
+            {
+                int start = m_At;
+                if (Peek() == "(")
+                {
+                    // A parenthesised condition, unless it is a tuple.
+                    Next();
+                    bool inner = Condition(t);
+                    if (Peek() == ")")
+                    {
+                        Next();
+                        if (!IsOperator(Peek()))
+                            return inner;
+                    }
+                    m_At = start;
+                }
+                double left = Operand(t);
+                string op = Next();
+                double right = Operand(t);
+                switch (op)
+                {
+                    case "=": return left == right;
+                    case "<>": return left != right;
+                    case ">": return left > right;
+                    case ">=": return left >= right;
+                    case "<": return left < right;
+                    case "<=": return left <= right;
+                    default: throw new FaultException("soap:Client", "MDX: no comparison " + op + ".");
+                }
+            }
+
+            private static bool IsOperator(string token)
+            {
+                return token == "=" || token == "<>" || token == ">" || token == ">=" || token == "<" || token == "<=";
+            }
+
+            private double Operand(Tuple t)
+            {
+                double factor = 1, number;
+                if (Peek(1) == "*")
+                {
+                    factor = double.Parse(Next(), System.Globalization.CultureInfo.InvariantCulture);
+                    Next();
+                }
+                if (double.TryParse(Peek(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number))
+                {
+                    Next();
+                    return factor * number;
+                }
+                Tuple measure = TupleOf();
+                return Context == null ? 0 : factor * (Value(t, measure) ?? 0);
             }
 
             public Tuple TupleOf()
@@ -192,11 +319,17 @@ namespace PlanningServer
             }
         }
 
+        /// <summary>Reads a statement twice: ranks and filters are computed once its cube and where tuple are known.</summary>
         public static Query Parse(PlanningModel model, string text)
+        {
+            return Parse(model, text, Parse(model, text, null));
+        }
+
+        private static Query Parse(PlanningModel model, string text, Query context)
         {
             if (string.IsNullOrEmpty(text))
                 throw new FaultException("soap:Client", "No MDX statement.");
-            Reader r = new Reader(text) { Model = model };
+            Reader r = new Reader(text) { Model = model, Context = context };
             Query q = new Query();
             if (r.IsWord("with"))
             {

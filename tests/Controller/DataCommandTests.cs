@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Com.Garretra.Quasator.OfficeIntegration.Controller;
+using Com.Garretra.Quasator.OfficeIntegration.Dialogs;
+using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.View;
 using GARRETRA.FM.Common;
 using Garretra.Tests.Common;
@@ -143,6 +145,55 @@ namespace Garretra.Tests.Controller
                 Assert.Contains("(2 leaf values)", detail);
                 Assert.Contains("Product Sales, Boston, Feb 2026, Amount: 12500", detail);
                 Assert.Contains("Product Sales, New York, Feb 2026, Amount: 21000", detail);
+            }
+        }
+
+        /// <summary>The column labels the table shows, from column C on, in the row above its first row label.</summary>
+        private static string[] Columns(ControllerSession s)
+        {
+            int header = Enumerable.Range(1, 30).First(r => Convert.ToString(s.Cell("B" + r).Value2) == "Net Income") - 1;
+            return Enumerable.Range(3, 12).Select(c => Convert.ToString(((Excel.Range)s.Sheet.Cells[header, c]).Value2)).TakeWhile(x => x != "").ToArray();
+        }
+
+        [Fact]
+        public void RankFromTheActiveCellShowsTheTopColumnsAndRemoveRankAllAgain()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                s.Select("B2");
+                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable");
+                s.Select("F12");
+                TableCell cell = At(s, "F12");
+                // What Rank > Create builds before its wizard opens (Product Sales, from the active
+                // cell), then the wizard's answer: the top 2.
+                DataFilterInfo rank = new ApplicationController.FilterSelectorHelper(s.Controller, cell.table).buildRankFilter(false, cell.table);
+                rank.FilterOperation = DataFilterInfo.RankOperators[0];
+                rank.RankParam = DataFilterInfo.RankParameters[0];
+                rank.Comparator.NumericalValue = "2";
+                ApplicationController.applyRank(cell.table, (RankSliceTransform)rank.getRankOrFilter(cell.table));
+Assert.Equal(new[] { "FY 2026", "Q1 2026" }, Columns(s));
+
+                s.Select("C12");
+                s.Press("SLN.Rank.RemoveRank", "FMSMenuItemRemoveRank");
+                Assert.Equal(9, Columns(s).Length);
+            }
+        }
+
+        [Fact]
+        public void RankOfRowsMixingCreditAndDebitAccountsIsDropped()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                s.Select("B2");
+                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable");
+                Table t = At(s, "F12").table;
+                Query q = t.getQuery();
+                // Ranking the account rows (revenue and expenses) by February.
+                RankSliceTransform rank = new RankSliceTransform { measure = new Com.Garretra.Quasator.OfficeIntegration.Model.Crossing(new[] { 20 }, new[] { 2102 }, q).crossingCodes };
+                rank.rankOperationEnum = RankSliceTransform.Operation.top;
+                ApplicationController.applyRank(t, rank);
+                Assert.Null(q.activeRank);
+                Assert.Equal(11, Enumerable.Range(8, 20).Count(r => Convert.ToString(s.Cell("B" + r).Value2) != ""));
             }
         }
     }
