@@ -27,6 +27,8 @@ namespace PlanningServer
             public Cube Cube;
             public List<Tuple> Columns;
             public List<Tuple> Rows;
+            /// <summary>Whether a rank or filter chose the axis's tuples (the answer then names them).</summary>
+            public bool ColumnsChosen, RowsChosen;
             public Tuple Where = new Tuple();
         }
 
@@ -38,6 +40,8 @@ namespace PlanningServer
             public PlanningModel Model;
             /// <summary>The cube and where tuple, known on the second reading, that ranks and filters are computed in.</summary>
             public Query Context;
+            /// <summary>Set when a rank or filter was read.</summary>
+            public bool Chosen;
 
             public Reader(string text)
             {
@@ -136,6 +140,7 @@ namespace PlanningServer
                         Expect(",");
                         Tuple measure = TupleOf();
                         Expect(")");
+                        Chosen = true;
                         return Rank(ranked, f.StartsWith("Top"), f.EndsWith("Percent"), n, measure);
                     }
                 if (IsWord("Filter") && Peek(1) == "(")
@@ -154,6 +159,7 @@ namespace PlanningServer
                             kept.Add(t);
                     }
                     Expect(")");
+                    Chosen = true;
                     return kept;
                 }
                 if (IsWord("CrossJoin") && Peek(1) == "(")
@@ -344,10 +350,13 @@ namespace PlanningServer
             }
             r.Expect("select");
             q.Columns = r.Set();
+            q.ColumnsChosen = r.Chosen;
+            r.Chosen = false;
             r.Expect("on");
             r.Expect("columns");
             r.Expect(",");
             q.Rows = r.Set();
+            q.RowsChosen = r.Chosen;
             r.Expect("on");
             r.Expect("rows");
             r.Expect("from");

@@ -445,11 +445,24 @@ namespace PlanningServer
         {
             Mdx.Query q = Mdx.Parse(model, Soap.Text(body, "mdx"));
             int cols = q.Columns.Count, rows = q.Rows.Count;
-            return Result(model, q.Cube, new[] { cols, rows }, new[] { rows, 1 }, cell =>
+            // The add-in reads the axes in order (columns, rows) and takes the tuples of a ranked or
+            // filtered one from them; the columns are named too when only the rows were chosen.
+            object[] axes = q.RowsChosen ? new object[] { Axis(q.Columns), Axis(q.Rows) } : q.ColumnsChosen ? new object[] { Axis(q.Columns) } : new object[0];
+            return axes.Concat(Result(model, q.Cube, new[] { cols, rows }, new[] { rows, 1 }, cell =>
             {
                 Mdx.Tuple[] tuples = { q.Where, q.Columns[cell / rows], q.Rows[cell % rows] };
                 return tuples.Any(t => t.Ignored) ? null : q.Cube.Crossing(tuples.SelectMany(t => t.Members));
-            }, Options(body));
+            }, Options(body))).ToArray();
+        }
+
+        /// <summary>The tuples of an axis: member ids per dimension type.</summary>
+        private static XElement Axis(List<Mdx.Tuple> tuples)
+        {
+            List<Dimension> dims = tuples.SelectMany(t => t.Members).Select(m => m.Hierarchy.Dimension).Distinct().ToList();
+            return new XElement(S + "axes",
+                dims.Select(d => new XElement(S + "compressedMemberIds", Codec.Compress(tuples.Select(t => t.Members.First(m => m.Hierarchy.Dimension == d).Id).ToList(), 0))),
+                dims.Select(d => new XElement(S + "dimTypeIds", d.TypeId)),
+                new XElement(S + "numTuples", tuples.Count));
         }
 
         private static bool Options(XElement body)

@@ -180,6 +180,26 @@ Assert.Equal(new[] { "FY 2026", "Q1 2026" }, Columns(s));
         }
 
         [Fact]
+        public void DataFilterFromTheActiveCellShowsTheColumnsItKeeps()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                s.Select("B2");
+                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable");
+                s.Select("F12");
+                TableCell cell = At(s, "F12");
+                // What the data filter dialog's Add builds (Product Sales, from the active cell), then
+                // the wizard's answer: less than -40000, as the revenue is shown.
+                DataFilterInfo rule = new ApplicationController.FilterSelectorHelper(s.Controller, cell.table).buildRankFilter(true, cell.table);
+                rule.FilterOperation = DataFilterInfo.FilterOperators[(int)DataFilterSliceTransform.Operation.lt];
+                rule.Comparator.NumericalValue = "-40000";
+                ApplicationController.applyDataFilter(cell.table, new SliceTransforms { name = "DataFilter1", root = (DataFilterSliceTransform)rule.getRankOrFilter(cell.table) });
+                Assert.Equal(new[] { "FY 2026", "Q1 2026", "Feb 2026" }, Columns(s));
+                Assert.Equal(-41700.0, ((Excel.Range)s.Sheet.Cells[13, 5]).Value2);
+            }
+        }
+
+        [Fact]
         public void RankOfRowsMixingCreditAndDebitAccountsIsDropped()
         {
             using (ControllerSession s = new ControllerSession(_f))
