@@ -46,6 +46,13 @@ namespace PlanningServer
                 case "removeCellCommentRequest":
                 case "getCellCommentCrossingsDPQRequest":
                     return CommentService.Answer(c, op);
+                case "getTimeLeafMembersRequest":
+                    return MemberDefaultsService.TimeLeafMembers(model, b);
+                case "getWriteMemberArrayRequest":
+                    return MemberDefaultsService.WriteMemberArray(model, b);
+                case "setTokenRequest":
+                case "updateTokenRequest":
+                    return TokenService.Set(c, op.Replace("Request", "Response"));
                 default:
                     throw new FaultException("soap:Client", "FMExcelService has no operation " + op + ".");
             }

@@ -566,7 +566,8 @@ namespace PlanningServer
         /// <summary>
         /// The protection of each cell of a slice (rows by columns, row-major; slicers and read defaults
         /// fill the other dimensions): the cells a model rule locks, with their bits, when the query
-        /// options (or the data protection query's bit mask) ask for model protection.
+        /// options (or the data protection query's bit mask) ask for model protection, and the cells of the table's
+        /// filtered member combinations, hidden at table level.
         /// </summary>
         private static object[] CellMetadata(PlanningModel model, XElement body)
         {
@@ -580,12 +581,14 @@ namespace PlanningServer
             List<Member> fixedMembers = AxisTuples(model, axis("readDefaults")).SelectMany(t => t)
                 .Concat(AxisTuples(model, axis("slicers")).SelectMany(t => t)).ToList();
             int formSetId = dpq == null ? -1 : Int(dpq, "formSetId", -1), formId = dpq == null ? -1 : Int(dpq, "formId", -1);
+            List<KeyValuePair<int, int>[]> filters = MemberFilters.Of(dpq);
             List<int> indices = new List<int>(), bits = new List<int>();
             for (int r = 0; r < rows.Count; r++)
                 for (int c = 0; c < columns.Count; c++)
                 {
                     List<Member> crossing = cube.Crossing(fixedMembers.Concat(rows[r]).Concat(columns[c]));
-                    int cellBits = CellRuleService.Bits(cube, crossing, mask, formSetId, formId);
+                    int cellBits = CellRuleService.Bits(cube, crossing, mask, formSetId, formId)
+                        | (MemberFilters.Hides(filters, crossing) ? MemberFilters.TableVisibility : 0);
                     if (cellBits != 0)
                     {
                         indices.Add(r * columns.Count + c);
@@ -600,11 +603,13 @@ namespace PlanningServer
             };
         }
 
-        /// <summary>The dimension types the cube's rules name (for protection, when the mask asks for it).</summary>
+        /// <summary>The dimension types the cube's rules name (for protection, when the mask asks for it) and those of the table's member filters.</summary>
         private static string RuleDimensionTypes(PlanningModel model, XElement body)
         {
             Cube cube = CubeOf(model, body);
-            return Codec.Compress(cube.Rules.Where(r => (r.Level & Int(body, "bitMask")) != 0).SelectMany(r => r.Members).Select(m => m.Hierarchy.Dimension.TypeId).Distinct().OrderBy(t => t).ToList(), 0);
+            IEnumerable<int> filtered = MemberFilters.DimensionTypes(MemberFilters.Parse(Soap.Text(body, "filterMemberCombination"), Int(body, "bitMask")));
+            IEnumerable<int> ruled = cube.Rules.Where(r => (r.Level & Int(body, "bitMask")) != 0).SelectMany(r => r.Members).Select(m => m.Hierarchy.Dimension.TypeId);
+            return Codec.Compress(ruled.Concat(filtered).Distinct().OrderBy(t => t).ToList(), 0);
         }
 
         /// <summary>

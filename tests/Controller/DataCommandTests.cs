@@ -16,8 +16,8 @@ using Excel = Microsoft.Office.Interop.Excel;
 namespace Garretra.Tests.Controller
 {
     /// <summary>
-    /// The Data and Tools commands through the controller, on a PLAN2026 table with accounts and
-    /// offices on the rows and months on the columns (G47 is Product Sales, Boston, Feb 2026).
+    /// The Data and Tools commands through the controller, on PLAN2026 tables (cells found by
+    /// their labels).
     /// </summary>
     [Collection("Addin")]
     public class DataCommandTests : IClassFixture<PlanningServerFixture>
@@ -29,6 +29,7 @@ namespace Garretra.Tests.Controller
             _f = f;
         }
 
+        /// <summary>A PLAN2026 table at B2: accounts and offices on the rows, months on the columns.</summary>
         internal static void InsertTable(ControllerSession s)
         {
             s.Select("B2");
@@ -37,6 +38,26 @@ namespace Garretra.Tests.Controller
                 ((ListBox)d.Controls["Rows"]).SelectedItems.Add("ORG");
                 d.AcceptButton.PerformClick();
             });
+        }
+
+        /// <summary>A PLAN2026 table at B2 of the Boston office: accounts on the rows, months on the columns.</summary>
+        private static void InsertBostonTable(ControllerSession s)
+        {
+            s.Select("B2");
+            s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", d =>
+            {
+                ((ComboBox)d.Controls.Find("ORG", true)[0]).SelectedItem = "BOSTON";
+                d.AcceptButton.PerformClick();
+            });
+        }
+
+        /// <summary>The address of the cell in the column headed by the month and the row labelled (from column B on) with the labels.</summary>
+        internal static string Find(ControllerSession s, string month, params string[] rowLabels)
+        {
+            Func<int, int, string> text = (r, c) => Convert.ToString(((Excel.Range)s.Sheet.Cells[r, c]).Value2);
+            int row = Enumerable.Range(1, 80).First(r => rowLabels.Select((l, i) => text(r, 2 + i) == l).All(x => x));
+            int column = Enumerable.Range(3, 14).First(c => Enumerable.Range(1, row).Any(r => text(r, c) == month));
+            return (char)('A' + column - 1) + row.ToString();
         }
 
         internal static TableCell At(ControllerSession s, string address)
@@ -66,19 +87,20 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = new ControllerSession(_f))
             {
-                InsertTable(s);
+                InsertBostonTable(s);
                 EnterForm(s);
-                s.Select("G47");
+                string sales = Find(s, "Feb 2026", "Product Sales");
+                s.Select(sales);
                 Assert.True(s.Enabled("SLN.Data.ProtectCell", "FMSMenuItemRMBProtectCell"));
                 s.Press("SLN.Data.ProtectCell", "FMSMenuItemRMBProtectCell");
-                Assert.True(At(s, "G47").table.isFormProtected(At(s, "G47").vc));
-                s.Cell("G47").Value2 = -15000.0;
-                Assert.Equal(-12500.0, s.Cell("G47").Value2);
+                Assert.True(At(s, sales).table.isFormProtected(At(s, sales).vc));
+                s.Cell(sales).Value2 = -15000.0;
+                Assert.Equal(-12500.0, s.Cell(sales).Value2);
 
                 s.Press("SLN.Data.UnprotectCell", "FMSMenuItemRMBUnprotectCell");
-                Assert.False(At(s, "G47").table.isFormProtected(At(s, "G47").vc));
-                s.Cell("G47").Value2 = -15000.0;
-                Assert.Equal(-15000.0, s.Cell("G47").Value2);
+                Assert.False(At(s, sales).table.isFormProtected(At(s, sales).vc));
+                s.Cell(sales).Value2 = -15000.0;
+                Assert.Equal(-15000.0, s.Cell(sales).Value2);
             }
         }
 
@@ -88,14 +110,15 @@ namespace Garretra.Tests.Controller
             using (ControllerSession s = new ControllerSession(_f))
             {
                 InsertTable(s);
-                s.Select("G45");
+                s.Select(Find(s, "Feb 2026", "Product Sales", "East Region"));
                 s.Press("SLN.Data.HoldCell", "FMSMenuItemRMBHoldCell");
                 // Product Sales in the East Region in February: Boston and New York below it, not Denver or January.
-                Assert.Equal(new[] { true, true, true, false, false }, new[] { "G45", "G47", "G48", "G51", "F47" }
-                    .Select(a => At(s, a).table.isFormsetHeld(At(s, a).vc)).ToArray());
-                s.Select("G51");
+                string[] cells = { Find(s, "Feb 2026", "Product Sales", "East Region"), Find(s, "Feb 2026", "Product Sales", "Boston"),
+                    Find(s, "Feb 2026", "Product Sales", "New York"), Find(s, "Feb 2026", "Product Sales", "Denver"), Find(s, "Jan 2026", "Product Sales", "Boston") };
+                Assert.Equal(new[] { true, true, true, false, false }, cells.Select(a => At(s, a).table.isFormsetHeld(At(s, a).vc)).ToArray());
+                s.Select(cells[3]);
                 s.Press("SLN.Data.UnHoldAllCells", "FMSMenuItemRMBUnHoldAllCells");
-                Assert.False(At(s, "G47").table.isFormsetHeld(At(s, "G47").vc));
+                Assert.False(At(s, cells[1]).table.isFormsetHeld(At(s, cells[1]).vc));
             }
         }
 
@@ -121,8 +144,8 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = new ControllerSession(_f))
             {
-                InsertTable(s);
-                s.Select("F47");
+                InsertBostonTable(s);
+                s.Select(Find(s, "Jan 2026", "Product Sales"));
                 string info = Shown(s, "SLN.Tools.CellInformation", "FMSMenuItemRMBCellInformation");
                 Assert.Contains("Product Sales (SALES)", info);
                 Assert.Contains("Boston (BOSTON)", info);
@@ -139,7 +162,7 @@ namespace Garretra.Tests.Controller
             using (ControllerSession s = new ControllerSession(_f))
             {
                 InsertTable(s);
-                s.Select("G45");
+                s.Select(Find(s, "Feb 2026", "Product Sales", "East Region"));
                 string detail = Shown(s, "SLN.Tools.ContributingData", "FMSMenuItemRMBShowDetails");
                 // Product Sales in the East Region in February: Boston and New York.
                 Assert.Contains("(2 leaf values)", detail);
@@ -160,10 +183,9 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = new ControllerSession(_f))
             {
-                s.Select("B2");
-                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable");
-                s.Select("F12");
-                TableCell cell = At(s, "F12");
+                InsertBostonTable(s);
+                s.Select(Find(s, "Feb 2026", "Product Sales"));
+                TableCell cell = At(s, Find(s, "Feb 2026", "Product Sales"));
                 // What Rank > Create builds before its wizard opens (Product Sales, from the active
                 // cell), then the wizard's answer: the top 2.
                 DataFilterInfo rank = new ApplicationController.FilterSelectorHelper(s.Controller, cell.table).buildRankFilter(false, cell.table);
@@ -173,7 +195,7 @@ namespace Garretra.Tests.Controller
                 ApplicationController.applyRank(cell.table, (RankSliceTransform)rank.getRankOrFilter(cell.table));
 Assert.Equal(new[] { "FY 2026", "Q1 2026" }, Columns(s));
 
-                s.Select("C12");
+                s.Select(Find(s, "FY 2026", "Product Sales"));
                 s.Press("SLN.Rank.RemoveRank", "FMSMenuItemRemoveRank");
                 Assert.Equal(9, Columns(s).Length);
             }
@@ -184,18 +206,17 @@ Assert.Equal(new[] { "FY 2026", "Q1 2026" }, Columns(s));
         {
             using (ControllerSession s = new ControllerSession(_f))
             {
-                s.Select("B2");
-                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable");
-                s.Select("F12");
-                TableCell cell = At(s, "F12");
+                InsertBostonTable(s);
+                s.Select(Find(s, "Feb 2026", "Product Sales"));
+                TableCell cell = At(s, Find(s, "Feb 2026", "Product Sales"));
                 // What the data filter dialog's Add builds (Product Sales, from the active cell), then
-                // the wizard's answer: less than -40000, as the revenue is shown.
+                // the wizard's answer: less than -12600, as the revenue is shown.
                 DataFilterInfo rule = new ApplicationController.FilterSelectorHelper(s.Controller, cell.table).buildRankFilter(true, cell.table);
                 rule.FilterOperation = DataFilterInfo.FilterOperators[(int)DataFilterSliceTransform.Operation.lt];
-                rule.Comparator.NumericalValue = "-40000";
+                rule.Comparator.NumericalValue = "-12600";
                 ApplicationController.applyDataFilter(cell.table, new SliceTransforms { name = "DataFilter1", root = (DataFilterSliceTransform)rule.getRankOrFilter(cell.table) });
-                Assert.Equal(new[] { "FY 2026", "Q1 2026", "Feb 2026" }, Columns(s));
-                Assert.Equal(-41700.0, ((Excel.Range)s.Sheet.Cells[13, 5]).Value2);
+                Assert.Equal(new[] { "FY 2026", "Q1 2026", "Mar 2026" }, Columns(s));
+                Assert.Equal(-13000.0, s.Cell(Find(s, "Mar 2026", "Product Sales")).Value2);
             }
         }
 
@@ -204,16 +225,15 @@ Assert.Equal(new[] { "FY 2026", "Q1 2026" }, Columns(s));
         {
             using (ControllerSession s = new ControllerSession(_f))
             {
-                s.Select("B2");
-                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable");
-                Table t = At(s, "F12").table;
+                InsertBostonTable(s);
+                Table t = At(s, Find(s, "Feb 2026", "Product Sales")).table;
                 Query q = t.getQuery();
-                // Ranking the account rows (revenue and expenses) by February.
+                // Ranking the account rows (revenue and expenses) by February: the months stay as they are.
                 RankSliceTransform rank = new RankSliceTransform { measure = new Com.Garretra.Quasator.OfficeIntegration.Model.Crossing(new[] { 20 }, new[] { 2102 }, q).crossingCodes };
                 rank.rankOperationEnum = RankSliceTransform.Operation.top;
                 ApplicationController.applyRank(t, rank);
                 Assert.Null(q.activeRank);
-                Assert.Equal(11, Enumerable.Range(8, 20).Count(r => Convert.ToString(s.Cell("B" + r).Value2) != ""));
+                Assert.Equal(9, Columns(s).Length);
             }
         }
     }
@@ -235,8 +255,9 @@ Assert.Equal(new[] { "FY 2026", "Q1 2026" }, Columns(s));
             using (ControllerSession s = new ControllerSession(_f))
             {
                 DataCommandTests.InsertTable(s);
-                s.Select("F47");
-                Assert.True(DataCommandTests.At(s, "F47").table.isProtectedCell(DataCommandTests.At(s, "F47").vc));
+                string closed = DataCommandTests.Find(s, "Jan 2026", "Product Sales", "Boston");
+                s.Select(closed);
+                Assert.True(DataCommandTests.At(s, closed).table.isProtectedCell(DataCommandTests.At(s, closed).vc));
                 string[] rules = null;
                 CommonGlobal.bMessageBoxEnabled = true;
                 try
@@ -268,7 +289,7 @@ Assert.Equal(new[] { "FY 2026", "Q1 2026" }, Columns(s));
                     CommonGlobal.bMessageBoxEnabled = false;
                 }
                 Assert.Equal(new[] { "1 Protect Jan 2026" }, rules);
-                Assert.False(DataCommandTests.At(s, "F47").table.isProtectedCell(DataCommandTests.At(s, "F47").vc));
+                Assert.False(DataCommandTests.At(s, closed).table.isProtectedCell(DataCommandTests.At(s, closed).vc));
             }
         }
     }
