@@ -122,6 +122,30 @@ namespace Garretra.Tests.Controller
             }
         }
 
+        [Fact]
+        public void HeldCellRefusesATypedValueUntilReleased()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                InsertBostonTable(s);
+                string sales = Find(s, "Feb 2026", "Product Sales");
+                s.Select(sales);
+                s.Press("SLN.Data.HoldCell", "FMSMenuItemRMBHoldCell");
+                Assert.Equal(-12500.0, TypeAndSend(s, sales, -15000.0));
+                s.Press("SLN.Data.UnHoldCell", "FMSMenuItemRMBUnHoldCell");
+                Assert.Equal(-15000.0, TypeAndSend(s, sales, -15000.0));
+            }
+        }
+
+        /// <summary>Types a value, sends the book's modifications and refreshes: the value the cell then shows.</summary>
+        private static object TypeAndSend(ControllerSession s, string address, double value)
+        {
+            s.Cell(address).Value2 = value;
+            s.Controller.pushPendingRecordsForCurrentBookController();
+            Addin.Menu.Refresh();
+            return s.Cell(address).Value2;
+        }
+
         /// <summary>What a press shows in its message box (the tests' boxes are written to the trace instead).</summary>
         private static string Shown(ControllerSession s, string id, string tag)
         {
