@@ -901,7 +901,7 @@ public class CellCommentManager
                     bool add = false;
                     int dimid = th.hierarchy.dimensionDTO.ID;
                     //  we dont care about currency members for anything we will write it in on the server
-                    if (dimid != currencyHier.dimensionDTO.ID && dimid != freqHier.dimensionDTO.ID)
+                    if ((currencyHier == null || dimid != currencyHier.dimensionDTO.ID) && (freqHier == null || dimid != freqHier.dimensionDTO.ID))
                     {
                         foreach(Com.Garretra.Quasator.OfficeIntegration.Server.ODCS.SingleDimAxis sda in this._odcsSDAs)
                         {

@@ -15,7 +15,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
 {
     /// <summary>
     /// The Data and Tools commands: cell protection and holds, the protection map and visibility
-    /// rules, data filters and ranks, cell information and contributing data.
+    /// rules, data filters and ranks, cell information, contributing data and comments.
     /// </summary>
     public partial class ApplicationController
     {
@@ -35,6 +35,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             commands["FMSMenuItemRankCreate"] = c => showRankWizard(c, false);
             commands["FMSMenuItemRankEdit"] = c => showRankWizard(c, true);
             commands["FMSMenuItemRemoveRank"] = c => applyRank(c.table, null);
+            commands["FMSMenuItemComments"] = showComments;
         }
 
         /// <summary>

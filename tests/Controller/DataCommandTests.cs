@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -192,6 +193,33 @@ namespace Garretra.Tests.Controller
                 Assert.Contains("(2 leaf values)", detail);
                 Assert.Contains("Product Sales, Boston, Feb 2026, Amount: 12500", detail);
                 Assert.Contains("Product Sales, New York, Feb 2026, Amount: 21000", detail);
+            }
+        }
+
+        [Fact]
+        public void ACommentAddedToACellIsReadBackAfterARefresh()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                InsertBostonTable(s);
+                string sales = Find(s, "Feb 2026", "Product Sales"), rent = Find(s, "Feb 2026", "Rent");
+                s.Select(sales);
+                TableCell cell = At(s, sales);
+                // What the comments pane asks when its Add is pressed on the cell.
+                TableComments comments = new TableComments(s.Controller, cell.table);
+                List<string> rows, columns, dimensions, members;
+                comments.addComment("Price rise in February", cell.table.getWriteCompleteCrossing(cell.vc, false), false, out rows, out columns, out dimensions, out members);
+                Assert.Equal(new[] { "Product Sales" }, rows);
+
+                Addin.Menu.Refresh();
+                comments = new TableComments(s.Controller, At(s, sales).table);
+                CommentThread thread = comments.threadsAt(At(s, sales), true).Single();
+                Assert.Equal("Price rise in February", thread.comment.theComment);
+                Assert.Empty(comments.threadsAt(At(s, rent), true));
+
+                comments.replyToComment("Confirmed", thread.crossing.getTuples(cell.table.getQuery()), thread.comment.commentID);
+                comments.deleteThread(thread);
+                Assert.Empty(comments.threadsAt(At(s, sales), true));
             }
         }
 
