@@ -90,18 +90,18 @@ namespace Garretra.Tests.Controller
             {
                 InsertBostonTable(s);
                 EnterForm(s);
-                string sales = Find(s, "Feb 2026", "Product Sales");
-                s.Select(sales);
+                string services = Find(s, "Feb 2026", "Service Revenue");
+                s.Select(services);
                 Assert.True(s.Enabled("SLN.Data.ProtectCell", "FMSMenuItemRMBProtectCell"));
                 s.Press("SLN.Data.ProtectCell", "FMSMenuItemRMBProtectCell");
-                Assert.True(At(s, sales).table.isFormProtected(At(s, sales).vc));
-                s.Cell(sales).Value2 = -15000.0;
-                Assert.Equal(-12500.0, s.Cell(sales).Value2);
+                Assert.True(At(s, services).table.isFormProtected(At(s, services).vc));
+                s.Cell(services).Value2 = -3300.0;
+                Assert.Equal(-3100.0, s.Cell(services).Value2);
 
                 s.Press("SLN.Data.UnprotectCell", "FMSMenuItemRMBUnprotectCell");
-                Assert.False(At(s, sales).table.isFormProtected(At(s, sales).vc));
-                s.Cell(sales).Value2 = -15000.0;
-                Assert.Equal(-15000.0, s.Cell(sales).Value2);
+                Assert.False(At(s, services).table.isFormProtected(At(s, services).vc));
+                s.Cell(services).Value2 = -3300.0;
+                Assert.Equal(-3300.0, s.Cell(services).Value2);
             }
         }
 
@@ -129,12 +129,12 @@ namespace Garretra.Tests.Controller
             using (ControllerSession s = new ControllerSession(_f))
             {
                 InsertBostonTable(s);
-                string sales = Find(s, "Feb 2026", "Product Sales");
-                s.Select(sales);
+                string salaries = Find(s, "Feb 2026", "Salaries");
+                s.Select(salaries);
                 s.Press("SLN.Data.HoldCell", "FMSMenuItemRMBHoldCell");
-                Assert.Equal(-12500.0, TypeAndSend(s, sales, -15000.0));
+                Assert.Equal(9000.0, TypeAndSend(s, salaries, 9500.0));
                 s.Press("SLN.Data.UnHoldCell", "FMSMenuItemRMBUnHoldCell");
-                Assert.Equal(-15000.0, TypeAndSend(s, sales, -15000.0));
+                Assert.Equal(9500.0, TypeAndSend(s, salaries, 9500.0));
             }
         }
 
