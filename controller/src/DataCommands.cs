@@ -203,7 +203,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             return getProductState() == ProductState.FormCreation ? Constants.CELL_HELD_FORM_SET : Constants.CELL_HELD_FORM;
         }
 
-        private static int formSetId(ServerProviderInterface spi)
+        internal static int formSetId(ServerProviderInterface spi)
         {
             TargetProviderInterface tpi = spi.getTPI();
             return tpi == null ? Constants.invalidFormSetID : tpi.getFormSetId();

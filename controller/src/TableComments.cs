@@ -65,11 +65,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
 
         private int formSetId
         {
-            get
-            {
-                TargetProviderInterface tpi = _table.book.serverProvider.getTPI();
-                return tpi == null ? Constants.invalidFormSetID : tpi.getFormSetId();
-            }
+            get { return ApplicationController.formSetId(_table.book.serverProvider); }
         }
 
         public bool showContributingComments
