@@ -15,7 +15,7 @@ namespace PlanningServer
         public static readonly XNamespace Q = "http://query.xsd.client.odcs.solutions.garretra.com";
 
         // write-back result codes per crossing
-        private const int OK = 0, ErrorNaN = 3, ErrorProtectedCrossing = 9, ErrorRollupNotWritable = 102;
+        internal const int OK = 0, ErrorNaN = 3, ErrorProtectedCrossing = 9, ErrorRollupNotWritable = 102;
 
         public static XElement Answer(SoapCall c)
         {
@@ -33,6 +33,9 @@ namespace PlanningServer
                     return new XElement(Svc + "getResultIDOResponse", new XElement("resultIDO", ResultIDO(model.FindCube(OdcsService.Int(b, "vcubeId")))));
                 case "executeWritebackRequest":
                     return new XElement(Svc + "executeWritebackResponse", Soap.Children(b, "dataList").Select(d => new XElement(Svc + "resultList", Write(model, d))));
+                case "allocateAcrossTimeBulkRequest":
+                case "writebackAndReconcileRequest":
+                    return AllocationService.Answer(model, op, b);
                 default:
                     throw new FaultException("soap:Client", "FMExcelService has no operation " + op + ".");
             }
@@ -62,11 +65,29 @@ namespace PlanningServer
         }
 
         /// <summary>
+        /// The crossing named by member ids, one for each dimension of dimIds; the cube's other dimensions
+        /// (and ids that name no member of their dimension) read the default member.
+        /// </summary>
+        internal static List<Member> Crossing(PlanningModel model, Cube cube, int[] dimIds, int[] memberIds)
+        {
+            List<Member> crossing = cube.Dimensions.Select(d => d.DefaultMember).ToList();
+            for (int i = 0; i < dimIds.Length && i < memberIds.Length; i++)
+            {
+                int pos = cube.Dimensions.FindIndex(d => d.Id == dimIds[i]);
+                Member m = model.TryMember(memberIds[i]);
+                if (pos >= 0 && m != null && m.Hierarchy.Dimension == cube.Dimensions[pos])
+                    crossing[pos] = m;
+            }
+            return crossing;
+        }
+
+        /// <summary>
         /// Writes crossingCount crossings of one cube: per dimension (dimensionIds) a compressed list of
         /// member ids, one per crossing, and a new value per crossing. Each crossing gets a result code: 0
-        /// written, 9 protected, 102 a rollup (no leaf crossing), 3 no value.
+        /// written, 9 protected, 102 a rollup (no leaf crossing), 3 no value. With a rollup writer, a rollup
+        /// crossing's value goes to that writer instead.
         /// </summary>
-        private static object[] Write(PlanningModel model, XElement data)
+        internal static object[] Write(PlanningModel model, XElement data, Func<Cube, List<Member>, double, int> writeRollup = null)
         {
             Cube cube = model.FindCube(OdcsService.Int(data, "VCube"));
             int[] dimIds = OdcsService.Ints(data, "dimensionIds");
@@ -76,18 +97,11 @@ namespace PlanningServer
             List<int> results = new List<int>();
             for (int k = 0; k < count; k++)
             {
-                List<Member> crossing = cube.Dimensions.Select(d => d.DefaultMember).ToList();
-                for (int i = 0; i < dimIds.Length && i < memberIds.Length; i++)
-                {
-                    int pos = cube.Dimensions.FindIndex(d => d.Id == dimIds[i]);
-                    Member m = k < memberIds[i].Length ? model.TryMember(memberIds[i][k]) : null;
-                    if (pos >= 0 && m != null && m.Hierarchy.Dimension == cube.Dimensions[pos])
-                        crossing[pos] = m;
-                }
+                List<Member> crossing = Crossing(model, cube, dimIds, memberIds.Select(ids => k < ids.Length ? ids[k] : 0).ToArray());
                 if (k >= values.Length || double.IsNaN(values[k]))
                     results.Add(ErrorNaN);
                 else if (crossing.Any(m => !m.IsLeaf))
-                    results.Add(ErrorRollupNotWritable);
+                    results.Add(writeRollup == null ? ErrorRollupNotWritable : writeRollup(cube, crossing, values[k]));
                 else if (model.WhyReadOnly(cube, crossing) != null)
                     results.Add(ErrorProtectedCrossing);
                 else

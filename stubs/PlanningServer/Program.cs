@@ -6,7 +6,7 @@
 //        FMAuthenticationService (logon, validateTicket, getSecurityId, logoff),
 //        ODCSExcelService (cube details, hierarchies, members, properties, cube and MDX queries, cell types,
 //        protection rules and cell protection, visibility, write-back order) and
-//        FMExcelService (the cube list, write-back).
+//        FMExcelService (the cube list, write-back, allocation over time and automatic allocation).
 // Each environment's service registry URL is <base>/<environment>/services/ServiceRegistry; the add-in finds
 // its services beside it. Calls other than logon need the ticket of a logged-on user (X-GARRETRA-Ticket header).
 // Start: mono PlanningServer.exe <port> [model file]
