@@ -86,7 +86,7 @@ namespace PlanningServer
         public string Type;
         public readonly List<Hierarchy> Hierarchies = new List<Hierarchy>();
 
-        /// <summary>The role of the dimension type: account 1, organization 7, time 11, else analysis 3.</summary>
+        /// <summary>The role of the dimension type: account 1, organization 7, time 11, frequency 18, else analysis 3.</summary>
         public int Role
         {
             get
@@ -96,6 +96,7 @@ namespace PlanningServer
                     case "ACCOUNT": return 1;
                     case "ORGANIZATION": return 7;
                     case "TIME": return 11;
+                    case "FREQUENCY": return 18;
                     default: return 3;
                 }
             }
@@ -215,7 +216,7 @@ namespace PlanningServer
                 }
                 foreach (XElement cell in c.Elements("cell"))
                 {
-                    List<Member> crossing = cube.Dimensions.Select(d => model.FindMember(d, (string)cell.Attribute(d.Code))).ToList();
+                    List<Member> crossing = cube.Dimensions.Select(d => cell.Attribute(d.Code) == null ? d.DefaultMember : model.FindMember(d, (string)cell.Attribute(d.Code))).ToList();
                     cube.Cells[Cube.Key(crossing)] = double.Parse((string)cell.Attribute("value"), CultureInfo.InvariantCulture);
                 }
                 model.Cubes.Add(cube);
