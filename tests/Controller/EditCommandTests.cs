@@ -1,53 +1,165 @@
 using System;
 using System.Linq;
-using Com.Garretra.Quasator.OfficeIntegration.Controller;
+using System.Windows.Forms;
+using Com.Garretra.Quasator.OfficeIntegration.View;
 using Garretra.Tests.Common;
 using Garretra.Tests.Server;
 using Xunit;
-using Xunit.Abstractions;
 using Excel = Microsoft.Office.Interop.Excel;
 
 namespace Garretra.Tests.Controller
 {
+    /// <summary>
+    /// The Edit and Clear commands through the controller, on a data entry table of PLAN2026 with
+    /// the accounts and offices on the rows (row 49 is Product Sales in Boston, row 50 in New
+    /// York; columns J..L are April to June, which take input; F is January, which is closed).
+    /// </summary>
     [Collection("Addin")]
     public class EditCommandTests : IClassFixture<PlanningServerFixture>
     {
         private readonly AddinFixture _f;
-        private readonly ITestOutputHelper _out;
 
-        public EditCommandTests(AddinFixture f, ITestOutputHelper output)
+        public EditCommandTests(AddinFixture f)
         {
             _f = f;
-            _out = output;
         }
 
-        private void Dump(ControllerSession s)
+        private static ControllerSession TableSession(AddinFixture f, bool readOnly = false)
         {
-            foreach (Excel.Range c in s.Sheet.UsedRange)
-                if (c.Value2 != null)
-                    _out.WriteLine(c.Address + " = " + c.Value2 + " | " + c.Formula);
+            ControllerSession s = new ControllerSession(f);
+            s.Select("B2");
+            s.Press(readOnly ? "SLN.Edit.InsertReadTable" : "SLN.Edit.InsertDataTable", readOnly ? "FMSMenuItemCreateTable" : "FMSMenuItemInsertDataEntryTable", d =>
+            {
+                ListBox rows = (ListBox)d.Controls["Rows"];
+                rows.SelectedItems.Add(rows.Items.Cast<object>().First(i => i.ToString().StartsWith("ORG")));
+                d.AcceptButton.PerformClick();
+            });
+            return s;
+        }
+
+        private static double[] Values(ControllerSession s, string address)
+        {
+            return s.Cell(address).Cast<Excel.Range>().Select(c => Math.Round(Convert.ToDouble(c.Value2), 6)).ToArray();
+        }
+
+        /// <summary>Selects the cells and presses Spread, choosing a pattern (and weights) in its dialog.</summary>
+        private static void Spread(ControllerSession s, string address, SpreadPattern pattern, string weights = "")
+        {
+            s.Select(address);
+            s.Press("SLN.Edit.Spread", "FMSMenuItemRMBSpread", d =>
+            {
+                ((ComboBox)d.Controls.Find("pattern", true)[0]).SelectedItem = pattern;
+                d.Controls.Find("weights", true)[0].Text = weights;
+                d.AcceptButton.PerformClick();
+            });
+        }
+
+        private static void Adjust(ControllerSession s, string address, bool offset, double value, bool proportional = false)
+        {
+            s.Select(address);
+            s.Press("SLN.Edit.AdjustValues", "FMSMenuItemRMBAdjustValues", d =>
+            {
+                ((RadioButton)d.Controls.Find(offset ? "offset" : "multiplier", true)[0]).Checked = true;
+                d.Controls.Find("value", true)[0].Text = value.ToString();
+                ((CheckBox)d.Controls.Find("proportional", true)[0]).Checked = proportional;
+                d.AcceptButton.PerformClick();
+            });
         }
 
         [Fact]
-        public void Explore()
+        public void SpreadSharesTheFirstCellEvenlyOverTheSelectedRow()
         {
-            using (ControllerSession s = new ControllerSession(_f))
+            using (ControllerSession s = TableSession(_f))
             {
-                s.Select("B2");
-                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", f =>
-                {
-                    System.Windows.Forms.ListBox rows = (System.Windows.Forms.ListBox)f.Controls["Rows"];
-                    rows.SelectedItems.Add(rows.Items.Cast<object>().First(i => i.ToString().StartsWith("ORG")));
-                    f.AcceptButton.PerformClick();
-                });
-                Dump(s);
                 s.Cell("J49").Value2 = 300.0;
-                s.Select("J49:L49");
-                _out.WriteLine("active " + _f.Excel.ActiveCell.Address + " sel " + ((Excel.Range)_f.Excel.Selection).Address);
-                _out.WriteLine("spread enabled " + s.Enabled("SLN.Edit.Spread", "FMSMenuItemRMBSpread"));
-                s.Press("SLN.Edit.Spread", "FMSMenuItemRMBSpread");
-                Dump(s);
-                Assert.True(false);
+                Spread(s, "J49:L49", SpreadPattern.EVEN);
+                Assert.Equal(new[] { 100.0, 100.0, 100.0 }, Values(s, "J49:L49"));
+            }
+        }
+
+        [Fact]
+        public void RepeatSpreadUsesTheLastSpreadsOptionsOnAnotherRow()
+        {
+            using (ControllerSession s = TableSession(_f))
+            {
+                s.Select("J49");
+                Assert.False(s.Enabled("SLN.Edit.Repeatspread", "FMSMenuItemRMBRepeatSpread"));
+                s.Cell("J49").Value2 = 1300.0;
+                Spread(s, "J49:L49", SpreadPattern.SP445);
+                s.Cell("J50").Value2 = 2600.0;
+                s.Select("J50:L50");
+                s.Press("SLN.Edit.Repeatspread", "FMSMenuItemRMBRepeatSpread");
+                Assert.Equal(new[] { 800.0, 800.0, 1000.0 }, Values(s, "J50:L50"));
+            }
+        }
+
+        [Fact]
+        public void SpreadPatternsWeighTheCells()
+        {
+            using (ControllerSession s = TableSession(_f))
+            {
+                s.Cell("J49").Value2 = 1300.0;
+                Spread(s, "J49:L49", SpreadPattern.SP544);
+                Assert.Equal(new[] { 500.0, 400.0, 400.0 }, Values(s, "J49:L49"));
+                s.Cell("J50").Value2 = 60.0;
+                Spread(s, "J50:L50", SpreadPattern.CUSTOM, "1 2 3");
+                Assert.Equal(new[] { 10.0, 20.0, 30.0 }, Values(s, "J50:L50"));
+            }
+        }
+
+        [Fact]
+        public void SpreadIsRefusedFromAnEmptyCellAndDisabledOnAReadOnlyTable()
+        {
+            using (ControllerSession s = TableSession(_f))
+            {
+                s.Cell("K49").Value2 = 50.0;
+                Spread(s, "J49:L49", SpreadPattern.EVEN);
+                Assert.Equal(new[] { 0.0, 50.0, 0.0 }, Values(s, "J49:L49"));
+            }
+            using (ControllerSession s = TableSession(_f, true))
+            {
+                s.Select("J49");
+                Assert.IsType<double>(s.Cell("J49").Value2);
+                Assert.False(s.Enabled("SLN.Edit.Spread", "FMSMenuItemRMBSpread"));
+            }
+        }
+
+        [Fact]
+        public void AdjustValuesRaisesTheSelectedCells()
+        {
+            using (ControllerSession s = TableSession(_f))
+            {
+                s.Cell("J49").Value2 = 300.0;
+                Spread(s, "J49:L49", SpreadPattern.EVEN);
+                Adjust(s, "J49:L49", false, 10);
+                Assert.Equal(new[] { 110.0, 110.0, 110.0 }, Values(s, "J49:L49"));
+            }
+        }
+
+        [Fact]
+        public void AdjustByAnAmountAddsItToEachCellOrSharesItOut()
+        {
+            using (ControllerSession s = TableSession(_f))
+            {
+                s.Cell("J49").Value2 = 100.0;
+                s.Cell("K49").Value2 = 300.0;
+                Adjust(s, "J49:K49", true, 40, true);
+                Assert.Equal(new[] { 110.0, 330.0 }, Values(s, "J49:K49"));
+                Adjust(s, "J49:K49", true, 5);
+                Assert.Equal(new[] { 115.0, 335.0 }, Values(s, "J49:K49"));
+            }
+        }
+
+        [Fact]
+        public void UnassignReturnsTheCellsToZero()
+        {
+            using (ControllerSession s = TableSession(_f))
+            {
+                s.Cell("J49").Value2 = 300.0;
+                s.Cell("K49").Value2 = 200.0;
+                s.Select("J49:K49");
+                s.Press("SLN.Edit.Unassign", "FMSMenuItemRMBUnassign");
+                Assert.Equal(new[] { 0.0, 0.0 }, Values(s, "J49:K49"));
             }
         }
     }
