@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.View;
 using Garretra.Tests.Common;
 using Garretra.Tests.Server;
@@ -28,13 +29,16 @@ namespace Garretra.Tests.Controller
         {
             ControllerSession s = new ControllerSession(f);
             s.Select("B2");
-            s.Press(readOnly ? "SLN.Edit.InsertReadTable" : "SLN.Edit.InsertDataTable", readOnly ? "FMSMenuItemCreateTable" : "FMSMenuItemInsertDataEntryTable", d =>
-            {
-                ListBox rows = (ListBox)d.Controls["Rows"];
-                rows.SelectedItems.Add(rows.Items.Cast<object>().First(i => i.ToString().StartsWith("ORG")));
-                d.AcceptButton.PerformClick();
-            });
+            s.Press(readOnly ? "SLN.Edit.InsertReadTable" : "SLN.Edit.InsertDataTable", readOnly ? "FMSMenuItemCreateTable" : "FMSMenuItemInsertDataEntryTable", OfficesOnRows);
             return s;
+        }
+
+        /// <summary>Answers the insert dialog: the offices go on the rows too.</summary>
+        private static void OfficesOnRows(Form d)
+        {
+            ListBox rows = (ListBox)d.Controls["Rows"];
+            rows.SelectedItems.Add(rows.Items.Cast<object>().First(i => i.ToString().StartsWith("ORG")));
+            d.AcceptButton.PerformClick();
         }
 
         private static double[] Values(ControllerSession s, string address)
@@ -160,6 +164,59 @@ namespace Garretra.Tests.Controller
                 s.Select("J49:K49");
                 s.Press("SLN.Edit.Unassign", "FMSMenuItemRMBUnassign");
                 Assert.Equal(new[] { 0.0, 0.0 }, Values(s, "J49:K49"));
+            }
+        }
+    
+        [Fact]
+        public void AttachModificationsSendsTheHeldValues()
+        {
+            using (ControllerSession s = TableSession(_f))
+            {
+                s.Cell("J49").Value2 = 300.0;
+                Assert.Equal(0.0, s.Cell("I49").Value2);
+                s.Select("J49");
+                Assert.True(s.Enabled("SLN.Edit.AttachModifications", "FMSMenuItemRMBSaveModifications"));
+                s.Press("SLN.Edit.AttachModifications", "FMSMenuItemRMBSaveModifications");
+                Assert.Equal(300.0, s.Cell("I49").Value2);
+                Assert.False(s.Enabled("SLN.Edit.AttachModifications", "FMSMenuItemRMBSaveModifications"));
+            }
+        }
+
+        [Fact]
+        public void ClearModificationsDropsThisTablesHeldValuesAndClearAllDropsEveryTables()
+        {
+            using (ControllerSession s = TableSession(_f))
+            {
+                s.Select("N2");
+                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", OfficesOnRows);
+                s.Cell("J49").Value2 = 300.0;
+                s.Cell("V50").Value2 = 150.0;
+                s.Select("J49");
+                s.Press("SLN.Clear.Modifications", "FMSMenuItemRMBRemoveModifications");
+                Assert.Equal(0.0, s.Cell("J49").Value2);
+                Assert.Equal(150.0, s.Cell("V50").Value2);
+                Assert.True(s.Enabled("SLN.Clear.TablesModifications", "FMSMenuItemRMBRemoveAllModifications"));
+                s.Press("SLN.Clear.TablesModifications", "FMSMenuItemRMBRemoveAllModifications");
+                Assert.Equal(0.0, s.Cell("V50").Value2);
+                Assert.False(s.Enabled("SLN.Clear.TablesModifications", "FMSMenuItemRMBRemoveAllModifications"));
+            }
+        }
+    
+        [Fact]
+        public void ReallocateWritesATimeParentAgainOverItsOpenMonths()
+        {
+            using (ControllerSession s = TableSession(_f))
+            {
+                Book book = s.Controller.bookOf(s.Workbook).book;
+                Table t = book.views.OfType<Table>().First();
+                t.timeRollUpInfo = new WritableTimeRollUp { enabled = true, spreadPatternEnum = WritableTimeRollUp.SpreadPattern.SpreadEvenly };
+                t.viewNeedsRefresh();
+                book.refresh();
+                s.Select("E49");
+                Assert.True(s.Enabled("SLN.Edit.Reallocate", "FMSMenuItemRMBCellRealloc"));
+                s.Press("SLN.Edit.Reallocate", "FMSMenuItemRMBCellRealloc");
+                s.Press("SLN.Edit.AttachModifications", "FMSMenuItemRMBSaveModifications");
+                Assert.Equal(new[] { -37500.0, -12000.0, -12750.0, -12750.0 }, Values(s, "E49:H49"));
             }
         }
     }
