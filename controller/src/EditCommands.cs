@@ -267,6 +267,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                 }
             }
             int top = header.GetLength(0) + 1;
+            List<Tuple<int, int, string>> formulas = new List<Tuple<int, int, string>>();
             foreach (Chunk ch in t.chunks.Where(c => c.value != null))
             {
                 for (int r = 0; r < ch.height; r++)
@@ -276,11 +277,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                         string cda = t.getCDAString(new ViewCoordinate(ch.startRow + r, ch.startColumn + c), View.Constants.ApplyTableStylesSetting.Static, false);
                         if (!string.IsNullOrEmpty(cda))
                         {
-                            cells.Add(Tuple.Create(top + ch.startRow + r - 1, ch.startColumn + c - 1, evaluateCDA(t.book, cda), "=" + cda));
+                            formulas.Add(Tuple.Create(top + ch.startRow + r - 1, ch.startColumn + c - 1, "=" + cda));
                         }
                     }
                 }
             }
+            object[] values = evaluateCDA(t.book, formulas.Select(f => f.Item3).ToList());
+            cells.AddRange(formulas.Select((f, i) => Tuple.Create(f.Item1, f.Item2, values[i], f.Item3)));
             return cells;
         }
 
@@ -308,34 +311,53 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             }
         }
 
-        private static readonly Regex _cda = new Regex(@"^\(?(?<f>CDAGet|CDADesc|CDAName)\((?<args>.*?)\)(?: \* (?<sign>-?\d+))?(?: / (?<scale>[-\d.E+]+))?\)?$");
+        private static readonly Regex _cda = new Regex(@"^=\(?(?<f>CDAGet|CDADesc|CDAName)\((?<args>.*?)\)(?: \* (?<sign>-?\d+))?(?: / (?<scale>[-\d.E+]+))?\)?$");
 
-        /// <summary>The value of a CDA formula written by writeCDA: the function over its quoted arguments, times the sign and over the scale it carries.</summary>
-        public static object evaluateCDA(Book book, string formula)
+        /// <summary>
+        /// The values of CDA formulas written by cdaCells: each function over its quoted
+        /// arguments (a CDAGet times the sign and over the scale it carries), computed together
+        /// with one query of each function, as the CDA functions compute a single call.
+        /// </summary>
+        public static object[] evaluateCDA(Book book, IList<string> formulas)
         {
-            Match m = _cda.Match(formula);
-            if (!m.Success)
+            Match[] calls = formulas.Select(f => _cda.Match(f)).ToArray();
+            string[][] args = calls.Select(m => Regex.Matches(m.Groups["args"].Value, "\"((?:[^\"]|\"\")*)\"").Cast<Match>()
+                .Select(a => a.Groups[1].Value.Replace("\"\"", "\"")).ToArray()).ToArray();
+            Dictionary<string, CDABaseQuery> queries = new Dictionary<string, CDABaseQuery>
             {
-                return null;
-            }
-            string[] args = Regex.Matches(m.Groups["args"].Value, "\"((?:[^\"]|\"\")*)\"").Cast<Match>().Select(a => a.Groups[1].Value.Replace("\"\"", "\"")).ToArray();
-            switch (m.Groups["f"].Value)
+                { "CDAGet", new CDAGetQuery(book.serverProvider, book, book.htCDA) },
+                { "CDADesc", new CDADescQuery(book.serverProvider, book, book.htCDA) },
+                { "CDAName", new CDANameQuery(book.serverProvider, book, book.htCDA) }
+            };
+            for (int i = 0; i < calls.Length; i++)
             {
-                case "CDADesc":
-                    return CDA.CDADesc(args, book.serverProvider, book, book.htCDA);
-                case "CDAName":
-                    return CDA.CDAName(args, book.serverProvider, book, book.htCDA);
+                if (calls[i].Success)
+                {
+                    queries[calls[i].Groups["f"].Value].addCDAQuery(args[i]);
+                }
             }
-            double v = CDA.CDAGet(args, book.serverProvider, book, book.htCDA);
-            if (m.Groups["sign"].Success)
+            foreach (string f in calls.Where(m => m.Success).Select(m => m.Groups["f"].Value).Distinct())
             {
-                v *= double.Parse(m.Groups["sign"].Value, CultureInfo.InvariantCulture);
+                queries[f].execute();
             }
-            if (m.Groups["scale"].Success)
+            return calls.Select((m, i) =>
             {
-                v /= double.Parse(m.Groups["scale"].Value, CultureInfo.InvariantCulture);
-            }
-            return double.IsNaN(v) ? null : (object)v;
+                object o = m.Success ? queries[m.Groups["f"].Value].getCDAQuery(args[i]) : null;
+                if (!(o is double))
+                {
+                    return o;
+                }
+                double v = (double)o;
+                if (m.Groups["sign"].Success)
+                {
+                    v *= double.Parse(m.Groups["sign"].Value, CultureInfo.InvariantCulture);
+                }
+                if (m.Groups["scale"].Success)
+                {
+                    v /= double.Parse(m.Groups["scale"].Value, CultureInfo.InvariantCulture);
+                }
+                return double.IsNaN(v) ? null : (object)v;
+            }).ToArray();
         }
 
         /// <summary>The table becomes CDA formulas at its own place: its formulas are taken, the table removed, the formulas written.</summary>

@@ -219,5 +219,67 @@ namespace Garretra.Tests.Controller
                 Assert.Equal(new[] { -37500.0, -12000.0, -12750.0, -12750.0 }, Values(s, "E49:H49"));
             }
         }
+    
+        private static void AtCell(Form d, string address)
+        {
+            d.Controls.Find("cell", true)[0].Text = address;
+            d.AcceptButton.PerformClick();
+        }
+
+        [Fact]
+        public void CopyAsTablePutsACopyOfTheTableAtTheCellPicked()
+        {
+            using (ControllerSession s = TableSession(_f))
+            {
+                s.Select("J49");
+                s.Press("SLN.Edit.CopyAsTable", "FMSMenuItemRMBCopyTable", d => AtCell(d, "B200"));
+                Assert.Equal(2, s.Controller.bookOf(s.Workbook).book.views.Length);
+                Assert.Equal("FY 2026", s.Cell("D206").Value2);
+                Assert.Equal(-50500.0, s.Cell("D207").Value2);
+            }
+        }
+
+        [Fact]
+        public void CopyAsCDAWritesTheStyleHeaderAndAFormulaForEachCell()
+        {
+            using (ControllerSession s = TableSession(_f))
+            {
+                s.Select("J49");
+                s.Press("SLN.Edit.CopyAsCDA", "FMSMenuItemRMBExportToCDA", d => AtCell(d, "B200"));
+                Assert.Equal("Styles", s.Cell("B200").Value2);
+                Assert.Equal(-1.0, s.Cell("D202").Value2);
+                Assert.Equal("=CDADesc(\"PLAN2026\", \"TIME\", \"FY2026\")", s.Cell("D210").Formula);
+                Assert.Equal("=(CDAGet(\"PLAN2026\", \"ACCOUNT\", \"NI\", \"ORG\", \"BOSTON\", \"TIME\", \"FY2026\", \"MEASURE\", \"AMOUNT\", \"FREQ\", \"PTD\") * -1 / 1)", s.Cell("D215").Formula);
+                Assert.Equal(-10700.0, s.Cell("D215").Value2);
+            }
+        }
+
+        [Fact]
+        public void ConvertToCDARemovesTheTableAndLeavesItsFormulas()
+        {
+            using (ControllerSession s = TableSession(_f))
+            {
+                s.Select("J49");
+                s.Press("SLN.Edit.ConvertToCDA", "FMSMenuItemRMBConvertToCDA");
+                Assert.Empty(s.Controller.bookOf(s.Workbook).book.views);
+                Assert.Equal("Styles", s.Cell("B2").Value2);
+                Assert.StartsWith("=CDADesc(", (string)s.Cell("D12").Formula);
+                Assert.Equal(-50500.0, s.Cell("D13").Value2);
+                Assert.StartsWith("=(CDAGet(", (string)s.Cell("D13").Formula);
+            }
+        }
+
+        [Fact]
+        public void InsertCDATableWritesANewTableAsFormulas()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                s.Select("B2");
+                s.Press("SLN.Edit.InsertCDA", "FMSMenuItemCreateCDATable");
+                Assert.Empty(s.Controller.bookOf(s.Workbook).book.views);
+                Excel.Range total = s.Sheet.UsedRange.Cast<Excel.Range>().First(c => ((string)c.Formula).StartsWith("=(CDAGet(\"PLAN2026\", \"ACCOUNT\", \"NI\""));
+                Assert.Equal(-50500.0, total.Value2);
+            }
+        }
     }
 }
