@@ -36,6 +36,13 @@ namespace PlanningServer
                 case "allocateAcrossTimeBulkRequest":
                 case "writebackAndReconcileRequest":
                     return AllocationService.Answer(model, op, b);
+                case "getTimeLeafMembersRequest":
+                    return MemberDefaultsService.TimeLeafMembers(model, b);
+                case "getWriteMemberArrayRequest":
+                    return MemberDefaultsService.WriteMemberArray(model, b);
+                case "setTokenRequest":
+                case "updateTokenRequest":
+                    return TokenService.Set(c, op.Replace("Request", "Response"));
                 default:
                     throw new FaultException("soap:Client", "FMExcelService has no operation " + op + ".");
             }
