@@ -26,7 +26,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             this.application = application;
             this.workbook = workbook;
             book = new Book(Constants.XML_Book_Version, Constants.XML_Book_Version_String, this);
-            ServerProvider sp = new ServerProvider(Addin.Server(workbook).ServerInformation, false, null, null);
+            ServerProvider sp = new ServerProvider(Addin.Server(workbook).ServerInformation, false, null, new ProgressWindow());
             book.serverProvider = sp;
             logOn();
             sp.setProductState(productStateOf(sp.getTPI()));

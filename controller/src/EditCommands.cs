@@ -386,10 +386,23 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
 
         #region chart
 
-        /// <summary>A chart over the table's headers and data, placed to the right of the table.</summary>
+        // Excel's standard cell size in points (a column of 8.43 characters, a row of 15 points).
+        private const double ColumnWidthPoints = 48, RowHeightPoints = 15;
+
+        /// <summary>A chart over the table's row and column headers and its data, placed to the right of the table.</summary>
         private void createChart(TableCell cell)
         {
-            throw new NotImplementedException();
+            TableController tc = (TableController)cell.table.tableController;
+            Chunk[] parts = cell.table.chunks.Where(c => c.value != null && (c.type == Chunk.ChunkType.Data
+                || c.type == Chunk.ChunkType.ColumnHeader || c.type == Chunk.ChunkType.RowHeader)).ToArray();
+            int top = parts.Min(c => c.startRow), left = parts.Min(c => c.startColumn);
+            Excel.Range first = tc.toCell(new ViewCoordinate(top, left));
+            Excel.Range source = new Excel.Range(first.Worksheet, first.Row, first.Column,
+                parts.Max(c => c.endRow) - top + 1, parts.Max(c => c.endColumn) - left + 1);
+            Excel.Range beside = tc.toCell(new ViewCoordinate(1, tc.getWidth() + 2));
+            Excel.ChartObject chart = ((Excel.ChartObjects)first.Worksheet.ChartObjects()).Add((beside.Column - 1) * ColumnWidthPoints,
+                (beside.Row - 1) * RowHeightPoints, 8 * ColumnWidthPoints, 18 * RowHeightPoints);
+            chart.Chart.SetSourceData(source);
         }
 
         #endregion

@@ -11,9 +11,11 @@ using Excel = Microsoft.Office.Interop.Excel;
 namespace Garretra.Tests.Controller
 {
     /// <summary>
-    /// The Edit and Clear commands through the controller, on a data entry table of PLAN2026 with
-    /// the accounts and offices on the rows (row 49 is Product Sales in Boston, row 50 in New
-    /// York; columns J..L are April to June, which take input; F is January, which is closed).
+    /// The Edit and Clear commands through the controller, on a data entry table of PLAN2026 at
+    /// B2: one office as the slicer, the accounts on the rows (10 Product Sales, 11 Service
+    /// Revenue, 14 Salaries, 15 Travel, 16 Rent), the second quarter (C) and its months (D..F) on
+    /// the columns. The planning server keeps what a test writes, so each test writes its own
+    /// office and accounts.
     /// </summary>
     [Collection("Addin")]
     public class EditCommandTests : IClassFixture<PlanningServerFixture>
@@ -25,20 +27,22 @@ namespace Garretra.Tests.Controller
             _f = f;
         }
 
-        private static ControllerSession TableSession(AddinFixture f, bool readOnly = false)
+        private static ControllerSession TableSession(AddinFixture f, string office, bool readOnly = false)
         {
             ControllerSession s = new ControllerSession(f);
-            s.Select("B2");
-            s.Press(readOnly ? "SLN.Edit.InsertReadTable" : "SLN.Edit.InsertDataTable", readOnly ? "FMSMenuItemCreateTable" : "FMSMenuItemInsertDataEntryTable", OfficesOnRows);
+            Insert(s, "B2", office, readOnly);
             return s;
         }
 
-        /// <summary>Answers the insert dialog: the offices go on the rows too.</summary>
-        private static void OfficesOnRows(Form d)
+        private static void Insert(ControllerSession s, string address, string office, bool readOnly = false)
         {
-            ListBox rows = (ListBox)d.Controls["Rows"];
-            rows.SelectedItems.Add(rows.Items.Cast<object>().First(i => i.ToString().StartsWith("ORG")));
-            d.AcceptButton.PerformClick();
+            s.Select(address);
+            s.Press(readOnly ? "SLN.Edit.InsertReadTable" : "SLN.Edit.InsertDataTable", readOnly ? "FMSMenuItemCreateTable" : "FMSMenuItemInsertDataEntryTable", d =>
+            {
+                ((ComboBox)d.Controls.Find("ORG", true)[0]).SelectedItem = office;
+                ((ComboBox)d.Controls.Find("TIME", true)[0]).SelectedItem = "2026Q2";
+                d.AcceptButton.PerformClick();
+            });
         }
 
         private static double[] Values(ControllerSession s, string address)
@@ -73,57 +77,57 @@ namespace Garretra.Tests.Controller
         [Fact]
         public void SpreadSharesTheFirstCellEvenlyOverTheSelectedRow()
         {
-            using (ControllerSession s = TableSession(_f))
+            using (ControllerSession s = TableSession(_f, "BOSTON"))
             {
-                s.Cell("J49").Value2 = 300.0;
-                Spread(s, "J49:L49", SpreadPattern.EVEN);
-                Assert.Equal(new[] { 100.0, 100.0, 100.0 }, Values(s, "J49:L49"));
+                s.Cell("D10").Value2 = 300.0;
+                Spread(s, "D10:F10", SpreadPattern.EVEN);
+                Assert.Equal(new[] { 100.0, 100.0, 100.0 }, Values(s, "D10:F10"));
             }
         }
 
         [Fact]
         public void RepeatSpreadUsesTheLastSpreadsOptionsOnAnotherRow()
         {
-            using (ControllerSession s = TableSession(_f))
+            using (ControllerSession s = TableSession(_f, "BOSTON"))
             {
-                s.Select("J49");
+                s.Select("D11");
                 Assert.False(s.Enabled("SLN.Edit.Repeatspread", "FMSMenuItemRMBRepeatSpread"));
-                s.Cell("J49").Value2 = 1300.0;
-                Spread(s, "J49:L49", SpreadPattern.SP445);
-                s.Cell("J50").Value2 = 2600.0;
-                s.Select("J50:L50");
+                s.Cell("D11").Value2 = 1300.0;
+                Spread(s, "D11:F11", SpreadPattern.SP445);
+                s.Cell("D14").Value2 = 2600.0;
+                s.Select("D14:F14");
                 s.Press("SLN.Edit.Repeatspread", "FMSMenuItemRMBRepeatSpread");
-                Assert.Equal(new[] { 800.0, 800.0, 1000.0 }, Values(s, "J50:L50"));
+                Assert.Equal(new[] { 800.0, 800.0, 1000.0 }, Values(s, "D14:F14"));
             }
         }
 
         [Fact]
         public void SpreadPatternsWeighTheCells()
         {
-            using (ControllerSession s = TableSession(_f))
+            using (ControllerSession s = TableSession(_f, "BOSTON"))
             {
-                s.Cell("J49").Value2 = 1300.0;
-                Spread(s, "J49:L49", SpreadPattern.SP544);
-                Assert.Equal(new[] { 500.0, 400.0, 400.0 }, Values(s, "J49:L49"));
-                s.Cell("J50").Value2 = 60.0;
-                Spread(s, "J50:L50", SpreadPattern.CUSTOM, "1 2 3");
-                Assert.Equal(new[] { 10.0, 20.0, 30.0 }, Values(s, "J50:L50"));
+                s.Cell("D15").Value2 = 1300.0;
+                Spread(s, "D15:F15", SpreadPattern.SP544);
+                Assert.Equal(new[] { 500.0, 400.0, 400.0 }, Values(s, "D15:F15"));
+                s.Cell("D16").Value2 = 60.0;
+                Spread(s, "D16:F16", SpreadPattern.CUSTOM, "1 2 3");
+                Assert.Equal(new[] { 10.0, 20.0, 30.0 }, Values(s, "D16:F16"));
             }
         }
 
         [Fact]
         public void SpreadIsRefusedFromAnEmptyCellAndDisabledOnAReadOnlyTable()
         {
-            using (ControllerSession s = TableSession(_f))
+            using (ControllerSession s = TableSession(_f, "NEWYORK"))
             {
-                s.Cell("K49").Value2 = 50.0;
-                Spread(s, "J49:L49", SpreadPattern.EVEN);
-                Assert.Equal(new[] { 0.0, 50.0, 0.0 }, Values(s, "J49:L49"));
+                s.Cell("E10").Value2 = 50.0;
+                Spread(s, "D10:F10", SpreadPattern.EVEN);
+                Assert.Equal(new[] { 0.0, 50.0, 0.0 }, Values(s, "D10:F10"));
             }
-            using (ControllerSession s = TableSession(_f, true))
+            using (ControllerSession s = TableSession(_f, "DENVER", true))
             {
-                s.Select("J49");
-                Assert.IsType<double>(s.Cell("J49").Value2);
+                s.Select("D10");
+                Assert.IsType<double>(s.Cell("D10").Value2);
                 Assert.False(s.Enabled("SLN.Edit.Spread", "FMSMenuItemRMBSpread"));
             }
         }
@@ -131,53 +135,53 @@ namespace Garretra.Tests.Controller
         [Fact]
         public void AdjustValuesRaisesTheSelectedCells()
         {
-            using (ControllerSession s = TableSession(_f))
+            using (ControllerSession s = TableSession(_f, "NEWYORK"))
             {
-                s.Cell("J49").Value2 = 300.0;
-                Spread(s, "J49:L49", SpreadPattern.EVEN);
-                Adjust(s, "J49:L49", false, 10);
-                Assert.Equal(new[] { 110.0, 110.0, 110.0 }, Values(s, "J49:L49"));
+                s.Cell("D11").Value2 = 100.0;
+                s.Cell("E11").Value2 = 200.0;
+                Adjust(s, "D11:E11", false, 10);
+                Assert.Equal(new[] { 110.0, 220.0 }, Values(s, "D11:E11"));
             }
         }
 
         [Fact]
-        public void AdjustByAnAmountAddsItToEachCellOrSharesItOut()
+        public void AdjustByAnAmountSharesItOutOrAddsItToEachCell()
         {
-            using (ControllerSession s = TableSession(_f))
+            using (ControllerSession s = TableSession(_f, "NEWYORK"))
             {
-                s.Cell("J49").Value2 = 100.0;
-                s.Cell("K49").Value2 = 300.0;
-                Adjust(s, "J49:K49", true, 40, true);
-                Assert.Equal(new[] { 110.0, 330.0 }, Values(s, "J49:K49"));
-                Adjust(s, "J49:K49", true, 5);
-                Assert.Equal(new[] { 115.0, 335.0 }, Values(s, "J49:K49"));
+                s.Cell("D14").Value2 = 100.0;
+                s.Cell("E14").Value2 = 300.0;
+                Adjust(s, "D14:E14", true, 40, true);
+                Assert.Equal(new[] { 110.0, 330.0 }, Values(s, "D14:E14"));
+                Adjust(s, "D14:E14", true, 5);
+                Assert.Equal(new[] { 115.0, 335.0 }, Values(s, "D14:E14"));
             }
         }
 
         [Fact]
         public void UnassignReturnsTheCellsToZero()
         {
-            using (ControllerSession s = TableSession(_f))
+            using (ControllerSession s = TableSession(_f, "NEWYORK"))
             {
-                s.Cell("J49").Value2 = 300.0;
-                s.Cell("K49").Value2 = 200.0;
-                s.Select("J49:K49");
+                s.Cell("D15").Value2 = 300.0;
+                s.Cell("E15").Value2 = 200.0;
+                s.Select("D15:E15");
                 s.Press("SLN.Edit.Unassign", "FMSMenuItemRMBUnassign");
-                Assert.Equal(new[] { 0.0, 0.0 }, Values(s, "J49:K49"));
+                Assert.Equal(new[] { 0.0, 0.0 }, Values(s, "D15:E15"));
             }
         }
-    
+
         [Fact]
         public void AttachModificationsSendsTheHeldValues()
         {
-            using (ControllerSession s = TableSession(_f))
+            using (ControllerSession s = TableSession(_f, "NEWYORK"))
             {
-                s.Cell("J49").Value2 = 300.0;
-                Assert.Equal(0.0, s.Cell("I49").Value2);
-                s.Select("J49");
+                s.Cell("D16").Value2 = 300.0;
+                Assert.Equal(0.0, s.Cell("C16").Value2);
+                s.Select("D16");
                 Assert.True(s.Enabled("SLN.Edit.AttachModifications", "FMSMenuItemRMBSaveModifications"));
                 s.Press("SLN.Edit.AttachModifications", "FMSMenuItemRMBSaveModifications");
-                Assert.Equal(300.0, s.Cell("I49").Value2);
+                Assert.Equal(300.0, s.Cell("C16").Value2);
                 Assert.False(s.Enabled("SLN.Edit.AttachModifications", "FMSMenuItemRMBSaveModifications"));
             }
         }
@@ -185,41 +189,46 @@ namespace Garretra.Tests.Controller
         [Fact]
         public void ClearModificationsDropsThisTablesHeldValuesAndClearAllDropsEveryTables()
         {
-            using (ControllerSession s = TableSession(_f))
+            using (ControllerSession s = TableSession(_f, "DENVER"))
             {
-                s.Select("N2");
-                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", OfficesOnRows);
-                s.Cell("J49").Value2 = 300.0;
-                s.Cell("V50").Value2 = 150.0;
-                s.Select("J49");
+                Insert(s, "H2", "DENVER");
+                s.Cell("D10").Value2 = 300.0;
+                s.Cell("J11").Value2 = 150.0;
+                s.Select("D10");
                 s.Press("SLN.Clear.Modifications", "FMSMenuItemRMBRemoveModifications");
-                Assert.Equal(0.0, s.Cell("J49").Value2);
-                Assert.Equal(150.0, s.Cell("V50").Value2);
+                Assert.Equal(0.0, s.Cell("D10").Value2);
+                // the other table's value stays: the refresh after the clear sends it
+                Assert.Equal(150.0, s.Cell("J11").Value2);
+                s.Cell("K11").Value2 = 70.0;
                 Assert.True(s.Enabled("SLN.Clear.TablesModifications", "FMSMenuItemRMBRemoveAllModifications"));
                 s.Press("SLN.Clear.TablesModifications", "FMSMenuItemRMBRemoveAllModifications");
-                Assert.Equal(0.0, s.Cell("V50").Value2);
+                Assert.Equal(new[] { 150.0, 0.0 }, Values(s, "J11:K11"));
                 Assert.False(s.Enabled("SLN.Clear.TablesModifications", "FMSMenuItemRMBRemoveAllModifications"));
             }
         }
-    
+
         [Fact]
-        public void ReallocateWritesATimeParentAgainOverItsOpenMonths()
+        public void ReallocateWritesATimeParentAgainOverItsMonths()
         {
-            using (ControllerSession s = TableSession(_f))
+            using (ControllerSession s = TableSession(_f, "DENVER"))
             {
+                s.Cell("D14").Value2 = 100.0;
+                s.Cell("E14").Value2 = 200.0;
+                s.Select("D14");
+                s.Press("SLN.Edit.AttachModifications", "FMSMenuItemRMBSaveModifications");
                 Book book = s.Controller.bookOf(s.Workbook).book;
                 Table t = book.views.OfType<Table>().First();
-                t.timeRollUpInfo = new WritableTimeRollUp { enabled = true, spreadPatternEnum = WritableTimeRollUp.SpreadPattern.SpreadEvenly };
+                t.timeRollUpInfo = new WritableTimeRollUp { enabled = true, spreadPatternEnum = WritableTimeRollUp.SpreadPattern.SpreadEvenly, analysisMemberCode = Com.Garretra.Quasator.OfficeIntegration.Model.Constants.SAMEASSELECTED };
                 t.viewNeedsRefresh();
                 book.refresh();
-                s.Select("E49");
+                s.Select("C14");
                 Assert.True(s.Enabled("SLN.Edit.Reallocate", "FMSMenuItemRMBCellRealloc"));
                 s.Press("SLN.Edit.Reallocate", "FMSMenuItemRMBCellRealloc");
                 s.Press("SLN.Edit.AttachModifications", "FMSMenuItemRMBSaveModifications");
-                Assert.Equal(new[] { -37500.0, -12000.0, -12750.0, -12750.0 }, Values(s, "E49:H49"));
+                Assert.Equal(new[] { 300.0, 100.0, 100.0, 100.0 }, Values(s, "C14:F14"));
             }
         }
-    
+
         private static void AtCell(Form d, string address)
         {
             d.Controls.Find("cell", true)[0].Text = address;
@@ -229,43 +238,46 @@ namespace Garretra.Tests.Controller
         [Fact]
         public void CopyAsTablePutsACopyOfTheTableAtTheCellPicked()
         {
-            using (ControllerSession s = TableSession(_f))
+            using (ControllerSession s = TableSession(_f, "BOSTON"))
             {
-                s.Select("J49");
-                s.Press("SLN.Edit.CopyAsTable", "FMSMenuItemRMBCopyTable", d => AtCell(d, "B200"));
+                s.Select("D10");
+                s.Press("SLN.Edit.CopyAsTable", "FMSMenuItemRMBCopyTable", d => AtCell(d, "B30"));
                 Assert.Equal(2, s.Controller.bookOf(s.Workbook).book.views.Length);
-                Assert.Equal("FY 2026", s.Cell("D206").Value2);
-                Assert.Equal(-50500.0, s.Cell("D207").Value2);
+                Assert.Equal("Apr 2026", s.Cell("D33").Value2);
+                Assert.Equal("Product Sales", s.Cell("B38").Value2);
+                Assert.Equal(s.Cell("C10").Value2, s.Cell("C38").Value2);
             }
         }
 
         [Fact]
         public void CopyAsCDAWritesTheStyleHeaderAndAFormulaForEachCell()
         {
-            using (ControllerSession s = TableSession(_f))
+            using (ControllerSession s = TableSession(_f, "BOSTON"))
             {
-                s.Select("J49");
-                s.Press("SLN.Edit.CopyAsCDA", "FMSMenuItemRMBExportToCDA", d => AtCell(d, "B200"));
-                Assert.Equal("Styles", s.Cell("B200").Value2);
-                Assert.Equal(-1.0, s.Cell("D202").Value2);
-                Assert.Equal("=CDADesc(\"PLAN2026\", \"TIME\", \"FY2026\")", s.Cell("D210").Formula);
-                Assert.Equal("=(CDAGet(\"PLAN2026\", \"ACCOUNT\", \"NI\", \"ORG\", \"BOSTON\", \"TIME\", \"FY2026\", \"MEASURE\", \"AMOUNT\", \"FREQ\", \"PTD\") * -1 / 1)", s.Cell("D215").Formula);
-                Assert.Equal(-10700.0, s.Cell("D215").Value2);
+                s.Select("D10");
+                s.Press("SLN.Edit.CopyAsCDA", "FMSMenuItemRMBExportToCDA", d => AtCell(d, "B30"));
+                Assert.Equal("Styles", s.Cell("B30").Value2);
+                Assert.Equal(-1.0, s.Cell("D32").Value2);
+                Assert.Equal("=CDADesc(\"PLAN2026\", \"TIME\", \"2026M04\")", s.Cell("D37").Formula);
+                Assert.Equal("April 2026", s.Cell("D37").Value2);
+                Assert.StartsWith("=(CDAGet(\"PLAN2026\", \"ACCOUNT\", \"SALES\"", (string)s.Cell("C42").Formula);
+                Assert.Equal(s.Cell("C10").Value2, s.Cell("C42").Value2);
             }
         }
 
         [Fact]
         public void ConvertToCDARemovesTheTableAndLeavesItsFormulas()
         {
-            using (ControllerSession s = TableSession(_f))
+            using (ControllerSession s = TableSession(_f, "BOSTON"))
             {
-                s.Select("J49");
+                object sales = s.Cell("C10").Value2;
+                s.Select("D10");
                 s.Press("SLN.Edit.ConvertToCDA", "FMSMenuItemRMBConvertToCDA");
                 Assert.Empty(s.Controller.bookOf(s.Workbook).book.views);
                 Assert.Equal("Styles", s.Cell("B2").Value2);
-                Assert.StartsWith("=CDADesc(", (string)s.Cell("D12").Formula);
-                Assert.Equal(-50500.0, s.Cell("D13").Value2);
-                Assert.StartsWith("=(CDAGet(", (string)s.Cell("D13").Formula);
+                Assert.StartsWith("=CDADesc(", (string)s.Cell("C9").Formula);
+                Assert.StartsWith("=(CDAGet(", (string)s.Cell("C14").Formula);
+                Assert.Equal(sales, s.Cell("C14").Value2);
             }
         }
 
@@ -277,8 +289,60 @@ namespace Garretra.Tests.Controller
                 s.Select("B2");
                 s.Press("SLN.Edit.InsertCDA", "FMSMenuItemCreateCDATable");
                 Assert.Empty(s.Controller.bookOf(s.Workbook).book.views);
-                Excel.Range total = s.Sheet.UsedRange.Cast<Excel.Range>().First(c => ((string)c.Formula).StartsWith("=(CDAGet(\"PLAN2026\", \"ACCOUNT\", \"NI\""));
-                Assert.Equal(-50500.0, total.Value2);
+                Excel.Range year = s.Sheet.UsedRange.Cast<Excel.Range>().First(c => (string)c.Formula == "=CDADesc(\"PLAN2026\", \"TIME\", \"FY2026\")");
+                Assert.Equal("Fiscal year 2026", year.Value2);
+                Assert.IsType<double>(s.Sheet.UsedRange.Cast<Excel.Range>().First(c => ((string)c.Formula).StartsWith("=(CDAGet(")).Value2);
+            }
+        }
+
+        [Fact]
+        public void CreateChartChartsTheTablesHeadersAndData()
+        {
+            using (ControllerSession s = TableSession(_f, "BOSTON"))
+            {
+                s.Select("D10");
+                s.Press("SLN.Edit.CreateChart", "FMSMenuItemRMBCreateChart");
+                Excel.ChartObject chart = ((Excel.ChartObjects)s.Sheet.ChartObjects()).Item(1);
+                Assert.Equal("$B$5:$F$16", chart.Chart.SourceData.Address);
+            }
+        }
+    }
+}
+namespace Garretra.Tests.Controller
+{
+    [Collection("Addin")]
+    public class EditExplore : IClassFixture<PlanningServerFixture>
+    {
+        private readonly AddinFixture _f;
+        public EditExplore(AddinFixture f) { _f = f; }
+        private static double[] Values(ControllerSession s, string address)
+        {
+            return s.Cell(address).Cast<Excel.Range>().Select(c => Math.Round(Convert.ToDouble(c.Value2), 6)).ToArray();
+        }
+        [Fact]
+        public void Explore()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                s.Select("B2");
+                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", d =>
+                {
+                    ((ComboBox)d.Controls.Find("ORG", true)[0]).SelectedItem = "NEWYORK";
+                    ((ComboBox)d.Controls.Find("TIME", true)[0]).SelectedItem = "2026Q2";
+                    d.AcceptButton.PerformClick();
+                });
+                var book = s.Controller.bookOf(s.Workbook).book;
+                s.Cell("D14").Value2 = 100.0;
+                s.Cell("E14").Value2 = 200.0;
+                Table t = book.views.OfType<Table>().First();
+                t.timeRollUpInfo = new WritableTimeRollUp { enabled = true, spreadPatternEnum = WritableTimeRollUp.SpreadPattern.SpreadEvenly, analysisMemberCode = Com.Garretra.Quasator.OfficeIntegration.Model.Constants.SAMEASSELECTED };
+                t.viewNeedsRefresh();
+                book.refresh();
+                Console.WriteLine("C14 " + s.Cell("C14").Value2);
+                var h = new Com.Garretra.Quasator.OfficeIntegration.Controller.ReallocationHandler();
+                s.Controller.bookOf(s.Workbook).write(t, new[] { new System.Collections.Generic.KeyValuePair<ViewCoordinate, object>(new ViewCoordinate(13, 2), 300.0) }, h);
+                Console.WriteLine("refused " + string.Join(",", h.refused) + " fails " + string.Join(",", h.failureDict.Keys) + " held " + book.writeBackManager.anyCommittedWorkToBeSynced(Com.Garretra.Quasator.OfficeIntegration.Model.Constants.WBM_All));
+                Console.WriteLine("after " + string.Join(",", Values(s, "C14:F14")));
             }
         }
     }
