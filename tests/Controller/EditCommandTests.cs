@@ -171,11 +171,24 @@ namespace Garretra.Tests.Controller
             }
         }
 
+        /// <summary>
+        /// The workbook becomes a form launched for a bottom-up budget being created: its Book holds
+        /// typed values as modifications until they are sent (a workbook opened by itself writes
+        /// them at once).
+        /// </summary>
+        private static Book HoldModifications(ControllerSession s)
+        {
+            Book book = s.Controller.bookOf(s.Workbook).book;
+            ((User)book.serverProvider.getTPI()).budget = new Budget { workflowMethod = Com.Garretra.Quasator.OfficeIntegration.View.Constants.Budget_workflowMethod_bottomUp, mode = Com.Garretra.Quasator.OfficeIntegration.View.Constants.FMSConstantBudgetModeCreate };
+            return book;
+        }
+
         [Fact]
         public void AttachModificationsSendsTheHeldValues()
         {
             using (ControllerSession s = TableSession(_f, "NEWYORK"))
             {
+                HoldModifications(s);
                 s.Cell("D16").Value2 = 300.0;
                 Assert.Equal(0.0, s.Cell("C16").Value2);
                 s.Select("D16");
@@ -191,6 +204,7 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = TableSession(_f, "DENVER"))
             {
+                HoldModifications(s);
                 Insert(s, "H2", "DENVER");
                 s.Cell("D10").Value2 = 300.0;
                 s.Cell("J11").Value2 = 150.0;
@@ -304,45 +318,6 @@ namespace Garretra.Tests.Controller
                 s.Press("SLN.Edit.CreateChart", "FMSMenuItemRMBCreateChart");
                 Excel.ChartObject chart = ((Excel.ChartObjects)s.Sheet.ChartObjects()).Item(1);
                 Assert.Equal("$B$5:$F$16", chart.Chart.SourceData.Address);
-            }
-        }
-    }
-}
-namespace Garretra.Tests.Controller
-{
-    [Collection("Addin")]
-    public class EditExplore : IClassFixture<PlanningServerFixture>
-    {
-        private readonly AddinFixture _f;
-        public EditExplore(AddinFixture f) { _f = f; }
-        private static double[] Values(ControllerSession s, string address)
-        {
-            return s.Cell(address).Cast<Excel.Range>().Select(c => Math.Round(Convert.ToDouble(c.Value2), 6)).ToArray();
-        }
-        [Fact]
-        public void Explore()
-        {
-            using (ControllerSession s = new ControllerSession(_f))
-            {
-                s.Select("B2");
-                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", d =>
-                {
-                    ((ComboBox)d.Controls.Find("ORG", true)[0]).SelectedItem = "NEWYORK";
-                    ((ComboBox)d.Controls.Find("TIME", true)[0]).SelectedItem = "2026Q2";
-                    d.AcceptButton.PerformClick();
-                });
-                var book = s.Controller.bookOf(s.Workbook).book;
-                s.Cell("D14").Value2 = 100.0;
-                s.Cell("E14").Value2 = 200.0;
-                Table t = book.views.OfType<Table>().First();
-                t.timeRollUpInfo = new WritableTimeRollUp { enabled = true, spreadPatternEnum = WritableTimeRollUp.SpreadPattern.SpreadEvenly, analysisMemberCode = Com.Garretra.Quasator.OfficeIntegration.Model.Constants.SAMEASSELECTED };
-                t.viewNeedsRefresh();
-                book.refresh();
-                Console.WriteLine("C14 " + s.Cell("C14").Value2);
-                var h = new Com.Garretra.Quasator.OfficeIntegration.Controller.ReallocationHandler();
-                s.Controller.bookOf(s.Workbook).write(t, new[] { new System.Collections.Generic.KeyValuePair<ViewCoordinate, object>(new ViewCoordinate(13, 2), 300.0) }, h);
-                Console.WriteLine("refused " + string.Join(",", h.refused) + " fails " + string.Join(",", h.failureDict.Keys) + " held " + book.writeBackManager.anyCommittedWorkToBeSynced(Com.Garretra.Quasator.OfficeIntegration.Model.Constants.WBM_All));
-                Console.WriteLine("after " + string.Join(",", Values(s, "C14:F14")));
             }
         }
     }
