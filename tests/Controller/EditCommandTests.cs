@@ -320,5 +320,23 @@ namespace Garretra.Tests.Controller
                 Assert.Equal("$B$5:$F$16", chart.Chart.SourceData.Address);
             }
         }
+    
+        [Fact]
+        public void AllocationWeightingReplacesTheTablesWeightingWithTheDialogs()
+        {
+            using (ControllerSession s = TableSession(_f, "DENVER"))
+            {
+                Table t = s.Controller.bookOf(s.Workbook).book.views.OfType<Table>().First();
+                s.Select("D10");
+                Assert.False(s.Enabled("SLN.Edit.AllocationWeighting", "FMSMenuItemRMBTableAllocWeighting"));
+                t.automaticAllocation = new AutomaticAllocation { enabled = true, numTimePeriods = 3 };
+                t.automaticAllocation.specifiedMembers.Add(new DimTypeMemberCode("ORG", "BOSTON"));
+                Assert.True(s.Enabled("SLN.Edit.AllocationWeighting", "FMSMenuItemRMBTableAllocWeighting"));
+                s.Press("SLN.Edit.AllocationWeighting", "FMSMenuItemRMBTableAllocWeighting", d => ((Button)d.Controls.Find("btOk", true)[0]).PerformClick());
+                Assert.Equal("PLAN2026", t.automaticAllocation.cubeCode);
+                Assert.Equal(new[] { "ORG:BOSTON" }, t.automaticAllocation.specifiedMembers.Select(m => m.dimTypeCode + ":" + m.memberCode).ToArray());
+                Assert.Equal(3, t.automaticAllocation.numTimePeriods);
+            }
+        }
     }
 }
