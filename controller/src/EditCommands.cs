@@ -28,7 +28,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             commands["FMSMenuItemRMBSpread"] = c => spread(c, false);
             commands["FMSMenuItemRMBRepeatSpread"] = c => spread(c, true);
             commands["FMSMenuItemRMBAdjustValues"] = adjustValues;
-            commands["FMSMenuItemRMBUnassign"] = c => c.book.write(c.table, selectedCoordinates(c).Where(vc => isDataCell(c.table, vc) && c.table.isCellSpreadable(vc))
+            commands["FMSMenuItemRMBUnassign"] = c => c.book.write(c.table, selectedCoordinates(c).Where(vc => isDataCell(c.table, vc) && c.table.isCellSpreadable(vc)
+                && !0.0.Equals(((TableController)c.table.tableController).toCell(vc).Value2))
                 .Select(vc => new KeyValuePair<ViewCoordinate, object>(vc, 0.0)), new WriteBackHandler());
             commands["FMSMenuItemRMBTableAllocate"] = allocate;
             commands["FMSMenuItemRMBTableAllocWeighting"] = allocationWeighting;

@@ -95,14 +95,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
 
         #region SpreadingHelperInterface
 
-        /// <summary>Writes the spread values (NaN marks a cell left alone) with the table marked as spreading.</summary>
+        /// <summary>Writes the spread values that change a cell (NaN marks a cell left alone) with the table marked as spreading.</summary>
         public void processSpreadData(SpreadItem si, List<List<KeyValuePair<ViewCoordinate, double>>> destResultList)
         {
             Table t = _cell.table;
             t.doingSpread = true;
             try
             {
-                _cell.book.write(t, destResultList.SelectMany(l => l).Where(kv => !double.IsNaN(kv.Value))
+                _cell.book.write(t, destResultList.SelectMany(l => l).Where(kv => !double.IsNaN(kv.Value) && kv.Value != value(kv.Key))
                     .Select(kv => new KeyValuePair<ViewCoordinate, object>(kv.Key, kv.Value)), new WriteBackHandler());
             }
             finally
@@ -213,7 +213,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             adjustedAreaValue = values.Sum(kv => (double)kv.Value);
             if (performWrite)
             {
-                _cell.book.write(_cell.table, values, wbrh);
+                _cell.book.write(_cell.table, values.Where(kv => (double)kv.Value != value(kv.Key)), wbrh);
             }
             return SpreadReturnCode.SPREADOK;
         }
