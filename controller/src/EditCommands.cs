@@ -28,9 +28,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             commands["FMSMenuItemRMBSpread"] = c => spread(c, false);
             commands["FMSMenuItemRMBRepeatSpread"] = c => spread(c, true);
             commands["FMSMenuItemRMBAdjustValues"] = adjustValues;
-            commands["FMSMenuItemRMBUnassign"] = c => c.book.write(c.table, selectedCoordinates(c).Where(vc => isDataCell(c.table, vc) && c.table.isCellSpreadable(vc)
-                && !0.0.Equals(((TableController)c.table.tableController).toCell(vc).Value2))
-                .Select(vc => new KeyValuePair<ViewCoordinate, object>(vc, 0.0)), new WriteBackHandler());
+            commands["FMSMenuItemRMBUnassign"] = unassign;
             commands["FMSMenuItemRMBTableAllocate"] = allocate;
             commands["FMSMenuItemRMBTableAllocWeighting"] = allocationWeighting;
             commands["FMSMenuItemRMBCellRealloc"] = c => reallocate(c, new[] { c.vc });
@@ -89,9 +87,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             }
             else
             {
-                List<KeyValuePair<ViewCoordinate, object>> dest = si.getDestinationRangeAsListOfKeyValuePair();
                 helper.ShowSpreadDialog(si, si.getPreviousSpreadOptions(), helper.getRangeAsString("", si.getSourceRange()),
-                    helper.getRangeAsString("", dest), "");
+                    helper.getRangeAsString("", si.getDestinationRangeAsListOfKeyValuePair()), "");
             }
             if (helper.options != null)
             {
@@ -111,6 +108,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                 double selected, adjusted;
                 helper.displaySpreadReturnCode(helper.processAdjustmentChange(new WriteBackHandler(), true, dlg.adjustData, out selected, out adjusted));
             }
+        }
+
+        /// <summary>The selected spreadable cells that hold an amount go back to 0: an allocated amount returns to its parent's pool.</summary>
+        private void unassign(TableCell cell)
+        {
+            TableController tc = (TableController)cell.table.tableController;
+            cell.book.write(cell.table, selectedCoordinates(cell).Where(vc => isDataCell(cell.table, vc) && cell.table.isCellSpreadable(vc)
+                && !0.0.Equals(tc.toCell(vc).Value2)).Select(vc => new KeyValuePair<ViewCoordinate, object>(vc, 0.0)), new WriteBackHandler());
         }
 
         #endregion
@@ -137,7 +142,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
 
         /// <summary>
         /// The members the table's automatic allocation weights by, one row per hierarchy of its
-        /// cube; on OK they replace the table's weighting.
+        /// cube (member properties left out); on OK they replace the table's weighting.
         /// </summary>
         private void allocationWeighting(TableCell cell)
         {
@@ -145,7 +150,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             Book book = cell.book.book;
             TargetProviderInterface tpi = book.serverProvider.getTPI();
             Dictionary<string, AllocHierarchyMember> rows = new Dictionary<string, AllocHierarchyMember>();
-            foreach (Hierarchy h in t.getQuery().cube.hierarchies)
+            foreach (Hierarchy h in t.getQuery().cube.hierarchies.Where(h => !h.isFilter()))
             {
                 bool isTarget = tpi != null && h.dimensionDTO.ID == tpi.getTargetDimension();
                 rows[h.dimensionTypeCode] = h.dimensionTypeRole == Constants.DimTypeRole_Time
@@ -163,7 +168,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
         }
 
         /// <summary>The weighting chosen (the cube and each hierarchy's row) becomes the table's automatic allocation.</summary>
-        public static void applyAllocationWeighting(Table t, string cubeCode, IEnumerable<AllocHierarchyMember> rows)
+        private static void applyAllocationWeighting(Table t, string cubeCode, IEnumerable<AllocHierarchyMember> rows)
         {
             AutomaticAllocation aa = t.automaticAllocation;
             aa.cubeCode = cubeCode;
@@ -319,7 +324,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
         /// arguments (a CDAGet times the sign and over the scale it carries), computed together
         /// with one query of each function, as the CDA functions compute a single call.
         /// </summary>
-        public static object[] evaluateCDA(Book book, IList<string> formulas)
+        private static object[] evaluateCDA(Book book, IList<string> formulas)
         {
             Match[] calls = formulas.Select(f => _cda.Match(f)).ToArray();
             string[][] args = calls.Select(m => Regex.Matches(m.Groups["args"].Value, "\"((?:[^\"]|\"\")*)\"").Cast<Match>()
