@@ -102,8 +102,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                 _table.cellCommentManager.forceRefreshComments = true;
             }
             _table.refreshComments(true, out threads);
-            string crossing = new Crossing(_table.getWriteCompleteCrossing(cell.vc, false), _table.getQuery()).crossingCodes;
-            return (threads ?? new CommentThread[0]).Where(t => t.crossing != null && t.crossing.crossingCodes == crossing).ToArray();
+            // A thread's crossing leaves out what comments are not kept by (currency, frequency):
+            // it is on the cell when the cell's crossing has each of its members.
+            HashSet<int> members = new HashSet<int>(_table.getWriteCompleteCrossing(cell.vc, false).Select(th => th.member.Id));
+            return (threads ?? new CommentThread[0]).Where(t => t.crossing != null && t.crossing.getTuples(_table.getQuery()).All(th => members.Contains(th.member.Id))).ToArray();
         }
 
         public void setContributingComments(bool show)

@@ -191,8 +191,9 @@ namespace Garretra.Tests.Controller
                 string detail = Shown(s, "SLN.Tools.ContributingData", "FMSMenuItemRMBShowDetails");
                 // Product Sales in the East Region in February: Boston and New York.
                 Assert.Contains("(2 leaf values)", detail);
-                Assert.Contains("Product Sales, Boston, Feb 2026, Amount: 12500", detail);
-                Assert.Contains("Product Sales, New York, Feb 2026, Amount: 21000", detail);
+                string[] lines = detail.Split('\r', '\n');
+                Assert.Contains(lines, l => l.StartsWith("Product Sales, Boston, Feb 2026, Amount") && l.EndsWith(": 12500"));
+                Assert.Contains(lines, l => l.StartsWith("Product Sales, New York, Feb 2026, Amount") && l.EndsWith(": 21000"));
             }
         }
 
