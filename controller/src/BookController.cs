@@ -27,7 +27,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             this.workbook = workbook;
             string xml = BookStore.read(workbook);
             book = xml == null ? new Book(Constants.XML_Book_Version, Constants.XML_Book_Version_String, this) : BookStore.fromXml(xml);
-            ServerProvider sp = new ServerProvider(Addin.Server(workbook).ServerInformation, false, null, null);
+            ServerProvider sp = new ServerProvider(Addin.Server(workbook).ServerInformation, false, null, new ProgressWindow());
             book.serverProvider = sp;
             logOn();
             sp.setProductState(productStateOf(sp.getTPI()));

@@ -23,8 +23,6 @@ namespace PlanningServer
         private const int MemberFlags = MemberIds | Relationships | Codes | Names | Descs | Debits | StatAccounts | UserReadable | IsLeaf;
         // getHierarchyMemberRelations option flags
         private const int ParentChain = 1, Siblings = 2, Descendents = 4, LeafDescendents = 8, AncestorCaterpillar = 16;
-        // cell protection: rules of the model level
-        private const int ProtectionModel = 0x1;
         // selection rule byte of a rule member: the member and all below it
         private const byte SelectMemberAndDescendents = 9;
         private const int EnglishUS = 1033;
@@ -447,11 +445,24 @@ namespace PlanningServer
         {
             Mdx.Query q = Mdx.Parse(model, Soap.Text(body, "mdx"));
             int cols = q.Columns.Count, rows = q.Rows.Count;
-            return Result(model, q.Cube, new[] { cols, rows }, new[] { rows, 1 }, cell =>
+            // The add-in reads the axes in order (columns, rows) and takes the tuples of a ranked or
+            // filtered one from them; the columns are named too when only the rows were chosen.
+            object[] axes = q.RowsChosen ? new object[] { Axis(q.Columns), Axis(q.Rows) } : q.ColumnsChosen ? new object[] { Axis(q.Columns) } : new object[0];
+            return axes.Concat(Result(model, q.Cube, new[] { cols, rows }, new[] { rows, 1 }, cell =>
             {
                 Mdx.Tuple[] tuples = { q.Where, q.Columns[cell / rows], q.Rows[cell % rows] };
                 return tuples.Any(t => t.Ignored) ? null : q.Cube.Crossing(tuples.SelectMany(t => t.Members));
-            }, Options(body));
+            }, Options(body))).ToArray();
+        }
+
+        /// <summary>The tuples of an axis: member ids per dimension type.</summary>
+        private static XElement Axis(List<Mdx.Tuple> tuples)
+        {
+            List<Dimension> dims = tuples.SelectMany(t => t.Members).Select(m => m.Hierarchy.Dimension).Distinct().ToList();
+            return new XElement(S + "axes",
+                dims.Select(d => new XElement(S + "compressedMemberIds", Codec.Compress(tuples.Select(t => t.Members.First(m => m.Hierarchy.Dimension == d).Id).ToList(), 0))),
+                dims.Select(d => new XElement(S + "dimTypeIds", d.TypeId)),
+                new XElement(S + "numTuples", tuples.Count));
         }
 
         private static bool Options(XElement body)
@@ -569,30 +580,26 @@ namespace PlanningServer
             List<List<Member>> columns = AxisTuples(model, axis("columns"));
             List<Member> fixedMembers = AxisTuples(model, axis("readDefaults")).SelectMany(t => t)
                 .Concat(AxisTuples(model, axis("slicers")).SelectMany(t => t)).ToList();
+            int formSetId = dpq == null ? -1 : Int(dpq, "formSetId", -1), formId = dpq == null ? -1 : Int(dpq, "formId", -1);
             List<KeyValuePair<int, int>[]> filters = MemberFilters.Of(dpq);
-            List<int> indices = new List<int>();
-            List<int> bits = new List<int>();
+            List<int> indices = new List<int>(), bits = new List<int>();
             for (int r = 0; r < rows.Count; r++)
                 for (int c = 0; c < columns.Count; c++)
                 {
                     List<Member> crossing = cube.Crossing(fixedMembers.Concat(rows[r]).Concat(columns[c]));
-                    int bit = ((mask & ProtectionModel) != 0 && cube.Rules.Any(rule => rule.Covers(crossing)) ? ProtectionModel : 0)
+                    int cellBits = CellRuleService.Bits(cube, crossing, mask, formSetId, formId)
                         | (MemberFilters.Hides(filters, crossing) ? MemberFilters.TableVisibility : 0);
-                    if (bit != 0)
+                    if (cellBits != 0)
                     {
                         indices.Add(r * columns.Count + c);
-                        bits.Add(bit);
+                        bits.Add(cellBits);
                     }
                 }
             return new object[]
             {
                 new XElement(S + "compressedFlatIndices", Codec.Compress(indices, 1)),
                 new XElement(S + "compressedProtectionBits", Codec.Compress(bits, 0)),
-                new XElement(S + "heldFormCellCount", 0),
-                new XElement(S + "heldFormSetCellCount", 0),
-                new XElement(S + "hiddenCellCount", bits.Count(b => (b & MemberFilters.TableVisibility) != 0)),
-                new XElement(S + "protectedCellCount", bits.Count(b => (b & ProtectionModel) != 0)),
-                new XElement(S + "protectedFormLevelCount", 0)
+                CellRuleService.Counts(bits)
             };
         }
 
@@ -601,9 +608,7 @@ namespace PlanningServer
         {
             Cube cube = CubeOf(model, body);
             IEnumerable<int> filtered = MemberFilters.DimensionTypes(MemberFilters.Parse(Soap.Text(body, "filterMemberCombination"), Int(body, "bitMask")));
-            if ((Int(body, "bitMask") & ProtectionModel) == 0 && !filtered.Any())
-                return "";
-            IEnumerable<int> ruled = (Int(body, "bitMask") & ProtectionModel) == 0 ? new int[0] : cube.Rules.SelectMany(r => r.Members).Select(m => m.Hierarchy.Dimension.TypeId);
+            IEnumerable<int> ruled = cube.Rules.Where(r => (r.Level & Int(body, "bitMask")) != 0).SelectMany(r => r.Members).Select(m => m.Hierarchy.Dimension.TypeId);
             return Codec.Compress(ruled.Concat(filtered).Distinct().OrderBy(t => t).ToList(), 0);
         }
 
@@ -641,10 +646,9 @@ namespace PlanningServer
         private static IEnumerable<XElement> ProtectionRules(PlanningModel model, XElement request)
         {
             Cube cube = CubeOf(model, request);
-            if ((Int(request, "ruleMask") & ProtectionModel) == 0)
-                yield break;
             int order = 0;
-            foreach (ProtectionRule rule in cube.Rules)
+            foreach (ProtectionRule rule in cube.Rules.Where(r => (r.Level & Int(request, "ruleMask")) != 0
+                && CellRuleService.AppliesTo(r, Int(request, "formSetId", -1), Int(request, "formId", -1))))
             {
                 yield return new XElement(Svc + "cellProtectionRuleList",
                     rule.Members.GroupBy(m => m.Hierarchy.Dimension).Select(g => new XElement("dimTypeMemberSelectors",
@@ -655,11 +659,11 @@ namespace PlanningServer
                         new XElement("memberSelectionRule", Convert.ToBase64String(g.Select(m => SelectMemberAndDescendents).ToArray())),
                         new XElement("selector", rule.Reason))),
                     new XElement("id", rule.Id),
-                    new XElement("level", ProtectionModel),
+                    new XElement("level", rule.Level),
                     new XElement("order", order++),
-                    new XElement("protectType", ProtectionModel),
-                    new XElement("ruleType", ProtectionModel),
-                    new XElement("targetObjectId", -1),
+                    new XElement("protectType", rule.Level),
+                    new XElement("ruleType", rule.RuleType),
+                    new XElement("targetObjectId", rule.TargetObjectId),
                     new XElement("vcubeId", cube.Id));
             }
         }

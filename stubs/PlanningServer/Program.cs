@@ -6,7 +6,10 @@
 //        FMAuthenticationService (logon, validateTicket, getSecurityId, logoff),
 //        ODCSExcelService (cube details, hierarchies, members, properties, cube and MDX queries, cell types,
 //        protection rules and cell protection, visibility, write-back order),
-//        FMExcelService (the cube list, write-back; form templates, locks and information maps: FormStore.cs),
+//        FMExcelService (the cube list, write-back, allocation over time and automatic allocation, cell rules,
+//        cell details, cell comments; form templates, locks and information maps: FormStore.cs;
+//        supplemental schedule codes: SupplementalService.cs),
+//        SupplementalDataService (supplemental schedules, detail lines and values: SupplementalService.cs) and
 //        FMContentManagerService (folders and published documents: ContentStore.cs).
 // Each environment's service registry URL is <base>/<environment>/services/ServiceRegistry; the add-in finds
 // its services beside it. Calls other than logon need the ticket of a logged-on user (X-GARRETRA-Ticket header).
