@@ -372,7 +372,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                                 bool shouldSave = false;
                                 // An empty totals-row cell skips the column, whatever forceSaveAll
                                 // says.
-                                if (totalrowchunk.value[0, colOffset] != null)
+                                if (totalrowchunk.value[1, colOffset] != null)
                                     shouldSave = true;
 
                                 if (shouldSave)

@@ -276,7 +276,6 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
 			ArrayList dimArrayList = new ArrayList();
 			ArrayList axisList = new ArrayList();
 			ClientMeasureHierarchy clientMeasHier = cube.getMeasureHierarchy();
-			int axisListIndex = 1;
 			for ( int i = 0; i < dimArray.Length; i++ ) {
 				SupplementalDataHierarchy supplHierTty = cube.getSupplementalDataHierarchy(dimArray[i].dimensionID);
 				if ( isFM ) {
@@ -324,13 +323,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
 					}
 				}
 				dimArrayList.Add(new SupplementalDataCubeAxis(supplHierTty, memCodes ));
-				// axisListIndex starts at 1, so request axes are taken from position 1 onward, one
-				// per kept dimension, until the request runs out. rawAxisList can therefore be
-				// shorter than the kept dimensions.
-				if ( axisListIndex < executeCubeQueryRequest.axisList.Length ) {
-					axisList.Add(executeCubeQueryRequest.axisList[axisListIndex]);
-					axisListIndex++;
-				}
+				// The kept dimension's own axis, so the provider's values line up with it.
+				axisList.Add(dimArray[i]);
 			}
 			SupplementalDataCubeAxis[] sdcaArray = (SupplementalDataCubeAxis[])dimArrayList.ToArray( typeof(SupplementalDataCubeAxis) );
 			SingleDimAxis[] rawAxisList = (SingleDimAxis[])axisList.ToArray( typeof(SingleDimAxis) );

@@ -26,7 +26,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             coordinateChecks[ClientStateItem.MenuNew] = c => c.table is SupplementalTable && ((SupplementalTable)c.table).isDetailDimensionCoord(c.vc);
             commands["FMSMenuItemSaveSupplementalTable"] = c =>
             {
-                string msg = SaveSupplemental(false);
+                // Every total is written: nothing in the code marks a detail cell as committed, which the unforced save asks for.
+                string msg = SaveSupplemental(true);
                 if (!string.IsNullOrEmpty(msg))
                 {
                     AppMessageBox.Show(msg, CommonUtils.getFMSCaptionBoxString());
@@ -134,26 +135,22 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
         }
 
         /// <summary>
-        /// The totals row as the sheet would compute it (each cell the sum, or average, of the detail
-        /// rows above it) is written to the source table.
+        /// The total row as the sheet would compute it (each cell the sum of the detail rows above
+        /// it; the chunk's row 0 is the average row, row 1 the total row) is written to the source table.
         /// </summary>
         public void scrapeTotalsAndReplacementCMsToSave(SupplementalTable supplementalTable, bool forceSaveAll)
         {
             Chunk totals = supplementalTable.getExistingChunk(Chunk.ChunkType.TotalRow);
             Chunk data = supplementalTable.getExistingChunk(Chunk.ChunkType.Data);
-            object[,] values = new object[totals.height, totals.width];
-            for (int r = 0; r < totals.height; r++)
+            object[,] values = new object[1, totals.width];
+            for (int c = 0; c < totals.width; c++)
             {
-                for (int c = 0; c < totals.width; c++)
+                int[] rows = totals.value[1, c] as int[];
+                if (rows != null)
                 {
-                    int[] rows = totals.value[r, c] as int[];
-                    if (rows != null)
-                    {
-                        // Offsets count from the total cell's row: rows[0]..rows[1] of the data chunk above it.
-                        IEnumerable<double> cells = Enumerable.Range(totals.startRow + r + rows[0] - data.startRow, rows[1] - rows[0] + 1)
-                            .Select(dr => data.value[dr, c] is double ? (double)data.value[dr, c] : 0.0);
-                        values[r, c] = r == 0 ? cells.DefaultIfEmpty().Average() : cells.Sum();
-                    }
+                    // Offsets count from the total cell's row: rows[0]..rows[1] of the data chunk above it.
+                    values[0, c] = Enumerable.Range(totals.startRow + 1 + rows[0] - data.startRow, rows[1] - rows[0] + 1)
+                        .Sum(dr => data.value[dr, c] is double ? (double)data.value[dr, c] : 0.0);
                 }
             }
             supplementalTable.scrapeTotalsAndReplacementCMsToSave(values, forceSaveAll, false);

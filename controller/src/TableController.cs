@@ -315,7 +315,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
 
         public void unhilightCrossings(List<TupleHM[]> tuples)
         {
-            foreach (TupleHM[] tuple in tuples)
+            foreach (TupleHM[] tuple in tuples.Where(t => t != null))
             {
                 foreach (ViewCoordinate vc in cellsOf(new Crossing(tuple, table.getQuery()), Constants.CrossingQueryMode.Queried, false))
                 {

@@ -182,8 +182,8 @@ namespace PlanningServer
         {
             string schedule = Soap.Text(b, "scheduleId");
             XElement crossings = Soap.Children(b, "crossings").First();
-            string[] dimensions = Soap.Children(crossings, "dimensions").Select(d => Soap.Text(d, "dimensionTypeCode")).ToArray();
-            foreach (XElement v in Soap.Children(crossings, "values"))
+            string[] dimensions = Soap.Children(crossings, "dimensions").Elements().Select(d => Soap.Text(d, "dimensionTypeCode")).ToArray();
+            foreach (XElement v in Soap.Children(crossings, "values").Elements())
             {
                 string[] codes = Soap.Children(v, "memberCodes").Elements().Select(m => m.Value).ToArray();
                 m_Values[schedule + "|" + string.Join(",", dimensions.Select((d, i) => d + "=" + codes[i]).OrderBy(x => x))] =
@@ -200,7 +200,7 @@ namespace PlanningServer
 
         /// <summary>
         /// The values of a schedule at every crossing of the axes' members (the last axis varying
-        /// fastest): a line's value where one was set, else none.
+        /// fastest): a line's value where one was set, else 0.
         /// </summary>
         private XElement Values(XElement b)
         {
@@ -220,7 +220,7 @@ namespace PlanningServer
             {
                 string key = schedule + "|" + string.Join(",", axes.Select((a, i) => a.Item1 + "=" + a.Item2[k / multipliers[i] % cardinalities[i]]).OrderBy(x => x));
                 double v;
-                values.Add(new XElement(Ns + "double", m_Values.TryGetValue(key, out v) ? v.ToString("R", CultureInfo.InvariantCulture) : "NaN"));
+                values.Add(new XElement(Ns + "double", (m_Values.TryGetValue(key, out v) ? v : 0).ToString("R", CultureInfo.InvariantCulture)));
             }
             return new XElement(Ns + "values",
                 new XElement(Ns + "cardinalities", cardinalities.Select(x => new XElement(Ns + "int", x))),

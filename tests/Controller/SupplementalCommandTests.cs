@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Com.Garretra.Quasator.OfficeIntegration.Controller;
+using OlapTable = Com.Garretra.Quasator.OfficeIntegration.View.OlapTable;
+using SupplementalTable = Com.Garretra.Quasator.OfficeIntegration.View.SupplementalTable;
+using Garretra.Tests.Common;
+using Garretra.Tests.Server;
+using Xunit;
+using Excel = Microsoft.Office.Interop.Excel;
+
+namespace Garretra.Tests.Controller
+{
+    /// <summary>
+    /// The Details commands of a supplemental schedule through the controller: a value typed into a
+    /// detail line saved to the source table's total, Delete, Edit, Copy and Paste Detail Values.
+    /// </summary>
+    [Collection("Addin")]
+    public class SupplementalCommandTests : IClassFixture<PlanningServerFixture>
+    {
+        private readonly AddinFixture _f;
+
+        public SupplementalCommandTests(AddinFixture f)
+        {
+            _f = f;
+        }
+
+        private static IEnumerable<Control> all(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
+        }
+
+        private static bool click(Form f, string button)
+        {
+            Button b = f.Controls.Find(button, true).OfType<Button>().FirstOrDefault(x => x.Visible && x.Enabled);
+            if (b != null)
+            {
+                b.PerformClick();
+            }
+            return b != null;
+        }
+
+        private static Excel.Range find(ControllerSession s, string text)
+        {
+            return ViewCommandTests.Find(s, text);
+        }
+
+        /// <summary>
+        /// A BUDGET2026 data entry table at B2 with a supplemental schedule on its Salaries row (the
+        /// built-in provider, accounts as details, the time leaves as measures) and one detail line, Pat.
+        /// </summary>
+        private static ControllerSession schedule(AddinFixture f)
+        {
+            ControllerSession s = new ControllerSession(f);
+            s.Select("B2");
+            s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", dialog =>
+            {
+                dialog.Controls.OfType<ComboBox>().First().SelectedItem = "BUDGET2026";
+                ((ComboBox)dialog.Controls.Find("ORG", true)[0]).SelectedItem = "BOSTON";
+                dialog.AcceptButton.PerformClick();
+            });
+            Excel.Range salaries = find(s, "Salaries");
+            s.Host.Excel.Goto(s.Sheet.Cells[salaries.Row, find(s, "Jan 2026").Column], false);
+            s.Press("SLN.Edit.InsertSuppSchedule", "FMSMenuItemInsertSupplementalTable", wizard =>
+            {
+                for (int step = 0; step < 10 && !click(wizard, "finish"); step++)
+                {
+                    TreeViewMS.TreeViewMS offered = all(wizard).OfType<TreeViewMS.TreeViewMS>().FirstOrDefault(t => t.Visible);
+                    if (offered != null)
+                    {
+                        offered.SelectedNodes = new System.Collections.ArrayList(offered.Nodes.Cast<TreeNode>().Where(n => !n.Text.EndsWith(" fm")).ToList());
+                        click(wizard, "btnAdd");
+                    }
+                    click(wizard, "next");
+                }
+            });
+            s.Host.Excel.Goto(find(s, "There are no detail members."), false);
+            s.Press("SLN.Supplemental.New", "FMSMenuItemRMBNew", prompts =>
+            {
+                TextBox[] boxes = all(prompts).OfType<TextBox>().ToArray();
+                boxes[0].Text = "Pat";
+                boxes[1].Text = "Planner";
+                prompts.AcceptButton.PerformClick();
+            });
+            return s;
+        }
+
+        /// <summary>The cell of the given row's text under the given column's text (the first found: the source table's months).</summary>
+        private static Excel.Range at(ControllerSession s, string row, string column)
+        {
+            return (Excel.Range)s.Sheet.Cells[find(s, row).Row, find(s, column).Column];
+        }
+
+        /// <summary>A detail line's value in the schedule's nth month (its columns are Jan..Jun 2026).</summary>
+        private static Excel.Range month(ControllerSession s, string line, int n)
+        {
+            Excel.Range name = find(s, line);
+            return (Excel.Range)s.Sheet.Cells[name.Row, name.Column + n];
+        }
+
+        /// <summary>
+        /// A value typed into Pat's January reaches the supplemental data (only that month), and
+        /// Details › Save writes the schedule's totals to the source table: Salaries in January
+        /// becomes the schedule's total.
+        /// </summary>
+        [Fact]
+        public void TypedDetailValueIsSavedAsTheSourceTotal()
+        {
+            using (ControllerSession s = schedule(_f))
+            {
+                Excel.Range salaries = at(s, "Salaries", "Jan 2026");
+                Assert.Equal(9500.0, salaries.Value2);
+                month(s, "Pat", 1).Value2 = 500.0;
+                Assert.Equal(500.0, month(s, "Pat", 1).Value2);
+                Assert.Equal(0.0, month(s, "Pat", 2).Value2);
+                s.Press("SLN.Supplemental.SaveSuppData", "FMSMenuItemSaveSupplementalTable");
+                Assert.Equal(500.0, at(s, "Salaries", "Jan 2026").Value2);
+            }
+        }
+    }
+}
