@@ -14,16 +14,35 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
 {
     /// <summary>
     /// Insert › Supplemental Schedule: a supplemental table that breaks the active cell's member of a
-    /// data entry table into detail lines, attached to that table; Details › New adds a line.
+    /// data entry table into detail lines, attached to that table; Details › New adds a line, Delete
+    /// removes a line not yet saved, Edit renames it, Copy Detail Values copies the line (and keeps
+    /// its values), Paste Detail Values writes the kept values into the active line, Save sends them.
     /// The controller is the supplemental tables' saver.
     /// </summary>
     public partial class ApplicationController : SupplementalSaverInterface
     {
+        /// <summary>The values of the detail line last copied, by measure column.</summary>
+        private object[] _copiedDetailValues;
+
         private void addSupplementalCommands()
         {
             commands["FMSMenuItemInsertSupplementalTable"] = insertSupplementalSchedule;
             commands["FMSMenuItemRMBNew"] = c => redrawIf(c, ((SupplementalTable)c.table).addNewDetailMember(c.vc, this));
             coordinateChecks[ClientStateItem.MenuNew] = c => c.table is SupplementalTable && ((SupplementalTable)c.table).isDetailDimensionCoord(c.vc);
+            commands["FMSMenuItemRMBDelete"] = c => redrawIf(c, ((SupplementalTable)c.table).deleteDetailMember(c.vc, this));
+            coordinateChecks[ClientStateItem.MenuDelete] = c => c.table is SupplementalTable && ((SupplementalTable)c.table).isNewlyAddedMember(c.vc);
+            commands["FMSMenuItemRMBSuppEdit"] = editDetailMember;
+            coordinateChecks[ClientStateItem.MenuEdit] = c => c.table is SupplementalTable && ((SupplementalTable)c.table).isDetailDimensionNonTotalCoord(c.vc)
+                && detailMember(c) != null;
+            commands["FMSMenuItemRMBSuppCopy"] = c =>
+            {
+                _copiedDetailValues = detailCells(c).Select(v => v.Value).ToArray();
+                redrawIf(c, ((SupplementalTable)c.table).copyDetailMember(c.vc, this));
+            };
+            coordinateChecks[ClientStateItem.MenuSuppCopy] = c => c.table is SupplementalTable && ((SupplementalTable)c.table).isDetailDimensionCoord(c.vc)
+                && detailMember(c) != null;
+            commands["FMSMenuItemRMBSuppPaste"] = pasteDetailValues;
+            coordinateChecks[ClientStateItem.MenuSuppPaste] = c => c.table is SupplementalTable && _copiedDetailValues != null && detailMember(c) != null;
             commands["FMSMenuItemSaveSupplementalTable"] = c =>
             {
                 // Every total is written: nothing in the code marks a detail cell as committed, which the unforced save asks for.
@@ -92,6 +111,48 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                 st.initTableStyles();
                 book.addView(st);
             }
+        }
+
+        /// <summary>The detail line at the cell, or null.</summary>
+        private static SupplementalDataDetailMember detailMember(TableCell cell)
+        {
+            Member member = cell.table.getMember(cell.vc);
+            return member == null ? null : (((SupplementalTable)cell.table).getDetailHierarchy().detailMembers ?? new SupplementalDataDetailMember[0])
+                .FirstOrDefault(d => d != null && member.Code.Equals(d.code, StringComparison.CurrentCultureIgnoreCase));
+        }
+
+        /// <summary>The data cells of the cell's detail line with their values, by measure column.</summary>
+        private static IEnumerable<KeyValuePair<ViewCoordinate, object>> detailCells(TableCell cell)
+        {
+            Chunk data = cell.table.getExistingChunk(Chunk.ChunkType.Data);
+            return Enumerable.Range(0, data.width).Select(c => new KeyValuePair<ViewCoordinate, object>(
+                new ViewCoordinate(cell.vc.row, data.startColumn + c), data.value[cell.vc.row - data.startRow, c]));
+        }
+
+        /// <summary>Details › Edit: the line's name and description from the dialog, given to the provider when changed.</summary>
+        private void editDetailMember(TableCell cell)
+        {
+            SupplementalTable st = (SupplementalTable)cell.table;
+            SupplementalDataDetailMember member = detailMember(cell);
+            using (EditSupplementalDetailDialog dialog = new EditSupplementalDetailDialog(member.code, member.name, member.description,
+                st.isHCM(), st.isBuiltInFMProvider(), cell.book.book))
+            {
+                if (dialog.ShowDialog() == DialogResult.OK && (dialog.nameChanged() || dialog.desChanged()))
+                {
+                    redrawIf(cell, st.changeDetailMemberDescription(member, dialog.getNewName(), dialog.getNewDesc()));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Details › Paste Detail Values: the values of the line last copied are written into the
+        /// active line's cells (those that differ), in one Book transaction as typed values are.
+        /// </summary>
+        private void pasteDetailValues(TableCell cell)
+        {
+            KeyValuePair<ViewCoordinate, object>[] target = detailCells(cell).ToArray();
+            cell.book.write(cell.table, target.Select((t, i) => new KeyValuePair<ViewCoordinate, object>(t.Key, _copiedDetailValues[i]))
+                .Where((t, i) => !Equals(target[i].Value, t.Value)), new WriteBackHandler());
         }
 
         /// <summary>A supplemental table whose lines changed is queried and drawn again.</summary>

@@ -90,6 +90,19 @@ namespace PlanningServer
                     return Reply(op);
                 case "getDetailDimensionMemberPrompt":
                     return Reply(op, new XElement(Ns + "prompts", store.NewLine(b)));
+                case "removeDetailDimensionMember":
+                    store.Remove(Text(b, "detailMember", "code"), Text(b, "detailDimension", "dimensionTypeCode"));
+                    return Reply(op);
+                case "updateDetailDimensionMember":
+                    {
+                        DetailLine line = store.Lines.First(l => l.Code == Soap.Text(b, "detailMemberCode"));
+                        line.Name = Soap.Text(b, "detailMemberName");
+                        line.Description = Soap.Text(b, "detailMemberDescription");
+                        return Reply(op);
+                    }
+                case "copyDetailDimensionMember":
+                    store.Copy(Text(b, "detailMember", "code"), Text(b, "detailDimension", "dimensionTypeCode"), Soap.Text(b, "targetParentMemberCode"));
+                    return Reply(op);
                 default:
                     throw new FaultException("soap:Client", "SupplementalDataService has no operation " + op + ".");
             }
@@ -191,6 +204,32 @@ namespace PlanningServer
             }
             foreach (DetailLine line in Lines)
                 line.State = 0;
+        }
+
+        /// <summary>The line's values, as (key, the key with the detail member replaced, value).</summary>
+        private List<Tuple<string, string, double>> ValuesOf(string code, string detailDimension, string newCode)
+        {
+            string member = detailDimension + "=" + code;
+            return m_Values.Where(v => v.Key.Substring(v.Key.IndexOf('|') + 1).Split(',').Contains(member))
+                .Select(v => Tuple.Create(v.Key, v.Key.Replace(member, detailDimension + "=" + newCode), v.Value)).ToList();
+        }
+
+        /// <summary>A line and its values are removed.</summary>
+        private void Remove(string code, string detailDimension)
+        {
+            Lines.RemoveAll(l => l.Code == code);
+            foreach (Tuple<string, string, double> v in ValuesOf(code, detailDimension, code))
+                m_Values.Remove(v.Item1);
+        }
+
+        /// <summary>A line is copied under the target owner as a new line with the same name, description and values.</summary>
+        private void Copy(string code, string detailDimension, string owner)
+        {
+            DetailLine line = Lines.First(l => l.Code == code);
+            DetailLine copy = new DetailLine { Code = "DETAIL" + ++m_LastLine, Name = line.Name, Description = line.Description, State = NewlyAdded, Owner = owner };
+            Lines.Add(copy);
+            foreach (Tuple<string, string, double> v in ValuesOf(code, detailDimension, copy.Code))
+                m_Values[v.Item2] = v.Item3;
         }
 
         private IEnumerable<DetailLine> LinesOf(XElement b, string owner)

@@ -47,10 +47,11 @@ namespace Garretra.Tests.Controller
         }
 
         /// <summary>
-        /// A BUDGET2026 data entry table at B2 with a supplemental schedule on its Salaries row (the
-        /// built-in provider, accounts as details, the time leaves as measures) and one detail line, Pat.
+        /// A BUDGET2026 data entry table of Boston at B2 with a supplemental schedule on the account's
+        /// row (the built-in provider, accounts as details, the time leaves as measures) and one detail
+        /// line, Pat. The server keeps an account's lines for its run, so each test takes its own account.
         /// </summary>
-        private static ControllerSession schedule(AddinFixture f)
+        private static ControllerSession schedule(AddinFixture f, string account)
         {
             ControllerSession s = new ControllerSession(f);
             s.Select("B2");
@@ -60,8 +61,7 @@ namespace Garretra.Tests.Controller
                 ((ComboBox)dialog.Controls.Find("ORG", true)[0]).SelectedItem = "BOSTON";
                 dialog.AcceptButton.PerformClick();
             });
-            Excel.Range salaries = find(s, "Salaries");
-            s.Host.Excel.Goto(s.Sheet.Cells[salaries.Row, find(s, "Jan 2026").Column], false);
+            s.Host.Excel.Goto(at(s, account, "Jan 2026"), false);
             s.Press("SLN.Edit.InsertSuppSchedule", "FMSMenuItemInsertSupplementalTable", wizard =>
             {
                 for (int step = 0; step < 10 && !click(wizard, "finish"); step++)
@@ -76,14 +76,26 @@ namespace Garretra.Tests.Controller
                 }
             });
             s.Host.Excel.Goto(find(s, "There are no detail members."), false);
+            newLine(s, "Pat");
+            return s;
+        }
+
+        /// <summary>Details › New at the active cell, the prompts answered with the name (and a description).</summary>
+        private static void newLine(ControllerSession s, string name)
+        {
             s.Press("SLN.Supplemental.New", "FMSMenuItemRMBNew", prompts =>
             {
                 TextBox[] boxes = all(prompts).OfType<TextBox>().ToArray();
-                boxes[0].Text = "Pat";
+                boxes[0].Text = name;
                 boxes[1].Text = "Planner";
                 prompts.AcceptButton.PerformClick();
             });
-            return s;
+        }
+
+        /// <summary>Clicks the button showing the text (a message box's Yes).</summary>
+        private static void press(Form f, string text)
+        {
+            all(f).OfType<Button>().First(b => b.Text.Replace("&", "") == text).PerformClick();
         }
 
         /// <summary>The cell of the given row's text under the given column's text (the first found: the source table's months).</summary>
@@ -107,7 +119,7 @@ namespace Garretra.Tests.Controller
         [Fact]
         public void TypedDetailValueIsSavedAsTheSourceTotal()
         {
-            using (ControllerSession s = schedule(_f))
+            using (ControllerSession s = schedule(_f, "Salaries"))
             {
                 Excel.Range salaries = at(s, "Salaries", "Jan 2026");
                 Assert.Equal(9500.0, salaries.Value2);
@@ -116,6 +128,63 @@ namespace Garretra.Tests.Controller
                 Assert.Equal(0.0, month(s, "Pat", 2).Value2);
                 s.Press("SLN.Supplemental.SaveSuppData", "FMSMenuItemSaveSupplementalTable");
                 Assert.Equal(500.0, at(s, "Salaries", "Jan 2026").Value2);
+            }
+        }
+
+        /// <summary>Details › Delete removes a line not yet saved, once confirmed; the schedule has no lines again.</summary>
+        [Fact]
+        public void DeleteRemovesANewDetailLine()
+        {
+            using (ControllerSession s = schedule(_f, "Travel"))
+            {
+                s.Host.Excel.Goto(find(s, "Pat"), false);
+                Assert.True(s.Enabled("SLN.Supplemental.Delete", "FMSMenuItemRMBDelete"));
+                s.Press("SLN.Supplemental.Delete", "FMSMenuItemRMBDelete", box => press(box, "Yes"));
+                Assert.Null(find(s, "Pat"));
+                Assert.NotNull(find(s, "There are no detail members."));
+            }
+        }
+
+        /// <summary>Details › Edit renames the line through its dialog; the provider keeps the new name.</summary>
+        [Fact]
+        public void EditRenamesTheDetailLine()
+        {
+            using (ControllerSession s = schedule(_f, "Rent"))
+            {
+                s.Host.Excel.Goto(find(s, "Pat"), false);
+                s.Press("SLN.Supplemental.Edit", "FMSMenuItemRMBSuppEdit", dialog =>
+                {
+                    dialog.Controls.Find("txtName", true)[0].Text = "Pat Lee";
+                    dialog.AcceptButton.PerformClick();
+                });
+                Assert.Null(find(s, "Pat"));
+                Assert.NotNull(find(s, "Pat Lee"));
+            }
+        }
+
+        /// <summary>
+        /// Copy Detail Values copies Pat's line with its values; Paste Detail Values writes them into
+        /// a new line, Lee (only Paste's own write: Lee's other months stay 0).
+        /// </summary>
+        [Fact]
+        public void CopiedDetailValuesArePastedIntoAnotherLine()
+        {
+            using (ControllerSession s = schedule(_f, "Service Revenue"))
+            {
+                month(s, "Pat", 1).Value2 = 500.0;
+                Excel.Range pat = find(s, "Pat");
+                s.Host.Excel.Goto(pat, false);
+                Assert.False(s.Enabled("SLN.Supplemental.PasteDetailValues", "FMSMenuItemRMBSuppPaste"));
+                s.Press("SLN.Supplemental.CopyDetailValues", "FMSMenuItemRMBSuppCopy");
+                Excel.Range copy = (Excel.Range)s.Sheet.Cells[pat.Row + 1, pat.Column];
+                Assert.Equal("Pat", copy.Value2);
+                Assert.Equal(500.0, ((Excel.Range)s.Sheet.Cells[copy.Row, copy.Column + 1]).Value2);
+
+                newLine(s, "Lee");
+                s.Host.Excel.Goto(find(s, "Lee"), false);
+                s.Press("SLN.Supplemental.PasteDetailValues", "FMSMenuItemRMBSuppPaste");
+                Assert.Equal(500.0, month(s, "Lee", 1).Value2);
+                Assert.Equal(0.0, month(s, "Lee", 2).Value2);
             }
         }
     }
