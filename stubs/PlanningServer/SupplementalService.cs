@@ -90,6 +90,9 @@ namespace PlanningServer
                     return Reply(op);
                 case "getDetailDimensionMemberPrompt":
                     return Reply(op, new XElement(Ns + "prompts", store.NewLine(b)));
+                case "cancelDetailDimensionMemberPrompt":
+                    // The prompts keep no state here: a cancelled new line was never added.
+                    return Reply(op);
                 case "removeDetailDimensionMember":
                     store.Remove(Text(b, "detailMember", "code"), Text(b, "detailDimension", "dimensionTypeCode"));
                     return Reply(op);
