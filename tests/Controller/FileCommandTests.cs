@@ -148,7 +148,7 @@ namespace Garretra.Tests.Controller
             dialog.AcceptButton.PerformClick();
         }
 
-        private static IEnumerable<Control> all(Control c)
+        internal static IEnumerable<Control> all(Control c)
         {
             return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
         }
@@ -208,21 +208,7 @@ namespace Garretra.Tests.Controller
             {
                 Excel.Range salaries = ViewCommandTests.Find(s, "Salaries");
                 s.Host.Excel.Goto(s.Sheet.Cells[salaries.Row, ViewCommandTests.Find(s, "Jan 2026").Column], false);
-                s.Press("SLN.Edit.InsertSuppSchedule", "FMSMenuItemInsertSupplementalTable", wizard =>
-                {
-                    // Next through the steps; on the measure members step the time leaves are added.
-                    for (int step = 0; step < 10 && !click(wizard, "finish"); step++)
-                    {
-                        TreeViewMS.TreeViewMS offered = all(wizard).OfType<TreeViewMS.TreeViewMS>().FirstOrDefault(t => t.Visible);
-                        if (offered != null)
-                        {
-                            // The time leaves (the other entries are the table's own measure members).
-                            offered.SelectedNodes = new System.Collections.ArrayList(offered.Nodes.Cast<TreeNode>().Where(n => !n.Text.EndsWith(" fm")).ToList());
-                            click(wizard, "btnAdd");
-                        }
-                        click(wizard, "next");
-                    }
-                });
+                s.Press("SLN.Edit.InsertSuppSchedule", "FMSMenuItemInsertSupplementalTable", timeLeavesAsMeasures);
 
                 BookController bc = s.Controller.bookOf(s.Workbook);
                 OlapTable source = (OlapTable)bc.book.views[0];
@@ -244,6 +230,22 @@ namespace Garretra.Tests.Controller
                 Excel.Range pat = ViewCommandTests.Find(s, "Pat");
                 Assert.NotNull(pat);
                 Assert.True(pat.Row > salaries.Row && pat.Row < ViewCommandTests.Find(s, "Total of Salaries").Row);
+            }
+        }
+
+        /// <summary>The supplemental schedule wizard: Next through the steps; on the measure members step the time leaves are added.</summary>
+        internal static void timeLeavesAsMeasures(Form wizard)
+        {
+            for (int step = 0; step < 10 && !click(wizard, "finish"); step++)
+            {
+                TreeViewMS.TreeViewMS offered = all(wizard).OfType<TreeViewMS.TreeViewMS>().FirstOrDefault(t => t.Visible);
+                if (offered != null)
+                {
+                    // The time leaves (the other entries are the table's own measure members).
+                    offered.SelectedNodes = new System.Collections.ArrayList(offered.Nodes.Cast<TreeNode>().Where(n => !n.Text.EndsWith(" fm")).ToList());
+                    click(wizard, "btnAdd");
+                }
+                click(wizard, "next");
             }
         }
 

@@ -28,17 +28,7 @@ namespace Garretra.Tests.Controller
 
         private static IEnumerable<Control> all(Control c)
         {
-            return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
-        }
-
-        private static bool click(Form f, string button)
-        {
-            Button b = f.Controls.Find(button, true).OfType<Button>().FirstOrDefault(x => x.Visible && x.Enabled);
-            if (b != null)
-            {
-                b.PerformClick();
-            }
-            return b != null;
+            return FileCommandTests.all(c);
         }
 
         private static Excel.Range find(ControllerSession s, string text)
@@ -62,19 +52,7 @@ namespace Garretra.Tests.Controller
                 dialog.AcceptButton.PerformClick();
             });
             s.Host.Excel.Goto(at(s, account, "Jan 2026"), false);
-            s.Press("SLN.Edit.InsertSuppSchedule", "FMSMenuItemInsertSupplementalTable", wizard =>
-            {
-                for (int step = 0; step < 10 && !click(wizard, "finish"); step++)
-                {
-                    TreeViewMS.TreeViewMS offered = all(wizard).OfType<TreeViewMS.TreeViewMS>().FirstOrDefault(t => t.Visible);
-                    if (offered != null)
-                    {
-                        offered.SelectedNodes = new System.Collections.ArrayList(offered.Nodes.Cast<TreeNode>().Where(n => !n.Text.EndsWith(" fm")).ToList());
-                        click(wizard, "btnAdd");
-                    }
-                    click(wizard, "next");
-                }
-            });
+            s.Press("SLN.Edit.InsertSuppSchedule", "FMSMenuItemInsertSupplementalTable", FileCommandTests.timeLeavesAsMeasures);
             s.Host.Excel.Goto(find(s, "There are no detail members."), false);
             newLine(s, "Pat");
             return s;
