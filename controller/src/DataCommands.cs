@@ -36,6 +36,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             commands["FMSMenuItemRankEdit"] = c => showRankWizard(c, true);
             commands["FMSMenuItemRemoveRank"] = c => applyRank(c.table, null);
             commands["FMSMenuItemComments"] = showComments;
+            addAnalyticsCommands();
         }
 
         /// <summary>

@@ -53,6 +53,11 @@ namespace PlanningServer
                     return MemberDefaultsService.TimeLeafMembers(model, b);
                 case "getWriteMemberArrayRequest":
                     return MemberDefaultsService.WriteMemberArray(model, b);
+                case "getTokenRequest":
+                case "getForecastPromptValsXMLRequest":
+                case "runForecastingRequest":
+                case "getForecastingStatusRequest":
+                    return AnalyticsService.Answer(c, op);
                 case "setTokenRequest":
                 case "updateTokenRequest":
                     return TokenService.Set(c, op.Replace("Request", "Response"));

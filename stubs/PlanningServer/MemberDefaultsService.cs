@@ -13,7 +13,7 @@ namespace PlanningServer
             Cube cube = model.FindCube(OdcsService.Int(body, "vcubeId"));
             Dimension time = cube.Dimensions.FirstOrDefault(d => d.Type == "TIME");
             return new XElement(FmExcelService.Svc + "getTimeLeafMembersResponse", (time == null ? Enumerable.Empty<Member>() : time.Hierarchies.SelectMany(h => h.Members))
-                .Where(m => m.IsLeaf).Select(m => new XElement("memberIdList", m.Id)));
+                .Where(m => m.IsLeaf).Select(m => new XElement(FmExcelService.Svc + "memberIdList", m.Id)));
         }
 
         public static XElement WriteMemberArray(PlanningModel model, XElement body)

@@ -415,6 +415,19 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://services.core.xsd.models.finance.solutions.garretra.com")]
     public partial class getForecastPromptValsXMLResponse {
+        
+        private string promptValsXMLField;
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string promptValsXML {
+            get {
+                return this.promptValsXMLField;
+            }
+            set {
+                this.promptValsXMLField = value;
+            }
+        }
     }
     
     /// <remarks/>
