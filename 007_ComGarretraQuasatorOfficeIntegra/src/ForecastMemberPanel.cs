@@ -755,7 +755,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         Font previousFont = tn.NodeFont;
                         Font newTNFont = new System.Drawing.Font(_tvAvail.Font, FontStyle.Regular);
                         tn.NodeFont = newTNFont;
-                        if (previousFont != null)
+                        if (previousFont != null && previousFont != tn.TreeView.Font)
                         {
                             previousFont.Dispose();
                         }
@@ -858,7 +858,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         // moveListItemsToAvailTree turns it back to regular.
                         Font newTNFont = new System.Drawing.Font(_tvAvail.Font, FontStyle.Italic);
                         tn.NodeFont = newTNFont;
-                        if (previousFont != null)
+                        if (previousFont != null && previousFont != tn.TreeView.Font)
                         {
                             previousFont.Dispose();
                         }
@@ -923,7 +923,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         Font previousFont = tn.NodeFont;
                         Font newTNFont = new System.Drawing.Font(_tvAvail.Font, FontStyle.Regular);
                         tn.NodeFont = newTNFont;
-                        if (previousFont != null)
+                        if (previousFont != null && previousFont != tn.TreeView.Font)
                             previousFont.Dispose();
                         
                     }
