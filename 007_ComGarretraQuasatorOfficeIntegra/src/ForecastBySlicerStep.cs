@@ -555,6 +555,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             // Only the first row of display members is logged. Beyond 15 members, the first 15 and
             // then the last one are logged.
+            if (_displayStateMembers == null)
+            {
+                return;
+            }
             if (_displayStateMembers[0].Length > 15)
             {
                 for (int i = 0; i < _displayStateMembers[0].Length; i++)
