@@ -23,7 +23,14 @@ namespace PlanningServer
             public string Token;
             public int ResultCode;
             public int FailedReason;
+            public List<string> Report = new List<string>();
         }
+
+        /// <summary>The stored processes the custom analytics (op risk) wizard offers: name → description.</summary>
+        private static readonly Dictionary<string, string> StoredProcesses = new Dictionary<string, string>
+        {
+            { "VOLATILITY", "Standard deviation of each by member's leaf values over the periods" }
+        };
 
         private static readonly Dictionary<int, Run> s_Runs = new Dictionary<int, Run>();
         private static readonly HashSet<string> s_OpenTokens = new HashSet<string>();
@@ -62,6 +69,26 @@ namespace PlanningServer
                     }
                 case "getForecastingStatusRequest":
                     return new XElement(Svc + "getForecastingStatusResponse", ForecastResponse(Status(c, OdcsService.Int(b, "requestId"))));
+                case "getStoredProcessListRequest":
+                    return new XElement(Svc + "getStoredProcessListResponse", new XElement("analyticsModel",
+                        StoredProcesses.Values.Select(d => new XElement("SPDescriptions", d)), new XElement("resultCode", 0),
+                        StoredProcesses.Keys.Select(n => new XElement("storedProcesses", n))));
+                case "getCustomAnalyticsPromptValsXMLRequest":
+                    return new XElement(Svc + "getCustomAnalyticsPromptValsXMLResponse", new XElement("analyticsModel",
+                        new XElement("promptValsXML", PromptGroup(new string[0])), new XElement("resultCode", 0)));
+                case "runCustomAnalyticsRequest":
+                    {
+                        XElement r = b.Elements().First(x => x.Name.LocalName == "analyticsModel");
+                        Run run = Start(c, "CUSTOMANALYTICS", OdcsService.Int(r, "lockToken"));
+                        run.ResultCode = StoredProcesses.ContainsKey(Soap.Text(r, "analyticsStoredProcessName") ?? "") ? ImportComplete : Failed;
+                        if (run.ResultCode == ImportComplete)
+                            run.Report = Volatility(c.Model, c.Model.FindCube(OdcsService.Int(r, "vCubeId")),
+                                Soap.Children(r, "encodedByVarDIMMemberCodes").Select(e => Decode(e.Value).ToList()).ToList(),
+                                Soap.Children(r, "encodedSlicerDIMMemberCodes").SelectMany(e => Decode(e.Value)).ToList());
+                        return new XElement(Svc + "runCustomAnalyticsResponse", AnalyticsResponse(run));
+                    }
+                case "getCustomAnalyticsStatusRequest":
+                    return new XElement(Svc + "getCustomAnalyticsStatusResponse", AnalyticsResponse(Status(c, OdcsService.Int(b, "id"))));
                 default:
                     throw new FaultException("soap:Client", "FMExcelService has no operation " + op + ".");
             }
@@ -97,6 +124,36 @@ namespace PlanningServer
                 new XElement("failedReason", run.FailedReason),
                 new XElement("requestId", run.Id),
                 new XElement("resultCode", run.ResultCode));
+        }
+
+        private static XElement AnalyticsResponse(Run run)
+        {
+            return new XElement("analyticsModel",
+                new XElement("failedReason", run.FailedReason),
+                new XElement("requestId", run.Id),
+                new XElement("resultCode", run.ResultCode));
+        }
+
+        /// <summary>
+        /// The VOLATILITY stored process: for each crossing of the by members' leaves (the slicer members
+        /// and the cube's defaults fix the rest), the standard deviation of its values over the leaf
+        /// periods that hold one; a report line each.
+        /// </summary>
+        private static List<string> Volatility(PlanningModel model, Cube cube, List<List<string>> byCodes, List<string> slicerCodes)
+        {
+            List<Member> periods = cube.Dimensions.First(d => d.Type == "TIME").Hierarchies[0].Members.Where(m => m.IsLeaf).ToList();
+            List<List<Member>> series = new List<List<Member>> { slicerCodes.Select(code => model.FindMember(cube, code)).ToList() };
+            foreach (List<string> codes in byCodes)
+            {
+                List<Member> leaves = codes.SelectMany(code => model.FindMember(cube, code).SelfAndDescendants().Where(m => m.IsLeaf)).ToList();
+                series = series.SelectMany(s => leaves.Select(m => s.Concat(new[] { m }).ToList())).ToList();
+            }
+            return series.Select(s =>
+            {
+                List<double> v = periods.Select(t => model.Value(cube, cube.Crossing(s.Concat(new[] { t })))).Where(x => x.HasValue).Select(x => x.Value).ToList();
+                double sd = v.Count == 0 ? 0 : Math.Sqrt(v.Sum(x => (x - v.Average()) * (x - v.Average())) / v.Count);
+                return string.Join(" ", s.Select(m => m.Code)) + ": " + sd.ToString("0.##", CultureInfo.InvariantCulture);
+            }).ToList();
         }
 
         /// <summary>A prompt group of the named text prompts (counts and intervals whole numbers), as the prompt library reads it.</summary>

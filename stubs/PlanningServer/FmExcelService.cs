@@ -57,6 +57,10 @@ namespace PlanningServer
                 case "getForecastPromptValsXMLRequest":
                 case "runForecastingRequest":
                 case "getForecastingStatusRequest":
+                case "getStoredProcessListRequest":
+                case "getCustomAnalyticsPromptValsXMLRequest":
+                case "runCustomAnalyticsRequest":
+                case "getCustomAnalyticsStatusRequest":
                     return AnalyticsService.Answer(c, op);
                 case "setTokenRequest":
                 case "updateTokenRequest":
