@@ -75,7 +75,7 @@ namespace PlanningServer
                         StoredProcesses.Keys.Select(n => new XElement("storedProcesses", n))));
                 case "getCustomAnalyticsPromptValsXMLRequest":
                     return new XElement(Svc + "getCustomAnalyticsPromptValsXMLResponse", new XElement("analyticsModel",
-                        new XElement("promptValsXML", PromptGroup(new string[0])), new XElement("resultCode", 0)));
+                        new XElement("promptValsXML", PromptGroup(new[] { "INPUT_ACCOUNT_1", "INPUT_ANALYSIS_1", "INPUT_TIME_1", "OUTPUT_ACCOUNT_1", "OUTPUT_ANALYSIS_1", "OUTPUT_TIME_1", "BY_VAR_DIM_CODE_1" })), new XElement("resultCode", 0)));
                 case "runCustomAnalyticsRequest":
                     {
                         XElement r = b.Elements().First(x => x.Name.LocalName == "analyticsModel");
