@@ -34,18 +34,7 @@ namespace Garretra.Tests.Controller
                     d.Controls.Find("next", true).OfType<Button>().Single().PerformClick();
                     periods = d.Controls.Find("cbHistoricalStartMember", true).OfType<ComboBox>().Single().Items.Cast<object>().Select(o => o.ToString()).ToArray();
                     // Leaving asks first: Yes.
-                    Timer yes = new Timer { Interval = 100 };
-                    yes.Tick += delegate
-                    {
-                        Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f != d);
-                        Button button = box == null ? null : box.Controls.OfType<Button>().FirstOrDefault(b => b.Text == "Yes");
-                        if (button != null)
-                        {
-                            yes.Stop();
-                            button.PerformClick();
-                        }
-                    };
-                    yes.Start();
+                    ProtectionMapTests.AnswerYes(d);
                     d.CancelButton.PerformClick();
                 });
                 Assert.Equal(new[] { "Jan 2026", "Feb 2026", "Mar 2026", "Apr 2026", "May 2026", "Jun 2026" }, periods);
