@@ -1,8 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
 using Garretra.Tests.Common;
 using Garretra.Tests.Server;
 using Xunit;
+using Excel = Microsoft.Office.Interop.Excel;
 
 namespace Garretra.Tests.Controller
 {
@@ -17,27 +21,83 @@ namespace Garretra.Tests.Controller
             _f = f;
         }
 
+        private static T Control<T>(Form d, string name) where T : Control
+        {
+            return d.Controls.Find(name, true).OfType<T>().Single();
+        }
+
+        private static void Next(Form d)
+        {
+            Control<Button>(d, "next").PerformClick();
+        }
+
+        private static void Choose(ComboBox box, string text)
+        {
+            box.SelectedIndex = box.Items.Cast<object>().Select(box.GetItemText).ToList().IndexOf(text);
+        }
+
+        private static void Pick(TreeView tree, string text)
+        {
+            Func<TreeNodeCollection, IEnumerable<TreeNode>> all = null;
+            all = nodes => nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(all(n.Nodes)));
+            TreeNode node = all(tree.Nodes).First(n => n.Text == text);
+            if (tree.CheckBoxes)
+            {
+                node.Checked = true;
+            }
+            tree.SelectedNode = node;
+        }
+
         /// <summary>
-        /// Forecast opens its wizard over the server's prompt group (no forecast holds the book's
-        /// token), and its time step offers the cube's leaf periods as the server gives them.
+        /// Forecast, from the press to the values written: the wizard (the cube's periods from the
+        /// server) forecasts Denver's product sales for April to June from their history in amounts,
+        /// and the server writes the trend into headcount, which the table shows after a refresh.
         /// </summary>
         [Fact]
-        public void ForecastOpensItsWizardWithTheCubesPeriods()
+        public void ForecastWritesTheTrendOfTheHistoryForward()
         {
             using (ControllerSession s = new ControllerSession(_f))
             {
-                DataCommandTests.InsertTable(s);
-                s.Select(DataCommandTests.Find(s, "Feb 2026", "Product Sales", "Denver"));
-                string[] periods = null;
+                s.Select("B2");
+                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", d =>
+                {
+                    ((ComboBox)d.Controls.Find("ORG", true)[0]).SelectedItem = "DENVER";
+                    ((ComboBox)d.Controls.Find("MEASURE", true)[0]).SelectedItem = "HEADCOUNT";
+                    d.AcceptButton.PerformClick();
+                });
+                s.Select(DataCommandTests.Find(s, "Feb 2026", "Product Sales"));
+                s.Press("SLN.Edit.TableProperties", "FMSMenuItemRMBTableProperties", d =>
+                {
+                    Control<CheckBox>(d, "cbEnterNonTimeParents").Checked = true;
+                    Func<Control, IEnumerable<Control>> all = null;
+                    all = c => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
+                    all(d).OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                });
                 s.Press("SLN.Analytics.Forecast", "FMSMenuItemForecast", d =>
                 {
-                    d.Controls.Find("next", true).OfType<Button>().Single().PerformClick();
-                    periods = d.Controls.Find("cbHistoricalStartMember", true).OfType<ComboBox>().Single().Items.Cast<object>().Select(o => o.ToString()).ToArray();
-                    // Leaving asks first: Yes.
-                    ProtectionMapTests.AnswerYes(d);
-                    d.CancelButton.PerformClick();
+                    Next(d);
+                    Choose(Control<ComboBox>(d, "cbStartMember"), "Apr 2026");
+                    Choose(Control<ComboBox>(d, "cbFinalMember"), "Jun 2026");
+                    Next(d);
+                    Choose(Control<ComboBox>(d, "cbForecastMember"), "Headcount");
+                    Next(d);
+                    Pick(Control<TreeView>(d, "_tvAvail"), "Product Sales");
+                    Control<Button>(d, "_btForecastVarsAdd").PerformClick();
+                    Next(d);
+                    Pick(Control<TreeView>(d, "treeViewSrc"), "Denver");
+                    Next(d);
+                    Control<Button>(d, "finish").PerformClick();
                 });
-                Assert.Equal(new[] { "Jan 2026", "Feb 2026", "Mar 2026", "Apr 2026", "May 2026", "Jun 2026" }, periods);
+                string april = DataCommandTests.Find(s, "Apr 2026", "Product Sales");
+                Stopwatch wait = Stopwatch.StartNew();
+                while (Convert.ToDouble(((Excel.Range)s.Cell(april)).Value2 ?? 0.0) == 0 && wait.Elapsed.TotalSeconds < 20)
+                {
+                    Application.DoEvents();
+                    s.Press("SLN.View.Refresh", null);
+                }
+                // History: 8000 in January, 8200 in February; the line goes on by 200 a month (shown as credits).
+                Assert.Equal(new[] { -8600.0, -8800.0, -9000.0 }, new[] { "Apr 2026", "May 2026", "Jun 2026" }
+                    .Select(m => Convert.ToDouble(((Excel.Range)s.Cell(DataCommandTests.Find(s, m, "Product Sales"))).Value2)).ToArray());
             }
         }
     }
