@@ -302,23 +302,6 @@ Assert.Equal(new[] { "FY 2026", "Q1 2026" }, Columns(s));
             _f = f;
         }
 
-        /// <summary>Presses Yes on the question the dialog d asks next.</summary>
-        internal static void AnswerYes(Form d)
-        {
-            Timer yes = new Timer { Interval = 100 };
-            yes.Tick += delegate
-            {
-                Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f != d);
-                Button button = box == null ? null : box.Controls.OfType<Button>().FirstOrDefault(b => b.Text == "Yes");
-                if (button != null)
-                {
-                    yes.Stop();
-                    button.PerformClick();
-                }
-            };
-            yes.Start();
-        }
-
         [Fact]
         public void ProtectionMapOpensWithTheCubesRulesAndSavesADeletion()
         {
@@ -338,7 +321,18 @@ Assert.Equal(new[] { "FY 2026", "Q1 2026" }, Columns(s));
                         rules = list.Items.Cast<ListViewItem>().Select(item => string.Join(" ", item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(x => x.Text).Where(x => x != ""))).ToArray();
                         list.Items[0].Selected = true;
                         // The deletion asks first: Yes.
-                        AnswerYes(d);
+                        Timer yes = new Timer { Interval = 100 };
+                        yes.Tick += delegate
+                        {
+                            Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f != d);
+                            Button button = box == null ? null : box.Controls.OfType<Button>().FirstOrDefault(b => b.Text == "Yes");
+                            if (button != null)
+                            {
+                                yes.Stop();
+                                button.PerformClick();
+                            }
+                        };
+                        yes.Start();
                         d.Controls.Find("btnDeleteRule", true).OfType<Button>().Single().PerformClick();
                         d.Controls.Find("btnOK", true).OfType<Button>().Single().PerformClick();
                     });
