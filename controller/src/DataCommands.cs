@@ -37,6 +37,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             commands["FMSMenuItemRemoveRank"] = c => applyRank(c.table, null);
             commands["FMSMenuItemComments"] = showComments;
             addAnalyticsCommands();
+            addValidationCommands();
         }
 
         /// <summary>

@@ -62,6 +62,9 @@ namespace PlanningServer
                 case "runCustomAnalyticsRequest":
                 case "getCustomAnalyticsStatusRequest":
                     return AnalyticsService.Answer(c, op);
+                case "performFormDataValidationRequest":
+                case "performFormSetDataValidationRequest":
+                    return ValidationService.Answer(model, b, op);
                 case "setTokenRequest":
                 case "updateTokenRequest":
                     return TokenService.Set(c, op.Replace("Request", "Response"));

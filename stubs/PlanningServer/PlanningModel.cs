@@ -154,6 +154,8 @@ namespace PlanningServer
         public string Description;
         public readonly List<Dimension> Dimensions = new List<Dimension>();
         public readonly List<ProtectionRule> Rules = new List<ProtectionRule>();
+        /// <summary>The cube's data validation rules as the model gives them (read by ValidationService).</summary>
+        public readonly List<XElement> Validations = new List<XElement>();
         /// <summary>Leaf values by crossing key (member ids in dimension order).</summary>
         public readonly Dictionary<string, double> Cells = new Dictionary<string, double>();
 
@@ -227,6 +229,7 @@ namespace PlanningServer
                         rule.Members.Add(model.FindMember(cube, (string)m.Attribute("code")));
                     cube.Rules.Add(rule);
                 }
+                cube.Validations.AddRange(c.Elements("validate"));
                 foreach (XElement cell in c.Elements("cell"))
                 {
                     List<Member> crossing = cube.Dimensions.Select(d => cell.Attribute(d.Code) == null ? d.DefaultMember : model.FindMember(d, (string)cell.Attribute(d.Code))).ToList();
