@@ -12,6 +12,8 @@ namespace PlanningServer
 {
     internal static class ValidationService
     {
+        private static readonly XNamespace Axis = "http://soap.xsd.client.odcs.solutions.garretra.com";
+
         public static XElement Answer(PlanningModel model, XElement b, string op)
         {
             List<XElement> tables = new List<XElement>();
@@ -61,9 +63,9 @@ namespace PlanningServer
                     new XElement("ruleType", (int)r.Attribute("type")))),
                 new XElement("scope",
                     cube.Dimensions.Select((d, i) => new XElement("axes",
-                        new XElement("compressedMemberIDs", Codec.Compress(axes[i].Select(m => m.Id).ToList(), 0)),
-                        new XElement("dimensionID", d.Id),
-                        new XElement("hierarchyID", axes[i][0].Hierarchy.Id))),
+                        new XElement(Axis + "compressedMemberIDs", Codec.Compress(axes[i].Select(m => m.Id).ToList(), 0)),
+                        new XElement(Axis + "dimensionID", d.Id),
+                        new XElement(Axis + "hierarchyID", axes[i][0].Hierarchy.Id))),
                     new XElement("vCubeId", cube.Id)),
                 new XElement("tableCode", table),
                 new XElement("tupleIdxs", Codec.Compress(tupleIdxs, 0)));
