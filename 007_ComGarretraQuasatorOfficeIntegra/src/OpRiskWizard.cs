@@ -1224,7 +1224,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
         /// <summary>
         /// Clears and rebuilds all four collections, so it can be called again. Only server
         /// hierarchies are included. Off-table ones go to the non-table lists, and table ones are
-        /// keyed by dimension type code.
+        /// keyed by dimension type code (the analysis role's under ANALYSIS, the name the steps look it up by).
         /// </summary>
         public void initHierarchies()
         {
@@ -1271,7 +1271,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                     else
                     {
                         // Add throws if two visible hierarchies share a dimension type code.
-                        defaultHierDict.Add(h.dimensionTypeCode, htm);
+                        defaultHierDict.Add(h.dimensionTypeRole == Com.Garretra.Quasator.OfficeIntegration.Model.Constants.DimTypeRole_Analysis ? "ANALYSIS" : h.dimensionTypeCode, htm);
                         _tableHierarchyCodes.Add(h.dimensionTypeCode);
                     }
 
