@@ -58,13 +58,7 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = new ControllerSession(_f))
             {
-                s.Select("B2");
-                s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", d =>
-                {
-                    ((ComboBox)d.Controls.Find("ORG", true)[0]).SelectedItem = "DENVER";
-                    ((ComboBox)d.Controls.Find("MEASURE", true)[0]).SelectedItem = "HEADCOUNT";
-                    d.AcceptButton.PerformClick();
-                });
+                s.InsertTable("B2", false, null, "ORG=DENVER", "MEASURE=HEADCOUNT");
                 s.Select(DataCommandTests.Find(s, "Feb 2026", "Product Sales"));
                 s.Press("SLN.Edit.TableProperties", "FMSMenuItemRMBTableProperties", d =>
                 {

@@ -42,6 +42,24 @@ namespace Garretra.Tests.Controller
             Host.Excel.Goto(Cell(address), false);
         }
 
+        /// <summary>
+        /// Inserts a table at the cell through Insert › Data Entry (or Read-Only) Table, choosing in its
+        /// dialog the cube (when given) and hierarchies' members ("ORG=BOSTON").
+        /// </summary>
+        public void InsertTable(string cell, bool readOnly, string cube, params string[] members)
+        {
+            Select(cell);
+            Press(readOnly ? "SLN.Edit.InsertReadTable" : "SLN.Edit.InsertDataTable",
+                readOnly ? "FMSMenuItemCreateTable" : "FMSMenuItemInsertDataEntryTable", d =>
+                {
+                    if (cube != null)
+                        ((ComboBox)d.Controls["Cube"]).SelectedItem = cube;
+                    foreach (string[] m in members.Select(m => m.Split('=')))
+                        ((ComboBox)d.Controls.Find(m[0], true)[0]).SelectedItem = m[1];
+                    d.AcceptButton.PerformClick();
+                });
+        }
+
         /// <summary>Presses a ribbon control as Excel does, answering a dialog of type T (if one opens) with the given action.</summary>
         public void Press(string id, string tag, Action<Form> answer = null)
         {

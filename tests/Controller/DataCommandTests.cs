@@ -44,12 +44,7 @@ namespace Garretra.Tests.Controller
         /// <summary>A PLAN2026 table at B2 of the Boston office: accounts on the rows, months on the columns.</summary>
         private static void InsertBostonTable(ControllerSession s)
         {
-            s.Select("B2");
-            s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", d =>
-            {
-                ((ComboBox)d.Controls.Find("ORG", true)[0]).SelectedItem = "BOSTON";
-                d.AcceptButton.PerformClick();
-            });
+            s.InsertTable("B2", false, null, "ORG=BOSTON");
         }
 
         /// <summary>The address of the cell in the column headed by the month and the row labelled (from column B on) with the labels.</summary>

@@ -36,13 +36,7 @@ namespace Garretra.Tests.Controller
 
         private static void Insert(ControllerSession s, string address, string office, bool readOnly = false)
         {
-            s.Select(address);
-            s.Press(readOnly ? "SLN.Edit.InsertReadTable" : "SLN.Edit.InsertDataTable", readOnly ? "FMSMenuItemCreateTable" : "FMSMenuItemInsertDataEntryTable", d =>
-            {
-                ((ComboBox)d.Controls.Find("ORG", true)[0]).SelectedItem = office;
-                ((ComboBox)d.Controls.Find("TIME", true)[0]).SelectedItem = "2026Q2";
-                d.AcceptButton.PerformClick();
-            });
+            s.InsertTable(address, readOnly, null, "ORG=" + office, "TIME=2026Q2");
         }
 
         private static double[] Values(ControllerSession s, string address)

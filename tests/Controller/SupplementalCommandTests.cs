@@ -44,13 +44,7 @@ namespace Garretra.Tests.Controller
         private static ControllerSession schedule(AddinFixture f, string account)
         {
             ControllerSession s = new ControllerSession(f);
-            s.Select("B2");
-            s.Press("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable", dialog =>
-            {
-                dialog.Controls.OfType<ComboBox>().First().SelectedItem = "BUDGET2026";
-                ((ComboBox)dialog.Controls.Find("ORG", true)[0]).SelectedItem = "BOSTON";
-                dialog.AcceptButton.PerformClick();
-            });
+            s.InsertTable("B2", false, "BUDGET2026", "ORG=BOSTON");
             s.Host.Excel.Goto(at(s, account, "Jan 2026"), false);
             s.Press("SLN.Edit.InsertSuppSchedule", "FMSMenuItemInsertSupplementalTable", FileCommandTests.timeLeavesAsMeasures);
             s.Host.Excel.Goto(find(s, "There are no detail members."), false);

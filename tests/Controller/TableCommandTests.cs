@@ -27,15 +27,7 @@ namespace Garretra.Tests.Controller
         /// <summary>Revenue of Boston in Q1 2026 on the rows, its months on the columns, from B2.</summary>
         internal static void InsertRevenueTable(ControllerSession s, string cell, bool readOnly)
         {
-            s.Select(cell);
-            s.Press(readOnly ? "SLN.Edit.InsertReadTable" : "SLN.Edit.InsertDataTable",
-                readOnly ? "FMSMenuItemCreateTable" : "FMSMenuItemInsertDataEntryTable", d =>
-                {
-                    ((ComboBox)d.Controls.Find("ORG", true)[0]).SelectedItem = "BOSTON";
-                    ((ComboBox)d.Controls.Find("ACCOUNT", true)[0]).SelectedItem = "REV";
-                    ((ComboBox)d.Controls.Find("TIME", true)[0]).SelectedItem = "2026Q1";
-                    d.AcceptButton.PerformClick();
-                });
+            s.InsertTable(cell, readOnly, null, "ORG=BOSTON", "ACCOUNT=REV", "TIME=2026Q1");
         }
 
         [Fact]
