@@ -173,6 +173,24 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             get { return _application; }
         }
 
+        /// <summary>
+        /// Runs the controller's own writes to cells with Excel's events off: they are not values a
+        /// user typed, so no SheetChange may reach the tables for them.
+        /// </summary>
+        public static void withoutEvents(Excel.Application app, Action work)
+        {
+            bool events = app.EnableEvents;
+            app.EnableEvents = false;
+            try
+            {
+                work();
+            }
+            finally
+            {
+                app.EnableEvents = events;
+            }
+        }
+
         /// <summary>The Book of a workbook, created with its controller on first use.</summary>
         public BookController bookOf(Excel.Workbook wb)
         {

@@ -47,10 +47,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
         public static void write(Excel.Workbook wb, Book book)
         {
             string xml = toXml(book);
-            Excel.Application app = wb.Application;
-            bool events = app.EnableEvents;
-            app.EnableEvents = false;
-            try
+            ApplicationController.withoutEvents(wb.Application, () =>
             {
                 Excel.Worksheet sheet = find(wb);
                 if (sheet == null)
@@ -67,11 +64,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                 {
                     ((Excel.Range)sheet.Cells[i + 1, 1]).Value2 = xml.Substring(i * PieceLength, Math.Min(PieceLength, xml.Length - i * PieceLength));
                 }
-            }
-            finally
-            {
-                app.EnableEvents = events;
-            }
+            });
         }
 
         /// <summary>The Book XML a workbook holds, or null when it holds none.</summary>

@@ -296,10 +296,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
         /// <summary>Writes the cells from the target cell on; they are no typed values, so no change is reported.</summary>
         private static void writeCDA(List<Tuple<int, int, object, string>> cells, Excel.Range target)
         {
-            Excel.Application application = target.Application;
-            bool events = application.EnableEvents;
-            application.EnableEvents = false;
-            try
+            ApplicationController.withoutEvents(target.Application, () =>
             {
                 foreach (Tuple<int, int, object, string> c in cells)
                 {
@@ -310,11 +307,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                         cell.Formula = c.Item4;
                     }
                 }
-            }
-            finally
-            {
-                application.EnableEvents = events;
-            }
+            });
         }
 
         private static readonly Regex _cda = new Regex(@"^=\(?(?<f>CDAGet|CDADesc|CDAName)\((?<args>.*?)\)(?: \* (?<sign>-?\d+))?(?: / (?<scale>[-\d.E+]+))?\)?$");

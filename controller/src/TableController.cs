@@ -143,9 +143,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             {
                 return;
             }
-            bool events = application.EnableEvents;
-            application.EnableEvents = false;
-            try
+            ApplicationController.withoutEvents(application, () =>
             {
                 clear(ws);
                 int height = 1, width = 1;
@@ -169,11 +167,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                 {
                     n.RefersTo = reference(table.sheet, table.row, table.column, height, width);
                 }
-            }
-            finally
-            {
-                application.EnableEvents = events;
-            }
+            });
         }
 
         /// <summary>What the view commands add to a drawing: calculated member formulas and member styles.</summary>
@@ -194,16 +188,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
         /// <summary>The table is gone: its cells are cleared and its name deleted.</summary>
         public void remove()
         {
-            bool events = application.EnableEvents;
-            application.EnableEvents = false;
-            try
-            {
-                clear(worksheet);
-            }
-            finally
-            {
-                application.EnableEvents = events;
-            }
+            ApplicationController.withoutEvents(application, () => clear(worksheet));
             Excel.Name n = findName(table.clientName);
             if (n != null)
             {
