@@ -271,8 +271,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             return true;
         }
 
-        /// <summary>The state of a tag's item at the active cell; a menu is the best of its items.</summary>
-        public ItemReturnState itemState(string tag)
+        /// <summary>The state of a tag's item at the cell (the active one); a menu is the best of its items, at the same cell.</summary>
+        private ItemReturnState itemState(string tag, TableCell cell)
         {
             List<string> children;
             if (_menus.TryGetValue(tag ?? "", out children))
@@ -280,7 +280,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                 ItemReturnState best = ItemReturnState.Hidden;
                 foreach (string child in children)
                 {
-                    ItemReturnState s = itemState(child);
+                    ItemReturnState s = itemState(child, cell);
                     if (s == ItemReturnState.Enabled || best == ItemReturnState.Hidden)
                     {
                         best = s;
@@ -293,7 +293,6 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             {
                 return ItemReturnState.Hidden;
             }
-            TableCell cell = activeCell();
             if (cell == null)
             {
                 return ItemReturnState.Disabled;
@@ -306,12 +305,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
 
         private bool onGetEnabled(string tag)
         {
-            return itemState(tag) == ItemReturnState.Enabled;
+            return itemState(tag, activeCell()) == ItemReturnState.Enabled;
         }
 
         private bool onGetVisible(string tag)
         {
-            return itemState(tag) != ItemReturnState.Hidden;
+            return itemState(tag, activeCell()) != ItemReturnState.Hidden;
         }
 
         private string onGetLabel(string tag)
