@@ -73,7 +73,10 @@ namespace PlanningServer
             }
         }
 
-        /// <summary>A cube as a result: open, unlocked, its time dimension read at its first member.</summary>
+        /// <summary>
+        /// A cube as a result: open, unlocked, its time dimension read at its first member. The model stores credits
+        /// (revenue) positive, so the add-in is told not to flip them.
+        /// </summary>
         private static object[] ResultIDO(Cube cube)
         {
             Dimension time = cube.Dimensions.FirstOrDefault(d => d.Type == "TIME");
@@ -87,7 +90,7 @@ namespace PlanningServer
                     new XElement("name", cube.Name)),
                 new XElement("budgetFactSetId", cube.Id),
                 new XElement("compositeResult", false),
-                new XElement("displayCreditsPositive", true),
+                new XElement("displayCreditsPositive", false),
                 new XElement("displayDebitsPositive", true),
                 new XElement("locked", false),
                 new XElement("objectTypeName", "Result"),

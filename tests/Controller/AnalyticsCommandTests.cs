@@ -89,8 +89,8 @@ namespace Garretra.Tests.Controller
                     Application.DoEvents();
                     s.Press("SLN.View.Refresh", null);
                 }
-                // History: 8000 in January, 8200 in February; the line goes on by 200 a month (shown as credits).
-                Assert.Equal(new[] { -8600.0, -8800.0, -9000.0 }, new[] { "Apr 2026", "May 2026", "Jun 2026" }
+                // History: 8000 in January, 8200 in February; the line goes on by 200 a month.
+                Assert.Equal(new[] { 8600.0, 8800.0, 9000.0 }, new[] { "Apr 2026", "May 2026", "Jun 2026" }
                     .Select(m => Convert.ToDouble(((Excel.Range)s.Cell(DataCommandTests.Find(s, m, "Product Sales"))).Value2)).ToArray());
             }
         }

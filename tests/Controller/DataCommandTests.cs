@@ -90,13 +90,13 @@ namespace Garretra.Tests.Controller
                 Assert.True(s.Enabled("SLN.Data.ProtectCell", "FMSMenuItemRMBProtectCell"));
                 s.Press("SLN.Data.ProtectCell", "FMSMenuItemRMBProtectCell");
                 Assert.True(At(s, services).table.isFormProtected(At(s, services).vc));
-                s.Cell(services).Value2 = -3300.0;
-                Assert.Equal(-3100.0, s.Cell(services).Value2);
+                s.Cell(services).Value2 = 3300.0;
+                Assert.Equal(3100.0, s.Cell(services).Value2);
 
                 s.Press("SLN.Data.UnprotectCell", "FMSMenuItemRMBUnprotectCell");
                 Assert.False(At(s, services).table.isFormProtected(At(s, services).vc));
-                s.Cell(services).Value2 = -3300.0;
-                Assert.Equal(-3300.0, s.Cell(services).Value2);
+                s.Cell(services).Value2 = 3300.0;
+                Assert.Equal(3300.0, s.Cell(services).Value2);
             }
         }
 
@@ -258,13 +258,13 @@ Assert.Equal(new[] { "FY 2026", "Q1 2026" }, Columns(s));
                 s.Select(Find(s, "Feb 2026", "Product Sales"));
                 TableCell cell = At(s, Find(s, "Feb 2026", "Product Sales"));
                 // What the data filter dialog's Add builds (Product Sales, from the active cell), then
-                // the wizard's answer: less than -12600, as the revenue is shown.
+                // the wizard's answer: more than 12600.
                 DataFilterInfo rule = new ApplicationController.FilterSelectorHelper(s.Controller, cell.table).buildRankFilter(true, cell.table);
-                rule.FilterOperation = DataFilterInfo.FilterOperators[(int)DataFilterSliceTransform.Operation.lt];
-                rule.Comparator.NumericalValue = "-12600";
+                rule.FilterOperation = DataFilterInfo.FilterOperators[(int)DataFilterSliceTransform.Operation.gt];
+                rule.Comparator.NumericalValue = "12600";
                 ApplicationController.applyDataFilter(cell.table, new SliceTransforms { name = "DataFilter1", root = (DataFilterSliceTransform)rule.getRankOrFilter(cell.table) });
                 Assert.Equal(new[] { "FY 2026", "Q1 2026", "Mar 2026" }, Columns(s));
-                Assert.Equal(-13000.0, s.Cell(Find(s, "Mar 2026", "Product Sales")).Value2);
+                Assert.Equal(13000.0, s.Cell(Find(s, "Mar 2026", "Product Sales")).Value2);
             }
         }
 

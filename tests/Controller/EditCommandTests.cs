@@ -265,7 +265,7 @@ namespace Garretra.Tests.Controller
                 s.Select("D10");
                 s.Press("SLN.Edit.CopyAsCDA", "FMSMenuItemRMBExportToCDA", d => AtCell(d, "B30"));
                 Assert.Equal("Styles", s.Cell("B30").Value2);
-                Assert.Equal(-1.0, s.Cell("D32").Value2);
+                Assert.Equal(1.0, s.Cell("D32").Value2);
                 Assert.Equal("=CDADesc(\"PLAN2026\", \"TIME\", \"2026M04\")", s.Cell("D37").Formula);
                 Assert.Equal("April 2026", s.Cell("D37").Value2);
                 Assert.StartsWith("=(CDAGet(\"PLAN2026\", \"ACCOUNT\", \"SALES\"", (string)s.Cell("C42").Formula);

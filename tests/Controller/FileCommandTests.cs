@@ -118,7 +118,7 @@ namespace Garretra.Tests.Controller
 
                     bc.book.refreshAllViews();
 
-                    Assert.Equal(-39000.0, online);
+                    Assert.Equal(39000.0, online);
                     Assert.Equal(online, cell.Value2);
                     File.Delete(file);
                 }

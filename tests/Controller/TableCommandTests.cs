@@ -39,14 +39,26 @@ namespace Garretra.Tests.Controller
                 Assert.Equal("Boston", s.Cell("C2").Value2);
                 Assert.Equal("Feb 2026", s.Cell("E5").Value2);
                 Assert.Equal("Product Sales", s.Cell("B8").Value2);
-                Assert.Equal(-12500.0, s.Cell("E8").Value2);
-                Assert.Equal(-15600.0, s.Cell("E6").Value2);
+                Assert.Equal(12500.0, s.Cell("E8").Value2);
+                Assert.Equal(15600.0, s.Cell("E6").Value2);
 
                 s.Cell("E8").Value2 = 150.0;
                 Assert.Equal(150.0, s.Cell("E8").Value2);
-                Assert.Equal(-2950.0, s.Cell("E6").Value2);
+                Assert.Equal(3250.0, s.Cell("E6").Value2);
                 s.Press("SLN.View.Refresh", null);
-                Assert.Equal(-2950.0, s.Cell("E6").Value2);
+                Assert.Equal(3250.0, s.Cell("E6").Value2);
+            }
+        }
+
+        /// <summary>Revenue (a credit account) shows positive, as the model holds it; net income is revenue less expenses.</summary>
+        [Fact]
+        public void RevenueShowsPositiveAndNetIncomeIsRevenueLessExpenses()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                s.InsertTable("B2", true, null, "ORG=CORP", "ACCOUNT=NI", "TIME=2026M01");
+                double[] v = new[] { "Revenue", "Expenses", "Net Income" }.Select(a => (double)s.Cell(DataCommandTests.Find(s, "Jan 2026", a)).Value2).ToArray();
+                Assert.Equal(new[] { 44500.0, 38000.0, 6500.0 }, v);
             }
         }
 
@@ -60,8 +72,8 @@ namespace Garretra.Tests.Controller
                 s.Cell("E18").Value2 = 99.0;
                 s.Cell("E9").Value2 = "abc";
                 s.Cell("D8").Value2 = 5.0;
-                Assert.Equal(-3100.0, s.Cell("E9").Value2);
-                Assert.Equal(-12000.0, s.Cell("D8").Value2);
+                Assert.Equal(3100.0, s.Cell("E9").Value2);
+                Assert.Equal(12000.0, s.Cell("D8").Value2);
                 s.Press("SLN.View.RefreshAll", null);
                 Assert.Equal(s.Cell("E8").Value2, s.Cell("E18").Value2);
             }
@@ -76,20 +88,20 @@ namespace Garretra.Tests.Controller
                 Microsoft.Office.Interop.Excel.Worksheet first = s.Sheet;
                 s.Workbook.Worksheets.Add(null, first, null, null);
                 InsertRevenueTable(s, "B2", false);
-                s.Cell("F8").Value2 = -13500.0;
+                s.Cell("F8").Value2 = 13500.0;
                 first.Activate();
-                Assert.Equal(-13000.0, first.get_Range("F8").Value2);
+                Assert.Equal(13000.0, first.get_Range("F8").Value2);
                 ((Microsoft.Office.Interop.Excel.Worksheet)s.Workbook.Worksheets[2]).Activate();
-                s.Cell("F8").Value2 = -14000.0;
+                s.Cell("F8").Value2 = 14000.0;
                 first.Activate();
                 s.Press("SLN.View.Refresh", null);
-                Assert.Equal(-14000.0, first.get_Range("F8").Value2);
-                s.Cell("F8").Value2 = -13000.0;
+                Assert.Equal(14000.0, first.get_Range("F8").Value2);
+                s.Cell("F8").Value2 = 13000.0;
                 ((Microsoft.Office.Interop.Excel.Worksheet)s.Workbook.Worksheets[2]).Activate();
-                Assert.Equal(-14000.0, s.Cell("F8").Value2);
+                Assert.Equal(14000.0, s.Cell("F8").Value2);
                 first.Activate();
                 s.Press("SLN.View.RefreshAll", null);
-                Assert.Equal(-13000.0, ((Microsoft.Office.Interop.Excel.Worksheet)s.Workbook.Worksheets[2]).get_Range("F8").Value2);
+                Assert.Equal(13000.0, ((Microsoft.Office.Interop.Excel.Worksheet)s.Workbook.Worksheets[2]).get_Range("F8").Value2);
             }
         }
 
