@@ -168,8 +168,9 @@ namespace GARRETRA.FM.Common
 		}
 
 		/// <summary>
-		/// Fills in the dialog; with noPrompt it logs on at once and shows nothing, otherwise it
-		/// shows the dialog with the message. True when the logon succeeded.
+		/// Fills in the dialog; with noPrompt it logs on at once and shows nothing (a refused logon
+		/// throws with the message the dialog would show), otherwise it shows the dialog with the
+		/// message. True when the logon succeeded.
 		/// </summary>
 		public bool retrieveLogonInformation(bool noPrompt, string environment, string logonMsg, int environmentIndex, bool environmentLocked, string userid, string password)
 		{
@@ -185,11 +186,11 @@ namespace GARRETRA.FM.Common
 			txtUserId.Text = userid ?? string.Empty;
 			txtPassword.Text = password ?? string.Empty;
 			lblMessage.Text = logonMsg ?? string.Empty;
-			if (noPrompt)
+			if (noPrompt && !tryLogon())
 			{
-				return tryLogon();
+				throw new InvalidOperationException(lblMessage.Text);
 			}
-			return ShowDialog() == DialogResult.OK;
+			return noPrompt || ShowDialog() == DialogResult.OK;
 		}
 
 		/// <summary>

@@ -262,7 +262,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
         /// <summary>
         /// A batch publish asked for on the command line (FM_Operation=BatchPublish with a settings
         /// file): log on as the settings say, refresh every table and publish the workbook to the
-        /// settings' portal folder, with no dialog; then the request is complete.
+        /// settings' portal folder, with no dialog (a refused logon is printed, and nothing is
+        /// published); then the request is complete.
         /// </summary>
         private void batchPublish(BookController bc)
         {
@@ -281,7 +282,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                 }
                 if (!Addin.Server(bc.workbook).IsLoggedOn())
                 {
-                    Addin.Menu.executeBatchRequestLogon(settings.Environment, settings.User, settings.Password);
+                    Addin.Server(bc.workbook).Logon(new BatchUser(settings.Environment, settings.User, settings.Password).getLogonUser());
                 }
                 bc.book.refreshAllViews();
                 string contentType = portal.contentType ?? Addin.Excel.MetadataType(OfficeControllerBase.FileType.EXCEL);

@@ -295,38 +295,65 @@ namespace Garretra.Tests.Controller
         }
 
         /// <summary>
-        /// Started for a batch publish with a settings file, the add-in publishes a workbook with a Book
-        /// as it opens: it logs on as the settings say and publishes to their portal folder, with no dialog.
+        /// Saves a workbook with a table and opens it again in an add-in started for a batch publish
+        /// with a settings file (the logon with this password, the portal folder Shared Reports): what
+        /// the add-in printed. whileOpen runs while the opened workbook is active.
         /// </summary>
-        [Fact]
-        public void BatchPublishPublishesTheOpenedWorkbook()
+        private string openForBatchPublish(string password, Action whileOpen)
         {
             string book = Path.Combine(Path.GetTempPath(), "FileCommandTests-" + Guid.NewGuid().ToString("N") + ".xml");
             string settings = Path.GetTempFileName();
+            TextWriter console = Console.Out;
+            StringWriter printed = new StringWriter();
             using (ControllerSession s = withTable())
             {
                 s.Workbook.SaveAs(book, null, null, null, null, null, Excel.XlSaveAsAccessMode.xlNoChange, null, null, null, null, null);
                 s.Workbook.Close(false, Type.Missing, Type.Missing);
-                System.IO.File.WriteAllText(settings, "<BatchPublish Environment=\"Production\" User=\"planner\" Password=\"Plan-2026\">"
+                System.IO.File.WriteAllText(settings, "<BatchPublish Environment=\"Production\" User=\"planner\" Password=\"" + password + "\">"
                     + "<Distribution><Portal fileName=\"Nightly.xlsx\" filePath=\"Shared Reports\" /></Distribution></BatchPublish>");
                 CommandLineArgsTests.Parse("FMFM_Operation=BatchPublish;FM_BatchPublishSettingsFile=" + settings);
                 BatchPublishArgs args = new BatchPublishArgs();
 
-                Excel.Workbook wb = _f.Excel.Workbooks.Open(book, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
+                Excel.Workbook wb = null;
                 try
                 {
+                    Console.SetOut(printed);
+                    wb = _f.Excel.Workbooks.Open(book, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
+                    Console.SetOut(console);
                     Assert.False(args.performBatchPublish);
-                    Assert.Contains("Nightly.xlsx", contents("Shared Reports", "ExcelWorkbook"));
+                    whileOpen();
                 }
                 finally
                 {
-                    wb.Close(false, Type.Missing, Type.Missing);
+                    Console.SetOut(console);
+                    wb?.Close(false, Type.Missing, Type.Missing);
                     System.IO.File.Delete(book);
                     System.IO.File.Delete(settings);
                     CommandLineArgsTests.Parse("excel.exe");
                     new BatchPublishArgs();
                 }
             }
+            return printed.ToString();
+        }
+
+        /// <summary>
+        /// Started for a batch publish with a settings file, the add-in publishes a workbook with a Book
+        /// as it opens: it logs on as the settings say and publishes to their portal folder, with no dialog.
+        /// </summary>
+        [Fact]
+        public void BatchPublishPublishesTheOpenedWorkbook()
+        {
+            openForBatchPublish("Plan-2026", () => Assert.Contains("Nightly.xlsx", contents("Shared Reports", "ExcelWorkbook")));
+        }
+
+        /// <summary>A batch publish whose settings give a wrong password prints the logon's refusal and publishes nothing.</summary>
+        [Fact]
+        public void BatchPublishWithAWrongPasswordPrintsTheRefusal()
+        {
+            string printed = openForBatchPublish("wrong", () => { });
+
+            Assert.Contains("The user id or password is not valid for Production.", printed);
+            Assert.DoesNotContain("Batch published", printed);
         }
 
         [Fact]
