@@ -2,7 +2,9 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
+using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.View;
+using GARRETRA.FM.Common;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 {
@@ -59,7 +61,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             existing.Controls.AddRange(new Control[] { _replace, _add, _keep });
             grid.Controls.Add(existing);
             Controls.Add(grid);
-            Helper.addOKCancelButtons(this).Click += new EventHandler(btnOK_Click);
+            Helper.addOKCancelButtons(this);
+            FormClosing += new FormClosingEventHandler(onClosing);
         }
 
         /// <summary>
@@ -70,15 +73,30 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             get { return _options; }
         }
 
-        private void btnOK_Click(object sender, EventArgs e)
+        /// <summary>
+        /// Closing on OK takes the options; custom weights it can't read (none typed, or one that
+        /// is no number) are refused and the dialog stays open.
+        /// </summary>
+        private void onClosing(object sender, FormClosingEventArgs e)
         {
+            if (DialogResult != DialogResult.OK)
+            {
+                return;
+            }
             _options = new SpreadOptions();
             _options.spreadPattern = (SpreadPattern)_pattern.SelectedItem;
             if (_options.spreadPattern == SpreadPattern.CUSTOM)
             {
                 _options.spreadCustomType = SpreadCustomType.WEIGHTVALUES;
+                double weight;
                 _options.customValues = _weights.Text.Split(new[] { ' ', ';' }, StringSplitOptions.RemoveEmptyEntries)
-                    .Select(w => double.Parse(w, CultureInfo.CurrentCulture)).ToArray();
+                    .Select(w => double.TryParse(w, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out weight) ? weight : double.NaN).ToArray();
+                if (_options.customValues.Length == 0 || _options.customValues.Any(double.IsNaN))
+                {
+                    AppMessageBox.Show("The custom weights cannot be read: type them as numbers separated by spaces.", CommonUtils.getFMSCaptionBoxString());
+                    e.Cancel = true;
+                    return;
+                }
             }
             // Adding and keeping are refinements of a spread that writes over the destination.
             _options.spreadReplaceExisting = true;

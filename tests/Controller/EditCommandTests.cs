@@ -110,6 +110,30 @@ namespace Garretra.Tests.Controller
         }
 
         [Fact]
+        public void SpreadDialogRefusesCustomWeightsItCannotReadAndStaysOpen()
+        {
+            using (ControllerSession s = TableSession(_f, "DENVER"))
+            {
+                s.Cell("D15").Value2 = 90.0;
+                s.Select("D15:F15");
+                s.Press("SLN.Edit.Spread", "FMSMenuItemRMBSpread", d =>
+                {
+                    ((ComboBox)d.Controls.Find("pattern", true)[0]).SelectedItem = SpreadPattern.CUSTOM;
+                    Action<string> ok = weights =>
+                    {
+                        d.Controls.Find("weights", true)[0].Text = weights;
+                        d.AcceptButton.PerformClick();
+                    };
+                    ok("");
+                    ok("1 two 3");
+                    // the dialog is still open: its next OK, once it handles messages again, spreads
+                    d.BeginInvoke((Action)(() => ok("1 2 3")));
+                });
+                Assert.Equal(new[] { 15.0, 30.0, 45.0 }, Values(s, "D15:F15"));
+            }
+        }
+
+        [Fact]
         public void SpreadIsRefusedFromAnEmptyCellAndDisabledOnAReadOnlyTable()
         {
             using (ControllerSession s = TableSession(_f, "NEWYORK"))
