@@ -1,5 +1,7 @@
 // Stands in for the planning server's cell details (part of the planning-server stand-in, see Program.cs):
-// what the model knows of one crossing of a cube (its value, its cell type, and why it takes no input).
+// what the model knows of one crossing of a cube (its value, its cell type, and why it takes no input). A virtual
+// child (the negative id of its member) reads as the member, as in the MDX.
+using System;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -10,7 +12,7 @@ namespace PlanningServer
         public static XElement Answer(PlanningModel model, XElement b)
         {
             Cube cube = model.FindCube(OdcsService.Int(b, "vcubeId"));
-            var crossing = cube.Crossing(Codec.Uncompress(Soap.Text(b, "compressedMemberIds")).Select(model.FindMember));
+            var crossing = cube.Crossing(Codec.Uncompress(Soap.Text(b, "compressedMemberIds")).Select(id => model.FindMember(Math.Abs(id))));
             double? value = model.Value(cube, crossing);
             return new XElement(FmExcelService.Svc + "getCellDetailsResponse",
                 new XElement("hasValue", value.HasValue),

@@ -407,7 +407,8 @@ namespace PlanningServer
 
         /// <summary>
         /// A query over axes of members (one dimension each; the cube's other dimensions read their
-        /// default member). Cells are laid out row-major over the axes (the last axis runs fastest).
+        /// default member; a virtual child, the negative id of its member, reads as the member, as in
+        /// the MDX). Cells are laid out row-major over the axes (the last axis runs fastest).
         /// </summary>
         private static object[] CubeQuery(PlanningModel model, XElement body)
         {
@@ -420,7 +421,7 @@ namespace PlanningServer
                 int pos = cube.Dimensions.FindIndex(d => d.Id == dimId);
                 positions.Add(pos);
                 axes.Add(Codec.Uncompress(Soap.Text(axis, "compressedMemberIDs"))
-                    .Select(id => pos < 0 ? null : cube.Dimensions[pos].Hierarchies.SelectMany(h => h.Members).FirstOrDefault(m => m.Id == id)).ToList());
+                    .Select(id => pos < 0 ? null : cube.Dimensions[pos].Hierarchies.SelectMany(h => h.Members).FirstOrDefault(m => m.Id == Math.Abs(id))).ToList());
             }
             int[] cards = axes.Select(a => a.Count).ToArray();
             int[] mults = new int[cards.Length];

@@ -173,6 +173,14 @@ namespace Garretra.Tests.Controller
                 Assert.Contains("Value: 12000", info);
                 Assert.Contains("Read only: January is closed", info);
                 Assert.Contains("Protected: yes", info);
+
+                // a virtual child's cell shows as its member's
+                s.Select(Find(s, "Jan 2026", "Revenue"));
+                string revenue = Shown(s, "SLN.Tools.CellInformation", "FMSMenuItemRMBCellInformation");
+                s.Select(Find(s, "Jan 2026", "Revenue(virtual child)"));
+                info = Shown(s, "SLN.Tools.CellInformation", "FMSMenuItemRMBCellInformation");
+                Assert.Contains("Account: Revenue (REV.vc)", info);
+                Assert.Contains(revenue.Split('\n').First(l => l.StartsWith("Value: ")), info);
             }
         }
 

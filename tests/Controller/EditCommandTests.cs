@@ -302,7 +302,7 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = TableSession(_f, "BOSTON"))
             {
-                object sales = s.Cell("C10").Value2;
+                object sales = s.Cell("C10").Value2, revenue = s.Cell("C9").Value2;
                 s.Select("D10");
                 s.Press("SLN.Edit.ConvertToCDA", "FMSMenuItemRMBConvertToCDA");
                 Assert.Empty(s.Controller.bookOf(s.Workbook).book.views);
@@ -310,6 +310,8 @@ namespace Garretra.Tests.Controller
                 Assert.StartsWith("=CDADesc(", (string)s.Cell("C9").Formula);
                 Assert.StartsWith("=(CDAGet(", (string)s.Cell("C14").Formula);
                 Assert.Equal(sales, s.Cell("C14").Value2);
+                // Revenue(virtual child): read as Revenue
+                Assert.Equal(revenue, s.Cell("C13").Value2);
             }
         }
 

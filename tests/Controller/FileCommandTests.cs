@@ -105,7 +105,8 @@ namespace Garretra.Tests.Controller
                 {
                     Excel.Range sales = ViewCommandTests.Find(s, "Product Sales"), january = ViewCommandTests.Find(s, "Jan 2026");
                     Excel.Range cell = (Excel.Range)s.Sheet.Cells[sales.Row, january.Column];
-                    object online = cell.Value2;
+                    Excel.Range vc = (Excel.Range)s.Sheet.Cells[ViewCommandTests.Find(s, "Revenue(virtual child)").Row, january.Column];
+                    object online = cell.Value2, onlineVC = vc.Value2;
                     s.Host.Excel.Goto(cell, false);
                     s.Press("SLN.File.GoOffline", "FMSMenuItemGoOffline");
                     BookController bc = s.Controller.bookOf(s.Workbook);
@@ -120,6 +121,7 @@ namespace Garretra.Tests.Controller
 
                     Assert.Equal(-39000.0, online);
                     Assert.Equal(online, cell.Value2);
+                    Assert.Equal(onlineVC, vc.Value2);
                     File.Delete(file);
                 }
             }
