@@ -1102,8 +1102,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
         /// <summary>
         /// The detail of a data cell: the leaf crossings that make up its value (each member of the
-        /// cell's crossing replaced by the leaves below it) that hold a value, one row each with the
-        /// leaf members' names and the value. Null when the coordinate is not a data cell.
+        /// cell's crossing replaced by the leaves below it; a parent's virtual child mirrors the
+        /// parent, so it is no leaf below it) that hold a value, one row each with the leaf members'
+        /// names and the value. Null when the coordinate is not a data cell.
         /// </summary>
         public System.Data.DataTable DrillDetail(ViewCoordinate vcoord, object userInfo)
         {
@@ -1126,7 +1127,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     if (children == null || children.Count == 0)
                         leaves.Add(id);
                     else
-                        children.AsEnumerable().Reverse().ToList().ForEach(open.Push);
+                        children.Where(c => !Member.isVirtual(c)).Reverse().ToList().ForEach(open.Push);
                 }
                 SingleDimAxis sda = new SingleDimAxis();
                 sda.dimensionID = tuple.hierarchy.dimensionDTO.ID;
