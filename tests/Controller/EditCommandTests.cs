@@ -110,6 +110,30 @@ namespace Garretra.Tests.Controller
         }
 
         [Fact]
+        public void SpreadDialogRefusesCustomWeightsItCannotReadAndStaysOpen()
+        {
+            using (ControllerSession s = TableSession(_f, "DENVER"))
+            {
+                s.Cell("D15").Value2 = 90.0;
+                s.Select("D15:F15");
+                s.Press("SLN.Edit.Spread", "FMSMenuItemRMBSpread", d =>
+                {
+                    ((ComboBox)d.Controls.Find("pattern", true)[0]).SelectedItem = SpreadPattern.CUSTOM;
+                    Action<string> ok = weights =>
+                    {
+                        d.Controls.Find("weights", true)[0].Text = weights;
+                        d.AcceptButton.PerformClick();
+                    };
+                    ok("");
+                    ok("1 two 3");
+                    // the dialog is still open: its next OK, once it handles messages again, spreads
+                    d.BeginInvoke((Action)(() => ok("1 2 3")));
+                });
+                Assert.Equal(new[] { 15.0, 30.0, 45.0 }, Values(s, "D15:F15"));
+            }
+        }
+
+        [Fact]
         public void SpreadIsRefusedFromAnEmptyCellAndDisabledOnAReadOnlyTable()
         {
             using (ControllerSession s = TableSession(_f, "NEWYORK"))
@@ -278,7 +302,7 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = TableSession(_f, "BOSTON"))
             {
-                object sales = s.Cell("C10").Value2;
+                object sales = s.Cell("C10").Value2, revenue = s.Cell("C9").Value2;
                 s.Select("D10");
                 s.Press("SLN.Edit.ConvertToCDA", "FMSMenuItemRMBConvertToCDA");
                 Assert.Empty(s.Controller.bookOf(s.Workbook).book.views);
@@ -286,6 +310,8 @@ namespace Garretra.Tests.Controller
                 Assert.StartsWith("=CDADesc(", (string)s.Cell("C9").Formula);
                 Assert.StartsWith("=(CDAGet(", (string)s.Cell("C14").Formula);
                 Assert.Equal(sales, s.Cell("C14").Value2);
+                // Revenue(virtual child): read as Revenue
+                Assert.Equal(revenue, s.Cell("C13").Value2);
             }
         }
 
