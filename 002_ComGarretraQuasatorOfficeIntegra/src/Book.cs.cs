@@ -262,7 +262,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 		public bool wborOverride;
 
 		private bool _writebackOnRefresh = true;
+		// The book keeps its own flag: the rules below turn it off for a user, not for the form.
 		[XmlAttribute(AttributeName = "WritebackOnRefresh")]
+		public bool writebackOnRefreshFlag
+		{
+			get { return this._writebackOnRefresh; }
+			set { this._writebackOnRefresh = value; }
+		}
+		[XmlIgnore]
 		public bool writebackOnRefresh
 		{
 			get

@@ -31,7 +31,7 @@ namespace GARRETRA.FM.Common
 		}
 
 		/// <summary>The loader of the last launcher workbook opened, or null.</summary>
-		internal RedirectLoader RedirectLoader
+		public RedirectLoader RedirectLoader
 		{
 			get { return m_RedirectLoader; }
 		}

@@ -8,8 +8,8 @@ namespace GARRETRA.FM.Common
 {
 	/// <summary>
 	/// The hidden sheet of a launcher workbook (one the server hands out to open a form). Its cells
-	/// A1, A2 and A3 hold the user, form and location XML of the launch; GetLaunchInfo reads them
-	/// into a Launch.
+	/// A1, A2 and A3 hold the user, form and location XML of the launch; GetLaunchInfo reads the
+	/// form and location into a Launch (the user XML is the launched form's user).
 	/// </summary>
 	public class HiddenWorksheet
 	{
@@ -20,7 +20,7 @@ namespace GARRETRA.FM.Common
 		private readonly string m_LocationString = string.Empty;
 		private Launch.FormData m_FormData;
 
-		/// <summary>The user's ticket (the user XML).</summary>
+		/// <summary>The user's ticket (in the location XML).</summary>
 		public class UserInformation
 		{
 			public string userId;
@@ -67,7 +67,6 @@ namespace GARRETRA.FM.Common
 			public BatchPublishingLaunchInfo batchPublishingLaunchInfo;
 			[XmlIgnore]
 			public FormData formData;
-			[XmlIgnore]
 			public UserInformation userInformation;
 
 			/// <summary>
@@ -200,14 +199,13 @@ namespace GARRETRA.FM.Common
 			return launchSheet(wb) != null;
 		}
 
-		/// <summary>The launch read from the location XML, with the form and user parts; null when there is none.</summary>
+		/// <summary>The launch read from the location XML, with the form part; null when there is none.</summary>
 		public Launch GetLaunchInfo()
 		{
 			Launch launch = read<Launch>(m_LocationString);
 			if (launch != null)
 			{
 				launch.formData = m_FormData;
-				launch.userInformation = read<UserInformation>(m_UserString);
 			}
 			return launch;
 		}

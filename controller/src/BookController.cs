@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.View;
 using GARRETRA.FM.Common;
@@ -42,9 +44,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
         }
 
         /// <summary>
-        /// Takes the workbook's session when it is logged on. A workbook opened by itself has a user
-        /// without the budget of a launched form, who may write to the cubes the server offers as
-        /// writeable, at each of their analysis members.
+        /// Takes the workbook's session when it is logged on, and its user with the product state
+        /// that user gives. A form a launcher opened has the launch's user; a workbook opened by
+        /// itself has a user without the budget of a launched form, who may write to the cubes the
+        /// server offers as writeable, at each of their analysis members.
         /// </summary>
         public void logOn()
         {
@@ -56,14 +59,37 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             book.serverProvider.login(conn.ServerInformation);
             if (book.serverProvider.getTPI() == null)
             {
-                User user = new User();
-                user.vcubes = (book.getCubes() ?? new Cube[0]).Where(c => c.isWriteable).Select(c => new TargetVCube
+                User user = launchUser();
+                if (user == null)
                 {
-                    id = c.Id,
-                    writeableAnalysisMembers = c.getAnalysisHierarchy() == null ? null
-                        : c.getAnalysisHierarchy().getMembers(true, false).Where(m => m != null).Select(m => new XMLMember { id = m.Id }).ToArray()
-                }).ToArray();
+                    user = new User();
+                    user.vcubes = (book.getCubes() ?? new Cube[0]).Where(c => c.isWriteable).Select(c => new TargetVCube
+                    {
+                        id = c.Id,
+                        writeableAnalysisMembers = c.getAnalysisHierarchy() == null ? null
+                            : c.getAnalysisHierarchy().getMembers(true, false).Where(m => m != null).Select(m => new XMLMember { id = m.Id }).ToArray()
+                    }).ToArray();
+                }
                 book.serverProvider.setTPI(user);
+                book.serverProvider.setProductState(productStateOf(user));
+            }
+        }
+
+        /// <summary>
+        /// The user of the launch that opened this workbook (the launcher's user XML, converted where
+        /// its version asks), or null for a workbook no launcher opened.
+        /// </summary>
+        private User launchUser()
+        {
+            RedirectLoader loader = Addin.Excel == null ? null : Addin.Excel.RedirectLoader;
+            if (loader == null || loader.LoadedWorkbook != workbook || string.IsNullOrEmpty(loader.UserString))
+            {
+                return null;
+            }
+            using (StringReader reader = new StringReader(loader.UserString))
+            {
+                User user = (User)new XmlSerializer(typeof(User)).Deserialize(reader);
+                return Conversion.convert(user) ? user : null;
             }
         }
 
