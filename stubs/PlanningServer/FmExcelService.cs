@@ -65,6 +65,8 @@ namespace PlanningServer
                 case "performFormDataValidationRequest":
                 case "performFormSetDataValidationRequest":
                     return ValidationService.Answer(model, b, op);
+                case "getTargetHierarchyScopedMembersRequest":
+                    return Launcher.ScopedMembers(model, b);
                 case "setTokenRequest":
                 case "updateTokenRequest":
                     return TokenService.Set(c, op.Replace("Request", "Response"));

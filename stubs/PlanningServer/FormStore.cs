@@ -81,7 +81,7 @@ namespace PlanningServer
             return new XElement(FmExcelService.Svc + op.Replace("Request", "Response"), content);
         }
 
-        private FormTemplate Template(int id)
+        internal FormTemplate Template(int id)
         {
             FormTemplate t = Templates.FirstOrDefault(x => x.Id == id);
             if (t == null)
@@ -103,6 +103,12 @@ namespace PlanningServer
             return m_LastToken;
         }
 
+        private bool HeldBy(string key, User user, int token)
+        {
+            Tuple<string, int> held;
+            return m_Locks.TryGetValue(key, out held) && held.Item1 == user.Id && held.Item2 == token;
+        }
+
         private void Release(string key, int token)
         {
             Tuple<string, int> held;
@@ -111,8 +117,8 @@ namespace PlanningServer
         }
 
         /// <summary>
-        /// Saves a template: an existing one only under the caller's lock token; id -1 saves a new one,
-        /// or replaces the template of the same path.
+        /// Saves a template: an existing one only under the caller's lock token (its form set's, or for
+        /// the design of its form, the form's); id -1 saves a new one, or replaces the template of the same path.
         /// </summary>
         private int Save(XElement b, User user)
         {
@@ -122,8 +128,7 @@ namespace PlanningServer
             FormTemplate t = id >= 0 ? Template(id) : Templates.FirstOrDefault(x => string.Equals(x.Path, path, StringComparison.OrdinalIgnoreCase));
             if (t != null)
             {
-                Tuple<string, int> held;
-                if (!m_Locks.TryGetValue("set:" + t.Id, out held) || held.Item1 != user.Id || held.Item2 != OdcsService.Int(b, "token", -1))
+                if (!HeldBy("set:" + t.Id, user, OdcsService.Int(b, "token", -1)) && !HeldBy("form:" + t.Id, user, OdcsService.Int(b, "token", -1)))
                 {
                     if (id >= 0 || LockedByOther("set:" + t.Id, user))
                         throw new FaultException("soap:Client", "Form template " + t.Id + " is not locked by " + user.Id + ".");

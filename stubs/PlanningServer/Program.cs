@@ -11,6 +11,8 @@
 //        supplemental schedule codes: SupplementalService.cs),
 //        SupplementalDataService (supplemental schedules, detail lines and values: SupplementalService.cs) and
 //        FMContentManagerService (folders and published documents: ContentStore.cs).
+//   GET  /<environment>/launcher?...  and  GET /<environment>/forms/<id>/<file name>
+//        a launcher workbook that opens a form for entry, and the form's file (Launcher.cs).
 // Each environment's service registry URL is <base>/<environment>/services/ServiceRegistry; the add-in finds
 // its services beside it. Calls other than logon need the ticket of a logged-on user (X-GARRETRA-Ticket header).
 // Start: mono PlanningServer.exe <port> [model file]
@@ -64,10 +66,18 @@ namespace PlanningServer
                     {
                         list = new XElement("environments", model.Environments.Select(e => new XElement("environment",
                             new XAttribute("name", e.Name),
-                            new XAttribute("soapURL", baseUrl + "/" + Uri.EscapeDataString(e.Name) + "/services/ServiceRegistry"),
-                            new XAttribute("restURL", baseUrl + "/" + Uri.EscapeDataString(e.Name) + "/rest"))));
+                            new XAttribute("soapURL", ServicesUrl(baseUrl, e) + "/services/ServiceRegistry"),
+                            new XAttribute("restURL", ServicesUrl(baseUrl, e) + "/rest"))));
                     }
                     Reply(context, 200, "text/xml; charset=utf-8", list.ToString());
+                    return;
+                }
+                if (request.HttpMethod == "GET" && (path.Length == 2 && path[1] == "launcher" || path.Length == 4 && path[1] == "forms"))
+                {
+                    byte[] file;
+                    lock (model)
+                        file = Launcher.Answer(model, baseUrl, Uri.UnescapeDataString(path[0]), path, request.QueryString, request.Headers[Soap.TicketHeader]);
+                    Reply(context, 200, "application/octet-stream", file);
                     return;
                 }
                 if (request.HttpMethod == "POST" && path.Length == 3 && path[1] == "services")
@@ -95,9 +105,19 @@ namespace PlanningServer
             }
         }
 
+        /// <summary>Where an environment's services and REST calls are answered.</summary>
+        internal static string ServicesUrl(string baseUrl, PlanningEnvironment e)
+        {
+            return baseUrl + "/" + Uri.EscapeDataString(e.Name);
+        }
+
         private static void Reply(HttpListenerContext context, int status, string contentType, string text)
         {
-            byte[] bytes = new UTF8Encoding(false).GetBytes(text);
+            Reply(context, status, contentType, new UTF8Encoding(false).GetBytes(text));
+        }
+
+        private static void Reply(HttpListenerContext context, int status, string contentType, byte[] bytes)
+        {
             context.Response.StatusCode = status;
             context.Response.ContentType = contentType;
             context.Response.ContentLength64 = bytes.Length;
