@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Net;
 using System.Windows.Forms;
 using Com.Garretra.Quasator.OfficeIntegration.Controller;
 using GARRETRA.FM.Common;
@@ -17,7 +19,7 @@ namespace Garretra.Tests.Controller
     {
         public readonly AddinFixture Host;
         public readonly ApplicationController Controller = new ApplicationController();
-        public readonly Excel.Workbook Workbook;
+        public Excel.Workbook Workbook { get; private set; }
 
         public ControllerSession(AddinFixture host)
         {
@@ -25,6 +27,27 @@ namespace Garretra.Tests.Controller
             Workbook = host.Excel.Workbooks.Add(Type.Missing);
             Controller.Initialize();
             Addin.Menu.LogOn(new LogonUser(new[] { LogonUser.AuthenticationType.AuthEnvSpecified }, "Production", "planner", "Plan-2026"));
+        }
+
+        /// <summary>
+        /// The workbook is saved as a form template (Save › Template) and opened for entry as the web
+        /// application opens a form: its launcher for planner, fetched from the planning server, is opened
+        /// in Excel. The session goes on with the form the launcher opened (the launcher closes itself).
+        /// </summary>
+        public void Launch()
+        {
+            Press("SLN.Save.Template", "FMSMenuItemSaveTemplate");
+            string launcher = Path.GetTempFileName();
+            using (WebClient web = new WebClient())
+            {
+                web.DownloadFile(CommonGlobal.ConfigSettings["PlanningServerURL"] + "/Production/launcher?user=planner&password=Plan-2026&form=" + Workbook.Name, launcher);
+            }
+            Workbook.Close(false, Type.Missing, Type.Missing);
+            int open = Host.Excel.Workbooks.Count;
+            Host.Excel.Workbooks.Open(launcher, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
+            Workbook = Addin.Excel.RedirectLoader.LoadedWorkbook;
+            System.Threading.SpinWait.SpinUntil(() => Host.Excel.Workbooks.Count == open + 1, 10000);
+            File.Delete(launcher);
         }
 
         public Excel.Worksheet Sheet

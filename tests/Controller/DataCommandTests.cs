@@ -61,30 +61,13 @@ namespace Garretra.Tests.Controller
             return s.Controller.locate(s.Cell(address));
         }
 
-        /// <summary>
-        /// The book opened as a budget form for entry by a user who may write amounts (its
-        /// launch user, where the product state is read from).
-        /// </summary>
-        private static void EnterForm(ControllerSession s)
-        {
-            BookController bc = s.Controller.bookOf(s.Workbook);
-            User user = new User
-            {
-                budget = new Budget { mode = "entry", targetDimensionId = -1, formSetId = -1, formId = -1 },
-                vcubes = new[] { new TargetVCube { id = 100, writeableAnalysisMembers = new[] { new XMLMember { id = 4001 } } } }
-            };
-            bc.book.serverProvider.setTPI(user);
-            bc.book.serverProvider.setProductState(BookController.productStateOf(user));
-            GARRETRA.FM.Common.Addin.Menu.Refresh();
-        }
-
         [Fact]
         public void ProtectedCellRefusesATypedValueUntilUnprotected()
         {
             using (ControllerSession s = new ControllerSession(_f))
             {
                 InsertBostonTable(s);
-                EnterForm(s);
+                s.Launch();
                 string services = Find(s, "Feb 2026", "Service Revenue");
                 s.Select(services);
                 Assert.True(s.Enabled("SLN.Data.ProtectCell", "FMSMenuItemRMBProtectCell"));

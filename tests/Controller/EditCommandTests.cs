@@ -165,24 +165,12 @@ namespace Garretra.Tests.Controller
             }
         }
 
-        /// <summary>
-        /// The workbook becomes a form launched for a bottom-up budget being created: its Book holds
-        /// typed values as modifications until they are sent (a workbook opened by itself writes
-        /// them at once).
-        /// </summary>
-        private static Book HoldModifications(ControllerSession s)
-        {
-            Book book = s.Controller.bookOf(s.Workbook).book;
-            ((User)book.serverProvider.getTPI()).budget = new Budget { workflowMethod = Com.Garretra.Quasator.OfficeIntegration.View.Constants.Budget_workflowMethod_bottomUp, mode = Com.Garretra.Quasator.OfficeIntegration.View.Constants.FMSConstantBudgetModeCreate };
-            return book;
-        }
-
         [Fact]
         public void AttachModificationsSendsTheHeldValues()
         {
             using (ControllerSession s = TableSession(_f, "NEWYORK"))
             {
-                HoldModifications(s);
+                s.Launch();
                 s.Cell("D16").Value2 = 300.0;
                 Assert.Equal(0.0, s.Cell("C16").Value2);
                 s.Select("D16");
@@ -198,8 +186,8 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = TableSession(_f, "DENVER"))
             {
-                HoldModifications(s);
                 Insert(s, "H2", "DENVER");
+                s.Launch();
                 s.Cell("D10").Value2 = 300.0;
                 s.Cell("J11").Value2 = 150.0;
                 s.Select("D10");

@@ -9,6 +9,8 @@ using Com.Garretra.Quasator.OfficeIntegration.Model;
 using OlapTable = Com.Garretra.Quasator.OfficeIntegration.View.OlapTable;
 using SupplementalTable = Com.Garretra.Quasator.OfficeIntegration.View.SupplementalTable;
 using Table = Com.Garretra.Quasator.OfficeIntegration.View.Table;
+using User = Com.Garretra.Quasator.OfficeIntegration.View.User;
+using Constants = Com.Garretra.Quasator.OfficeIntegration.Model.Constants;
 using GARRETRA.FM.Common;
 using Garretra.Tests.Common;
 using Garretra.Tests.Server;
@@ -88,6 +90,29 @@ namespace Garretra.Tests.Controller
                     wb.Close(false, Type.Missing, Type.Missing);
                     File.Delete(file);
                 }
+            }
+        }
+
+        /// <summary>
+        /// A form opened through a launcher takes the launch's user, a budget opened for entry, in
+        /// place of the one a workbook opened by itself gets; its tables are drawn once it is logged
+        /// on with the launch's ticket, and the form-entry commands are offered.
+        /// </summary>
+        [Fact]
+        public void LaunchedFormHasTheLaunchUserAndIsOpenForEntry()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                s.InsertTable("B2", false, null, "ORG=BOSTON");
+                s.Launch();
+
+                BookController bc = s.Controller.bookOf(s.Workbook);
+                User user = Assert.IsType<User>(bc.book.serverProvider.getTPI());
+                Assert.Equal(Constants.BudgetMode.Entry, user.getBudgetMode());
+                Assert.Equal(ProductState.FormEntry, s.Controller.getProductState());
+                Excel.Range sales = ViewCommandTests.Find(s, "Product Sales"), february = ViewCommandTests.Find(s, "Feb 2026");
+                s.Host.Excel.Goto(s.Sheet.Cells[sales.Row, february.Column], false);
+                Assert.True(s.Enabled("SLN.Data.ProtectCell", "FMSMenuItemRMBProtectCell"));
             }
         }
 
