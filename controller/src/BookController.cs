@@ -59,19 +59,15 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             book.serverProvider.login(conn.ServerInformation);
             if (book.serverProvider.getTPI() == null)
             {
-                User user = launchUser();
-                if (user == null)
+                User user = new User();
+                user.vcubes = (book.getCubes() ?? new Cube[0]).Where(c => c.isWriteable).Select(c => new TargetVCube
                 {
-                    user = new User();
-                    user.vcubes = (book.getCubes() ?? new Cube[0]).Where(c => c.isWriteable).Select(c => new TargetVCube
-                    {
-                        id = c.Id,
-                        writeableAnalysisMembers = c.getAnalysisHierarchy() == null ? null
-                            : c.getAnalysisHierarchy().getMembers(true, false).Where(m => m != null).Select(m => new XMLMember { id = m.Id }).ToArray()
-                    }).ToArray();
-                }
-                book.serverProvider.setTPI(user);
-                book.serverProvider.setProductState(productStateOf(user));
+                    id = c.Id,
+                    writeableAnalysisMembers = c.getAnalysisHierarchy() == null ? null
+                        : c.getAnalysisHierarchy().getMembers(true, false).Where(m => m != null).Select(m => new XMLMember { id = m.Id }).ToArray()
+                }).ToArray();
+                book.serverProvider.setTPI(launchUser() ?? user);
+                book.serverProvider.setProductState(productStateOf(book.serverProvider.getTPI()));
             }
         }
 
