@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.View;
 using GARRETRA.FM.Common;
@@ -42,9 +44,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
         }
 
         /// <summary>
-        /// Takes the workbook's session when it is logged on. A workbook opened by itself has a user
-        /// without the budget of a launched form, who may write to the cubes the server offers as
-        /// writeable, at each of their analysis members.
+        /// Takes the workbook's session when it is logged on, and its user with the product state
+        /// that user gives. A form a launcher opened has the launch's user; a workbook opened by
+        /// itself has a user without the budget of a launched form, who may write to the cubes the
+        /// server offers as writeable, at each of their analysis members.
         /// </summary>
         public void logOn()
         {
@@ -63,7 +66,26 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
                     writeableAnalysisMembers = c.getAnalysisHierarchy() == null ? null
                         : c.getAnalysisHierarchy().getMembers(true, false).Where(m => m != null).Select(m => new XMLMember { id = m.Id }).ToArray()
                 }).ToArray();
-                book.serverProvider.setTPI(user);
+                book.serverProvider.setTPI(launchUser() ?? user);
+                book.serverProvider.setProductState(productStateOf(book.serverProvider.getTPI()));
+            }
+        }
+
+        /// <summary>
+        /// The user of the launch that opened this workbook (the launcher's user XML, converted where
+        /// its version asks), or null for a workbook no launcher opened.
+        /// </summary>
+        private User launchUser()
+        {
+            RedirectLoader loader = Addin.Excel == null ? null : Addin.Excel.RedirectLoader;
+            if (loader == null || loader.LoadedWorkbook != workbook || string.IsNullOrEmpty(loader.UserString))
+            {
+                return null;
+            }
+            using (StringReader reader = new StringReader(loader.UserString))
+            {
+                User user = (User)new XmlSerializer(typeof(User)).Deserialize(reader);
+                return Conversion.convert(user) ? user : null;
             }
         }
 
