@@ -314,6 +314,31 @@ namespace Garretra.Tests.Controller
             }
         }
 
+        /// <summary>
+        /// Auto allocate on the data entry page of a BUDGET2026 table (the page lists the cube's
+        /// analysis members) is saved with the source member parents are entered at, and enables
+        /// Allocation Weighting and Reallocate Table.
+        /// </summary>
+        [Fact]
+        public void TablePropertiesSavesAutomaticAllocation()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                s.InsertTable("B2", false, "BUDGET2026", "ORG=BOSTON");
+                Table t = TableAt(s, "Revenue");
+                At(s, "Revenue");
+                s.Press("SLN.Edit.TableProperties", "FMSMenuItemRMBTableProperties", f =>
+                {
+                    ((CheckBox)f.Controls.Find("cbAutoAllocate", true)[0]).Checked = true;
+                    f.AcceptButton.PerformClick();
+                });
+                Assert.True(t.automaticAllocationEnabled());
+                Assert.Equal(new[] { "SOURCE:Total" }, t.automaticAllocation.specifiedMembers.Select(m => m.dimTypeCode + ":" + m.memberCode));
+                Assert.True(s.Enabled("SLN.Edit.AllocationWeighting", "FMSMenuItemRMBTableAllocWeighting"));
+                Assert.True(s.Enabled("SLN.Edit.ReallocateTable", "FMSMenuItemRMBTableRealloc"));
+            }
+        }
+
         [Fact]
         public void PivotTellsTheListenersThatTheRowAndColumnDimensionsMoved()
         {
