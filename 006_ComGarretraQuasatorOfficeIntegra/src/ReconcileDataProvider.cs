@@ -371,6 +371,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     dimMemArray[h][k] = wbDTOLoc.memberIds[h];
                     readMemArray[h][k] = wbDTOLoc.readMemberIds[h];
                 }
+                tempFinalCWBDTO.newValues[k] = wbDTOLoc.newValue;
+                tempFinalCWBDTO.oldValues[k] = wbDTOLoc.oldValue;
 
                 k++;
                 l++;

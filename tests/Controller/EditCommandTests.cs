@@ -237,6 +237,32 @@ namespace Garretra.Tests.Controller
             }
         }
 
+        /// <summary>
+        /// Under automatic allocation, Reallocate Table sends each writable parent's value again
+        /// (New York's first quarter: revenue, expenses and net income in February and March) and
+        /// the server shares it out as before: the table keeps its values.
+        /// </summary>
+        [Fact]
+        public void ReallocateTableSharesTheParentsValuesOutAgain()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                s.InsertTable("B2", false, null, "ORG=NEWYORK", "TIME=2026Q1");
+                Book book = s.Controller.bookOf(s.Workbook).book;
+                Table t = book.views.OfType<Table>().First();
+                t.automaticAllocation = new AutomaticAllocation { enabled = true };
+                t.calculateAndSetParentsWritable();
+                t.viewNeedsRefresh();
+                book.refresh();
+                double[] before = Values(s, "C6:F16");
+                s.Select("C6");
+                Assert.True(s.Enabled("SLN.Edit.ReallocateTable", "FMSMenuItemRMBTableRealloc"));
+                s.Press("SLN.Edit.ReallocateTable", "FMSMenuItemRMBTableRealloc");
+                book.refresh();
+                Assert.Equal(before, Values(s, "C6:F16"));
+            }
+        }
+
         private static void AtCell(Form d, string address)
         {
             d.Controls.Find("cell", true)[0].Text = address;
