@@ -12,8 +12,8 @@ namespace Garretra.Tests.Controller
 {
     /// <summary>
     /// The Edit and Clear commands through the controller, on a data entry table of PLAN2026 at
-    /// B2: one office as the slicer, the accounts on the rows (10 Product Sales, 11 Service
-    /// Revenue, 14 Salaries, 15 Travel, 16 Rent), the second quarter (C) and its months (D..F) on
+    /// B2: one office as the slicer, the accounts on the rows (11 Product Sales, 12 Service
+    /// Revenue, 15 Salaries, 16 Travel, 17 Rent), the second quarter (C) and its months (D..F) on
     /// the columns. The planning server keeps what a test writes, so each test writes its own
     /// office and accounts.
     /// </summary>
@@ -73,9 +73,9 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = TableSession(_f, "BOSTON"))
             {
-                s.Cell("D10").Value2 = 300.0;
-                Spread(s, "D10:F10", SpreadPattern.EVEN);
-                Assert.Equal(new[] { 100.0, 100.0, 100.0 }, Values(s, "D10:F10"));
+                s.Cell("D11").Value2 = 300.0;
+                Spread(s, "D11:F11", SpreadPattern.EVEN);
+                Assert.Equal(new[] { 100.0, 100.0, 100.0 }, Values(s, "D11:F11"));
             }
         }
 
@@ -84,14 +84,14 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = TableSession(_f, "BOSTON"))
             {
-                s.Select("D11");
+                s.Select("D12");
                 Assert.False(s.Enabled("SLN.Edit.Repeatspread", "FMSMenuItemRMBRepeatSpread"));
-                s.Cell("D11").Value2 = 1300.0;
-                Spread(s, "D11:F11", SpreadPattern.SP445);
-                s.Cell("D14").Value2 = 2600.0;
-                s.Select("D14:F14");
+                s.Cell("D12").Value2 = 1300.0;
+                Spread(s, "D12:F12", SpreadPattern.SP445);
+                s.Cell("D15").Value2 = 2600.0;
+                s.Select("D15:F15");
                 s.Press("SLN.Edit.Repeatspread", "FMSMenuItemRMBRepeatSpread");
-                Assert.Equal(new[] { 800.0, 800.0, 1000.0 }, Values(s, "D14:F14"));
+                Assert.Equal(new[] { 800.0, 800.0, 1000.0 }, Values(s, "D15:F15"));
             }
         }
 
@@ -100,12 +100,12 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = TableSession(_f, "BOSTON"))
             {
-                s.Cell("D15").Value2 = 1300.0;
-                Spread(s, "D15:F15", SpreadPattern.SP544);
-                Assert.Equal(new[] { 500.0, 400.0, 400.0 }, Values(s, "D15:F15"));
-                s.Cell("D16").Value2 = 60.0;
-                Spread(s, "D16:F16", SpreadPattern.CUSTOM, "1 2 3");
-                Assert.Equal(new[] { 10.0, 20.0, 30.0 }, Values(s, "D16:F16"));
+                s.Cell("D16").Value2 = 1300.0;
+                Spread(s, "D16:F16", SpreadPattern.SP544);
+                Assert.Equal(new[] { 500.0, 400.0, 400.0 }, Values(s, "D16:F16"));
+                s.Cell("D17").Value2 = 60.0;
+                Spread(s, "D17:F17", SpreadPattern.CUSTOM, "1 2 3");
+                Assert.Equal(new[] { 10.0, 20.0, 30.0 }, Values(s, "D17:F17"));
             }
         }
 
@@ -114,8 +114,8 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = TableSession(_f, "DENVER"))
             {
-                s.Cell("D15").Value2 = 90.0;
-                s.Select("D15:F15");
+                s.Cell("D16").Value2 = 90.0;
+                s.Select("D16:F16");
                 s.Press("SLN.Edit.Spread", "FMSMenuItemRMBSpread", d =>
                 {
                     ((ComboBox)d.Controls.Find("pattern", true)[0]).SelectedItem = SpreadPattern.CUSTOM;
@@ -129,7 +129,7 @@ namespace Garretra.Tests.Controller
                     // the dialog is still open: its next OK, once it handles messages again, spreads
                     d.BeginInvoke((Action)(() => ok("1 2 3")));
                 });
-                Assert.Equal(new[] { 15.0, 30.0, 45.0 }, Values(s, "D15:F15"));
+                Assert.Equal(new[] { 15.0, 30.0, 45.0 }, Values(s, "D16:F16"));
             }
         }
 
@@ -138,14 +138,14 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = TableSession(_f, "NEWYORK"))
             {
-                s.Cell("E10").Value2 = 50.0;
-                Spread(s, "D10:F10", SpreadPattern.EVEN);
-                Assert.Equal(new[] { 0.0, 50.0, 0.0 }, Values(s, "D10:F10"));
+                s.Cell("E11").Value2 = 50.0;
+                Spread(s, "D11:F11", SpreadPattern.EVEN);
+                Assert.Equal(new[] { 0.0, 50.0, 0.0 }, Values(s, "D11:F11"));
             }
             using (ControllerSession s = TableSession(_f, "DENVER", true))
             {
-                s.Select("D10");
-                Assert.IsType<double>(s.Cell("D10").Value2);
+                s.Select("D11");
+                Assert.IsType<double>(s.Cell("D11").Value2);
                 Assert.False(s.Enabled("SLN.Edit.Spread", "FMSMenuItemRMBSpread"));
             }
         }
@@ -155,10 +155,10 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = TableSession(_f, "NEWYORK"))
             {
-                s.Cell("D11").Value2 = 100.0;
-                s.Cell("E11").Value2 = 200.0;
-                Adjust(s, "D11:E11", false, 10);
-                Assert.Equal(new[] { 110.0, 220.0 }, Values(s, "D11:E11"));
+                s.Cell("D12").Value2 = 100.0;
+                s.Cell("E12").Value2 = 200.0;
+                Adjust(s, "D12:E12", false, 10);
+                Assert.Equal(new[] { 110.0, 220.0 }, Values(s, "D12:E12"));
             }
         }
 
@@ -167,12 +167,12 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = TableSession(_f, "NEWYORK"))
             {
-                s.Cell("D14").Value2 = 100.0;
-                s.Cell("E14").Value2 = 300.0;
-                Adjust(s, "D14:E14", true, 40, true);
-                Assert.Equal(new[] { 110.0, 330.0 }, Values(s, "D14:E14"));
-                Adjust(s, "D14:E14", true, 5);
-                Assert.Equal(new[] { 115.0, 335.0 }, Values(s, "D14:E14"));
+                s.Cell("D15").Value2 = 100.0;
+                s.Cell("E15").Value2 = 300.0;
+                Adjust(s, "D15:E15", true, 40, true);
+                Assert.Equal(new[] { 110.0, 330.0 }, Values(s, "D15:E15"));
+                Adjust(s, "D15:E15", true, 5);
+                Assert.Equal(new[] { 115.0, 335.0 }, Values(s, "D15:E15"));
             }
         }
 
@@ -181,11 +181,11 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = TableSession(_f, "NEWYORK"))
             {
-                s.Cell("D15").Value2 = 300.0;
-                s.Cell("E15").Value2 = 200.0;
-                s.Select("D15:E15");
+                s.Cell("D16").Value2 = 300.0;
+                s.Cell("E16").Value2 = 200.0;
+                s.Select("D16:E16");
                 s.Press("SLN.Edit.Unassign", "FMSMenuItemRMBUnassign");
-                Assert.Equal(new[] { 0.0, 0.0 }, Values(s, "D15:E15"));
+                Assert.Equal(new[] { 0.0, 0.0 }, Values(s, "D16:E16"));
             }
         }
 
@@ -195,12 +195,12 @@ namespace Garretra.Tests.Controller
             using (ControllerSession s = TableSession(_f, "NEWYORK"))
             {
                 s.Launch();
-                s.Cell("D16").Value2 = 300.0;
-                Assert.Equal(0.0, s.Cell("C16").Value2);
-                s.Select("D16");
+                s.Cell("D17").Value2 = 300.0;
+                Assert.Equal(0.0, s.Cell("C17").Value2);
+                s.Select("D17");
                 Assert.True(s.Enabled("SLN.Edit.AttachModifications", "FMSMenuItemRMBSaveModifications"));
                 s.Press("SLN.Edit.AttachModifications", "FMSMenuItemRMBSaveModifications");
-                Assert.Equal(300.0, s.Cell("C16").Value2);
+                Assert.Equal(300.0, s.Cell("C17").Value2);
                 Assert.False(s.Enabled("SLN.Edit.AttachModifications", "FMSMenuItemRMBSaveModifications"));
             }
         }
@@ -212,17 +212,17 @@ namespace Garretra.Tests.Controller
             {
                 Insert(s, "H2", "DENVER");
                 s.Launch();
-                s.Cell("D10").Value2 = 300.0;
-                s.Cell("J11").Value2 = 150.0;
-                s.Select("D10");
+                s.Cell("D11").Value2 = 300.0;
+                s.Cell("J12").Value2 = 150.0;
+                s.Select("D11");
                 s.Press("SLN.Clear.Modifications", "FMSMenuItemRMBRemoveModifications");
-                Assert.Equal(0.0, s.Cell("D10").Value2);
+                Assert.Equal(0.0, s.Cell("D11").Value2);
                 // the other table's value stays: the refresh after the clear sends it
-                Assert.Equal(150.0, s.Cell("J11").Value2);
-                s.Cell("K11").Value2 = 70.0;
+                Assert.Equal(150.0, s.Cell("J12").Value2);
+                s.Cell("K12").Value2 = 70.0;
                 Assert.True(s.Enabled("SLN.Clear.TablesModifications", "FMSMenuItemRMBRemoveAllModifications"));
                 s.Press("SLN.Clear.TablesModifications", "FMSMenuItemRMBRemoveAllModifications");
-                Assert.Equal(new[] { 150.0, 0.0 }, Values(s, "J11:K11"));
+                Assert.Equal(new[] { 150.0, 0.0 }, Values(s, "J12:K12"));
                 Assert.False(s.Enabled("SLN.Clear.TablesModifications", "FMSMenuItemRMBRemoveAllModifications"));
             }
         }
@@ -232,20 +232,20 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = TableSession(_f, "DENVER"))
             {
-                s.Cell("D14").Value2 = 100.0;
-                s.Cell("E14").Value2 = 200.0;
-                s.Select("D14");
+                s.Cell("D15").Value2 = 100.0;
+                s.Cell("E15").Value2 = 200.0;
+                s.Select("D15");
                 s.Press("SLN.Edit.AttachModifications", "FMSMenuItemRMBSaveModifications");
                 Book book = s.Controller.bookOf(s.Workbook).book;
                 Table t = book.views.OfType<Table>().First();
                 t.timeRollUpInfo = new WritableTimeRollUp { enabled = true, spreadPatternEnum = WritableTimeRollUp.SpreadPattern.SpreadEvenly, analysisMemberCode = Com.Garretra.Quasator.OfficeIntegration.Model.Constants.SAMEASSELECTED };
                 t.viewNeedsRefresh();
                 book.refresh();
-                s.Select("C14");
+                s.Select("C15");
                 Assert.True(s.Enabled("SLN.Edit.Reallocate", "FMSMenuItemRMBCellRealloc"));
                 s.Press("SLN.Edit.Reallocate", "FMSMenuItemRMBCellRealloc");
                 s.Press("SLN.Edit.AttachModifications", "FMSMenuItemRMBSaveModifications");
-                Assert.Equal(new[] { 300.0, 100.0, 100.0, 100.0 }, Values(s, "C14:F14"));
+                Assert.Equal(new[] { 300.0, 100.0, 100.0, 100.0 }, Values(s, "C15:F15"));
             }
         }
 
@@ -266,12 +266,12 @@ namespace Garretra.Tests.Controller
                 t.calculateAndSetParentsWritable();
                 t.viewNeedsRefresh();
                 book.refresh();
-                double[] before = Values(s, "C6:F16");
-                s.Select("C6");
+                double[] before = Values(s, "C7:F17");
+                s.Select("C7");
                 Assert.True(s.Enabled("SLN.Edit.ReallocateTable", "FMSMenuItemRMBTableRealloc"));
                 s.Press("SLN.Edit.ReallocateTable", "FMSMenuItemRMBTableRealloc");
                 book.refresh();
-                Assert.Equal(before, Values(s, "C6:F16"));
+                Assert.Equal(before, Values(s, "C7:F17"));
             }
         }
 
@@ -286,12 +286,12 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = TableSession(_f, "BOSTON"))
             {
-                s.Select("D10");
+                s.Select("D11");
                 s.Press("SLN.Edit.CopyAsTable", "FMSMenuItemRMBCopyTable", d => AtCell(d, "B30"));
                 Assert.Equal(2, s.Controller.bookOf(s.Workbook).book.views.Length);
-                Assert.Equal("Apr 2026", s.Cell("D33").Value2);
-                Assert.Equal("Product Sales", s.Cell("B38").Value2);
-                Assert.Equal(s.Cell("C10").Value2, s.Cell("C38").Value2);
+                Assert.Equal("Apr 2026", s.Cell("D34").Value2);
+                Assert.Equal("Product Sales", s.Cell("B39").Value2);
+                Assert.Equal(s.Cell("C11").Value2, s.Cell("C39").Value2);
             }
         }
 
@@ -300,14 +300,14 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = TableSession(_f, "BOSTON"))
             {
-                s.Select("D10");
+                s.Select("D11");
                 s.Press("SLN.Edit.CopyAsCDA", "FMSMenuItemRMBExportToCDA", d => AtCell(d, "B30"));
                 Assert.Equal("Styles", s.Cell("B30").Value2);
                 Assert.Equal(1.0, s.Cell("D32").Value2);
-                Assert.Equal("=CDADesc(\"PLAN2026\", \"TIME\", \"2026M04\")", s.Cell("D37").Formula);
-                Assert.Equal("April 2026", s.Cell("D37").Value2);
-                Assert.StartsWith("=(CDAGet(\"PLAN2026\", \"ACCOUNT\", \"SALES\"", (string)s.Cell("C42").Formula);
-                Assert.Equal(s.Cell("C10").Value2, s.Cell("C42").Value2);
+                Assert.Equal("=CDADesc(\"PLAN2026\", \"TIME\", \"2026M04\")", s.Cell("D38").Formula);
+                Assert.Equal("April 2026", s.Cell("D38").Value2);
+                Assert.StartsWith("=(CDAGet(\"PLAN2026\", \"ACCOUNT\", \"SALES\"", (string)s.Cell("C43").Formula);
+                Assert.Equal(s.Cell("C11").Value2, s.Cell("C43").Value2);
             }
         }
 
@@ -316,16 +316,16 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = TableSession(_f, "BOSTON"))
             {
-                object sales = s.Cell("C10").Value2, revenue = s.Cell("C9").Value2;
-                s.Select("D10");
+                object sales = s.Cell("C11").Value2, revenue = s.Cell("C10").Value2;
+                s.Select("D11");
                 s.Press("SLN.Edit.ConvertToCDA", "FMSMenuItemRMBConvertToCDA");
                 Assert.Empty(s.Controller.bookOf(s.Workbook).book.views);
                 Assert.Equal("Styles", s.Cell("B2").Value2);
-                Assert.StartsWith("=CDADesc(", (string)s.Cell("C9").Formula);
-                Assert.StartsWith("=(CDAGet(", (string)s.Cell("C14").Formula);
-                Assert.Equal(sales, s.Cell("C14").Value2);
+                Assert.StartsWith("=CDADesc(", (string)s.Cell("C10").Formula);
+                Assert.StartsWith("=(CDAGet(", (string)s.Cell("C15").Formula);
+                Assert.Equal(sales, s.Cell("C15").Value2);
                 // Revenue(virtual child): read as Revenue
-                Assert.Equal(revenue, s.Cell("C13").Value2);
+                Assert.Equal(revenue, s.Cell("C14").Value2);
             }
         }
 
@@ -348,10 +348,10 @@ namespace Garretra.Tests.Controller
         {
             using (ControllerSession s = TableSession(_f, "BOSTON"))
             {
-                s.Select("D10");
+                s.Select("D11");
                 s.Press("SLN.Edit.CreateChart", "FMSMenuItemRMBCreateChart");
                 Excel.ChartObject chart = ((Excel.ChartObjects)s.Sheet.ChartObjects()).Item(1);
-                Assert.Equal("$B$5:$F$16", chart.Chart.SourceData.Address);
+                Assert.Equal("$B$6:$F$17", chart.Chart.SourceData.Address);
             }
         }
     
@@ -361,7 +361,7 @@ namespace Garretra.Tests.Controller
             using (ControllerSession s = TableSession(_f, "DENVER"))
             {
                 Table t = s.Controller.bookOf(s.Workbook).book.views.OfType<Table>().First();
-                s.Select("D10");
+                s.Select("D11");
                 Assert.False(s.Enabled("SLN.Edit.AllocationWeighting", "FMSMenuItemRMBTableAllocWeighting"));
                 t.automaticAllocation = new AutomaticAllocation { enabled = true, numTimePeriods = 3 };
                 t.automaticAllocation.specifiedMembers.Add(new DimTypeMemberCode("ORG", "BOSTON"));

@@ -37,16 +37,16 @@ namespace Garretra.Tests.Controller
             {
                 InsertRevenueTable(s, "B2", false);
                 Assert.Equal("Boston", s.Cell("C2").Value2);
-                Assert.Equal("Feb 2026", s.Cell("E5").Value2);
-                Assert.Equal("Product Sales", s.Cell("B8").Value2);
-                Assert.Equal(12500.0, s.Cell("E8").Value2);
-                Assert.Equal(15600.0, s.Cell("E6").Value2);
+                Assert.Equal("Feb 2026", s.Cell("E6").Value2);
+                Assert.Equal("Product Sales", s.Cell("B9").Value2);
+                Assert.Equal(12500.0, s.Cell("E9").Value2);
+                Assert.Equal(15600.0, s.Cell("E7").Value2);
 
-                s.Cell("E8").Value2 = 150.0;
-                Assert.Equal(150.0, s.Cell("E8").Value2);
-                Assert.Equal(3250.0, s.Cell("E6").Value2);
+                s.Cell("E9").Value2 = 150.0;
+                Assert.Equal(150.0, s.Cell("E9").Value2);
+                Assert.Equal(3250.0, s.Cell("E7").Value2);
                 s.Press("SLN.View.Refresh", null);
-                Assert.Equal(3250.0, s.Cell("E6").Value2);
+                Assert.Equal(3250.0, s.Cell("E7").Value2);
             }
         }
 
@@ -69,13 +69,13 @@ namespace Garretra.Tests.Controller
             {
                 InsertRevenueTable(s, "B2", false);
                 InsertRevenueTable(s, "B12", true);
-                s.Cell("E18").Value2 = 99.0;
-                s.Cell("E9").Value2 = "abc";
-                s.Cell("D8").Value2 = 5.0;
-                Assert.Equal(3100.0, s.Cell("E9").Value2);
-                Assert.Equal(12000.0, s.Cell("D8").Value2);
+                s.Cell("E19").Value2 = 99.0;
+                s.Cell("E10").Value2 = "abc";
+                s.Cell("D9").Value2 = 5.0;
+                Assert.Equal(3100.0, s.Cell("E10").Value2);
+                Assert.Equal(12000.0, s.Cell("D9").Value2);
                 s.Press("SLN.View.RefreshAll", null);
-                Assert.Equal(s.Cell("E8").Value2, s.Cell("E18").Value2);
+                Assert.Equal(s.Cell("E9").Value2, s.Cell("E19").Value2);
             }
         }
 
@@ -88,20 +88,20 @@ namespace Garretra.Tests.Controller
                 Microsoft.Office.Interop.Excel.Worksheet first = s.Sheet;
                 s.Workbook.Worksheets.Add(null, first, null, null);
                 InsertRevenueTable(s, "B2", false);
-                s.Cell("F8").Value2 = 13500.0;
+                s.Cell("F9").Value2 = 13500.0;
                 first.Activate();
-                Assert.Equal(13000.0, first.get_Range("F8").Value2);
+                Assert.Equal(13000.0, first.get_Range("F9").Value2);
                 ((Microsoft.Office.Interop.Excel.Worksheet)s.Workbook.Worksheets[2]).Activate();
-                s.Cell("F8").Value2 = 14000.0;
+                s.Cell("F9").Value2 = 14000.0;
                 first.Activate();
                 s.Press("SLN.View.Refresh", null);
-                Assert.Equal(14000.0, first.get_Range("F8").Value2);
-                s.Cell("F8").Value2 = 13000.0;
+                Assert.Equal(14000.0, first.get_Range("F9").Value2);
+                s.Cell("F9").Value2 = 13000.0;
                 ((Microsoft.Office.Interop.Excel.Worksheet)s.Workbook.Worksheets[2]).Activate();
-                Assert.Equal(14000.0, s.Cell("F8").Value2);
+                Assert.Equal(14000.0, s.Cell("F9").Value2);
                 first.Activate();
                 s.Press("SLN.View.RefreshAll", null);
-                Assert.Equal(13000.0, ((Microsoft.Office.Interop.Excel.Worksheet)s.Workbook.Worksheets[2]).get_Range("F8").Value2);
+                Assert.Equal(13000.0, ((Microsoft.Office.Interop.Excel.Worksheet)s.Workbook.Worksheets[2]).get_Range("F9").Value2);
             }
         }
 
@@ -111,11 +111,11 @@ namespace Garretra.Tests.Controller
             using (ControllerSession s = new ControllerSession(_f))
             {
                 InsertRevenueTable(s, "B2", false);
-                s.Select("B6");
+                s.Select("B7");
                 Assert.True(s.Enabled("SLN.Menu.Navigate", "FMSMenuItemNavigate"));
                 Assert.True(s.Enabled("SLN.NavigateMenu.Collapse", "FMSMenuItemCollapse"));
                 Assert.False(s.Enabled("SLN.Edit.InsertDataTable", "FMSMenuItemInsertDataEntryTable"));
-                s.Select("E8");
+                s.Select("E9");
                 Assert.False(s.Enabled("SLN.Menu.Navigate", "FMSMenuItemNavigate"));
                 Assert.True(s.Enabled("SLN.Tools.CellInformation", "FMSMenuItemRMBCellInformation"));
                 s.Select("A20");
@@ -135,10 +135,10 @@ namespace Garretra.Tests.Controller
             {
                 InsertRevenueTable(s, "B2", false);
                 Table t = (Table)s.Controller.bookOf(s.Workbook).book.views[0];
-                t.delegatesByName["Collapse"](5, 1, null);
-                Assert.Equal("Revenue", s.Cell("B6").Value2);
-                Assert.Null(s.Cell("B8").Value2);
-                Assert.Null(s.Cell("E9").Value2);
+                t.delegatesByName["Collapse"](6, 1, null);
+                Assert.Equal("Revenue", s.Cell("B7").Value2);
+                Assert.Null(s.Cell("B9").Value2);
+                Assert.Null(s.Cell("E10").Value2);
             }
         }
 
