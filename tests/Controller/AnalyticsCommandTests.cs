@@ -23,7 +23,7 @@ namespace Garretra.Tests.Controller
 
         private static T Control<T>(Form d, string name) where T : Control
         {
-            return d.Controls.Find(name, true).OfType<T>().Single();
+            return d.Controls.Find(name, true).OfType<T>().Single(c => c.Visible);
         }
 
         private static void Next(Form d)
@@ -79,6 +79,8 @@ namespace Garretra.Tests.Controller
                     Control<Button>(d, "_btForecastVarsAdd").PerformClick();
                     Next(d);
                     Pick(Control<TreeView>(d, "treeViewSrc"), "Denver");
+                    Next(d);
+                    Pick(Control<TreeView>(d, "treeViewSrc"), "Form Input");
                     Next(d);
                     Control<Button>(d, "finish").PerformClick();
                 });
