@@ -809,14 +809,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 							lvDest.Items.Insert (nInsertIndex, tvItem);
 							tvItem.Selected = true;
 
-							// A node that is in a list is shown in italics. The replaced Font is
-							// disposed after assignment so GDI handles are not leaked when this is
-							// repeated.
+							// A node that is in a list is shown in italics. The replaced Font, when it
+							// is the node's own (not the tree's, which Mono answers for a node without
+							// one), is disposed after assignment so GDI handles are not leaked.
 							Font oldFont = tn.NodeFont;
 							Font newFont = new Font(tvMS.Font, System.Drawing.FontStyle.Italic);
 							tn.NodeFont = newFont;
 
-							if (oldFont != null)
+							if (oldFont != null && oldFont != tn.TreeView.Font)
 								oldFont.Dispose();
 						}
 					}
@@ -837,7 +837,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 						Font newFont = new Font(tvMS.Font, System.Drawing.FontStyle.Italic);
 						tn.NodeFont = newFont;
 
-						if (oldFont != null)
+						if (oldFont != null && oldFont != tn.TreeView.Font)
 							oldFont.Dispose();
 					}
 				}
@@ -880,7 +880,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
 						tv.SelectedNode = tn;
 
-						if (oldFont != null)
+						if (oldFont != null && oldFont != tn.TreeView.Font)
 							oldFont.Dispose();
 					}
 					// The item is removed even if its node is no longer in the tree, so the list
@@ -961,6 +961,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 			if (!validateResults())
 			{
 				e.Cancel = true;
+			}
+
+			// The account, analysis and time hierarchies are this step's; every other one is left
+			// unused, so the By and slicer steps can offer it.
+			foreach (KeyValuePair<string, HierarchyTreeMember> kv in ((OpRiskWizard)Wizard).defaultHierDict)
+			{
+				kv.Value.role = kv.Key == "ACCOUNT" || kv.Key == "ANALYSIS" || kv.Key == "TIME" ? Constants.ForecastType.ForecastBusinessDriverStep : Constants.ForecastType.ForecastUnusedStep;
 			}
 		}
 

@@ -23,7 +23,6 @@ namespace PlanningServer
             public string Token;
             public int ResultCode;
             public int FailedReason;
-            public List<string> Report = new List<string>();
         }
 
         /// <summary>The stored processes the custom analytics (op risk) wizard offers: name → description.</summary>
@@ -82,7 +81,7 @@ namespace PlanningServer
                         Run run = Start(c, "CUSTOMANALYTICS", OdcsService.Int(r, "lockToken"));
                         run.ResultCode = StoredProcesses.ContainsKey(Soap.Text(r, "analyticsStoredProcessName") ?? "") ? ImportComplete : Failed;
                         if (run.ResultCode == ImportComplete)
-                            run.Report = Volatility(c.Model, c.Model.FindCube(OdcsService.Int(r, "vCubeId")),
+                            Volatility(c.Model, c.Model.FindCube(OdcsService.Int(r, "vCubeId")), PromptValues(Soap.Text(r, "analyticsPromptValuesXML")),
                                 Soap.Children(r, "encodedByVarDIMMemberCodes").Select(e => Decode(e.Value).ToList()).ToList(),
                                 Soap.Children(r, "encodedSlicerDIMMemberCodes").SelectMany(e => Decode(e.Value)).ToList());
                         return new XElement(Svc + "runCustomAnalyticsResponse", AnalyticsResponse(run));
@@ -136,24 +135,32 @@ namespace PlanningServer
 
         /// <summary>
         /// The VOLATILITY stored process: for each crossing of the by members' leaves (the slicer members
-        /// and the cube's defaults fix the rest), the standard deviation of its values over the leaf
-        /// periods that hold one; a report line each.
+        /// and the cube's defaults fix the rest), the standard deviation of the input account's values at
+        /// the input analysis member over the leaf periods of the input periods that hold one, written at
+        /// the output account, analysis member and periods (those that take input).
         /// </summary>
-        private static List<string> Volatility(PlanningModel model, Cube cube, List<List<string>> byCodes, List<string> slicerCodes)
+        private static void Volatility(PlanningModel model, Cube cube, Dictionary<string, List<string>> values, List<List<string>> byCodes, List<string> slicerCodes)
         {
-            List<Member> periods = cube.Dimensions.First(d => d.Type == "TIME").Hierarchies[0].Members.Where(m => m.IsLeaf).ToList();
+            Func<string, IEnumerable<Member>> members = name => values[name].Select(code => model.FindMember(cube, code));
+            List<Member> periods = members("INPUT_TIME_1").SelectMany(t => t.SelfAndDescendants().Where(m => m.IsLeaf)).ToList();
             List<List<Member>> series = new List<List<Member>> { slicerCodes.Select(code => model.FindMember(cube, code)).ToList() };
             foreach (List<string> codes in byCodes)
             {
                 List<Member> leaves = codes.SelectMany(code => model.FindMember(cube, code).SelfAndDescendants().Where(m => m.IsLeaf)).ToList();
                 series = series.SelectMany(s => leaves.Select(m => s.Concat(new[] { m }).ToList())).ToList();
             }
-            return series.Select(s =>
+            foreach (List<Member> s in series)
             {
-                List<double> v = periods.Select(t => model.Value(cube, cube.Crossing(s.Concat(new[] { t })))).Where(x => x.HasValue).Select(x => x.Value).ToList();
+                List<Member> input = s.Concat(members("INPUT_ACCOUNT_1")).Concat(members("INPUT_ANALYSIS_1")).ToList();
+                List<double> v = periods.Select(t => model.Value(cube, cube.Crossing(input.Concat(new[] { t })))).Where(x => x.HasValue).Select(x => x.Value).ToList();
                 double sd = v.Count == 0 ? 0 : Math.Sqrt(v.Sum(x => (x - v.Average()) * (x - v.Average())) / v.Count);
-                return string.Join(" ", s.Select(m => m.Code)) + ": " + sd.ToString("0.##", CultureInfo.InvariantCulture);
-            }).ToList();
+                foreach (Member t in members("OUTPUT_TIME_1"))
+                {
+                    List<Member> crossing = cube.Crossing(s.Concat(members("OUTPUT_ACCOUNT_1")).Concat(members("OUTPUT_ANALYSIS_1")).Concat(new[] { t }));
+                    if (model.WhyReadOnly(cube, crossing) == null)
+                        model.Write(cube, crossing, Math.Round(sd, 2));
+                }
+            }
         }
 
         /// <summary>A prompt group of the named text prompts (counts and intervals whole numbers), as the prompt library reads it.</summary>
