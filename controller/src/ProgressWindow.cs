@@ -76,7 +76,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
             }
             if (_form != null)
             {
-                _form.Close();
+                // Disposed, not closed: under Mono a form disabled by a modal dialog opened after it
+                // (the forecast wizard) ignores Close and stays open.
+                _form.Dispose();
                 _form = null;
             }
         }
