@@ -63,6 +63,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
         private void showRankWizard(TableCell cell, bool edit)
         {
             Table t = cell.table;
+            // The wizard's crossing step holds a WPF control: its type is loaded before the wizard opens, so
+            // where WPF can't load (Mono) the command fails as the WPF windows do, with nothing left open.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(DataFilterCrossingStep).TypeHandle);
             DataFilterInfo dfi = new FilterSelectorHelper(this, t).buildRankFilter(false, t, !edit, null);
             if (edit)
             {
