@@ -23,7 +23,7 @@ namespace Garretra.Tests.Controller
 
         private static T Control<T>(Form d, string name) where T : Control
         {
-            return d.Controls.Find(name, true).OfType<T>().Single();
+            return d.Controls.Find(name, true).OfType<T>().Single(c => c.Visible);
         }
 
         private static void Next(Form d)
@@ -92,6 +92,51 @@ namespace Garretra.Tests.Controller
                 // History: 8000 in January, 8200 in February; the line goes on by 200 a month (shown as credits).
                 Assert.Equal(new[] { -8600.0, -8800.0, -9000.0 }, new[] { "Apr 2026", "May 2026", "Jun 2026" }
                     .Select(m => Convert.ToDouble(((Excel.Range)s.Cell(DataCommandTests.Find(s, m, "Product Sales"))).Value2)).ToArray());
+                // The wizard's progress window is closed once its steps are shown.
+                Assert.Empty(Application.OpenForms.Cast<Form>().Where(f => f.Visible));
+            }
+        }
+
+        /// <summary>
+        /// Op Risk, from the press to the run's result: the server's VOLATILITY over Boston's salaries in
+        /// Q1 (the input combination) is written at its travel in March (the output one), which the table
+        /// shows after a refresh as the standard deviation of the salaries it shows.
+        /// </summary>
+        [Fact]
+        public void OpRiskWritesTheVolatilityOfTheInputAtTheOutput()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                s.InsertTable("B2", false, null, "ORG=BOSTON", "ACCOUNT=EXP", "TIME=2026Q1");
+                s.Select(DataCommandTests.Find(s, "Feb 2026", "Salaries"));
+                s.Press("SLN.Analytics.OpRisk", "FMSMenuItemOpRisk", d =>
+                {
+                    Control<ListView>(d, "lvSTP").Items[0].Selected = true;
+                    Next(d);
+                    // Each combination's account, analysis and time member, listed by its tree's Add button.
+                    string[] trees = { "Acct", "Anal", "Time" };
+                    foreach (string[] members in new[] { new[] { "Salaries", "Amount", "Q1 2026" }, new[] { "Travel", "Amount", "Mar 2026" } })
+                    {
+                        for (int i = 0; i < trees.Length; i++)
+                        {
+                            Pick(Control<TreeView>(d, "_tvAvail" + trees[i]), members[i]);
+                            Control<Button>(d, "_bt" + trees[i] + "VarsAdd").PerformClick();
+                        }
+                        Next(d);
+                    }
+                    // By Boston, sliced at Periodic.
+                    foreach (string member in new[] { "Boston", "Periodic" })
+                    {
+                        Pick(Control<TreeView>(d, "treeViewSrc"), member);
+                        Next(d);
+                    }
+                    Control<Button>(d, "finish").PerformClick();
+                });
+                s.Press("SLN.View.Refresh", null);
+                Func<string, string, double> value = (month, account) => Convert.ToDouble(((Excel.Range)s.Cell(DataCommandTests.Find(s, month, account))).Value2);
+                double[] salaries = new[] { "Jan 2026", "Feb 2026", "Mar 2026" }.Select(m => value(m, "Salaries")).ToArray();
+                Assert.Equal(Math.Round(Math.Sqrt(salaries.Sum(v => (v - salaries.Average()) * (v - salaries.Average())) / salaries.Length), 2),
+                    value("Mar 2026", "Travel"));
             }
         }
     }
