@@ -80,6 +80,8 @@ namespace Garretra.Tests.Controller
                     Next(d);
                     Pick(Control<TreeView>(d, "treeViewSrc"), "Denver");
                     Next(d);
+                    Pick(Control<TreeView>(d, "treeViewSrc"), "Form Input");
+                    Next(d);
                     Control<Button>(d, "finish").PerformClick();
                 });
                 string april = DataCommandTests.Find(s, "Apr 2026", "Product Sales");
@@ -124,8 +126,8 @@ namespace Garretra.Tests.Controller
                         }
                         Next(d);
                     }
-                    // By Boston, sliced at Periodic.
-                    foreach (string member in new[] { "Boston", "Periodic" })
+                    // By Boston, sliced at Periodic and Form Input.
+                    foreach (string member in new[] { "Boston", "Periodic", "Form Input" })
                     {
                         Pick(Control<TreeView>(d, "treeViewSrc"), member);
                         Next(d);
