@@ -143,6 +143,8 @@ namespace PlanningServer
         {
             Func<string, IEnumerable<Member>> members = name => values[name].Select(code => model.FindMember(cube, code));
             List<Member> periods = members("INPUT_TIME_1").SelectMany(t => t.SelfAndDescendants().Where(m => m.IsLeaf)).ToList();
+            List<Member> input = members("INPUT_ACCOUNT_1").Concat(members("INPUT_ANALYSIS_1")).ToList();
+            List<Member> output = members("OUTPUT_ACCOUNT_1").Concat(members("OUTPUT_ANALYSIS_1")).ToList();
             List<List<Member>> series = new List<List<Member>> { slicerCodes.Select(code => model.FindMember(cube, code)).ToList() };
             foreach (List<string> codes in byCodes)
             {
@@ -151,12 +153,11 @@ namespace PlanningServer
             }
             foreach (List<Member> s in series)
             {
-                List<Member> input = s.Concat(members("INPUT_ACCOUNT_1")).Concat(members("INPUT_ANALYSIS_1")).ToList();
-                List<double> v = periods.Select(t => model.Value(cube, cube.Crossing(input.Concat(new[] { t })))).Where(x => x.HasValue).Select(x => x.Value).ToList();
+                List<double> v = periods.Select(t => model.Value(cube, cube.Crossing(s.Concat(input).Concat(new[] { t })))).Where(x => x.HasValue).Select(x => x.Value).ToList();
                 double sd = v.Count == 0 ? 0 : Math.Sqrt(v.Sum(x => (x - v.Average()) * (x - v.Average())) / v.Count);
                 foreach (Member t in members("OUTPUT_TIME_1"))
                 {
-                    List<Member> crossing = cube.Crossing(s.Concat(members("OUTPUT_ACCOUNT_1")).Concat(members("OUTPUT_ANALYSIS_1")).Concat(new[] { t }));
+                    List<Member> crossing = cube.Crossing(s.Concat(output).Concat(new[] { t }));
                     if (model.WhyReadOnly(cube, crossing) == null)
                         model.Write(cube, crossing, Math.Round(sd, 2));
                 }
