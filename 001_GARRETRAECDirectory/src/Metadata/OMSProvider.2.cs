@@ -408,7 +408,7 @@ namespace GARRETRA.EC.Directory.Metadata
                         if (!source.Attributes.ContainsKey("PublicType"))
                         {
                             s_Logger.WarnFormat("Skipping TransformationSource. PublicType attribute not found for TransformSource with ID = {0}, in project named {1}", amap["Id"], amap["Name"]);
-                            break;
+                            continue;
                         }
 
                         switch (source.Attributes["PublicType"])
