@@ -674,6 +674,14 @@ namespace GARRETRA.EC.Directory.Metadata {
 			parent.Objects.Add(oActionTree);
 			oFolder.AddAssociation("ParentTree", parent);
 
+			OMSObject oCategory = new OMSObject("Property");
+			oCategory.AddAttribute("Name", "CategoryName");
+			oCategory.AddAttribute("PropertyName", "CategoryName");
+			oCategory.AddAttribute("DefaultValue", "eguide_CustomTasks");
+			OMSAssociation properties = new OMSAssociation("Properties");
+			properties.Objects.Add(oCategory);
+			oFolder.AddAssociation("Properties", properties);
+
 			// When no existing folder matches, a new "Custom Tasks" folder is created under the
 			// action tree, and its ID is cached.
 			m_TaskFolderID = m_iOMSObject.AddObject(oFolder.ToXML(), "");
