@@ -971,7 +971,7 @@ namespace GARRETRA.EC.Directory.Metadata
                 
                 this.m_HostsAndPorts.Items.AddRange(clusterConnections.Items);
 
-                if (!this.m_HostsAndPorts.Items[0].Equals(metaHostPort))
+                if (!this.m_HostsAndPorts.Items[0].Equals(metaHostPort) && this.m_HostsAndPorts.Items.Contains(metaHostPort))
                 {
                     int index = this.m_HostsAndPorts.Items.IndexOf(metaHostPort);
                     var hostToMoveToFront = this.m_HostsAndPorts.Items[index];
