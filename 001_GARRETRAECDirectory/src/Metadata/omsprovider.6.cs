@@ -127,20 +127,17 @@ namespace GARRETRA.EC.Directory.Metadata
                                 }
 
                                 string text = note.Attributes["StoredText"];
-                                // The stored text holds one "key=value" per line. A "\r\n" line
-                                // ending leaves '\r' on the end of the value, and the '\r' is not
-                                // stripped.
-                                string[] propertyNames = text.Split('\n');
+                                // The stored text holds one "key=value" per line. Both '\r' and
+                                // '\n' end a line, and the blank pieces this leaves are skipped.
+                                string[] propertyNames = text.Split(new[] { '\r', '\n' });
                                 s_Logger.DebugFormat("Found {0} properties in public configuration properties text store.", propertyNames.GetLength(0));
 
                                 foreach (string currentProperty in propertyNames)
                                 {
-                                    if (!string.IsNullOrWhiteSpace(currentProperty))
+                                    if (!string.IsNullOrWhiteSpace(currentProperty) && currentProperty.IndexOf('=') >= 0)
                                     {
                                         // Only the first two pieces are used, so "a=b=c" stores
-                                        // "b". A line with no '=' makes pair[1] throw
-                                        // IndexOutOfRangeException, which is logged and rethrown
-                                        // below, leaving the cache entry partly filled.
+                                        // "b". A line with no '=' is skipped.
                                         string[] pair = currentProperty.Split('=');
 
                                         // The first occurrence of a key wins, and later duplicates
