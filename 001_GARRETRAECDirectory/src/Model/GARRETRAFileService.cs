@@ -904,7 +904,8 @@ namespace GARRETRA.EC.Directory.Model
                     while (nIndex != -1 && lineCount < nLines)
                     {
                         lineCount += 1;
-                        nIndex = outStr.IndexOf("\r\n", nIndex + 2, StringComparison.OrdinalIgnoreCase);
+                        if (lineCount < nLines)
+                            nIndex = outStr.IndexOf("\r\n", nIndex + 2, StringComparison.OrdinalIgnoreCase);
                     }
                     if (lineCount < nLines)
                     {
