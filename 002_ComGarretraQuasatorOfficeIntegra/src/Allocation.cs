@@ -196,7 +196,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                             {
                                 // Virtual member or a child member that currently has a child member.
                                 // We only want to perform allocation calc for a child member, so leave allocateSourceMember = null.
-                                allocateSourceMember = targetMember;
+                                allocateSourceMember = null;
                             }
 
                             bool allocateForLeafMember = false;
@@ -414,9 +414,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         DataChunkCoordinate dccRef = this._table.getDataChunkCoordinate(allocPoolCoordinates);
                         if (dccRef.isValid())
                         {
-                            // The cast assumes the data chunk holds a boxed double at this
-                            // position. Any other type throws InvalidCastException.
-                            allocatePool = (double)dataChunk.value[dccRef.row, dccRef.column];
+                            // Only a boxed double at this position is used. Any other value
+                            // leaves the pool NaN, so CDA is asked instead.
+                            object poolValue = dataChunk.value[dccRef.row, dccRef.column];
+                            if (poolValue is double)
+                                allocatePool = (double)poolValue;
                         }
                     }
                 }
