@@ -351,10 +351,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			if (lowRangeEnd < 0)
 			{
 				int rangeStart = dfReadRangeIdx + lowRangeEnd;
-				// Nothing here checks that the indexes stay inside levelMems. An offset that
-				// passes either end of the level, or a dfReadRangeIdx of -1 when the default is
-				// not found, makes this indexing throw.
-				for (int cc = dfReadRangeIdx; cc > rangeStart; cc--)
+				// The indexes stay inside levelMems. An offset that passes either end of the
+				// level stops at that end, and a dfReadRangeIdx of -1 when the default is not
+				// found adds nothing.
+				for (int cc = dfReadRangeIdx; cc > rangeStart && cc >= 0; cc--)
 				{
 					if (memIdDict.ContainsKey(levelMems[cc].Id) == false)
 					{
@@ -366,7 +366,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			if (highRangeStart > 0)
 			{
 				int rangeEnd = dfReadRangeIdx + highRangeStart;
-				for (int cc = dfReadRangeIdx; cc < rangeEnd; cc++)
+				for (int cc = dfReadRangeIdx; cc < rangeEnd && cc >= 0 && cc < levelMems.Length; cc++)
 				{
 					if (memIdDict.ContainsKey(levelMems[cc].Id) == false)
 					{
