@@ -494,8 +494,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
                 ArrayList dhtidL = new ArrayList();
                 IDictionaryEnumerator htit = localSDAs.GetEnumerator();
-                // Any exception while saving templates is only traced; the keys added to dhtidL
-                // before it still drive the data save.
+                // Any exception while saving templates is traced and marks the save as failed; the
+                // keys added to dhtidL before it still drive the data queries.
                 try
                 {
                     while (htit.MoveNext())
@@ -517,6 +517,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 catch (Exception e)
                 {
                     Global.TraceException(e, "Exception while retrieving and saving metadata during offline processing.", Global.DebugMessageLevel.Error);
+                    result = false;
+                    errorText = e.Message;
                 }
 
 				// No local axis bundle means nothing to query, so the save fails without setting
