@@ -172,11 +172,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         else
                         {
                             // For a rule that carries other scope bits too, the requested bits are
-                            // OR-ed into both protectType and level, and the rule is updated. It
+                            // cleared from both protectType and level, and the rule is updated. It
                             // is not deleted. A rule whose protectType equals the requested scope
                             // exactly is deleted instead.
-                            d0.protectType = oldRuleType | ruleTypeAndScope;
-                            d0.level = oldRuleType | ruleTypeAndScope;
+                            d0.protectType = oldRuleType & ~ruleTypeAndScope;
+                            d0.level = oldRuleType & ~ruleTypeAndScope;
                             if (!cprModified.Contains(d0))
                             {
                                 cprModified.Add(d0);
@@ -249,8 +249,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                                     }
                                     else
                                     {
-                                        cmp.protectType = oldRuleType | ruleTypeAndScope;
-                                        cmp.level = oldRuleType | ruleTypeAndScope;
+                                        cmp.protectType = oldRuleType & ~ruleTypeAndScope;
+                                        cmp.level = oldRuleType & ~ruleTypeAndScope;
                                         // Rules found in cprNew must not also go into cprModified,
                                         // or the same unsaved rule would be sent in both the add
                                         // and the update call.
@@ -459,9 +459,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     }
 
                     List<Member> mems = new List<Member>();
+                    List<byte> sels = new List<byte>();
+                    int memIndex = -1;
+                    numUnknownMembers = 0;
 
                     foreach (ODCSI.MemberID memID in dtmDTO.memberIds)
                     {
+                        memIndex++;
                         Member mem = hier.getMember(memID.id);
                         if (mem == null)
                         {
@@ -469,11 +473,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                             continue;
                         }
                         mems.Add(mem);
+                        sels.Add(dtmDTO.memberSelectionRule[memIndex]);
                     }
 
-                    // numUnknownMembers is counted across all selectors of the rule, not reset per
-                    // selector. A later selector can therefore be judged by misses that happened
-                    // in earlier ones.
+                    // numUnknownMembers is reset for each selector, so a selector is judged only
+                    // by its own misses.
                     if (numUnknownMembers == dtmDTO.memberIds.Length)
                     {
                         cantPopulateRule = true;
@@ -483,7 +487,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     // Keys are dimension type codes. Two selectors for the same code would make
                     // Add throw.
                     membersPerDimension.Add(hier.dimensionTypeCode, mems.ToArray());
-                    memRulesPerDimension.Add(hier.dimensionTypeCode, dtmDTO.memberSelectionRule);
+                    memRulesPerDimension.Add(hier.dimensionTypeCode, sels.ToArray());
                     dtIdsPerDim.Add(hier.dimensionTypeCode, dtmDTO.id);
                 }
 
@@ -537,6 +541,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 RuleObject ruleObj = newRules[ruleId];
 
                 FMExcelServiceI.CellProtectionRuleDTO cprDTO = new FMExcelServiceI.CellProtectionRuleDTO();
+                cprDTO.id = ruleObj.ruleId;
                 cprDTO.vcubeId = vcubeId;
                 if (targetObjectID != -1 && level != -1)
                 {
@@ -570,8 +575,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     dtMemSelDTO.memberIds = new FMExcelServiceI.MemberID[memIdList.Count];
                     memIdList.CopyTo(dtMemSelDTO.memberIds);
 
-                    // cprDTO.id is never assigned in this method, so each selector carries the
-                    // default id of a new DTO.
+                    // Each selector carries the id of the rule it belongs to.
                     dtMemSelDTO.cellProtectionRuleId = cprDTO.id;
 
                     int dimTypeMemSelectorId = 0;
