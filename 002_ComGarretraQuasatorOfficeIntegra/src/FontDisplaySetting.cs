@@ -119,8 +119,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             if (this.italic != fDisp.italic)
                 return false;
 
-            // A null name on this instance throws NullReferenceException here.
-            if (this.name.CompareTo(fDisp.name) != 0) 
+            // Names are compared null-safely; two missing names are equal.
+            if (String.Compare(this.name, fDisp.name) != 0) 
                 return false;
 
             if (this.size != fDisp.size)
@@ -139,12 +139,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             if (this.underline != fDisp.underline)
                 return false;
 
-            return base.Equals(obj);
+            return true;
         }
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return this.color;
         }
 
         #endregion
