@@ -82,12 +82,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             {
                 return false;
             }
-            return base.Equals(obj);
+            return true;
         }
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
 
         #endregion Methods (1)
