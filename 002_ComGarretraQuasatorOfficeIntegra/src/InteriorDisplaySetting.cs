@@ -71,12 +71,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             {
                 return false;
             }
-            return base.Equals(obj);
+            return true;
         }
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return color;
         }
 
         #endregion Methods (1)
