@@ -77,17 +77,16 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 return false;
             }
             LocationDisplaySetting lds = (LocationDisplaySetting)obj;
-            // The casts to object make these comparisons by reference. They do not call the Equals
-            // overrides of the nested settings.
-            if ((object)font != (object)lds.font)
+            // These comparisons call the Equals overrides of the nested settings.
+            if (!object.Equals(font, lds.font))
             {
                 return false;
             }
-            if ((object)general != (object)lds.general)
+            if (!object.Equals(general, lds.general))
             {
                 return false;
             }
-            if ((object)interior != (object)lds.interior)
+            if (!object.Equals(interior, lds.interior))
             {
                 return false;
             }
@@ -95,12 +94,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             {
                 return false;
             }
-            return base.Equals(obj);
+            return true;
         }
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
 
         #endregion Methods (1)
