@@ -1227,11 +1227,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // the subset is altered.
             if (memberIdsNotInSubset == null ||  memberIdsNotInSubset.Count <= 0) { return original; }
 
-            // The arrays are sized by the number of analysis members that are in the subset.
-            // Example: analysis members A, B, C, D, E and subset A, B, C give D and E as excluded
-            // ids and three slots here.
-            int[] newRuleIds = new int[numLeftoverMembers];
-            int[] newRuleTypes = new int[numLeftoverMembers];
+            // The arrays are sized by the number of original rule entries and trimmed to the
+            // entries kept. Example: analysis members A, B, C, D, E and subset A, B, C give D and
+            // E as excluded ids.
+            int[] newRuleIds = new int[original.memberIds.Length];
+            int[] newRuleTypes = new int[original.memberIds.Length];
             int newIdIdx = 0;
             // Rule ids and rule types are parallel arrays, so both are copied at the same index.
             // Any rule entry whose member id is in the excluded list is dropped.
@@ -1245,6 +1245,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     newIdIdx++;
                 }
             }
+
+            Array.Resize(ref newRuleIds, newIdIdx);
+            Array.Resize(ref newRuleTypes, newIdIdx);
 
             // The changes go onto the rule object that getMemberSelectionHierarchyRules returned,
             // which is then handed back to the caller.
