@@ -992,7 +992,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             ViewCoordinate vcoord = kvp.Key;
             // The non-zero flag is recorded before the writability test, so spreadable cells with
             // values are still seen by performNonzeroChecks.
-            if (kvp.Value is double && (double)kvp.Value != 0.0)
+            if (kvp.Value is double && !Double.IsNaN((double)kvp.Value) && (double)kvp.Value != 0.0)
             {
                 setDestException(vcoord, DESTCELL_NONZERO);
             }
