@@ -88,7 +88,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
           }
           _accountMemberCodes.Clear();
-          _accountMemberCodes = accCodes.ToDictionary(key => key, key => true);
+          _accountMemberCodes = accCodes.Distinct().ToDictionary(key => key, key => true);
         }
       }
     }
@@ -334,7 +334,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
     {
       // The previous list is cleared before it is replaced, so anyone still holding it sees it
       // empty.
-      if (_FMMeasureMemberInfoBundles != null)
+      if (_FMMeasureMemberInfoBundles != null && !ReferenceEquals(_FMMeasureMemberInfoBundles, fmMeasureInfo))
       {
         _FMMeasureMemberInfoBundles.Clear();
       }
