@@ -36,6 +36,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     // Client isn't telling us anything new.
                     return;
                 }
+                if (measureMembers == null)
+                {
+                    measureMembers = new SupplementalDataMeasureMember[0];
+                }
             }
 
             // Step 1: Save List<SuppDataMM> in entirety to this objects.
@@ -220,9 +224,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
                     foreach (SupplementalDataMeasureMember nonFMMeasure in nonFMMeasures)
                     {
-                        // A measure is new only if it was neither in the previous codes nor in the
-                        // stored bundles. Only new measures get the default rules.
-                        if (!originalCodes.ContainsKey(nonFMMeasure.code) && !existingFMMemberInfo.ContainsKey(nonFMMeasure.code)) // new measure - apply FM rules
+                        // A measure without a stored bundle is treated as new. Only such measures
+                        // get the default rules.
+                        if (!existingFMMemberInfo.ContainsKey(nonFMMeasure.code)) // new measure - apply FM rules
                         {
                             Boolean canFMMemberEdit = false;
 
@@ -320,7 +324,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             // Step 5: If the client is telling us about new measures - we need to call updateSupplementalSchedule to revalidate the
             // Schedule against whatever these measures schedule artifacts are.
-            if (measureCodesChanged)
+            if (measureCodesChanged || measurePropertiesChanged)
             {
                 // Step 5: Redo the schedule, since the measures are possibly completely different. Pass in clone of the new measures (that contain VCs).
                 SupplementalDataModelEnvironment modelEnv = getSupplementalDataModelEnvironment();
@@ -332,8 +336,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 // Use the chunk version of this replaces the shared tuples geometries issue
                 SupplementalDataUserEnvironment userEnv = getSupplementalDataUserEnvironment();
 
-                // The schedule is revalidated on the server only when the set of codes changed. A
-                // reorder or a property-only change is handled locally.
+                // The schedule is revalidated on the server only when the set of codes or the
+                // measure properties changed. A reorder alone is handled locally.
                 _supplementalDataProviderInterface.updateSupplementalSchedule(modelEnv, _scheduleId,
                                                                               SupplementalUtils.cloneAndStripVCArray(clonedMeasureMembers),
                                                                               false,
