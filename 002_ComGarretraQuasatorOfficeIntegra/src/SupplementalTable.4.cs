@@ -82,7 +82,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
                 // The owner member is the source-side detail member that these supplemental rows
                 // are allocated from.
-                Member ownerMember = sourceDetailHierarchy.getMember(detailHierarchy.detailOwnerMemberCode);
+                Member ownerMember = sourceDetailHierarchy == null ? null : sourceDetailHierarchy.getMember(detailHierarchy.detailOwnerMemberCode);
 
                 ClientMeasureHierarchy cmeasureHierarchy = getMeasureHierarchy();
                 QueryChunk columnQueryChunk = getQuery().columnQueryChunk;
@@ -133,7 +133,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     }
 
                     CalculatedMember mMember = null;
-                    if (qcrossing != null) { 
+                    if (qcrossing != null && sourceTable != null) { 
                         // The supplemental measure and detail members are swapped for their
                         // source-table counterparts under the owner member, so the allocation
                         // lookup runs against the source cube.
@@ -145,7 +145,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     // cleared below.
                     if (!doingSpread)
                     {
-                        if (book != null && substitutedColumnTuples != null)
+                        if (book != null && substitutedColumnTuples != null && sourceTable != null)
                         {
                             // Write-back is requested only when the book neither defers write-back
                             // to refresh nor works offline.
@@ -257,7 +257,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     // display string in the display mode of the matching source query hierarchy,
                     // if one is found.
                     string detailRowHeader = getDetailHierarchy().detailOwnerMemberCode;
-                    QueryHierarchy[] allRowHierarchies = sourceTable.getQuery().getQueryHierarchies();
+                    QueryHierarchy[] allRowHierarchies = sourceTable == null ? new QueryHierarchy[0] : sourceTable.getQuery().getQueryHierarchies();
                     for (int i = 0; i < allRowHierarchies.Length; i++)
                     {
                         if (((QueryEntity) allRowHierarchies[i]).code.Equals(sourceDetailHierarchy.dimensionTypeCode))
@@ -305,7 +305,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 // shown above total.
                 totalRowHeader.value = new object[2, 1];
                 string aggSource = getDetailHierarchy().detailOwnerMemberCode;
-                QueryHierarchy[] rowHiers = sourceTable.getQuery().getQueryHierarchies();
+                QueryHierarchy[] rowHiers = sourceTable == null ? new QueryHierarchy[0] : sourceTable.getQuery().getQueryHierarchies();
                 for (int i = 0; i < rowHiers.Length; i++)
                 {
                     if (((QueryEntity)rowHiers[i]).code.Equals(sourceDetailHierarchy.dimensionTypeCode))
@@ -639,6 +639,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     {
                         currentXML = promptingList[0];
                     }
+                    if (currentXML == null || currentXML.Trim().Equals(""))
+                    {
+                        return false;
+                    }
 
                     RunPromptsDialog rpd = new RunPromptsDialog(new PromptValues((PromptGroup)PromptUtil.newObjectFromXML(new MemoryStream(Encoding.UTF8.GetBytes(currentXML)),
                                                                                                     null,
@@ -671,6 +675,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                                 if (promptingList != null && promptingList.Length > 0)
                                 {
                                     currentXML = promptingList[0];
+                                }
+                                else
+                                {
+                                    currentXML = null;
                                 }
 
                                 if (currentXML != null && !currentXML.Trim().Equals(""))
@@ -776,7 +784,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
                 SupplementalDataDetailMember[] detailMembers = mhier.detailMembers;
                 SupplementalDataDetailMember csdDetailMember = null;
-                if (detailMembers != null && detailMembers.Length != 0)
+                if (detailCMember != null && detailMembers != null && detailMembers.Length != 0)
                 {
                     for (int i = 0; i < detailMembers.Length; i++)
                     {
