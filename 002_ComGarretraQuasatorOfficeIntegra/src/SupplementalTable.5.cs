@@ -459,7 +459,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             {
                 // Row index 0 is used for every column, so only the first detail row decides
                 // whether a column is hidden.
-                if (isReadProtectedCell(new QueryCoordinate(detailIdx, k), null, false, 0))
+                if (fcolsA[k] && isReadProtectedCell(new QueryCoordinate(detailIdx, k), null, false, 0))
                 {
                     fcolsA[k] = false;
                     // fcolCt starts from the count set by the base filtering and goes down by one
