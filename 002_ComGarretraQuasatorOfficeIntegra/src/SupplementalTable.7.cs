@@ -212,6 +212,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 }
             }
 
+            if (sourceTable == null)
+                return;
+
             Hierarchy sourceDetHier = null;
             Hierarchy sourceMeasHier = null;
             if (sourceTable != null) {
@@ -219,8 +222,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 sourceMeasHier = sourceTable.getHierarchy(measHier.dimensionTypeId);
             }
 
-            // This dereferences sourceDetHier, so a sourceTableName that matches no view in the
-            // book throws here, before any transaction is opened.
+            // A sourceTableName that matches no view in the book returns above, before any
+            // transaction is opened.
             Member sourceDetailOwnerMember = sourceDetHier.getMember(detHier.detailOwnerMemberCode);
             Query sourceQuery = sourceTable.getQuery();
             sourceQuery.serverProvider.getTPI();
