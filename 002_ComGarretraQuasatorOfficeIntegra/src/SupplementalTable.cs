@@ -277,8 +277,8 @@ public partial class SupplementalTable : Table , SupplementalTableInterface
 
         List<string> measureMemberCodeList = new List<string>();
 
-        // The bundle list is created only for the built-in FM provider with a non-empty info
-        // dictionary; in every other case it stays null.
+        // The bundle list is created here only for the built-in FM provider with a non-empty info
+        // dictionary; in every other case it is created when the first bundle is added.
         if (isBuiltInFMProvider() && dictFMMeasureInfo != null && dictFMMeasureInfo.Count > 0)
             _FMMeasureMemberInfoBundles = new List<FMMeasureMemberInfo>(dictFMMeasureInfo.Count);
 
@@ -298,10 +298,10 @@ public partial class SupplementalTable : Table , SupplementalTableInterface
                 // dictionary.
                 if (!measureMember.getIsFM())
                 {
-                    // This Add runs on _FMMeasureMemberInfoBundles, which is null unless the
-                    // built-in FM provider check above created it.
+                    // The list is created here when the built-in FM provider check above did
+                    // not create it.
                     if (dictFMMeasureInfo != null && dictFMMeasureInfo.ContainsKey(measureMemberCode))
-                        _FMMeasureMemberInfoBundles.Add(dictFMMeasureInfo[measureMemberCode]);
+                        (_FMMeasureMemberInfoBundles ?? (_FMMeasureMemberInfoBundles = new List<FMMeasureMemberInfo>())).Add(dictFMMeasureInfo[measureMemberCode]);
                 }
             }
         }
@@ -422,7 +422,13 @@ public partial class SupplementalTable : Table , SupplementalTableInterface
                     // Only the first measure with a given offset is expanded, so measures sharing
                     // an offset add their time members once; for example offsets {-1, 0, 0,
                     // MaxValue} give three dictionary entries, not four.
-                    if (!dictMeasureMemberCodesByOffset.ContainsKey(_measureMemberOffsets[ii]))
+                    // Non-FM measures share the marker offset, so each one adds its own code.
+                    if (_measureMemberOffsets[ii] == SupplementalTable.FLOATING_TIME_OFFSET_FOR_NON_FM_MEASURES && dictMeasureMemberCodesByOffset.ContainsKey(_measureMemberOffsets[ii]))
+                    {
+                        dictMeasureMemberCodesByOffset[_measureMemberOffsets[ii]].Add(_measureMemberCodes[ii]);
+                        extendedMMCodeTotalCount++;
+                    }
+                    else if (!dictMeasureMemberCodesByOffset.ContainsKey(_measureMemberOffsets[ii]))
                     {
                         List<string> extendedMeasureMemberCodeList = new List<string>();
                         dictMeasureMemberCodesByOffset[_measureMemberOffsets[ii]] = extendedMeasureMemberCodeList;
