@@ -616,6 +616,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     Member[] members = localRetrieveQueryHier.getNavigableMembersFlat(oQuery.cube, oQuery);
                     if (members != null && members.Length != 0)
                     {
+                        if (selMemberRule == null)
+                        {
+                            selMemberRule = new MemberSelectionHierarchyRule();
+                            selMemberRule.dimensionTypeID = loopHier.dimensionTypeId;
+                            selMemberRule.includeVCs = false;
+                        }
                         selMemberRule.memberIds = new int[members.Length];
 
                         int q_i = 0;
