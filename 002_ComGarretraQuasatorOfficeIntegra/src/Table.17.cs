@@ -20,7 +20,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         /// <summary>
         /// Records the comment's crossing once per comment id, then sets attribute bit 512 on every
         /// covered cell. Bit 512 marks a direct comment; the contributing-comment methods use 1024.
-        /// It returns false only when the crossing maps to no cells, and the id is recorded even in
+        /// It returns false only when the crossing maps to no cells or no data chunk is loaded, and
+        /// the id is recorded even in
         /// that case.
         /// </summary>
         public bool commentAdded(CommentThread ct)
@@ -40,6 +41,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // This can return null when there are no chunks or none is a DataChunk. The
             // coordinates found above come from the query, not from this chunk.
             DataChunk dataChunk = getDataChunk();
+            if (dataChunk == null)
+            {
+                return false;
+            }
             foreach (QueryCoordinate qc in queryCoordinateForCrossing)
             {
                 // No validity check is made here, unlike getDataChunkCoordinates, so every
@@ -62,6 +67,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 return;
             }
             DataChunk dataChunk = getDataChunk();
+            if (dataChunk == null)
+            {
+                return;
+            }
             foreach (QueryCoordinate qc in queryCoordinateForCrossing)
             {
 
@@ -88,6 +97,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
 
             DataChunk dataChunk = getDataChunk();
+            if (dataChunk == null)
+            {
+                return;
+            }
             foreach (QueryCoordinate qc in queryCoordinateForCrossing)
             {
                 DataChunkCoordinate dataChunkCoordinate = getDataChunkCoordinate(qc);
@@ -110,6 +123,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 return;
             }
             DataChunk dataChunk = getDataChunk();
+            if (dataChunk == null)
+            {
+                return;
+            }
             foreach (QueryCoordinate qc in queryCoordinateForCrossing)
             {
                 DataChunkCoordinate dataChunkCoordinate = getDataChunkCoordinate(qc);
