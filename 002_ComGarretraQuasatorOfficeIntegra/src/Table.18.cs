@@ -215,7 +215,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         {
             // Records are filled in before the write-back context is checked, so they are
             // completed even when there is no context.
-            completeODCSTableRecords(wbrh, wbRecords, getQuery());
+            if (wbRecords != null && wbRecords.Count > 0)
+            {
+                completeODCSTableRecords(wbrh, wbRecords, getQuery());
+            }
 
             WriteBackContextInterface wbContextInterface = book.getWriteBackContextInterface();
             if (wbContextInterface == null)
