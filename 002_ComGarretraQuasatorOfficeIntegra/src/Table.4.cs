@@ -346,12 +346,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
                     {
                         Model.Crossing mungedCrossing = mungeCrossingToEliminateEquivalents(currCrossing);
                         TupleHM[] tupHMs = mungedCrossing.getTuples(q);
-                        // A crossing that cannot be resolved into tuples stops conversion of all
-                        // remaining crossings. Rules built so far are still saved, and the
+                        // A crossing that cannot be resolved into tuples is skipped, and the
+                        // remaining crossings are still converted. Rules built are saved, and the
                         // collection is still cleared.
                         if (tupHMs == null)
                         {
-                            break;
+                            continue;
                         }
                         Global.DebugMessage("Converting cell protection rule with crossing: " + mungedCrossing, Global.DebugMessageLevel.Info);
 
@@ -359,9 +359,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
                         List<DimTypeMemberSelectorDTO> dtmslect = new List<DimTypeMemberSelectorDTO>();
 
                         CellProtectionRuleDTO cprdto = new CellProtectionRuleDTO();
-                        // A fresh VCubeDTO is created here, so the rule's vcubeId is that object's
-                        // default ID, not the query cube id.
-                        cprdto.vcubeId = new VCubeDTO().ID;
+                        // The rule's vcubeId is the query cube id.
+                        cprdto.vcubeId = vcubeId;
                         cprdto.protectType = 1;
                         cprdto.ruleType = 0;
 
