@@ -925,7 +925,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                                 return false;
                             }
                             int targetDimension = targetProvider.getTargetDimension();
-                            if (targetDimension != -1 && hier.dimensionDTO.ID == targetDimension)
+                            if (targetDimension != -1 && hier != null && hier.dimensionDTO.ID == targetDimension)
                             {
                                 int targetHierarchy = targetProvider.getTargetHierarchy(targetDimension);
                                 if (targetHierarchy != -1 && hier.Id == targetHierarchy)
