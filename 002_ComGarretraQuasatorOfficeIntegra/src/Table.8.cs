@@ -276,7 +276,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 						if (h != null)
 						{
 							Member m1 = getMember(vcoord);
-							Member m2 = h.getMember((string) newValue);
+							Member m2 = h.getMember(newValue?.ToString());
 							// If the typed text names no member of the hierarchy, or names the
 							// member already selected, nothing is changed and the book is
 							// refreshed instead, so the cell shows the current selection again.
@@ -826,7 +826,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 							else
 							{
 								// Bundles are kept ordered by priority. The new bundle goes before
-								// the last existing bundle with a higher priority, or at the end
+								// the first existing bundle with a higher priority, or at the end
 								// if none is higher.
 								int tmpIndex = -1;
 								for (int j = 0; j < cmBundlesAL.Count; j++)
@@ -834,6 +834,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 									if (cmb.priority < ((CalculatedMemberBundle) cmBundlesAL[j]).priority)
 									{
 										tmpIndex = j;
+										break;
 									}
 								}
 								if (tmpIndex == -1)
