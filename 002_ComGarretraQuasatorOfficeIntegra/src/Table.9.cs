@@ -353,7 +353,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 				// Slicer tuples are fetched once per filtered-in row, and only when the table is
 				// not read-only. They are read at filtered column 0, so the whole row uses the
 				// same slicer crossing.
-				if (noFilter || frowsA[r])
+				if (ignoreRowFilter || frowsA[r])
 				{
 					if (!this.readOnly)
 					{
@@ -371,9 +371,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 				
 				for (int c = 0, fc = 0; c < columns; c++)
 				{
-					// && binds tighter than ||, so this reads noFilter || (frowsA[r] &&
-					// fcolsA[c]). When noFilter is true both filter arrays are skipped.
-					if (noFilter || frowsA[r] && fcolsA[c])
+					// Each filter is checked only when it is not ignored, so an ignored
+					// filter's array is skipped.
+					if ((ignoreRowFilter || frowsA[r]) && (ignoreColumnFilter || fcolsA[c]))
 					{
 						i.value[fr, fc] = rs.results(new QueryCoordinate(r, c));
 						
