@@ -176,7 +176,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			// Alter the required query chunk if:
 			// -- linkedQueryMemberCode switched the query chunk
 			// -- filteredMemberCode switched the query chunk
-			if ( required != null && qcm.memberCode != required )
+			if ( required != null && qcm != null && qcm.memberCode != required )
 			{
 				qcm.memberCode = required;
 				if (c == null)
@@ -199,7 +199,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 				// (which happens towards the end of a Refresh), we can make the list reflect what we put in the hash table.
 				_dictMemberCodesToSyncByDimTypeIDs.Add(dimTypeId, required);
 			}
-			return qcm.memberCode;
+			return ( qcm == null ? required : qcm.memberCode );
 		}
 
 		private String resolveFilteredMembers(int dimTypeId, QueryChunkMember qcm)
