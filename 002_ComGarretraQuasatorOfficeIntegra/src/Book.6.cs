@@ -300,7 +300,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             // null when none matches.
             foreach (View v in this.views)
             {
-                if (v is Table && ((Table)v).userName.ToUpper().CompareTo(userName.ToUpper()) == 0)
+                if (v is Table && ((Table)v).userName != null && ((Table)v).userName.ToUpper().CompareTo(userName.ToUpper()) == 0)
                 {
                     return (Table)v;
                 }

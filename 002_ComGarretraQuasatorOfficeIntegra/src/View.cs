@@ -370,7 +370,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             }
 
             //same name can be used
-            if (this.userName.ToUpper().CompareTo(newUserName.ToUpper()) == 0)
+            if (this.userName != null && this.userName.ToUpper().CompareTo(newUserName.ToUpper()) == 0)
             {
                 return Constants.UserNameReturnCode.SameName;
             }
@@ -415,7 +415,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 {
                     // Compared case-insensitively against the userName, clientName and name of
                     // every view in the book, including this one.
-                    if ((view.userName.ToUpper().CompareTo(newNameUC) == 0) || (view.clientName.ToUpper().CompareTo(newNameUC) == 0) ||
+                    if ((view.userName != null && view.userName.ToUpper().CompareTo(newNameUC) == 0) || (view.clientName != null && view.clientName.ToUpper().CompareTo(newNameUC) == 0) ||
                         (view.name.ToUpper().CompareTo(newNameUC) == 0))
                     {
                         return Constants.UserNameReturnCode.NameAlreadyUsed;
