@@ -4,6 +4,7 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.InteropServices;
 
 namespace GARRETRA.FM.Images
 {
@@ -13,6 +14,27 @@ namespace GARRETRA.FM.Images
     /// </summary>
     public class Images
     {
+        [DllImport("user32.dll", SetLastError = true)]
+        private static extern bool DestroyIcon(IntPtr hIcon);
+
+        // Returns an icon that owns its own copy of the handle, then destroys the original handle.
+        private static Icon IconFromHicon(IntPtr hIcon)
+        {
+            try
+            {
+                using (Icon tmp = Icon.FromHandle(hIcon))
+                {
+                    return new Icon(tmp, tmp.Size);
+                }
+            }
+            finally
+            {
+                // A Windows icon handle; elsewhere (Mono) user32 has no DestroyIcon.
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    DestroyIcon(hIcon);
+            }
+        }
+
         private class IMAGETORESITEM
         {
             public IMAGEID ImageID;
@@ -258,13 +280,16 @@ namespace GARRETRA.FM.Images
 
                                     // Images[0] returns a bitmap with the white pixels already
                                     // made transparent. Its handle becomes the icon.
-                                    return Icon.FromHandle(((Bitmap)il.Images[0]).GetHicon());
+                                    using (Bitmap frame = (Bitmap)il.Images[0])
+                                    {
+                                        return IconFromHicon(frame.GetHicon());
+                                    }
                                 }
                             }
                             else
                             {
                                 // No transparency with this image, can just go ahead and create the icon.
-                                return Icon.FromHandle(tmp.GetHicon());
+                                return IconFromHicon(tmp.GetHicon());
                             }
                         }
                     }
@@ -414,13 +439,19 @@ namespace GARRETRA.FM.Images
             }
 
             // Add this image as a strip to the image list.
-            il.Images.AddStrip(new Bitmap(typeof(Images), SourceImage));
+            using (il)
+            using (Bitmap Strip = new Bitmap(typeof(Images), SourceImage))
+            {
+                il.Images.AddStrip(Strip);
 
-            // Get the individual image from the image list.
-            Bitmap TmpBitMap = new Bitmap(il.Images[Index]);
-
-            // Return the icon.
-            return Icon.FromHandle(TmpBitMap.GetHicon());
+                // Get the individual image from the image list.
+                using (Image Frame = il.Images[Index])
+                using (Bitmap TmpBitMap = new Bitmap(Frame))
+                {
+                    // Return the icon.
+                    return IconFromHicon(TmpBitMap.GetHicon());
+                }
+            }
         }
 
         /// <summary>
