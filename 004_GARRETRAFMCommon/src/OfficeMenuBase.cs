@@ -356,7 +356,8 @@ namespace GARRETRA.FM.Common
 
 		/// <summary>
 		/// Runs the command of the current m_Officeuser and then clears it, so a user object serves
-		/// one action only. Unknown command IDs do nothing, and the result is always true.
+		/// one action only. Unknown command IDs do nothing. The result is false only when a logon
+		/// does not leave the session logged on.
 		/// </summary>
 		private bool processAction(ref bool bHandled)
 		{
@@ -369,7 +370,10 @@ namespace GARRETRA.FM.Common
 					LogonUser lu = m_Officeuser.getLogonUser();
 					// A logon command with no logon user is ignored.
 					if(lu != null)
+					{
 						LogOn(lu);
+						rc = Addin.Server().IsLoggedOn();
+					}
 					bHandled = true;
 					break;
 
@@ -646,7 +650,7 @@ namespace GARRETRA.FM.Common
 				
 				// A workbook is swapped for its active sheet. The result is not used further, and
 				// the insert menu is always sent false.
-				if(doc.GetType().ToString() == "Excel.WorkbookClass")
+				if(doc != null && doc.GetType().ToString() == "Excel.WorkbookClass")
 				{
 					doc = GARRETRA.Shared.MSOffice.AMOXL.Workbook.CheckedCreate(doc).ActiveSheet;
 				}
