@@ -814,9 +814,9 @@ namespace GARRETRA.FM.Common
 		{
 			ResourceManager resources = new ResourceManager(typeof(Translate));
 			TreeNode selectedNode = treeDoc.SelectedNode;
-			// Requires a selected node whose Tag is NodeData. For an item, the new folder is
-			// created in the item's parent.
-			if (((ContentTree.NodeData)selectedNode.Tag).type != Constants.MetaType_Folder)
+			// Does nothing without a selected node; a selected node's Tag must be NodeData. For an
+			// item, the new folder is created in the item's parent.
+			if (selectedNode != null && ((ContentTree.NodeData)selectedNode.Tag).type != Constants.MetaType_Folder)
 			{
 				selectedNode = treeDoc.SelectedNode.Parent;
 			}
