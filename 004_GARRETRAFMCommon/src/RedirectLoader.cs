@@ -345,8 +345,8 @@ namespace GARRETRA.FM.Common
 									// close workbook
 									excelApp.Workbooks[workbookRef].Close(false, Type.Missing, Type.Missing);
 
-									// download the file from DAV
-									if (!location.downloadFromDAV(f.name, f.path, f.type, filename))
+									// download the file from DAV or the content service
+									if (!(f.useContentService ? location.downloadFromContentServer(filename, f) : location.downloadFromDAV(f.name, f.path, f.type, filename)))
 									{
 										AppMessageBox.Show(String.Format(this.resources.GetString("Msg.Error.FailedToLoadFile"), filename),
 											this.resources.GetString("Msg.Error.Caption.FailedToLoadFile"));
