@@ -18,6 +18,7 @@ namespace GARRETRA.FM.Utilities
 		}
 
 		int m_counter = 0; // 0 means no threads waiting
+		readonly object m_lock = new object();
 
 		public int Count
 		{
@@ -29,18 +30,24 @@ namespace GARRETRA.FM.Utilities
 		/// </summary>
 		public void Post()
 		{
-			Interlocked.Increment(ref m_counter);
-			NativeMethods.SetEvent(SafeWaitHandle);
+			lock(m_lock)
+			{
+				Interlocked.Increment(ref m_counter);
+				NativeMethods.SetEvent(SafeWaitHandle);
+			}
 		}
 
 		public void Reset()
 		{
 			// Each Reset undoes one Post, and the event closes only when the count is back to
 			// zero. For example, Post, Post, Reset leaves the gate open.
-			if(m_counter > 0)
-				Interlocked.Decrement(ref m_counter);
-			if(m_counter == 0)
-				NativeMethods.ResetEvent(SafeWaitHandle);
+			lock(m_lock)
+			{
+				if(m_counter > 0)
+					Interlocked.Decrement(ref m_counter);
+				if(m_counter == 0)
+					NativeMethods.ResetEvent(SafeWaitHandle);
+			}
 		}
 
 		/// <summary>
