@@ -445,7 +445,11 @@ namespace GARRETRA.FM.Utilities
 				}
 				if (MessageLog != null)
 				{
-					MessageLog.Dispose();
+					// While the dialog is shown, the form is disposed on its own thread.
+					if (!MessageLog.IsClosed && MessageLog.InvokeRequired)
+						MessageLog.Invoke(new ShowMessageLogDelegate(MessageLog.Dispose));
+					else
+						MessageLog.Dispose();
 					MessageLog = null;
 				}
 				if (m_MessageLogCreationGate != null)
