@@ -131,8 +131,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
             Dictionary<string, Hierarchy> dict = getHierarchiesByDimensionCodeUpper(cube);
 
-            // An exception inside one pair is traced and that pair is skipped, so the arrays can
-            // come out shorter than hierarchyCount without the method failing.
+            // An exception inside one pair is traced and the query is rejected, so the arrays
+            // never come out shorter than hierarchyCount.
             for (int i = 0; i < hierarchyCount; i++)
             {
                 try
@@ -175,6 +175,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 catch (Exception ex)
                 {
                     Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.Error);
+                    return false;
                 }
             }
             
@@ -342,8 +343,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 }
 
                 // One request per cube, in _cubeRateQueries order, so response index i matches
-                // cubeRateQueryIdx i. If this fails the responses stay null and the indexing below
-                // throws.
+                // cubeRateQueryIdx i. If this fails the responses stay null and the values below
+                // end up NaN.
                 dimMbrIdResponses = CubeDimensionMemberQuery.getDimensionMemberIds(dimMbrIdReqs, _htCDA, serverProvider, odcs);
             }
             catch (Exception ex)
@@ -390,7 +391,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                         int cubeRateQueryIdx = rateQuery.cubeRateQueryIdx;
                         //Do not need to check for boundaries since it was already checked before being put in the RateQuery
                         CubeRateQuery cubeRateQuery = (CubeRateQuery)_cubeRateQueries[cubeRateQueryIdx];
-                        if (cubeRateQuery != null)
+                        if (cubeRateQuery != null && dimMbrIdResponses != null)
                         {
                             int[] dimTypeIdsA = rateQuery.dimensionTypes;
                             if (dimTypeIdsA == null)

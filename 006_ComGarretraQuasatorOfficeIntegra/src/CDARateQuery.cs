@@ -167,9 +167,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
             # endregion
             
-            // Failures inside the try are traced and swallowed, so that pair is skipped while the
-            // rest of the formula is still queued. A missing hierarchy or member instead returns
-            // false for the whole formula.
+            // Failures inside the try are traced and return false for the whole formula, as a
+            // missing hierarchy or member does.
             for (int ii = 0; ii < (length); ii++)
             {
                 //Get Hierarchy and its Id
@@ -215,6 +214,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 catch(Exception ex)
                 {
                     Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.Error);
+                    return false;
                 }
 
             }
