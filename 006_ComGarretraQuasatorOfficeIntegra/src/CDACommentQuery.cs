@@ -72,9 +72,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 return false;
             }
            
-            // createTupleHMs returns null when a hierarchy or member is not found, and the
-            // crossing is still built and registered with that null.
-            Crossing crossing = new Crossing(createTupleHMs(parms, cube), cube);
+            // createTupleHMs returns null when a hierarchy or member is not found, and then no
+            // crossing is built or registered.
+            TupleHM[] tupleHMs = createTupleHMs(parms, cube);
+            if (tupleHMs == null)
+            {
+                return false;
+            }
+            Crossing crossing = new Crossing(tupleHMs, cube);
 
             CommentCrossingRequest ccr = cq.addCrossingRequest(crossing);
             string key = createKey(parms);
