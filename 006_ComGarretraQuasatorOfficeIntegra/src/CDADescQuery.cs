@@ -150,9 +150,16 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             }
             catch (Exception e)
             {
-                // When a cube query fails, binding is skipped and _ht keeps its query objects
-                // rather than descriptions.
+                // When a cube query fails, binding is skipped and every formula gets no result.
                 Global.TraceException(e, Constants.CDADesc_Error_ExecuteFailed, Global.DebugMessageLevel.Error);
+                if (_ht != null)
+                {
+                    ArrayList failedKeys = new ArrayList(_ht.Keys);
+                    foreach (object failedKey in failedKeys)
+                    {
+                        _ht[failedKey] = null;
+                    }
+                }
                 return;
             }
 

@@ -76,8 +76,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             try
             {
                 // Member resolution runs first, because the tuple queries only get their member
-                // ids, dimension ids and as-of values here. If any of it throws, _ht keeps its
-                // unresolved tuple queries.
+                // ids, dimension ids and as-of values here. If any of it throws, every formula
+                // gets no result.
                 if (this._cubeQueries != null)
                 {
                     foreach (CubeDimensionMemberQuery _cubeQuery in this._cubeQueries)
@@ -89,6 +89,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             catch (Exception exception)
             {
                 Global.TraceException(exception, Constants.CDAName_Error_ExecuteFailed, Global.DebugMessageLevel.Error);
+                if (this._ht != null)
+                {
+                    ArrayList failedKeys = new ArrayList(this._ht.Keys);
+                    foreach (object failedKey in failedKeys)
+                    {
+                        this._ht[failedKey] = null;
+                    }
+                }
                 return;
             }
             if (this._ht != null)
