@@ -373,8 +373,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     requests[ii] = request;
                 }
 
-                // If this call throws, responses stays null, and the indexing into responses below
-                // will then fail.
+                // If this call throws, responses stays null, and every formula then resolves to
+                // NaN.
                 responses = CubeDimensionMemberQuery.getDimensionMemberIds(requests, _htCDA, serverProvider, ODCSWebService);
             }
             catch (Exception e)
@@ -414,7 +414,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                         int cubeRateIdx = rateQuery.cubeRateQueryIdx;
                         CubeRateQuery cubeRateQuery = ((CubeRateQuery)(_cubeRateQueries[cubeRateIdx]));
                         
-                        if (cubeRateQuery != null)
+                        if (cubeRateQuery != null && responses != null)
                         {
                             int[] dimensionTypeIds = rateQuery.dimensionTypes;
 
