@@ -277,7 +277,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 						int cubeRateIdx = rateQuery.cubeRateQueryIdx;
 						CubeRateQuery cubeRateQuery = ((CubeRateQuery)(_cubeRateQueries[cubeRateIdx]));
 						
-						if (cubeRateQuery != null)
+						if (cubeRateQuery != null && responses != null)
 						{
 							// Dimension types come from the cube and members come from the
 							// formula, in the same four-position order. The rate-type pair is
@@ -297,8 +297,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 							dimTypeIdsAL.Add(cubeRateQuery.timeDimTypeId);
                             memberIdsAL.Add(rateQuery.members[3]);
 
-							// responses is assumed non-null here. If the id lookup threw, this
-							// line throws as well.
+							// responses is non-null here. If the id lookup threw, no request is
+							// sent and the result is NaN.
 							dimTypeIdsAL.Add(responses[cubeRateIdx].dimTypeId);
 							int memberId = 0;
 							if (cubeRateQuery.rateMembersAL != null && cubeRateQuery.rateMembersAL.Count > 0)
