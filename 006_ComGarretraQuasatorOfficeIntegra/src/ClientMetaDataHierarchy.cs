@@ -85,6 +85,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 int memberId = 0;
                 if (cm.replaceMember == true)
                 {
+                    if (cmMember == null)
+                    {
+                        continue;
+                    }
                     memberId = cmMember.Id;
 
                     bool hasChildren = this.hasChildren(cmMember);
