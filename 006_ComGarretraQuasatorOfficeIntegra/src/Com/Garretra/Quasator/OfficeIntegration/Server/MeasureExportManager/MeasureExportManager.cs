@@ -546,9 +546,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Server.ODCS {
             wbDTO.memberIds = fdDTO.members;
             wbDTO.newValue = fdDTO.newValue;
             wbDTO.oldValue = fdDTO.oldValue;
-            // Read member ids are sent as an empty array, not copied from the form data, so any
-            // readMembers set on the FormDataDTO never reaches the writeback record.
-            wbDTO.readMemberIds = new int[0];
+            // Read member ids are copied from the form data; when none are set, an empty array is
+            // sent.
+            wbDTO.readMemberIds = fdDTO.readMembers ?? new int[0];
             wbDTO.VCube = fdDTO.VCube;
             // The calculated form object id is the form set id negated, so a form set id of 42
             // gives -42; a form set id of zero gives zero, and the two ids are always opposite in
