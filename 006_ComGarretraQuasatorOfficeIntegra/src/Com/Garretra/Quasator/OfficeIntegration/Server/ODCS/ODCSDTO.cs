@@ -1025,6 +1025,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Server.ODCS
                     osda.compressedExcludedMemberIDs = CommonUtils.compressIntArrayToString(excludedIDs, 1, false);
                     int[] includedIDs = CommonUtils.uncompressStringToIntArray(isda.compressedMemberIDs);
                     osda.compressedMemberIDs = CommonUtils.compressIntArrayToString(includedIDs, 1, false);
+                    osda.hierarchyID = isda.hierarchyID;
                     response_osdaa[i] = osda;
                 }
             }
