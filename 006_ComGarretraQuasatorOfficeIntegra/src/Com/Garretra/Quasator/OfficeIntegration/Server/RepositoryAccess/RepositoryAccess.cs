@@ -11,6 +11,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Server.RepositoryAccess {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Web.Services.WebServiceBindingAttribute(Name="RepositoryAccessSoapBinding", Namespace="http://repository-host.example:7001/GARRETRASolutions/services/RepositoryAccess")]
     [System.Xml.Serialization.SoapIncludeAttribute(typeof(ParameterTO))]
+    [System.Xml.Serialization.SoapIncludeAttribute(typeof(ContentItemTO))]
+    [System.Xml.Serialization.SoapIncludeAttribute(typeof(FolderDAVTo))]
     [System.Xml.Serialization.SoapIncludeAttribute(typeof(Map))]
     [System.Xml.Serialization.SoapIncludeAttribute(typeof(Vector))]
     [System.Xml.Serialization.SoapIncludeAttribute(typeof(SOAPLocator))]
