@@ -75,7 +75,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 		/// <summary>
 		/// Sets only the ids, app type and bit mask. Rules, collections and tableName stay null,
 		/// and the flags and offsets stay false or zero. The converters handle the null rules and
-		/// collections, but equals calls CompareTo on tableName.
+		/// collections, and equals handles the null tableName.
 		/// </summary>
 		public DataProtectionInfo(int cubeId, int formSetid, int formId, int appType, int bitmask)
 		{
@@ -588,7 +588,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 			if (this.bitMask != oldDPI.bitMask) return false;
 			if (this.anyRollUpsWritable != oldDPI.anyRollUpsWritable) return false;
 			if (this.cubeId != oldDPI.cubeId) return false;
-			if (this.tableName.CompareTo(oldDPI.tableName) != 0) return false;
+			if (string.Compare(this.tableName, oldDPI.tableName) != 0) return false;
 			if (this.formId != oldDPI.formId) return false;
 			if (this.floatTimeOn != oldDPI.floatTimeOn) return false;
 			// The offsets only matter when floating time is on. While it is off, different start
@@ -617,24 +617,26 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 				}
 			}
 
-			//return true when:
+			//go on to the reconcile rules when:
 			//both rules are null, or they are both empty, or
 			//if they have the same population of MemberSelectionHierarchyRule elements
 			if ((this.hierarchyRules == null || this.hierarchyRules.Length == 0) 
 				&& (oldDPI.hierarchyRules == null || oldDPI.hierarchyRules.Length == 0))
-				return true;
+			{
+				// neither side has hierarchy rules
+			}
 
 			//return false when:
 			//one is null, and the other is not null, or,
 			//they are both non-null, but sizes are different, or both are different
-			if ((this.hierarchyRules == null && oldDPI.hierarchyRules != null) 
+			else if ((this.hierarchyRules == null && oldDPI.hierarchyRules != null) 
 				|| (oldDPI.hierarchyRules == null && this.hierarchyRules != null))
 				return false;
-			if (this.hierarchyRules.Length != oldDPI.hierarchyRules.Length)
+			else if (this.hierarchyRules.Length != oldDPI.hierarchyRules.Length)
 				return false;
 
 			//if the hierarchyRules array match element for element, regardless of order
-			foreach (MemberSelectionHierarchyRule tmshr in this.hierarchyRules)
+			else foreach (MemberSelectionHierarchyRule tmshr in this.hierarchyRules)
 			{
 				bool isFound = false;
 				foreach (MemberSelectionHierarchyRule omshr in oldDPI.hierarchyRules)
@@ -669,15 +671,17 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 			//reconcileRulesSD is a SortedDictionary that is constructed in DataProtectionInfoMapper.
 			//It thus has gauranteed order that should be replicated between two similar reconcileRulesSD inputs.
 			int i = 0;
-			// The dictionaries are read with the indexer, which looks up each value by key, so the
-			// keys used are 0 up to Count-1.
+			// The values of both dictionaries are copied in ascending key order and compared
+			// position by position.
+			List<KeyValuePair<int, int>> thisReconcileRules = new List<KeyValuePair<int, int>>(this.reconcileRulesSD.Values);
+			List<KeyValuePair<int, int>> oldReconcileRules = new List<KeyValuePair<int, int>>(oldDPI.reconcileRulesSD.Values);
 			while (i < this.reconcileRulesSD.Count)
 			{
-				if (this.reconcileRulesSD[i].Key != oldDPI.reconcileRulesSD[i].Key)
+				if (thisReconcileRules[i].Key != oldReconcileRules[i].Key)
 				{
 					return false;
 				}
-				if (this.reconcileRulesSD[i].Value != oldDPI.reconcileRulesSD[i].Value)
+				if (thisReconcileRules[i].Value != oldReconcileRules[i].Value)
 				{
 					return false;
 				}
