@@ -82,7 +82,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
             // The server is asked for an order only when some record requires sorting and there
             // are at least two records. Otherwise the input order is kept.
-            if (!foundNeedingSort || initialWBDList.Count < 2)
+            if (!foundNeedingSort || initialWBDTOArray.Length < 2)
             {
                 sortedWBDList.AddRange(initialWBDList);
                 return initialWBDTOArray;
