@@ -702,7 +702,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 // A rollup stays in _rollUpsFilteredOut only when it is in the details, is
                 // filtered out, and is no longer the parent of any kept member.
                 if (!dictIndexByMemberId.TryGetValue(rollupId, out int ordinal)
-                    || filteredOut[ordinal]
+                    || !filteredOut[ordinal]
                     || parentPostFilterMemberIdCheck.ContainsKey(rollupId))
                 {
                     // Evidentially this member isn't filtered out or
@@ -1224,7 +1224,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                             // the top down. Example: a member with ordinal 2 under a parent with
                             // ordinal 1 gives [1, 2].
                             listOfHierarchicalMemberInfo.Add(cn_childOrdinals[index]);
-                            int pmid = dhd.parentMbrIds[index];
+                            int pmid = dhd.parentMbrIds[index] == dhd.mbrIds[index] ? ROOT_MID : dhd.parentMbrIds[index];
                             while (pmid != ROOT_MID)
                             {
                                 int childDHDIndex;
@@ -1234,7 +1234,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                                     break;
                                 }
                                 listOfHierarchicalMemberInfo.Add(cn_childOrdinals[childDHDIndex]);
-                                pmid = dhd.parentMbrIds[childDHDIndex];
+                                pmid = dhd.parentMbrIds[childDHDIndex] == pmid ? ROOT_MID : dhd.parentMbrIds[childDHDIndex];
                             }
                         }
                         listOfHierarchicalMemberInfo.Reverse();
@@ -3774,6 +3774,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
                 if (tmpPmidL.Count > 0)
                 {
+                    // A line that joins a collected parent is numbered below that parent's value.
+                    pidx = (pmid != ROOT_MID) ? pidx - tmpPmidL.Count - 1 : -1;
                     foreach (int tmpPmid in tmpPmidL)
                     {
                         // Numbering goes from the nearest parent outward. Example: for a member
