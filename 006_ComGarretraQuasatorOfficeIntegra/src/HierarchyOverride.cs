@@ -134,10 +134,18 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             // Whichever hierarchy owns the child list also answers hasChildren, so the two methods
             // always agree.
             List<int> children = base.getChildren(memberId);
+            bool result;
             if (children != null) {
-                return base.hasChildren(memberId);
+                result = base.hasChildren(memberId);
+            } else {
+                result = _overriddenHierarchy.hasChildren(memberId);
+                children = _overriddenHierarchy.getChildren(memberId);
             }
-            return _overriddenHierarchy.hasChildren(memberId);
+            // With the virtual-children flag set, a member whose children are all virtual has none.
+            if (result && children != null && children.Count > 0 && (getHierarchyMemberRequestFilters() & HierarchyMemberRequestFilter_VirtualChildren) == HierarchyMemberRequestFilter_VirtualChildren && children.All(mid => Member.isVirtual(mid))) {
+                return false;
+            }
+            return result;
         }
 
         public sealed override Member getMember(int memberId)
