@@ -7,14 +7,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
     public class LDDataSet : DataSet
     {
         /// <summary>
-        /// These statics are shared by every LDDataSet instance, including the cached table index.
+        /// These statics are shared by every LDDataSet instance; the cached table index is not.
         /// </summary>
         private static string string_table_name = "FM_STRING_TABLE";
         /// <summary>
-        /// -1 means not looked up yet. Because the index is static, it is set by whichever instance
-        /// last created or keyed the string table.
+        /// -1 means not looked up yet. The index belongs to this instance and is set when this
+        /// instance creates or keys the string table.
         /// </summary>
-        private static int string_table_index = -1;
+        private int string_table_index = -1;
 
         private static string string_table_key = "key";
         private static int string_table_key_index = 0;
@@ -75,8 +75,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             try
             {
                 DataTable table;
-                // A cached index is used as it stands, even if it was set by another instance and
-                // points at another table.
+                // A cached index is used as it stands; it was set by this instance.
                 if (string_table_index > -1)
                 {
                     table = Tables[string_table_index];
