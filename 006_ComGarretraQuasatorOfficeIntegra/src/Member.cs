@@ -255,7 +255,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             asof = m.asof;
             dimensionDTO = m.dimensionDTO;
             dmHash = m.dmHash;
-            DTO = m.DTO;
+            if (m.isVirtual())
+            {
+                base.setDTO(m.DTO);
+            }
+            else
+            {
+                DTO = m.DTO;
+            }
 
             // This copy constructor keeps the type and id but leaves the owning query name null.
             _memberIDObject = new MemberID(m._memberIDObject);
@@ -344,7 +351,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 tmpDTO.ID = -1 * memberDTO.ID;
                 Object key = getKey();
                 // The first DTO cached under a key is kept; later DTOs change only this instance.
-                if (!dmHash.Contains(key))
+                if (dmHash != null && !dmHash.Contains(key))
                 {
                     dmHash.Add(key, tmpDTO);
                 }
@@ -353,7 +360,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             else
             {
                 Object key = getKey();
-                if (!dmHash.Contains(key))
+                if (dmHash != null && !dmHash.Contains(key))
                 {
                     dmHash.Add(key, memberDTO);
                 }
