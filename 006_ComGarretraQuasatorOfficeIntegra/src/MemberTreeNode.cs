@@ -39,8 +39,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
         public bool isDummyNode()
         {
-            // member must not be null here; a node built with null throws.
-            if (member.Id == Hierarchy.getDummyMember().Id)
+            // member may be null for a placeholder node; such a node is not a dummy.
+            if (member != null && member.Id == Hierarchy.getDummyMember().Id)
             {
                 return true;
             }
