@@ -106,9 +106,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             }
             else if (displayMode == DisplayMode.Name)
             {
-                // Adding the suffix to a null name gives the suffix alone, so a non-empty suffix
-                // stops the fallback to the code.
-                String newName = beDTO.name + suffix;
+                // A null or empty name is not given the suffix, so the fallback to the code
+                // still happens.
+                String newName = String.IsNullOrEmpty(beDTO.name) ? null : beDTO.name + suffix;
                 if (newName == null || newName.Length <= 0 || 0 == newName.CompareTo(""))
                 {
                     displayString = beDTO.code + suffix;
@@ -120,10 +120,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             }
             else if (displayMode == DisplayMode.Description)
             {
-                String newDescription = beDTO.description + suffix;
+                String newDescription = String.IsNullOrEmpty(beDTO.description) ? null : beDTO.description + suffix;
                 if (newDescription == null || newDescription.Length <= 0 || 0 == newDescription.CompareTo(""))
                 {
-                    String newName = beDTO.name + suffix;
+                    String newName = String.IsNullOrEmpty(beDTO.name) ? null : beDTO.name + suffix;
                     if (newName == null || newName.Length <= 0 || 0 == newName.CompareTo(""))
                     {
                         displayString = beDTO.code + suffix;
@@ -141,18 +141,18 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             else if (displayMode == DisplayMode.CodeAndName)
             {
                 String newCode = beDTO.code + suffix;
-                String newName = beDTO.name + suffix;
+                String newName = String.IsNullOrEmpty(beDTO.name) ? null : beDTO.name + suffix;
                 String nameString = getCodeAndNameSuffix(newCode, newName);
                 displayString = newCode + nameString;
             }
             else if (displayMode == DisplayMode.CodeAndDescription)
             {
                 String newCode = beDTO.code + suffix;
-                String newDescription = beDTO.description + suffix;
+                String newDescription = String.IsNullOrEmpty(beDTO.description) ? null : beDTO.description + suffix;
                 String nameString;
                 if (newDescription == null || newDescription.Length <= 0 || 0 == newDescription.CompareTo(""))
                 {
-                    String newName = beDTO.name + suffix;
+                    String newName = String.IsNullOrEmpty(beDTO.name) ? null : beDTO.name + suffix;
                     nameString = getCodeAndNameSuffix(newCode, newName);
                 }
                 else
