@@ -1536,13 +1536,21 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
 					responses = _odcsWebServiceInterface.getVCubeDetails(request);
 					// The counter is incremented only after the call returns, so a thrown call is
-					// not counted. In that case responses stays null and the method returns with
-					// no state changed beyond the counters already raised above.
+					// not counted. In that case the fetched counts raised above are lowered again,
+					// responses stays null and the method returns with no state changed.
 					_numCallsToGetVCubeDetails++;
 				}
 				catch(Exception e)
 				{
 					Global.DebugMessage("Remote call to getVCubeDetails (in fetchMembers) failed.", Global.DebugMessageLevel.Warn);
+					foreach(KeyValuePair<int, int> optionsToCount in dictRequestMemberCtByMetadataFetchOption)
+					{
+						foreach(int metadataFetchOption in getMetadataFetchOptionsList())
+						{
+							if((optionsToCount.Key & metadataFetchOption) == metadataFetchOption)
+								updateFetchedMemberCount(metadataFetchOption, -optionsToCount.Value);
+						}
+					}
 					Global.DebugMessage(e.StackTrace, Global.DebugMessageLevel.Dev);
 				}
 			}
@@ -2320,7 +2328,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 									else
 									{
 										currentCandidateMid = currentCandidateParentMid;
-										currentCandidateParentMid = _fetchedDHD.parentMbrIds[_fetchedDHDIndexByMemberID[currentCandidateMid]];
+										int currentCandidateIndex;
+										if(!_fetchedDHDIndexByMemberID.TryGetValue(currentCandidateMid, out currentCandidateIndex))
+											break;
+										currentCandidateParentMid = _fetchedDHD.parentMbrIds[currentCandidateIndex];
 										stepsRemaining++;
 									}
 								}
@@ -2353,7 +2364,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 									else
 									{
 										currentCandidateMid = currentCandidateParentMid;
-										currentCandidateParentMid = _fetchedDHD.parentMbrIds[_fetchedDHDIndexByMemberID[currentCandidateMid]];
+										int currentCandidateIndex;
+										if(!_fetchedDHDIndexByMemberID.TryGetValue(currentCandidateMid, out currentCandidateIndex))
+											break;
+										currentCandidateParentMid = _fetchedDHD.parentMbrIds[currentCandidateIndex];
 										stepsRemaining++;
 									}
 								}
