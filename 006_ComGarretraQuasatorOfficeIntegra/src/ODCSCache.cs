@@ -52,6 +52,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
 					// compressCounter counts these positions, so a member id that really is 0 is
 					// also treated as varying.
 					int compressCounter = 0;
+					foreach(int firstMbrId in compressedRateRequests[i].memberIds) {
+						if(firstMbrId == 0) {
+							compressCounter++;
+						}
+					}
 					for(int j=1; j<rrq.crossings.Length; j++) {
 						for(int k=0; k<compressedRateRequests[i].memberIds.Length; k++) {
 							if(compressedRateRequests[i].memberIds[k] != 0 && compressedRateRequests[i].memberIds[k] != rrq.crossings[j].mbrIds[k]) {
