@@ -986,7 +986,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
             dhd.dfltMbrId = (int)colVals[4];
             dhd.dimTypeCode = (string)colVals[10];
-            dhd.dimTypeDesc = (string)colVals[11];
+            dhd.dimTypeDesc = colVals[11] as string;
             dhd.dimTypeName = (string)colVals[13];
             dhd.dimTypeRole = (int)colVals[14];
 
@@ -994,12 +994,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             // columns leave the default of null.
             if (CommonUtils.optionSet(options, Constants.VCubeDetailRequestFlag_DimHierDfltMbrLabels))
             {
-                dhd.dimCode = (string)colVals[6];
-                dhd.dimDesc = (string)colVals[7];
-                dhd.dimName = (string)colVals[9];
-                dhd.hierCode = (string)colVals[16];
-                dhd.hierDesc = (string)colVals[17];
-                dhd.hierName = (string)colVals[19];
+                dhd.dimCode = colVals[6] as string;
+                dhd.dimDesc = colVals[7] as string;
+                dhd.dimName = colVals[9] as string;
+                dhd.hierCode = colVals[16] as string;
+                dhd.hierDesc = colVals[17] as string;
+                dhd.hierName = colVals[19] as string;
                 if (colVals[2] != DBNull.Value)
                 {
                     dhd.dfltMbrCode = (string)colVals[2];
