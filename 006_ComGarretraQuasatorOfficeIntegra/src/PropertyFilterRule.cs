@@ -271,7 +271,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             }
 
             // skip stripping 'none' value from backing array since it could interfere with pairwise comp needed for range rule types (might start at 0, etc)
-            string[] _values = this.values.Where(val => val.CompareTo(Constants.FMSMemberPropertyNoneCode) != 0).ToArray();
+            string[] _values = (this.values ?? new string[0]).Where(val => val.CompareTo(Constants.FMSMemberPropertyNoneCode) != 0).ToArray();
             // this shouldnt happen anymore since if front end filing ui came up with it, must have passed the uifilter/verifyuiconstraints() first which
             // passes like above, over exteremes since it like backend having filter without respective none bucket included in filter search itself...
             if (_values.Length == 0)
