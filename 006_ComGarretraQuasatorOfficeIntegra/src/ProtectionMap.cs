@@ -209,6 +209,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         public void setProtectionMask(int row, int column, int mask)
         {
             setArrayItem<int>(_protectionMap, new QueryCoordinate(row, column), mask);
+            _dictHiddenCountByTupleIndexByQueryChunk.Clear();
         }
 
         private bool isSet(QueryCoordinate qcoord, int bitToCheck)
@@ -248,7 +249,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             }
             Dictionary<int, int> dict;
             // Counts are computed once per chunk and cached; later bit changes through setRow,
-            // setColumn or setProtectionMask do not refresh this cache.
+            // setColumn or setProtectionMask clear this cache.
             if (!_dictHiddenCountByTupleIndexByQueryChunk.TryGetValue(qc, out dict)) {
                 dict = new Dictionary<int, int>();
                 for (int i = 0; i < tupleCount; ++i) {
@@ -513,6 +514,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 return;
             }
             _protectionMap.setRow(row, pRow.protectionBits);
+            _dictHiddenCountByTupleIndexByQueryChunk.Clear();
         }
 
         #endregion
@@ -524,6 +526,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 return;
             }
             _protectionMap.setRow(row, protectionBits);
+            _dictHiddenCountByTupleIndexByQueryChunk.Clear();
         }
 
         // Returns the cell column at 'column'.
@@ -536,6 +539,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         public void setColumn(int column, int[] protectionBits)
         {
             _protectionMap.setColumn(column, protectionBits);
+            _dictHiddenCountByTupleIndexByQueryChunk.Clear();
         }
 
         // Deal with the count of rows and columns that are totally hidden, if they are.
