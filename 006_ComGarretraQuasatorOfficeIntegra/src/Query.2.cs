@@ -717,13 +717,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 }
             }
             // metaDataMember can still be null here, when no lookup found the member and it is not
-            // a member-property value. The right-hand side then dereferences null unless m is
-            // itself client calculated.
-            if (m.isClientCalculatedMember() || metaDataMember.isClientCalculatedMember())
+            // a member-property value. Such a member is then treated as a client member.
+            if (m.isClientCalculatedMember() || (metaDataMember != null && metaDataMember.isClientCalculatedMember()))
             {
                 return MemberWriteability.ClientCalculatedMember;
             }
-            else if (!metaDataMember.isServer())
+            else if (metaDataMember == null || !metaDataMember.isServer())
             {
                 return MemberWriteability.ClientMember;
             }
@@ -1177,11 +1176,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                             if (useSupplementalPolicy)
                             {
                                 ClientDetailHierarchy cdh = ((Model.SupplementalTableCube)cube).getDetailHierarchy();
-                                if (cdh != null)
+                                if (cdh != null && rowDetailQueryHierIndex != -1)
                                 {
                                     // rowDetailQueryHierIndex stays -1 when no row hierarchy
-                                    // matched the detail dimension type. getMember is then called
-                                    // with -1.
+                                    // matched the detail dimension type. The cell then stays
+                                    // read only.
                                     Member rowDetail = rowQueryChunk.getMember(rowDetailQueryHierIndex, i);
                                     if (rowDetail != null)
                                     {
@@ -1275,9 +1274,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     {
                         m = mdh.getMember(id);
                     }
-                    // m is null whenever mdh is null or the id is unknown, so this call needs
-                    // every id to resolve.
-                    if (m.isClientCalculatedMember())
+                    // m is null whenever mdh is null or the id is unknown, and such ids are
+                    // kept.
+                    if (m != null && m.isClientCalculatedMember())
                     {
                         removeNeededIds.Add(id);
                     }
