@@ -146,7 +146,22 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             // Axes come out in the order of the mode's tuple list; each dimension takes the first
             // incoming axis with the same dimension ID, or otherwise a new single-member axis
             // holding the tuple's member.
-            foreach (TupleHM tHm in tHms)
+            List<TupleHM> flatTHms = new List<TupleHM>();
+            HashSet<int> seenDims = new HashSet<int>();
+            foreach (object o in tHms)
+            {
+                TupleHM[] arr = o as TupleHM[];
+                if (arr == null)
+                {
+                    flatTHms.Add((TupleHM)o);
+                    continue;
+                }
+                foreach (TupleHM t in arr)
+                {
+                    if (seenDims.Add(t.hierarchy.dimensionDTO.ID)) flatTHms.Add(t);
+                }
+            }
+            foreach (TupleHM tHm in flatTHms)
             {
                 bool isPresent = false;
                 int dimensionId = tHm.hierarchy.dimensionDTO.ID;
