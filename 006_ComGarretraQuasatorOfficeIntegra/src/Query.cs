@@ -846,6 +846,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             }
 
             // Add overrides for hierarchies that have write-filtered-out roll-ups.
+            if (cube != null)
             foreach (Hierarchy hier in cube.hierarchies)
             {
                 if (hier.rollUpsFilteredOut != null && hier.rollUpsFilteredOut.Count > 0 && hier.isServer())
