@@ -97,8 +97,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             {
                 return this._members;
             }
-            // Setting members drops only the main-block tree. The period setters drop only their
-            // own block trees, and each bumps the version.
+            // Setting members drops only the main-block tree. The post period setter drops only its
+            // own block trees; the pre period setter drops every block tree, as the block numbers
+            // follow the pre blocks. Each bumps the version.
             set
             {
                 _members = value;
@@ -121,6 +122,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             {
                 this._membersPeriodPre = value;
                 this._displayHierarchiesPre = null;
+                this._displayHierarchy = null;
+                this._displayHierarchiesPost = null;
 
                 newVersion();
             }
@@ -1839,10 +1842,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             {
                 for (int i = 1; i <= this._displayHierarchiesPre.Length; i++)
                 {
-                    al.Add(this._displayHierarchiesPre[i - 1].getMembers(recurse, this.isReversed()));
+                    if (this._displayHierarchiesPre[i - 1] != null)
+                        al.Add(this._displayHierarchiesPre[i - 1].getMembers(recurse, this.isReversed()));
                 }
             }
-            if (hasMainBlock())
+            if (hasMainBlock() && this._displayHierarchy != null)
             {
                 al.Add(this._displayHierarchy.getMembers(recurse, this.isReversed()));
             }
@@ -1850,7 +1854,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             {
                 for (int i = 1; i <= this._displayHierarchiesPost.Length; i++)
                 {
-                    al.Add(this._displayHierarchiesPost[i - 1].getMembers(recurse, this.isReversed()));
+                    if (this._displayHierarchiesPost[i - 1] != null)
+                        al.Add(this._displayHierarchiesPost[i - 1].getMembers(recurse, this.isReversed()));
                 }
             }
             return (Member[][])al.ToArray(typeof(Member[]));
@@ -3246,7 +3251,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             DisplayHierarchy dh = this._displayHierarchy;
             if (dh == null)
             {
-                dh = getDisplayHierarchies(cube, opi)[0];
+                dh = getDisplayHierarchies(cube, opi).FirstOrDefault();
             }
             if (dh == null)
             {
