@@ -182,7 +182,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                             // Create map of member ids to column index.
                             // We need this map in the RowContentsCache, so that we can propagate the columns and their values the next time the RowContentsCache is used.
                             // And we need this for the future determination of column subsetting.
-                            string[] columnIdentifiers = getAxisIdentifiers(RowContentsCache.getAxisMemberIds(newSliceDescriptor.columns));
+                            string[] columnIdentifiers = RowContentsCache.getAxisIdentifiers(RowContentsCache.getAxisMemberIds(newSliceDescriptor.columns));
                             int numRequestColumns = columnIdentifiers.Length;
                             // Each request column must exist among the owner's columns; the owner
                             // column indices are recorded in request order and later pass through
