@@ -17,9 +17,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
         public override int getMemorySize() {
             int size = base.getMemorySize();
             size += 4;
-            // Marshal.SizeOf gives the unmanaged size of T, so for reference types this is only a
-            // rough figure.
-            if (__array2D != null) { size += Marshal.SizeOf(typeof(T)) * __array2D.Length; }
+            // Marshal.SizeOf gives the unmanaged size of T; reference types count as one pointer
+            // each, so for them this is only a rough figure.
+            if (__array2D != null) { size += (typeof(T).IsValueType ? Marshal.SizeOf(typeof(T)) : IntPtr.Size) * __array2D.Length; }
             return size;
         }
         public override string getTypeName() {
