@@ -50,7 +50,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
                 T[] tuple = getRow(row); // copies row
                 // When the value is unchanged, nothing is written, which avoids releasing and
                 // re-acquiring the shared row.
-                if (!(tuple[column].Equals(value))) {
+                if (!(object.Equals(tuple[column], value))) {
                     tuple[column] = value;
                     // Writing back through setRow moves this row onto the index of the new
                     // contents and leaves any other rows sharing the old contents untouched.

@@ -137,7 +137,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
         private bool isSystemDefault(T value)
         {
-            return value.Equals(default(T));
+            return object.Equals(value, default(T));
         }
 
         protected bool isSystemDefault()
