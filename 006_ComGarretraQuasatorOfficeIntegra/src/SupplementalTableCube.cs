@@ -202,13 +202,17 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         }
 
         /// <summary>
-        /// Always returns exactly two hierarchies: the detail hierarchy first, then the measure
-        /// hierarchy.
+        /// Returns exactly two hierarchies: the detail hierarchy first, then the measure
+        /// hierarchy. None when getServerHierarchies left the source hierarchies unset.
         /// </summary>
         protected override Hierarchy[] getClientHierarchies(Hierarchy[] serverHierarchies)
         {
             Hierarchy sourceDetailHierarchy = _sourceDetailHierarchy;
             Hierarchy sourceMeasureHierarchy = _sourceMeasureHierarchy;
+            if (sourceDetailHierarchy == null || sourceMeasureHierarchy == null)
+            {
+                return new Hierarchy[0];
+            }
             ArrayList clientHierarchyAL = new ArrayList();
             int tempId = Id;
             int dimensionTypeCode = getClientHierarchyDimensionType();
