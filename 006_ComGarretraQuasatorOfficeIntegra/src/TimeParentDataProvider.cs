@@ -112,8 +112,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             {
                 Global.TraceException(ex, "Exception thrown during " + debugActionString + ".", Global.DebugMessageLevel.Error);
 
-                // After the catch, only the current record gets an error result; records already
-                // added to the batch and records not yet reached get none here.
+                // After the catch, every record in the batch gets an error result.
                 rc = Constants.ALLOCATE_ERROR_UNKNOWN;
 
                 //this means we are returning unprocessed.
@@ -121,7 +120,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 {
                     string message = null;
                     CommonUtils.WriteBackReturn wbr = CommonUtils.getAllocationReturnCode(rc, out message);
-                    processRcs(wbrh, wbr, currentRecord);
+                    foreach (WriteBackData record in sortedRecords)
+                    {
+                        processRcs(wbrh, wbr, record);
+                    }
                 }
             }
         }
