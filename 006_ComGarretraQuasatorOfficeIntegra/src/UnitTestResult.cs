@@ -2,6 +2,7 @@ using System;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using System.Collections.Generic;
 using System.Xml.Serialization;
+using System.Globalization;
 
 namespace Com.Garretra.Quasator.OfficeIntegration.Model
 {
@@ -74,10 +75,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                         }
                         else
                         {
-                            // Conversion uses the current culture, as arrayToString does when it
-                            // writes, so a string written under one culture may not parse under
-                            // another.
-                            doubleValues.Add(Convert.ToDouble(strtemp));
+                            // Conversion uses the invariant culture, as arrayToString does when it
+                            // writes, so the string reads back the same under any culture.
+                            doubleValues.Add(Convert.ToDouble(strtemp, CultureInfo.InvariantCulture));
                         }
                         //update currPos
                         currPos = currPosComma + 1;
@@ -92,7 +92,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                             doubleValues.Add(Double.NaN);
                             break;
                         }
-                        doubleValues.Add(Convert.ToDouble(strtemp));
+                        doubleValues.Add(Convert.ToDouble(strtemp, CultureInfo.InvariantCulture));
                         break;
                     }
                 }
@@ -129,7 +129,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                         }
                         else
                         {
-                            doubleValues.Add(Convert.ToDouble(strtemp));
+                            doubleValues.Add(Convert.ToDouble(strtemp, CultureInfo.InvariantCulture));
                         }
                         //update currPos
                         currPos = currPosComma + 1;
@@ -142,7 +142,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                             doubleValues.Add(Double.NaN);
                             break;
                         }
-                        doubleValues.Add(Convert.ToDouble(strtemp));
+                        doubleValues.Add(Convert.ToDouble(strtemp, CultureInfo.InvariantCulture));
                         break;
                     }
                 }
@@ -173,7 +173,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     }
                     else
                     {
-                        result = result + arr[i];
+                        result = result + arr[i].ToString(CultureInfo.InvariantCulture);
                     }
                 }
                 else
@@ -184,7 +184,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     }
                     else
                     {
-                        result = result + arr[i] + Constants.Character_Comma;
+                        result = result + arr[i].ToString(CultureInfo.InvariantCulture) + Constants.Character_Comma;
                     }
                 }
             }
