@@ -490,7 +490,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 								if (i == (newWb.Length - 1))
 								{
 									Global.DebugMessage("Writing the last group...", Global.DebugMessageLevel.Info);
-									ret = odcs.executeBatchWriteback(newWbGroupRemainder, currency, securityDTO);
+									int groupRet = odcs.executeBatchWriteback(newWbGroupRemainder, currency, securityDTO);
+									if (ret == -1 || ret == OK)
+										ret = groupRet;
 									writtenCells += newWbGroupRemainder.Length;
 								}
 							}
@@ -502,7 +504,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 								{
 									currentGroup++;
 									Global.DebugMessage("Writing group: " + currentGroup + " of " + writeGroups, Global.DebugMessageLevel.Info);
-									ret = odcs.executeBatchWriteback(newWbGroup, currency, securityDTO);
+									int groupRet = odcs.executeBatchWriteback(newWbGroup, currency, securityDTO);
+									if (ret == -1 || ret == OK)
+										ret = groupRet;
 									writtenCells += newWbGroup.Length;
 								}
 							}
