@@ -624,7 +624,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     int totalRemoved = 0;
                     foreach (WriteBackData wbd in wbRecords)
                     {
-                        if (dict.TryGetValue(wbd.writeCrossingString, out wbdToBeRemoved))
+                        if (dict.TryGetValue(wbd.writeCrossingString, out wbdToBeRemoved) && !object.ReferenceEquals(wbdToBeRemoved, wbd))
                         {
                             removeCommittedItems(wbdToBeRemoved);
                             totalRemoved++;
