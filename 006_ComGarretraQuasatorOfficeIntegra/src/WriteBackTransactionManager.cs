@@ -28,6 +28,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         /// keeps its id reserved until it is removed.
         /// </summary>
         public Queue<WriteBackTransaction> transactions { get { return _transactions; } set { _transactions = value; } }
+        // Next id to hand out; ids already given to a cookie are not handed out again.
+        private int _nextTransactionId = 0;
 
         // This mode is required to support consumers that share a single plugin.
         private bool _singleTransactionPerConsumer = false; // default is false to preserve all current behaviors
@@ -86,7 +88,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             }
 
             // The cookie only reserves an id; no transaction is queued until the first item is
-            // added. Two cookies created before any item is added can therefore get the same id.
+            // added. Each cookie gets its own id, even before any item is added.
             int tid = this.getUniqueTransactionId();
             // The id search never yields -1, so this branch does not run with the shown code.
             if (tid == -1)
@@ -286,8 +288,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
             wbt.queue = retq;
 
-            // An emptied transaction is taken out of the manager, which frees its id for
-            // getUniqueTransactionId.
+            // An emptied transaction is taken out of the manager; its id stays with its cookie.
             if (wbt.queue.Count <= 0)
             {
                 // The manager's queue is rebuilt without this transaction, and the others keep
@@ -416,15 +417,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         }
 
         /// <summary>
-        /// This returns the smallest id not used by a queued transaction. For example, with ids
-        /// {0,1,3} it returns 2, and with no transactions it returns 0. Ids of removed transactions
-        /// are reused.
+        /// This returns the smallest id, not below the next id to hand out, that is not used by a
+        /// queued transaction. Ids already handed out are not reused.
         /// </summary>
         private int getUniqueTransactionId()
         {
             if (_transactions == null)
             {
-                return (0);
+                return (_nextTransactionId++);
             }
 
             List<int> tids = new List<int>();
@@ -433,11 +433,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 tids.Add(wbt.transactionId);
             }
 
-            int result = 0;
+            int result = _nextTransactionId;
             // Each Contains call is a linear scan, so the search is quadratic in the number of
             // transactions.
             while (tids.Contains(result)) { result++; }
 
+            _nextTransactionId = result + 1;
             return result;
         }
         /// <summary>
