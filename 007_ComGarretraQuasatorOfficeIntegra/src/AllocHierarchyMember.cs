@@ -225,7 +225,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         /// <param name="table"></param>
         public virtual void updateTableMembersSpecified(Table table)
         {
-            if (memberSpecified)
+            if (memberSpecified && member != null)
             {
                 // Only explicit members are written; 'same as target' adds nothing. This appends,
                 // so entries already in the list remain.
@@ -262,7 +262,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
 
             // does the cube have hte existing member
-            Member mem = hier.getMember(member.Code);
+            Member mem = (member == null) ? null : hier.getMember(member.Code);
             if (mem == null)
             {// we need to reset this hierarchy
                 _memberSpecified = false;
