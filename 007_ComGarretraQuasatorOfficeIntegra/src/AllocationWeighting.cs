@@ -240,7 +240,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             // The caller reads CubeCode and the AllocHierarchyMember objects in the dictionary it
             // passed in. The rows refer to those same objects through their Tag.
             CubeComboItem selectedItem = (CubeComboItem)this.cbWeightModel.SelectedItem;
-            CubeCode = selectedItem.cube.Code;
+            if (selectedItem != null)
+            {
+                CubeCode = selectedItem.cube.Code;
+            }
             DialogResult = System.Windows.Forms.DialogResult.OK;
             this.Dispose();
             this.Close();
