@@ -60,6 +60,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
             else
             {
+                mainGrid.Children.Clear();
                 mainGrid.Children.Add(new Frame { Content = control });
             }            
 
