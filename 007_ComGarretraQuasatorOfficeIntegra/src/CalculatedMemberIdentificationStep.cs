@@ -282,14 +282,15 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 		}
 
 		/// <summary>
-		/// Only the description is pushed into the model here; the name reaches the model only
-		/// through its Leave handler.
+		/// The echoed name and description are pushed into the model here; edits made in those
+		/// boxes reach the model through their Leave handlers.
 		/// </summary>
 		private void _tbCode_TextChanged(object sender, EventArgs e)
 		{
 			if (echoKeyStrokes && ! _tbCode.ReadOnly) {
 				_tbName.Text = _tbCode.Text;
 				_tbDescription.Text = _tbCode.Text;
+				_cmd._cm.name = _tbName.Text;
 				_cmd._cm.description = _tbDescription.Text;
 			}
 		}
