@@ -597,6 +597,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 _rbReplaceMember.Text = CalculatedMemberWizard.ResMgr.GetString("FMSCalcMemberPropertyReplaceMember");
                 _rbReplaceMember.Visible = true;
+                _rbReplaceMember.AutoCheck = false;
                 _rbReplaceMember.Checked = true;
                 _gbIdentification.Enabled = false;
                 _gbPosition.Enabled = false;
