@@ -215,7 +215,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
             // With no dimensions on rows, unchecking raises RowSlicers_Unchecked, which moves to
             // the column axis.
-            if (_hierarchies.Count == 0)
+            if (_hierarchies.Count == 0 && !_isComparatorStep)
             {
                 this.RowSlicers.IsChecked = false;
             }
