@@ -33,7 +33,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             if (value == null) return null;
-            return ((bool)value) ? 0 : 100;
+            return ((bool)value) ? 0.0 : 100.0;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
