@@ -352,7 +352,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     _mtlLower.Add(new MemberTracker(_mem, _htm.MemberMode));
                 }
             }
-            else
+            else if (_qhMembers != null)
             {
                 //Some of the members are already checked out:
                 foreach (Member _mem in _qhMembers)
