@@ -165,6 +165,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             if (!validateResults())
             {
                 e.Cancel = true;
+                return;
             }
 
             Dictionary<string, HierarchyTreeMember> defHiers = ((ForecastWizard)Wizard).defaultHierDict;
@@ -190,7 +191,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     defHiers[name].results = new BaseBookForecastType();
                 }
             }
-            // Runs even when validation cancelled the move, so the next step and the Next button
+            // Runs once validation has passed, so the next step and the Next button
             // state stay current.
             createNextStep();
 
