@@ -1268,11 +1268,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             for (int i = 0; i < hs.Length; i++)
             {
                 arret[i] = createHierarchyListNode(hs[i]);
+                string sText = arret[i].Text;
 
-                // The node from createHierarchyListNode is replaced, so the returned nodes carry
-                // only the hierarchy and icon, without the text set there.
+                // The node from createHierarchyListNode is replaced; the text set there is carried
+                // over to the new node.
                 arret[i] = new HierarchyListNode(hs[i]);
                 arret[i].ImageIndex = base.getDimensionIconFromTypeRole(hs[i]); // no child is needed.
+                arret[i].Text = sText;
             }
 
             return arret;
