@@ -655,6 +655,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         {
             this.treeViewSrc.AfterSelect -= new TreeViewEventHandler(this.treeViewSrc_OnAfterSelect);
             this.treeViewSrc.BeforeSelect -= new TreeViewCancelEventHandler(this.treeViewSrc_OnBeforeSelect);
+            this.cbInclude.SelectionChangeCommitted -= new EventHandler(this.cbInclude_OnSelectionChangeCommitted);
+            this.cbInclude.DrawItem -= new System.Windows.Forms.DrawItemEventHandler(this.cbInclude_DrawItem);
+            this.contextMenu1.Popup -= new System.EventHandler(this.contextMenu1_Popup);
             this.treeViewSrc.AfterCheck -= new System.Windows.Forms.TreeViewEventHandler(this.treeViewSrc_OnAfterCheck);
             this.treeViewSrc.BeforeCheck -= new System.Windows.Forms.TreeViewCancelEventHandler(this.treeViewSrc_OnBeforeCheck);
             this.cbMode.SelectedIndexChanged -= new System.EventHandler(this.cbMode_SelectedIndexChanged);
@@ -811,7 +814,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         /// <summary>
         /// For this panel the index sits one step off from the combo: no rule ("-100") maps to
         /// index 4, and any unmatched rule maps to 5. dataArray has Rule_Size_Forecast (5) entries,
-        /// so index 5 throws unless the caller passes a longer array.
+        /// so text index 5 is used only when the caller passes a longer array; otherwise the
+        /// no-rule text is returned.
         /// </summary>
         protected override string getMemberRuleFromOptionsValue(string rule, out int imgIndex, string[] dataArray)
         {
@@ -845,7 +849,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 default:
                     {                        
                         imgIndex = 5;
-                        return dataArray[5];
+                        return dataArray.Length > 5 ? dataArray[5] : dataArray[Rule_None_Index_Forecast];
                     }
             }//switch
         }
@@ -1365,10 +1369,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 treeViewSrc.SelectedNode.Checked = false;
             }
-            // The rule combo index is used directly as the icon index, so the first five images of
+            // The rule combo index is mapped to the icon index, so the first four images of
             // the source image list must follow the combo order: member, children, leaves,
-            // exclude, no rule.
-            treeViewSrc.SelectedNode.SelectedImageIndex = treeViewSrc.SelectedNode.ImageIndex = cbInclude.SelectedIndex;
+            // exclude; no rule uses its own icon.
+            treeViewSrc.SelectedNode.SelectedImageIndex = treeViewSrc.SelectedNode.ImageIndex = getNodeIconIndexFromRuleIndex(cbInclude.SelectedIndex);
             treeViewSrc.SelectedNode.Tag = se;
 
             setRuleIcons(treeViewSrc.SelectedNode);
@@ -1572,6 +1576,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 bool success = false;
                 QueryHierarchy qh = initQueryHierarchyFromStateArrays();
+                if (qh == null)
+                {
+                    return;
+                }
                 QueryHierarchy.DisplayHierarchy dh = qh.getMainBlockDisplayHierarchy(cube, opi);
                 drillLazyLoadedTree(mtnSelected.member, ref success, tvDest.Nodes, tvDest, (Hierarchy)dh, _modeSrc, true);
             }
