@@ -290,7 +290,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         {
             string nameWithExtension = this.tbReportName.Text;
             string fullname = "";
-            char[] sep = {'/'};
+            char[] sep = {'/', '\\'};
             int stindex = 0;
             // The name goes to the dialog without its ending, and the ending is supplied
             // separately.
@@ -317,10 +317,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             this.tbReportName.Text = fullname;       //  include folder path
             // For example, "C:/Reports/q1.pdf" gives the index of the last '/'. Adding one makes
             // the Substring start at "q1.pdf", which removeExtension then turns into "q1".
-            stindex = fullname.LastIndexOf(sep[0]);
+            stindex = fullname.LastIndexOfAny(sep);
             if (stindex > 0)
             {
                 stindex++;
+            }
+            else if (stindex < 0)
+            {
+                stindex = 0;
             }
             this.tbReportName.Text = removeExtension(fullname.Substring(stindex));   //  strip to basename
             // The location is taken from the dialog's folder, not cut out of the full path above.

@@ -658,6 +658,10 @@ namespace QUASATORWizards
             {
                 nameStart++;
             }
+            else if (nameStart < 0)
+            {
+                nameStart = 0;
+            }
             this._nameTextBox.Text = this._fileName.Substring(nameStart);
             this._nameTextBox.TextChanged += new EventHandler(this._nameTextBox_TextChanged);
             this.dynamicReportEnableFinish();
