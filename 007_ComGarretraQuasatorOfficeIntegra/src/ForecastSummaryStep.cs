@@ -51,10 +51,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 lvSummary.Columns.Add(col1);
             }
             //For each step in the forecast wizard add the summary details
+            lvSummary.Items.Clear();
             if (lvSummary.Items.Count <= 0)
             {
-            // The list is not cleared when the page is shown again, so changes made after going
-            // Back only appear here if the items are removed elsewhere.
+            // The list is cleared each time the page is shown, so changes made after going
+            // Back appear here.
             addItems();
             }
         }
