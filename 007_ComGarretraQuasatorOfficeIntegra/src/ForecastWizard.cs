@@ -352,9 +352,15 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         valid = false;
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // no-op.  There's probably an error box coming up.
+                // The wizard is not usable after a failed set-up.
+                Global.TraceException(ex, "Forecasting Exception initializing the wizard.");
+                if (_pbw != null)
+                {
+                    _pbw.StopAndClose();
+                }
+                valid = false;
             }
         }
 
@@ -669,6 +675,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             catch (Exception ex)
             {
                 Global.TraceException(ex, "");
+                AppMessageBox.Show(ResMgr.GetString(Constants.ForecastFailure_Resource_Prefix + "FMSForecastFailed"), ResMgr.GetString("FMSMessageBoxCaptionProduct"));
+                saveForecast();
             }
         }
 
@@ -765,9 +773,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
             // Any result other than import complete takes the failure path and gets a reason
             // message, including any code the server adds later.
-            if (forecastResponse.resultCode == ModelConstants.FORECASTRESPONSE_IMPORTCOMPLETE)
+            if (forecastResponse != null && forecastResponse.resultCode == ModelConstants.FORECASTRESPONSE_IMPORTCOMPLETE)
             {
                     AppMessageBox.Show(ResMgr.GetString("FMSForecastCompleted"), null);
+            }
+            else if (forecastResponse == null)
+            {
+                AppMessageBox.Show(ResMgr.GetString(Constants.ForecastFailure_Resource_Prefix + "FMSForecastFailed"), ResMgr.GetString("FMSMessageBoxCaptionProduct"));
             }
             else
             {
