@@ -131,8 +131,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             cbDim.SelectedIndex = selectIndex;
             HierarchyComboBoxListNode selectedH = (HierarchyComboBoxListNode)this.cbDim.Items[selectIndex];
             
-            // selectedQH is dereferenced here without a null check, so a null selectedQH throws
-            // even though the index fallback above allowed it.
+            // With no preselected query hierarchy, the one of the selected combo node is used.
+            if (selectedQH == null)
+            {
+                selectedQH = this._table.getQuery().getQueryHierarchy(selectedH.hierarchy.dimensionTypeId);
+            }
             Hierarchy mdHierarchy = selectedQH.getMetaDataHierarchy(_cube, _opi);
 
 
@@ -466,9 +469,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         private void btnOK_Click(object sender, EventArgs e)
         {
             // OK is refused while no member is selected, leaving the dialog open.
-            if (!mspSelector.anyMembersSelected())
+            if (mspSelector == null || !mspSelector.anyMembersSelected())
             {
                 AppMessageBox.Show(_rmT.GetString("FMSTCErrorNoSelection"), null);
+                return;
+            }
+            if (mspSelector.getQueryHierarchyFromSelectionState() == null)
+            {
+                AppMessageBox.Show(_rmT.GetString("FMSShowMemberNoShownMembers"), null);
                 return;
             }
             this.saveChanges();
@@ -482,6 +490,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         /// </summary>
         private void saveChanges()
         {
+            if (mspSelector == null)
+            {
+                return;
+            }
             QueryHierarchy queryH = mspSelector.getQueryHierarchyFromSelectionState();
             if (queryH == null)
             {
