@@ -513,7 +513,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             if (style != null && !mtn.Checked)
             {
                 mtn.Checked = true;
-                countChecks(true);
+                if (mtn.Checked)
+                {
+                    countChecks(true);
+                }
             }
 
         }
@@ -624,7 +627,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     if (tn.Checked != isChecked)
                     {
                         tn.Checked = isChecked;
-                        countChecks(isChecked);
+                        if (tn.Checked == isChecked)
+                        {
+                            countChecks(isChecked);
+                        }
                     }
                 }
             }
@@ -680,7 +686,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 if (mtn.Checked != check)
                 {
                     mtn.Checked = check;
-                    countChecks(check);
+                    if (mtn.Checked == check)
+                    {
+                        countChecks(check);
+                    }
                 }
             }
             _treeViewMembers.EndUpdate();
