@@ -1242,9 +1242,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         }
 
         /// <summary>
-        /// Check All is only enabled here, never disabled, so disabling it elsewhere (as initShow
-        /// does) sticks until the tree is enabled again. Clear All and Find always follow the
-        /// tree's state.
+        /// Check All, Clear All and Find always follow the tree's state.
         /// </summary>
         private void treeViewSrc_EnabledChanged(object sender, EventArgs e)
         {
@@ -1255,6 +1253,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
             if (treeViewSrc.Enabled)
                 btnCheckAll.Enabled = treeViewSrc.Enabled;
+            else
+                btnCheckAll.Enabled = false;
 
             btnClearAll.Enabled = treeViewSrc.Enabled;
             btnFind.Enabled = treeViewSrc.Enabled;
