@@ -2246,7 +2246,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
         private void tvDest_DoubleClick(object sender, EventArgs e)
         {
-            Hierarchy h = (Hierarchy)(initQueryHierarchyFromStateArrays().getMainBlockDisplayHierarchy(cube, opi));
+            QueryHierarchy qh = initQueryHierarchyFromStateArrays();
+            if (qh == null)
+            {
+                return;
+            }
+            Hierarchy h = (Hierarchy)(qh.getMainBlockDisplayHierarchy(cube, opi));
             h.fetchAllMemberStrings(_modeSrc);
             tvDest.BeginUpdate();
             tvDest.Nodes.Clear();

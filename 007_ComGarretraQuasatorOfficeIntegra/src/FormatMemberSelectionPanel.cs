@@ -2131,7 +2131,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         {
             // This expands the full preview and then rebuilds it with updateTVDest, which restores
             // the lazy, styled view.
-            Hierarchy h = (Hierarchy)initQueryHierarchyFromStateArrays().getMainBlockDisplayHierarchy(cube, opi);
+            QueryHierarchy qh = initQueryHierarchyFromStateArrays();
+            if (qh == null)
+            {
+                return;
+            }
+            Hierarchy h = (Hierarchy)qh.getMainBlockDisplayHierarchy(cube, opi);
             h.fetchAllMemberStrings(_modeSrc);
             tvDest.BeginUpdate();
             tvDest.Nodes.Clear();

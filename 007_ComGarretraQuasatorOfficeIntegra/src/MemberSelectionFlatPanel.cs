@@ -349,6 +349,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         {
             treeViewSrc.AfterCheck -= new TreeViewEventHandler(treeViewSrc_OnAfterCheck);
             treeViewSrc.BeforeSelect -= new TreeViewCancelEventHandler(treeViewSrc_OnBeforeSelect);
+            contextMenu1.Popup -= new EventHandler(contextMenu1_Popup);
             treeViewSrc.BeforeCheck -= new TreeViewCancelEventHandler(treeViewSrc_OnBeforeCheck);
             cbMode.SelectedIndexChanged -= new EventHandler(cbMode_SelectedIndexChanged);
 

@@ -934,6 +934,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             // mode selection events
             this.cbMode.SelectedIndexChanged -= new System.EventHandler(this.cbMode_SelectedIndexChanged);
             this.cbInclude.EnabledChanged -= new System.EventHandler(cbInclude_EnabledChanged);
+            this.cbInclude.SelectionChangeCommitted -= new EventHandler(this.cbInclude_OnSelectionChangeCommitted);
+            this.cbInclude.DrawItem -= new DrawItemEventHandler(this.cbInclude_DrawItem);
+            this.contextMenu1.Popup -= new EventHandler(this.contextMenu1_Popup);
             this.rbRules.CheckedChanged -= new System.EventHandler(this.rbRules_CheckedChanged);
             this.rbAllMembers.CheckedChanged -= new System.EventHandler(this.rbAllMembers_CheckedChanged);
             cbVirtualChildren.CheckedChanged -= cbVirtualChildren_CheckedChanged;
@@ -1107,9 +1110,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             setRuleRadioGroupStateForHierarchySubsetting();
             changeModeComboBox(this._modeSrc, this.cbMode);
 
-            // InitEventHandlers re-adds every handler, including cbMode and cbVirtualChildren. Any
-            // handler that DisableEventHandlers did not remove, or that was added before this
-            // point, ends up attached twice.
+            // InitEventHandlers re-adds every handler that DisableEventHandlers removed above,
+            // including cbMode and cbVirtualChildren.
             this.InitEventHandlers();
 
             treeViewSrc.BeginUpdate();
@@ -2644,6 +2646,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         private void tvDest_DoubleClick(object sender, EventArgs e)
         {
             QueryHierarchy qh = initQueryHierarchyFromStateArrays();
+            if (qh == null)
+            {
+                return;
+            }
             Hierarchy tempDH1 = (Hierarchy)qh.getMainBlockDisplayHierarchy(cube, opi);
             tempDH1.fetchAllMemberStrings(_modeSrc);
             tvDest.BeginUpdate();

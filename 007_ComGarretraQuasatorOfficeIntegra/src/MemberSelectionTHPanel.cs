@@ -228,6 +228,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
         private void DisableEventHandlers()
         {
+            this.contextMenu1.Popup -= new EventHandler(this.contextMenu1_Popup);
             this.cbMode.SelectedIndexChanged -= new EventHandler(this.cbMode_SelectedIndexChanged);
             this.cbVirtualChildren.CheckedChanged -= new EventHandler(this.cbVirtualChildren_CheckedChanged);
         }

@@ -433,9 +433,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         private void DisableEventHandlers()
         {
             treeViewSrc.BeforeSelect -= new TreeViewCancelEventHandler(treeViewSrc_OnBeforeSelect);
+            contextMenu1.Popup -= new System.EventHandler(contextMenu1_Popup);
             cbMode.SelectedIndexChanged -= new System.EventHandler(this.cbMode_SelectedIndexChanged);
             rbRules.CheckedChanged -= new EventHandler(this.rbRules_CheckedChanged);
             rbAllMembers.CheckedChanged -= new EventHandler(this.rbAllMembers_CheckedChanged);
+            contextMenu2.Popup -= new EventHandler(contextMenu2_Popup);
         }//end of DisableEventHandlers
 
         //----------------------------------------------------------------------

@@ -692,6 +692,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs {
 		private void DisableEventHandlers() {
 			treeViewSrc.AfterSelect				-= new TreeViewEventHandler(treeViewSrc_OnAfterSelect);
 			treeViewSrc.BeforeSelect			-= new TreeViewCancelEventHandler(treeViewSrc_OnBeforeSelect);
+			cbInclude.SelectionChangeCommitted	-= new EventHandler(cbInclude_OnSelectionChangeCommitted);
+			cbInclude.DrawItem			-= new DrawItemEventHandler(cbInclude_DrawItem);
+			contextMenu1.Popup			-= new EventHandler(this.contextMenu1_Popup);
 			treeViewSrc.AfterCheck				-= new TreeViewEventHandler(treeViewSrc_OnAfterCheck);
 			treeViewSrc.BeforeCheck				-= new TreeViewCancelEventHandler(treeViewSrc_OnBeforeCheck);
 			this.cbMode.SelectedIndexChanged	-= new EventHandler(this.cbMode_SelectedIndexChanged);
