@@ -352,8 +352,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 this.cbVirtualChildren.Enabled = false;
             }
 
-            // This runs last and sets cbTotalsAtBottom.Enabled from isSlicer, which can enable the
-            // box again after the frozen-cell block disabled it.
+            // This runs last and sets cbTotalsAtBottom.Enabled from isSlicer, keeping the box
+            // disabled when cells are frozen.
             setSlicerHierarchy();
         }
 
@@ -746,7 +746,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 tvDest.BackColor = SystemColors.Window;
             }
 
-            cbTotalsAtBottom.Enabled = !this.isSlicer;
+            cbTotalsAtBottom.Enabled = !this.isSlicer && !this._freezeCells;
         }
         #endregion
 
