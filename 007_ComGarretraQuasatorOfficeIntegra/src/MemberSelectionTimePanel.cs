@@ -1698,7 +1698,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 bool pre = isQmtnPre(qmtn);//is it pre(TRUE) or post?                                
                 QueryPeriodMember[] currList = _queryHierarchy.membersPeriodPre;
                 if (!pre) currList = _queryHierarchy.membersPeriodPost;
-                foreach (QueryPeriodMember qpm in currList)
+                foreach (QueryPeriodMember qpm in currList ?? new QueryPeriodMember[0])
                 {
                     if (!qpm.Equals((QueryPeriodMember)qmtn.qm))
                     {
