@@ -458,7 +458,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         // Only old ids seeded by the constructor get recorded. The Contains check
                         // keeps a new id from being added twice when several tables share one
                         // model.
-                        if ((_oldCubeNewCubeDict != null) && (_oldCubeNewCubeDict.TryGetValue(fmsCube.oldCube.Id, out newTables)) && (!newTables.Contains(fmsCube.newCube.Id)))
+                        if ((_oldCubeNewCubeDict != null) && (fmsCube.newCube != null) && (_oldCubeNewCubeDict.TryGetValue(fmsCube.oldCube.Id, out newTables)) && (!newTables.Contains(fmsCube.newCube.Id)))
                         {
                             newTables.Add(fmsCube.newCube.Id);
                         }
