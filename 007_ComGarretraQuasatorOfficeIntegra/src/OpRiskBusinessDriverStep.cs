@@ -1090,7 +1090,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 				}
 				return;
 			}
-			catch{}
+			catch (Exception ex)
+			{
+				// Let the next visit run the initialization again
+				_htm = null;
+				Global.TraceException(ex, string.Empty, Global.DebugMessageLevel.Error);
+			}
 			finally
 			{
 				if (Wizard != null)
