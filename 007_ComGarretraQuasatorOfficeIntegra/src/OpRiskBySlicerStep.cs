@@ -540,6 +540,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     {
                         AppMessageBox.Show(string.Format(_rmT.GetString("FMSOpRiskByHierarchyNotFoundError"), currDim));
                         ((OpRiskWizard)Wizard).Close();
+                        return;
                     }
                     else
                     {
@@ -676,14 +677,15 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         }
 
         /// <summary>
-        /// This list is never cleared, so it grows on each call to initAvailHierarchies and the
-        /// counts in createNextStep rise with each show.
+        /// This list is rebuilt on each call to initAvailHierarchies, so the counts in
+        /// createNextStep reflect the current show.
         /// </summary>
         private readonly List<string> cbDimsItemsNoFilter = new List<string>();
         private void initAvailHierarchies()
         {
             _ = ((OpRiskWizard)Wizard).tableDisplayMode;
             _dictHiers.Clear();
+            cbDimsItemsNoFilter.Clear();
             Dictionary<string, HierarchyTreeMember> _defaultHierDict = ((OpRiskWizard)Wizard).defaultHierDict;
 
             foreach (string dimTypeCode in _defaultHierDict.Keys)
