@@ -1834,7 +1834,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs {
 		/// Loads every member of the preview hierarchy into the destination tree and expands it fully.
 		/// </summary>
 		private void tvDest_DoubleClick(object sender, EventArgs e) {
-			Hierarchy hier = initQueryHierarchyFromStateArrays().getMainBlockDisplayHierarchy(cube, opi);
+			QueryHierarchy qh = initQueryHierarchyFromStateArrays();
+			if(qh == null) {
+				return;
+			}
+			Hierarchy hier = qh.getMainBlockDisplayHierarchy(cube, opi);
 			hier.fetchAllMemberStrings(_modeSrc);
 			tvDest.BeginUpdate();
 			tvDest.Nodes.Clear();
