@@ -163,9 +163,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 Wizard.disableFinishButton();
 
                 ((OpRiskWizard)Wizard).setExistingAndBookAnalytics();
-                // Items are added each time the step is shown, so a second show of this step adds
-                // the same nodes again.
-                lvSTP.Items.AddRange(_lSTPDS.ToArray());
+                // Items are added only the first time the step is shown.
+                if (lvSTP.Items.Count == 0)
+                    lvSTP.Items.AddRange(_lSTPDS.ToArray());
 
                 this.Wizard.BackEnabled = false;
                 // Steps are rebuilt before any selection is made below, so the next step exists
