@@ -509,7 +509,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
         private void chosenPropertiesLV_DragEnter(object sender, DragEventArgs e)
         {
-            e.Effect = DragDropEffects.Copy;
+            e.Effect = e.Data.GetDataPresent(typeof(ListBoxTransferObject)) ? DragDropEffects.Copy : DragDropEffects.None;
         }
 
         private void chosenPropertiesLV_DragDrop(object sender, DragEventArgs e)

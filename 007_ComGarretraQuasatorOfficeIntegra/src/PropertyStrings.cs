@@ -172,7 +172,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
     private void listBox1_DragEnter(object sender, DragEventArgs e)
     {
-      e.Effect = DragDropEffects.Copy;
+      e.Effect = e.Data.GetDataPresent(typeof (ListBoxTransferObject)) ? DragDropEffects.Copy : DragDropEffects.None;
     }
 
     private void listBox1_MouseDown(object sender, MouseEventArgs e)
