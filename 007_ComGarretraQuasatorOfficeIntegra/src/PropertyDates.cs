@@ -131,7 +131,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 got1 = true;
             }
             bool got2 = false;
-            if ( date2.Visible )
+            if ( date2.Visible && got1 )
             {
                 DateTime dt2 = DateTime.Today;
                 if ( DateTime.TryParseExact(valuesChosenL[1], CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern, null, System.Globalization.DateTimeStyles.None, out dt2) )
@@ -244,7 +244,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 case ( PropertyFilterRule.RuleType.Equals ) :
                     // does not equal
                 case ( PropertyFilterRule.RuleType.NotEquals ) :
-                   _pdr.valuesChosenL = _pbms.getStringChosenValues();
+                   l.AddRange(_pbms.getStringChosenValues());
                    break;
                 case ( PropertyFilterRule.RuleType.GreaterThanEqual ) :
                 case ( PropertyFilterRule.RuleType.LessThanEqual ) :
