@@ -364,6 +364,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
             this._ruleChanged = false;
             this._ruleTypeChanged = false;
+            _membersSelected.msp.userInitiatedChange -= msp_UserInitiatedChange;
+            _membersSelected.msp.userInitiatedChange += msp_UserInitiatedChange;
         }
 
 
