@@ -263,23 +263,23 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 ensureEndingOfFilename(publishVariant);
             }
             /// <summary>
-            /// The EndsWith results are not used, so the file name is left unchanged. A null file
-            /// name throws NullReferenceException for PDF, ROM and Excel variants.
+            /// Appends the variant's extension when the file name lacks it. A null file name is
+            /// left null, so validate() reports it.
             /// </summary>
             private void ensureEndingOfFilename(QUASATORWizards.PublishVariant publishVariant)
             {
                 switch (publishVariant)
                 {
                     case QUASATORWizards.PublishVariant.PDF:
-                        _fileName.EndsWith(Constants.PDFEnding);
+                        if (_fileName != null && !_fileName.EndsWith(Constants.PDFEnding)) _fileName += Constants.PDFEnding;
                         break;
                     case QUASATORWizards.PublishVariant.garretraROM:
                     case QUASATORWizards.PublishVariant.garretraROMcreateSeparateFiles:
-                        _fileName.EndsWith(Constants.FMGarretraEnding);
+                        if (_fileName != null && !_fileName.EndsWith(Constants.FMGarretraEnding)) _fileName += Constants.FMGarretraEnding;
                         break;
                     case QUASATORWizards.PublishVariant.excelDynamic:
                     case QUASATORWizards.PublishVariant.excelStatic:
-                        _fileName.EndsWith(Constants.ExcelEnding);
+                        if (_fileName != null && !_fileName.EndsWith(Constants.ExcelEnding)) _fileName += Constants.ExcelEnding;
                         break;
                 }
             }
@@ -438,10 +438,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                             {
                                 memberName = (Com.Garretra.Quasator.OfficeIntegration.Model.Member) member;
                                 // Each member code must map to a distribution that passes its own
-                                // validate(). A member missing from the per-member map fails the
-                                // whole publish, even when a single shared distribution is also
-                                // set.
-                                if (!_publishDistributionsSepFiles.TryGetValue(memberName.Code, out pd) || !pd.validate())
+                                // validate(). A member missing from the per-member map uses the
+                                // shared distribution when one is set.
+                                if (!_publishDistributionsSepFiles.TryGetValue(memberName.Code, out pd))
+                                {
+                                    pd = _publishDistribution;
+                                }
+                                if (pd == null || !pd.validate())
                                 {
                                     Global.DebugMessage("Distribution could not be found for " + pair.Key.code + " : " + memberName.Code, Global.DebugMessageLevel.Error);
                                     return false;
