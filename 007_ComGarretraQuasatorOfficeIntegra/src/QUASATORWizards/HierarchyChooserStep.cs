@@ -9,6 +9,7 @@ namespace QUASATORWizards
     {
         public HierarchyChooserStep()
         {
+            InitializeComponent();
         }
 
         #region Public Methods
