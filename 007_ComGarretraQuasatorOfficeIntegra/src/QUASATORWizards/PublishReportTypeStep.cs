@@ -437,11 +437,16 @@ namespace QUASATORWizards
         }
 
         /// <summary>
-        /// Every keystroke in the path box tries to read and parse the file. A partial path can
-        /// therefore show a read error for each character typed.
+        /// Every keystroke in the path box tries to read and parse the file once a file exists at
+        /// that path. A path with no file behind it only blocks Next and Finish.
         /// </summary>
         private void _xmlFileNameTB_TextChanged(object sender, EventArgs e)
         {
+            if (!string.IsNullOrEmpty(this._xmlFileNameTB.Text) && !System.IO.File.Exists(this._xmlFileNameTB.Text))
+            {
+                this.loadingXMLSetButtons(null);
+                return;
+            }
             this.loadXMLFileFromTextBox(this._xmlFileNameTB.Text);
         }
 
@@ -517,10 +522,14 @@ namespace QUASATORWizards
                     this._publishWizard.enableFinish = false;
                     return;
                 }
-                // Drops the last character, which is taken to be the one just typed. Setting Text
-                // raises TextChanged again, so the shorter text is checked once more before the
-                // message below appears.
-                this._nameTextBox.Text = this._nameTextBox.Text.Substring(0, this._nameTextBox.Text.Length - 1);
+                // Drops every invalid character wherever it is. Setting Text raises TextChanged
+                // again, so the cleaned text is checked once more before the message below appears.
+                string cleaned = this._nameTextBox.Text;
+                foreach (char invalidChar in "*:/\\?<>\"|")
+                {
+                    cleaned = cleaned.Replace(invalidChar.ToString(), "");
+                }
+                this._nameTextBox.Text = cleaned;
                 GARRETRA.FM.Common.AppMessageBox.Show(this._rmT.GetString("FMSInvalidFileChar"), (string)null);
                 return;
             }
