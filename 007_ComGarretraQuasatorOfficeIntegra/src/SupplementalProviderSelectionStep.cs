@@ -229,8 +229,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             catch (NullReferenceException)
             {
             }
-            // Configured providers are merged only while the list holds at most one item.
-            if (lvProviders.Items.Count <= 1 && _providers != null)
+            // Configured providers are merged only while the list holds just the built-in items.
+            if (lvProviders.Items.Count <= (isHCMAvailable() ? 2 : 1) && _providers != null)
                 addProviders();
         }
 
@@ -385,8 +385,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 Wizard.Visible = true;
             }
 
-            // Activate NEXT whenever the list holds providers
-            if (lvProviders.Items.Count > 0)
+            // Activate NEXT whenever a provider is selected
+            if (lvProviders.SelectedItems.Count > 0)
                 Wizard.NextEnabled = true;
         }
 
