@@ -296,6 +296,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     noValidDims();
                     //AbortWizard
                     abortWizard();
+                    return;
                 }
                 addRangeDetail(createHierarchyListNodes());
                 //Need to Select First Item if no selection
