@@ -1377,7 +1377,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     foreach (Member m in accServerAll)
                     {
                         if (m.isServer())
-                            if (!_measureSourceHierarchy.hasChildren(m) || sourceQuery.parentsAreWritable(_measureSourceHierarchy))
+                            if (!accountHierarchy.hasChildren(m) || sourceQuery.parentsAreWritable(accountHierarchy))
                             {
                                 arrAccServer.Add(m);
                             }
