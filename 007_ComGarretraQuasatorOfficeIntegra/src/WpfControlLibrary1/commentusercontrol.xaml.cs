@@ -237,7 +237,11 @@ namespace WpfControlLibrary1
                     List<string> crossingDimensionList = crossingDimensions[threadIdx];
                     List<string> crossingMemberList = crossingMembers[threadIdx];
                     CellCommentThread cct = new CellCommentThread(aThread, rowMemberList, colMemberList, crossingDimensionList, crossingMemberList);
-                    _threads.Add(cct);
+                    //private comments only display for the person that submitted the comment
+                    if (!cct.CommentThread.comment.isPrivate || cct.CommentThread.comment.userID.Equals(_userID))
+                    {
+                        _threads.Add(cct);
+                    }
                     threadIdx++;
 
                 }
@@ -263,7 +267,11 @@ namespace WpfControlLibrary1
                     // to their crossing, only when the table has no filter or rank property;
                     // otherwise they act like ordinary threads.
                     cct.ContributingComment = !anyCommentsHaveFilterOrRank;
-                    _threads.Add(cct);
+                    //private comments only display for the person that submitted the comment
+                    if (!cct.CommentThread.comment.isPrivate || cct.CommentThread.comment.userID.Equals(_userID))
+                    {
+                        _threads.Add(cct);
+                    }
                     cThreadIdx++;
 
 
