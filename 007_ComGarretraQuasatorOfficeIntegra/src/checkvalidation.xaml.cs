@@ -277,6 +277,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 return;
             }
+            if (!isFirstTimeLoaded)
+            {
+                this.tables.ForEach(i => i.CrossingsUnhilited -= CrossingsUnhilited);
+                workbookTables.ForEach(i => i.CrossingsUnhilited += CrossingsUnhilited);
+            }
             this.tables = workbookTables;
             this.serviceProviderInterface = serviceProviderInterface;
             this.applicationController = applicationController;
