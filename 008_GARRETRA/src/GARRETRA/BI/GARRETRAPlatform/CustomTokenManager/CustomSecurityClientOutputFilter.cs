@@ -24,6 +24,7 @@ namespace GARRETRA.BI.GARRETRAPlatform.CustomTokenManager
 
         private static Dictionary<UsernameToken, UsernameToken> m_stsTokenList;
         private static Dictionary<UsernameToken, DateTime> m_tokenExpirationTimeList;
+        private static readonly object m_syncRoot = new object();
 
         private static ServiceRegistry m_srs;
         private static GetServicesResponseService[] m_services;
@@ -39,6 +40,8 @@ namespace GARRETRA.BI.GARRETRAPlatform.CustomTokenManager
         public CustomSecurityClientOutputFilter(CustomSecurityAssertion parentAssertion, String url)
             : base(parentAssertion.ServiceActor, true)
         {
+            lock (m_syncRoot)
+            {
             m_stsTokenList = new Dictionary<UsernameToken, UsernameToken>();
             m_tokenExpirationTimeList = new Dictionary<UsernameToken, DateTime>();
             m_srs = new ServiceRegistry();
@@ -48,7 +51,7 @@ namespace GARRETRA.BI.GARRETRAPlatform.CustomTokenManager
             policy.Assertions.Add(new CustomPolicyAssertion());
             // Registry calls go through CustomPolicyAssertion, not through this filter.
             m_srs.SetPolicy(policy);
-
+            }
         }
 
         #endregion
@@ -57,6 +60,8 @@ namespace GARRETRA.BI.GARRETRAPlatform.CustomTokenManager
 
         public override void SecureMessage(SoapEnvelope envelope, Microsoft.Web.Services3.Security.Security security)
         {
+            lock (m_syncRoot)
+            {
             // The caller's own credential is the cache key; the issued token found under it is
             // what goes on the wire.
             m_stsToken = SoapContext.Current.Credentials.UltimateReceiver.GetClientToken<UsernameToken>();
@@ -109,6 +114,7 @@ namespace GARRETRA.BI.GARRETRAPlatform.CustomTokenManager
                 SetNewClientToken();
             }
             security.Tokens.Add(m_clientToken);
+            }
         }
 
         private void SetNewClientToken()
