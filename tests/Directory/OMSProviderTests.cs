@@ -127,5 +127,30 @@ namespace Garretra.Tests.Directory
                 MetadataServer.Unregister("omshost-node2", c_Port);
             }
         }
+
+        [Fact]
+        public void AProxyNameOutsideTheClusterConnectsAndTakesTheClusterNodes()
+        {
+            MetadataServer server = StartServer("omshost-proxy", "Shared Data", "1000000");
+            server.Add("<ServerContext Id=\"$sc\" Name=\"GARRETRAMeta\"/>" +
+                       "<LogicalServer Id=\"$ls\" Name=\"Meta - Logical Server\" ClassIdentifier=\"0217E202-B560-11DB-AD91-001083FF6836\"><UsedByComponents><ServerContext ObjRef=\"$sc\"/></UsedByComponents><UsingComponents><ServerComponent ObjRef=\"$n1\"/><ServerComponent ObjRef=\"$n2\"/></UsingComponents></LogicalServer>" +
+                       "<ServerComponent Id=\"$n1\" Name=\"Node 1\"><SourceConnections><TCPIPConnection ObjRef=\"$c1\"/></SourceConnections></ServerComponent>" +
+                       "<ServerComponent Id=\"$n2\" Name=\"Node 2\"><SourceConnections><TCPIPConnection ObjRef=\"$c2\"/></SourceConnections></ServerComponent>" +
+                       "<TCPIPConnection Id=\"$c1\" Name=\"Connection 1\" HostName=\"omshost-cnode1\" Port=\"8561\"/>" +
+                       "<TCPIPConnection Id=\"$c2\" Name=\"Connection 2\" HostName=\"omshost-cnode2\" Port=\"8561\"/>");
+            try
+            {
+                // The proxy name comes first; the second name is one of the cluster's nodes.
+                OMSProvider provider = new OMSProvider("omshost-proxy omshost-cnode1", c_Port.ToString(), "planner", "secret", null);
+                provider.Connect();
+
+                Assert.True(provider.IsConnected);
+                Assert.Equal("omshost-cnode1:8561 omshost-cnode2:8561", provider.DisplayName);
+            }
+            finally
+            {
+                MetadataServer.Unregister("omshost-proxy", c_Port);
+            }
+        }
     }
 }
