@@ -89,6 +89,34 @@ namespace Garretra.Tests.Directory
         }
 
         [Fact]
+        public void AProjectListsItsSourcesAfterOneWithoutAPublicType()
+        {
+            MetadataServer server = StartServer("omshost-project", "Shared Data", "1000000", "Cubes", "1000000");
+            try
+            {
+                OMSProvider provider = new OMSProvider("omshost-project", c_Port.ToString(), "planner", "secret", null);
+                provider.Connect();
+                List<XmlElement> folders = Parse(provider.GetObjects("OMFolder", new[] { "/" }));
+                string folderId = folders.Find(f => f["Name"].InnerText == "Shared Data")["ID"].InnerText;
+                string cubesId = folders.Find(f => f["Name"].InnerText == "Cubes")["ID"].InnerText;
+                // The work table's class has no template, so it comes back without a PublicType.
+                server.Add("<WorkTable Id=\"$w\" Name=\"Scratch\"/>" +
+                           "<Cube Id=\"$c\" Name=\"Sales\" PublicType=\"Cube\" UsageVersion=\"1000000\"><Trees><Tree ObjRef=\"" + cubesId + "\"/></Trees></Cube>" +
+                           "<ClassifierMap Id=\"$m\" Name=\"Plan Project\" Desc=\"\" PublicType=\"Project.EG\" UsageVersion=\"1000000\" MetadataCreated=\"01Jan2020\" MetadataUpdated=\"02Jan2020\">" +
+                           "<TransformationSources><WorkTable ObjRef=\"$w\"/><Cube ObjRef=\"$c\"/></TransformationSources><Trees><Tree ObjRef=\"" + folderId + "\"/></Trees></ClassifierMap>");
+
+                XmlElement project = Assert.Single(Parse(provider.GetObjects("EGProject", new[] { "/Shared Data", folderId })));
+
+                Assert.Equal("Plan Project", project["Name"].InnerText);
+                Assert.Equal("/Cubes/Sales", project["Sources"]["OMCube"]?.InnerText);
+            }
+            finally
+            {
+                MetadataServer.Unregister("omshost-project", c_Port);
+            }
+        }
+
+        [Fact]
         public void AWrongPasswordAsksForCredentialsAndCancelsWithoutAnswer()
         {
             StartServer("omshost-logon", "Shared Data", "1000000");
