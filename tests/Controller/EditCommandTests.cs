@@ -372,5 +372,21 @@ namespace Garretra.Tests.Controller
                 Assert.Equal(3, t.automaticAllocation.numTimePeriods);
             }
         }
+
+        [Fact]
+        public void AllocationWeightingDropsAStoredMemberTheCubeNoLongerHasAndKeepsTheOthers()
+        {
+            using (ControllerSession s = TableSession(_f, "DENVER"))
+            {
+                Table t = s.Controller.bookOf(s.Workbook).book.views.OfType<Table>().First();
+                s.Select("D11");
+                t.automaticAllocation = new AutomaticAllocation { enabled = true };
+                t.automaticAllocation.specifiedMembers.Add(new DimTypeMemberCode("ORG", "CHICAGO"));
+                t.automaticAllocation.specifiedMembers.Add(new DimTypeMemberCode("MEASURE", "HEADCOUNT"));
+                s.Press("SLN.Edit.AllocationWeighting", "FMSMenuItemRMBTableAllocWeighting", d => ((Button)d.Controls.Find("btOk", true)[0]).PerformClick());
+                Assert.Equal("PLAN2026", t.automaticAllocation.cubeCode);
+                Assert.Equal(new[] { "MEASURE:HEADCOUNT" }, t.automaticAllocation.specifiedMembers.Select(m => m.dimTypeCode + ":" + m.memberCode).ToArray());
+            }
+        }
     }
 }
