@@ -59,5 +59,21 @@ namespace Garretra.Tests.Model
             Assert.True(statistical.isStatisticalNonFrequency());
             Assert.False(new AccountMember().isBalance());
         }
+
+        [Fact]
+        public void TransactionsBegunBeforeEitherHoldsAnEditKeepTheirEditsApart()
+        {
+            WriteBackTransactionManager manager = new WriteBackTransactionManager();
+            WriteBackTransactionCookie first = manager.createTransaction(null);
+            WriteBackTransactionCookie second = manager.createTransaction(null);
+            WriteBackDataAllocation firstEdit = new WriteBackDataAllocation { providerName = "ODCS_Allocation" };
+            WriteBackDataAllocation secondEdit = new WriteBackDataAllocation { providerName = "ODCS_Allocation" };
+
+            manager.addWriteBackItem(firstEdit, first);
+            manager.addWriteBackItem(secondEdit, second);
+
+            Assert.Same(firstEdit, Assert.Single(manager.getWriteBackItemsPerProvider(first)["ODCS_Allocation"]));
+            Assert.Same(secondEdit, Assert.Single(manager.getWriteBackItemsPerProvider(second)["ODCS_Allocation"]));
+        }
     }
 }
