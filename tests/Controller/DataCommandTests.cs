@@ -332,4 +332,48 @@ Assert.Equal(new[] { "FY 2026", "Q1 2026" }, Columns(s));
             }
         }
     }
+
+    /// <summary>A rule edited in the protection map dialog is updated on the server: on a server of its own.</summary>
+    [Collection("Addin")]
+    public class ProtectionMapEditTests : IClassFixture<PlanningServerFixture>
+    {
+        private readonly AddinFixture _f;
+
+        public ProtectionMapEditTests(AddinFixture f)
+        {
+            _f = f;
+        }
+
+        [Fact]
+        public void ProtectionMapSavesAnEditedRule()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                DataCommandTests.InsertTable(s);
+                string closed = DataCommandTests.Find(s, "Jan 2026", "Product Sales", "Boston");
+                s.Select(closed);
+                Assert.True(DataCommandTests.At(s, closed).table.isProtectedCell(DataCommandTests.At(s, closed).vc));
+                s.Press("SLN.Data.EditProtectionMap", "FMSMenuItemRMBEditProtectionMap", d =>
+                {
+                    d.Controls.Find("lvProtectionRules", true).OfType<ListView>().Single().Items[0].Selected = true;
+                    // The rule's members open in the member panel: it is made an allowing rule there.
+                    Timer done = new Timer { Interval = 100 };
+                    done.Tick += delegate
+                    {
+                        Form panel = Application.OpenForms.OfType<ProtectionMemberPanel>().FirstOrDefault(f => f.Visible);
+                        if (panel != null)
+                        {
+                            done.Stop();
+                            panel.Controls.Find("rbUnprotectAllow", true).OfType<RadioButton>().Single().Checked = true;
+                            panel.Controls.Find("btnDone", true).OfType<Button>().Single().PerformClick();
+                            d.BeginInvoke((Action)(() => d.Controls.Find("btnOK", true).OfType<Button>().Single().PerformClick()));
+                        }
+                    };
+                    done.Start();
+                    d.Controls.Find("btnEditRule", true).OfType<Button>().Single().PerformClick();
+                });
+                Assert.False(DataCommandTests.At(s, closed).table.isProtectedCell(DataCommandTests.At(s, closed).vc));
+            }
+        }
+    }
 }
