@@ -349,6 +349,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         {
             treeViewSrc.AfterCheck -= new TreeViewEventHandler(treeViewSrc_OnAfterCheck);
             treeViewSrc.BeforeSelect -= new TreeViewCancelEventHandler(treeViewSrc_OnBeforeSelect);
+            contextMenu1.Popup -= new EventHandler(contextMenu1_Popup);
             treeViewSrc.BeforeCheck -= new TreeViewCancelEventHandler(treeViewSrc_OnBeforeCheck);
             cbMode.SelectedIndexChanged -= new EventHandler(cbMode_SelectedIndexChanged);
 
@@ -1242,9 +1243,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         }
 
         /// <summary>
-        /// Check All is only enabled here, never disabled, so disabling it elsewhere (as initShow
-        /// does) sticks until the tree is enabled again. Clear All and Find always follow the
-        /// tree's state.
+        /// Check All, Clear All and Find always follow the tree's state.
         /// </summary>
         private void treeViewSrc_EnabledChanged(object sender, EventArgs e)
         {
@@ -1255,6 +1254,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
             if (treeViewSrc.Enabled)
                 btnCheckAll.Enabled = treeViewSrc.Enabled;
+            else
+                btnCheckAll.Enabled = false;
 
             btnClearAll.Enabled = treeViewSrc.Enabled;
             btnFind.Enabled = treeViewSrc.Enabled;

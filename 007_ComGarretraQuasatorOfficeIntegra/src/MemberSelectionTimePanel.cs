@@ -433,9 +433,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         private void DisableEventHandlers()
         {
             treeViewSrc.BeforeSelect -= new TreeViewCancelEventHandler(treeViewSrc_OnBeforeSelect);
+            contextMenu1.Popup -= new System.EventHandler(contextMenu1_Popup);
             cbMode.SelectedIndexChanged -= new System.EventHandler(this.cbMode_SelectedIndexChanged);
             rbRules.CheckedChanged -= new EventHandler(this.rbRules_CheckedChanged);
             rbAllMembers.CheckedChanged -= new EventHandler(this.rbAllMembers_CheckedChanged);
+            contextMenu2.Popup -= new EventHandler(contextMenu2_Popup);
         }//end of DisableEventHandlers
 
         //----------------------------------------------------------------------
@@ -1696,7 +1698,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 bool pre = isQmtnPre(qmtn);//is it pre(TRUE) or post?                                
                 QueryPeriodMember[] currList = _queryHierarchy.membersPeriodPre;
                 if (!pre) currList = _queryHierarchy.membersPeriodPost;
-                foreach (QueryPeriodMember qpm in currList)
+                foreach (QueryPeriodMember qpm in currList ?? new QueryPeriodMember[0])
                 {
                     if (!qpm.Equals((QueryPeriodMember)qmtn.qm))
                     {

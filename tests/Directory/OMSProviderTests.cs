@@ -89,6 +89,34 @@ namespace Garretra.Tests.Directory
         }
 
         [Fact]
+        public void AProjectListsItsSourcesAfterOneWithoutAPublicType()
+        {
+            MetadataServer server = StartServer("omshost-project", "Shared Data", "1000000", "Cubes", "1000000");
+            try
+            {
+                OMSProvider provider = new OMSProvider("omshost-project", c_Port.ToString(), "planner", "secret", null);
+                provider.Connect();
+                List<XmlElement> folders = Parse(provider.GetObjects("OMFolder", new[] { "/" }));
+                string folderId = folders.Find(f => f["Name"].InnerText == "Shared Data")["ID"].InnerText;
+                string cubesId = folders.Find(f => f["Name"].InnerText == "Cubes")["ID"].InnerText;
+                // The work table's class has no template, so it comes back without a PublicType.
+                server.Add("<WorkTable Id=\"$w\" Name=\"Scratch\"/>" +
+                           "<Cube Id=\"$c\" Name=\"Sales\" PublicType=\"Cube\" UsageVersion=\"1000000\"><Trees><Tree ObjRef=\"" + cubesId + "\"/></Trees></Cube>" +
+                           "<ClassifierMap Id=\"$m\" Name=\"Plan Project\" Desc=\"\" PublicType=\"Project.EG\" UsageVersion=\"1000000\" MetadataCreated=\"01Jan2020\" MetadataUpdated=\"02Jan2020\">" +
+                           "<TransformationSources><WorkTable ObjRef=\"$w\"/><Cube ObjRef=\"$c\"/></TransformationSources><Trees><Tree ObjRef=\"" + folderId + "\"/></Trees></ClassifierMap>");
+
+                XmlElement project = Assert.Single(Parse(provider.GetObjects("EGProject", new[] { "/Shared Data", folderId })));
+
+                Assert.Equal("Plan Project", project["Name"].InnerText);
+                Assert.Equal("/Cubes/Sales", project["Sources"]["OMCube"]?.InnerText);
+            }
+            finally
+            {
+                MetadataServer.Unregister("omshost-project", c_Port);
+            }
+        }
+
+        [Fact]
         public void AWrongPasswordAsksForCredentialsAndCancelsWithoutAnswer()
         {
             StartServer("omshost-logon", "Shared Data", "1000000");
@@ -125,6 +153,31 @@ namespace Garretra.Tests.Directory
             finally
             {
                 MetadataServer.Unregister("omshost-node2", c_Port);
+            }
+        }
+
+        [Fact]
+        public void AProxyNameOutsideTheClusterConnectsAndTakesTheClusterNodes()
+        {
+            MetadataServer server = StartServer("omshost-proxy", "Shared Data", "1000000");
+            server.Add("<ServerContext Id=\"$sc\" Name=\"GARRETRAMeta\"/>" +
+                       "<LogicalServer Id=\"$ls\" Name=\"Meta - Logical Server\" ClassIdentifier=\"0217E202-B560-11DB-AD91-001083FF6836\"><UsedByComponents><ServerContext ObjRef=\"$sc\"/></UsedByComponents><UsingComponents><ServerComponent ObjRef=\"$n1\"/><ServerComponent ObjRef=\"$n2\"/></UsingComponents></LogicalServer>" +
+                       "<ServerComponent Id=\"$n1\" Name=\"Node 1\"><SourceConnections><TCPIPConnection ObjRef=\"$c1\"/></SourceConnections></ServerComponent>" +
+                       "<ServerComponent Id=\"$n2\" Name=\"Node 2\"><SourceConnections><TCPIPConnection ObjRef=\"$c2\"/></SourceConnections></ServerComponent>" +
+                       "<TCPIPConnection Id=\"$c1\" Name=\"Connection 1\" HostName=\"omshost-cnode1\" Port=\"8561\"/>" +
+                       "<TCPIPConnection Id=\"$c2\" Name=\"Connection 2\" HostName=\"omshost-cnode2\" Port=\"8561\"/>");
+            try
+            {
+                // The proxy name comes first; the second name is one of the cluster's nodes.
+                OMSProvider provider = new OMSProvider("omshost-proxy omshost-cnode1", c_Port.ToString(), "planner", "secret", null);
+                provider.Connect();
+
+                Assert.True(provider.IsConnected);
+                Assert.Equal("omshost-cnode1:8561 omshost-cnode2:8561", provider.DisplayName);
+            }
+            finally
+            {
+                MetadataServer.Unregister("omshost-proxy", c_Port);
             }
         }
     }
