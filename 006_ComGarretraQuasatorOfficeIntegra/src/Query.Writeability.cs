@@ -1107,8 +1107,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 }
             }
 
-            int hhh = columnQueryChunk.hierarchies.Length;
-            int nnn = columnQueryChunk.numTuples;
+            int columnHierarchyCount = columnQueryChunk.hierarchies.Length;
+            int columnTupleCount = columnQueryChunk.numTuples;
 
             /*
              * For supplementals, there are special rules to enforce a measure based write policy, so we use that policy first to
@@ -1117,7 +1117,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
              * Then, the detail, if now found to be valid in one of the grid cells, can still be changed to read only for other cells
              * that are not found to be valid.
              */
-            for (int ix = 0; ix < hhh; ix++)
+            for (int ix = 0; ix < columnHierarchyCount; ix++)
             {
                 Hierarchy h = columnQueryChunk.hierarchies[ix].getMetaDataHierarchy(cube, this);
                 if (h.isFilter())
@@ -1125,7 +1125,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     //not interested
                     continue;
                 }
-                for (int xx = 0; xx < nnn; xx++)
+                for (int xx = 0; xx < columnTupleCount; xx++)
                 {
                     if (!isMemberWriteable(columnQueryChunk, ix, xx))
                     {
@@ -1205,9 +1205,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 }
             }
 
-            int hhhh = rowQueryChunk.hierarchies.Length;
-            int nnnn = rowQueryChunk.numTuples;
-            for (int ix = 0; ix < hhhh; ix++)
+            int rowHierarchyCount = rowQueryChunk.hierarchies.Length;
+            int rowTupleCount = rowQueryChunk.numTuples;
+            for (int ix = 0; ix < rowHierarchyCount; ix++)
             {
                 Hierarchy h = rowQueryChunk.hierarchies[ix].getMetaDataHierarchy(cube, this);
                 if (h.isFilter())
@@ -1215,7 +1215,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     //not interested
                     continue;
                 }
-                for (int xx = 0; xx < nnnn; xx++)
+                for (int xx = 0; xx < rowTupleCount; xx++)
                 {
                     // A non-writeable row member closes its whole row. Rows are handled last, so a
                     // row can still close cells that the supplemental policy reopened on the
