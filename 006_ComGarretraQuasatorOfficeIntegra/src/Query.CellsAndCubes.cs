@@ -405,7 +405,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
                                     dimensionArr[l] = "";
                                 }
                                 dimensionArr[2] = mbrs[j][k].Code;
-                                usedMembers.Add(mbrs[j][k].Code, (bool)true);
+                                usedMembers.Add(mbrs[j][k].Code, true);
                                 rows.Add(dimensionArr);
                                 slicerrowsAL.Add((int)CommonUtils.CDARowType.SlicerMember);
                             }

@@ -368,7 +368,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 object tboolean = dgvMembers.Rows[i].Cells[PROMPTCOLUMNINDEX].Value;
                 if (tboolean == null)
                 {
-                    tboolean = (bool)false;
+                    tboolean = false;
                 }
                 object temp = dgvMembers.Rows[i].Cells[EDITRULECOLUMNINDEX].Value;
                 if (temp == null)
