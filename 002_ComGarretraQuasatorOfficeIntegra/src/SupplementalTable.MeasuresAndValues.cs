@@ -22,7 +22,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         /// <param name="measurePropertiesChanged">             If the API has changed any/all df measure properties. This is used to
         ///                                                     determine if the server should revalidate the schedule against the
         ///                                                     new measure members.</param>
-        public void setMeasureMembers(SupplementalDataMeasureMember[] measureMembers, Boolean measurePropertiesChanged)      // ODSP-11109
+        public void setMeasureMembers(SupplementalDataMeasureMember[] measureMembers, Boolean measurePropertiesChanged)
         {
             if (_supplementalDataProviderInterface == null) return;
             if (_supplementalTableCube == null) return;
@@ -570,7 +570,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 (aFoundDetail.memberState != SupplementalDataDetailMember.MemberState_NewlyAdded)) // and this detail isn't a newly added member
             {
                 validityCheck = false;
-                return false; // why does this need to be special cased? - ODSP-15428
+                return false; // why does this need to be special cased?
             }
 
             if (resultMessage != null)
@@ -678,7 +678,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     // A readCrossing[] was stored away for chunking when the WBD lands in the CH of this object
                     // After we call this - we have no chunking support so update the readCrossing based upon what the
                     // V1 Query has right now    
-                    // ODSP-16091 - There could be a situation where we're asked to handle a WBD for a different chunk display state and not the current one.
+                    // There could be a situation where we're asked to handle a WBD for a different chunk display state and not the current one.
                     // When the engine does it's stuff - we'll be in TABLE modality handling chunkdisplaytable events as we get partial WBD results
                     // if we're on a different member than we were before (initially the detail hierarchy being the most important hierarchy on the 
                     // few chunk handlers in a SupplementalTable - we could get a WBD result for a different detail member member after the partialWBD
@@ -711,7 +711,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             String displayName = measureMem.name;
             // The display name follows the measure hierarchy's display mode in the query, so
             // messages name the measure the way the column header shows it.
-            QueryHierarchy measureHierarchy = getQuery().getQueryHierarchy(getMeasureHierarchy().dimensionTypeId);            // ODSP-12218
+            QueryHierarchy measureHierarchy = getQuery().getQueryHierarchy(getMeasureHierarchy().dimensionTypeId);
             if (measureHierarchy != null)
             {
                 displayName = measureMem.getDisplayString(measureMem, measureHierarchy.displayModeEnum);
@@ -734,7 +734,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         failMessage = String.Format(_rmT.GetString("SupplementalTableFailedValidationNotIntValue"), displayName);
                         return failMessage;
                     }
-                    // check for min/max overflows - ODSP-12261
+                    // check for min/max overflows
                     try
                     {
                         // Parsing the double's text detects values outside Int32. "3000000000"

@@ -533,7 +533,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
 
         /// <summary>
-        /// Whether or not the Table Definition allows the user to writeback to non-leaf members per the fix for SSE-2209.
+        /// Whether or not the Table Definition allows the user to writeback to non-leaf members.
         /// If true, then the user can write back to non-leaf members, otherwise non-leaf members are read only (always true for OLAP cubes for Visual Analytics).
         /// Note: the override for supporting the read back scenarios in the design panel still exist so the UI display is identicial FSE to VA.
         /// </summary>

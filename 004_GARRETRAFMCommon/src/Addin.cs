@@ -183,7 +183,7 @@ namespace GARRETRA.FM.Common {
         }
 
         internal static void LogOffClosedDocuments() {
-            //Defect #21526 - Since "open" documents are either of type XL97 (document pointer) or XLX (IntPtr.Zero), we
+            //Since "open" documents are either of type XL97 (document pointer) or XLX (IntPtr.Zero), we
             //should be able to determine which are still open when we process the request to logoff. 
             IDictionaryEnumerator en = ((Hashtable)Addin.Instance.m_Servers.Clone()).GetEnumerator();
 

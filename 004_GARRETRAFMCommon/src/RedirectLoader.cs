@@ -332,7 +332,7 @@ namespace GARRETRA.FM.Common
 							// check if workbook has been saved
 							if (!excelApp.Workbooks[workbookRef].Saved)
 							{
-								// bug 1000203707: inlcude the name of the form in the message
+								// include the name of the form in the message
 								string formName = excelApp.Workbooks[workbookRef].Name.Trim();
 								string msg = System.String.Format(this.resources.GetString("Msg.Prompt.ReOpenForm"),
 										formName, formName);
@@ -456,12 +456,11 @@ namespace GARRETRA.FM.Common
 		}
 		// opens the file supplied in the file parameter. 
 		// logs onto the GARRETRA server for the workbook system
-		// BUG 23613437
 		private void OpenAndLogin(string filename, Boolean bReadOnly, HiddenWorksheet.Launch location)
 		{
 			loadState = RedirectLoader.LoadStateEnum.Opening;
 
-			// BUG#1000211059 - Turn off any macro security errors reported when opening a .xls file.
+			// Turn off any macro security errors reported when opening a .xls file.
 			MsoAutomationSecurity originalAutomationSecurity;
 			// Automation security is forced off only for the duration of the open. The finally
 			// restores it only if this set succeeded. If even the read failed, the reported

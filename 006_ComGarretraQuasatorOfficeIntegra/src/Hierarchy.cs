@@ -1448,7 +1448,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 }
                 t8.end();
 
-                #region OBC-2377-TestMultiAccountTypeCall
+                #region TestMultiAccountTypeCall
                 if (Global.bTableCubeQuery && dimensionTypeRole == 1)
                 {
                     t81.start();
@@ -1558,7 +1558,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                             Global.DebugMessageLevel.Info);
                     }
                 }
-                #endregion OBC-2377-TestMultiAccountTypeCall
+                #endregion TestMultiAccountTypeCall
 
 #region MEMBERS
                 t9.start();

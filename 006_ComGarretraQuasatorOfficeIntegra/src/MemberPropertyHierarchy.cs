@@ -199,7 +199,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
       dimensionTypeCode = getDimensionTypeCode(dimtypecode, attrcode);
       dimensionTypeDescription = dimtypedesc + "." + attrdesc;
       dimensionTypeName = dimtypename + "." + attrname;
-      dimensionTypeRole = Constants.DimTypeRole_MemberAttribute_Client; // MKTG-35393
+      dimensionTypeRole = Constants.DimTypeRole_MemberAttribute_Client;
       asof = -1L;
     }
 

@@ -870,7 +870,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             }
 
             if (isWriteableRollUp) {
-                // CLAW-3598 - explicit return to indicate a Writeable RollUp member.
+                // explicit return to indicate a Writeable RollUp member.
                 return MemberWriteability.WritableRollUpMember;
             }
             return MemberWriteability.Writeable;
@@ -934,7 +934,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             if (convertWritableRollUpToWritable && isLeafMemberCheck) { 
                 if (mw == MemberWriteability.WritableRollUpMember)
                 {
-                    // CLAW-3598 - We've dealt with all of the special cases of Writable RollUps, and we have a leaf member.
+                    // We've dealt with all of the special cases of Writable RollUps, and we have a leaf member.
                     return MemberWriteability.Writeable;
                 }
             }

@@ -1405,7 +1405,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             // dragged node is what gets moved.
             if (sender == _tvAvail && ! _tvAvail.SelectedNodes.Contains(e.Item))
             {
-                _tvAvail.SelectedNode = (TreeNode)e.Item; //(BUG 63803)
+                _tvAvail.SelectedNode = (TreeNode)e.Item;
             }
             if (tmp != null)
             {

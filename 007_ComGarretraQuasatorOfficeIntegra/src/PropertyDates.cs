@@ -139,7 +139,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     // Normally the range end must be at least the day after dt1. At
                     // MaximumDateTime one more day would put MinDate above MaxDate and throw, so
                     // MinDate equals dt1 there.
-                    if ( dt1 == DateTimePicker.MaximumDateTime ) // fix for bug #59264: need to allow date2 to be equal to next day to maximum day
+                    if ( dt1 == DateTimePicker.MaximumDateTime ) // need to allow date2 to be equal to next day to maximum day
                         date2.MinDate = dt1; 
                     else
                         date2.MinDate = dt1.AddDays(1);
