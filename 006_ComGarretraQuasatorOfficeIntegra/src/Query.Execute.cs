@@ -678,10 +678,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     }
                 }
                 // The cached slice can be wider than requested. It is cut down to the request, and
-                // only the shrunk column descriptor is kept; the row descriptor is left null.
+                // only the shrunk row descriptor is kept; the column descriptor is left null.
                 if (bTablecubeQueryAlwaysAllowCaching)
                 {
-                    // shrink the query slice to the requested slice and take over the shrinked column axis descriptor
+                    // shrink the query slice to the requested slice and take over the shrinked row axis descriptor
                     AxisDescriptor shrinkedAd = null;
 
                     // this is only for debug
