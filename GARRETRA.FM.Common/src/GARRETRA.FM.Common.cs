@@ -427,22 +427,22 @@ namespace GARRETRA.FM.Common
 	        {
 		        str += label;
 		        StackTrace st = new StackTrace();
-		        int xx;
+		        int framesToTrace;
                 // The cap of 15 is only reached when depth exceeds FrameCount, so it never lowers
                 // an explicitly smaller depth.
                 if (depth <= st.FrameCount)
                 {
-                    xx = depth;
+                    framesToTrace = depth;
                 }
 		        else if (st.FrameCount > 15)
 		        {
-			        xx = 15;
+			        framesToTrace = 15;
 		        }
                 else
                 {
-                    xx = st.FrameCount;
+                    framesToTrace = st.FrameCount;
                 }
-		        for (int i = 0; i < xx; i++) 
+		        for (int i = 0; i < framesToTrace; i++) 
 		        {
 			        MethodBase mb = st.GetFrame(i).GetMethod();
 			        string cls = mb.DeclaringType.FullName;
