@@ -59,8 +59,6 @@ namespace GARRETRA.FM.Common {
         /// online logon information. Otherwise it may build a user from null values.
         /// </summary>
         public override LogonUser getLogonUser() {
-            LogonUser user = null;
-
             if (_environment == null || _username == null || _password == null) {
                 if (_logonBatchUser) {
                     //Use the MasterServer credentials otherwise.
@@ -71,12 +69,10 @@ namespace GARRETRA.FM.Common {
                         //We can't build the logon object from a null logon information object, so abort.
                         return null;
                     }
-                    user = new LogonUser(new LogonUser.AuthenticationType[] { LogonUser.AuthenticationType.AuthExistingInfo });
-                    return user;
+                    return new LogonUser(new LogonUser.AuthenticationType[] { LogonUser.AuthenticationType.AuthExistingInfo });
                 }
             }
-            user = new LogonUser(new LogonUser.AuthenticationType[] { LogonUser.AuthenticationType.AuthEnvSpecified }, this._environment, this._username, this._password);
-            return user;
+            return new LogonUser(new LogonUser.AuthenticationType[] { LogonUser.AuthenticationType.AuthEnvSpecified }, this._environment, this._username, this._password);
         }
 
         #endregion //ApplicationUserDefinition Implementation

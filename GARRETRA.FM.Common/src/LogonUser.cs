@@ -59,14 +59,12 @@ namespace GARRETRA.FM.Common
             if (csp == null)
             {
                 CommonGlobal.DebugMessage("Provided common server provider is null.", CommonGlobal.DebugMessageLevel.Error);
-                bool result = false;
-                return result;
+                return false;
             }
             if (this._authenticationOrder == null || this._authenticationOrder.Length == 0)
             {
                 CommonGlobal.DebugMessage("Authentication order is null or empty.", CommonGlobal.DebugMessageLevel.Error);
-                bool result = false;
-                return result;
+                return false;
             }
             bool result2 = false;
             LogonUser.AuthenticationType[] authenticationOrder = this._authenticationOrder;

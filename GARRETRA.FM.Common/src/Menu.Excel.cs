@@ -38,8 +38,7 @@ namespace GARRETRA.FM.Common
             {
                 // A disabled file-open button is read as edit mode, so the result is the negation
                 // of Enabled.
-                bool fileOpen = isFileOpenEnabled();
-                return !fileOpen;
+                return !isFileOpenEnabled();
             }
             catch (Exception)
             {

@@ -655,8 +655,7 @@ namespace GARRETRA.FM.Common
 					doc = GARRETRA.Shared.MSOffice.AMOXL.Workbook.CheckedCreate(doc).ActiveSheet;
 				}
 
-				bool status = false;
-				Addin.Events.FireSetInsertMenu(status);
+				Addin.Events.FireSetInsertMenu(false);
 			}
 			return enableMenus;	
 		} 
