@@ -66,7 +66,7 @@ namespace GARRETRA.FM.Common
                 CommonGlobal.DebugMessage("Authentication order is null or empty.", CommonGlobal.DebugMessageLevel.Error);
                 return false;
             }
-            bool result2 = false;
+            bool authenticated = false;
             LogonUser.AuthenticationType[] authenticationOrder = this._authenticationOrder;
             int i = 0;
             while (i < authenticationOrder.Length)
@@ -84,7 +84,7 @@ namespace GARRETRA.FM.Common
                             if (logonDlg.retrieveLogonInformation(true, this._environment, logonMsg, -1, false, this._userid, this._password))
                             {
                                 this._localLogon = true;
-                                result2 = true;
+                                authenticated = true;
                             }
                         }
                         break;
@@ -96,14 +96,14 @@ namespace GARRETRA.FM.Common
                             if (logonInformation != null && !logonInformation.OffLine && !string.IsNullOrEmpty(logonInformation.TicketGrantingTicket) && !string.IsNullOrEmpty(logonInformation.SoapURL) && !string.IsNullOrEmpty(logonInformation.RestURL))
                             {
                                 ServiceURLInformation sui = new ServiceURLInformation(logonInformation.SoapURL, logonInformation.RestURL);
-                                result2 = csp.authenticateWithExistingTicket(sui, logonInformation.TicketGrantingTicket);
+                                authenticated = csp.authenticateWithExistingTicket(sui, logonInformation.TicketGrantingTicket);
                             }
                             break;
                         }
                     // _sui and the ticket are null unless the third constructor was used, and they
                     // are passed on unchecked.
                     case LogonUser.AuthenticationType.AuthSpecifiedParms:
-                        result2 = csp.authenticateWithExistingTicket(this._sui, this._specifiedGrantingTicket);
+                        authenticated = csp.authenticateWithExistingTicket(this._sui, this._specifiedGrantingTicket);
                         break;
                     case LogonUser.AuthenticationType.AuthDialog:
                         {
@@ -112,19 +112,19 @@ namespace GARRETRA.FM.Common
                             if (logonDlg.DialogResult == DialogResult.OK)
                             {
                                 this._localLogon = true;
-                                result2 = true;
+                                authenticated = true;
                             }
                             break;
                         }
                 }
-                if (!result2)
+                if (!authenticated)
                 {
                     i++;
                     continue;
                 }
                 break;
             }
-            return result2;
+            return authenticated;
         }
 
         /// <summary>
