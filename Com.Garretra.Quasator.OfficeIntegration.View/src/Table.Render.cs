@@ -52,7 +52,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             if (_refreshBundle == null)
                 return;
 
-            // #38896; use data chunk dimensions
+            // use data chunk dimensions
             int columns = _refreshBundle.columns;
             int rows = _refreshBundle.rows;
             Chunk chunk = _refreshBundle.dataChunk;
@@ -428,7 +428,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         {
             if (_query != null)
             {
-                // #54037: Needed to do for Table loading from disk; eg. selecting a workbook with tables in it;
+                // Needed to do for Table loading from disk; eg. selecting a workbook with tables in it;
                 // not ensuring the filterer is set on those tables queryChunks. This call ensures that
                 // the filterer is set.
                 ensureFilterer();
@@ -675,7 +675,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             DataChunkCoordinate dccoord = vcoord.toDataChunkCoordinate((DataChunk)c);
 
-            // #76296 add CALC_NAN flag
+            // add CALC_NAN flag
             if (((DataChunk)c).attributeMap.isCalculatedMember(dccoord) && double.TryParse(((DataChunk)c).value[dccoord.row, dccoord.column].ToString(), out double test) && double.IsNaN(test)) {
                 return ModelConstants.CellErrorCodes.MissingClientCalculatedMember;
             }
