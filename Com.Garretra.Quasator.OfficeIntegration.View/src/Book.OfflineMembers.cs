@@ -158,7 +158,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 				foreach (OfflineDimMemberInfo omi in rec.DimMemAL)
 				{
 					dhdsArrary[index] = omi.DHDS;
-					if (omi.DHDS.dimTypeRole == 11 && omi.LeafMembers != null)
+					if (omi.DHDS.dimTypeRole == Constants.DimTypeRole_Time && omi.LeafMembers != null)
 					{
 						ofld.saveTimeLeafMembers((int)rec.CubeObj.Id, omi.LeafMembers);
 					}
@@ -381,7 +381,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			// Only a hierarchy with role 11 takes part in pre and post period expansion, and every
 			// other hierarchy's list is returned unchanged. Role 11 is also the one whose leaf
 			// members are saved as time members in saveMetaDataPerCube.
-			if (hier.dimensionTypeRole != 11)
+			if (hier.dimensionTypeRole != Constants.DimTypeRole_Time)
 			{
 				return memIdList;
 			}
@@ -446,7 +446,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 		{
 			// The write default is added for dimensions that are off the table, and for role 14
 			// hierarchies whether or not they are on the table.
-			if (dimsOffTable.Contains(targHier.dimensionDTO.ID) || targHier.dimensionTypeRole == 14)
+			if (dimsOffTable.Contains(targHier.dimensionDTO.ID) || targHier.dimensionTypeRole == Constants.DimTypeRole_Source)
 			{
 				Member wdMem = targHier.getWriteDefault();
 				addIfNotAlreadyPresent(memIdList, vcsAL, wdMem);

@@ -938,9 +938,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             if (hier == null)
                 return true;
 
-            if (hier.dimensionTypeRole == 5 || 
-                hier.dimensionTypeRole == 18 ||
-                hier.dimensionTypeRole == 14 ||
+            if (hier.dimensionTypeRole == Constants.DimTypeRole_Currency || 
+                hier.dimensionTypeRole == Constants.DimTypeRole_Frequency ||
+                hier.dimensionTypeRole == Constants.DimTypeRole_Source ||
                 !hier.isServer() ||
                 hier.dimensionTypeRole <= 0)
             {

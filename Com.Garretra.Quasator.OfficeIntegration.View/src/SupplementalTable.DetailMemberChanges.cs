@@ -121,7 +121,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			// member code.
 			foreach (SupplementalDataTuple tuple in tuples)
 			{
-				if (tuple.dimension.dimensionTypeRole == 14)
+				if (tuple.dimension.dimensionTypeRole == Constants.DimTypeRole_Source)
 				{
 					tuple.memberCode = sCube.getSourceHierarchy().getWriteDefault().Code;
 				}

@@ -583,7 +583,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 //
                 // calculate the means with which what writeable by period is set
                 //
-                if (loopHier.dimensionTypeRole == 11)
+                if (loopHier.dimensionTypeRole == Constants.DimTypeRole_Time)
                 {
                     QueryPeriodMember[] periodMembers = localRetrieveQueryHier.membersPeriodPre;
                     if (periodMembers != null && periodMembers.Length >= 1)
@@ -788,7 +788,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             {
                 if (!measLeaveOnFreqDimension)
                 {
-                    if (qh.getMetaDataHierarchy(q.cube, q).dimensionTypeRole == 18)
+                    if (qh.getMetaDataHierarchy(q.cube, q).dimensionTypeRole == Constants.DimTypeRole_Frequency)
                     {
                         measLeaveOnFreqDimension = true;
                     }
@@ -796,7 +796,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
                 if (!freqLiveOnMeasDimension)
                 {
-                    if (qh.getMetaDataHierarchy(q.cube, q).dimensionTypeRole == 1)
+                    if (qh.getMetaDataHierarchy(q.cube, q).dimensionTypeRole == Constants.DimTypeRole_Account)
                     {
                         freqLiveOnMeasDimension = true;
                     }
@@ -810,7 +810,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 {
                     if (!measLeaveOnFreqDimension)
                     {
-                        if (qh.getMetaDataHierarchy(q.cube, q).dimensionTypeRole == 18)
+                        if (qh.getMetaDataHierarchy(q.cube, q).dimensionTypeRole == Constants.DimTypeRole_Frequency)
                         {
                             measLeaveOnFreqDimension = true;
                         }
@@ -818,7 +818,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
                     if (!freqLiveOnMeasDimension)
                     {
-                        if (qh.getMetaDataHierarchy(q.cube, q).dimensionTypeRole == 1)
+                        if (qh.getMetaDataHierarchy(q.cube, q).dimensionTypeRole == Constants.DimTypeRole_Account)
                         {
                             freqLiveOnMeasDimension = true;
                         }

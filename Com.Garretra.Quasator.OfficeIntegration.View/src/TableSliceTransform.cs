@@ -839,7 +839,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 {
                     foreach (TupleHM tupleHM in tupleHMs)
                     {
-                        if (tupleHM.hierarchy != null && tupleHM.hierarchy.dimensionTypeRole == 5)
+                        if (tupleHM.hierarchy != null && tupleHM.hierarchy.dimensionTypeRole == Constants.DimTypeRole_Currency)
                         {
                             if (tupleHM.member != null)
                             {
