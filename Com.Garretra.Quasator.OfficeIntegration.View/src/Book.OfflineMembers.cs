@@ -160,7 +160,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 					dhdsArrary[index] = omi.DHDS;
 					if (omi.DHDS.dimTypeRole == Constants.DimTypeRole_Time && omi.LeafMembers != null)
 					{
-						ofld.saveTimeLeafMembers((int)rec.CubeObj.Id, omi.LeafMembers);
+						ofld.saveTimeLeafMembers(rec.CubeObj.Id, omi.LeafMembers);
 					}
 					dimIds[index] = omi.DHDS.dimId;
 					defaultMemIds[index] = omi.DefaultWriteMemberId;
@@ -168,7 +168,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 					index++;
 				}
 
-				ofld.saveMetaData((int)rec.CubeObj.Id, dhdsArrary);
+				ofld.saveMetaData(rec.CubeObj.Id, dhdsArrary);
 				ofld.saveWriteMembers(rec.CubeObj.getResultIdoUnTypedId(), dimIds, defaultMemIds);
 
 				ptPropInfo.start();
@@ -540,7 +540,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 											// When the slicer is the target, every writeable
 											// scoped building block member is added as a
 											// member-only entry next to the slicer.
-											int[] bbDriverIds = ((TargetProviderInterface)itpi).getTargetHierarchyScopedMembers(tServerProvider);
+											int[] bbDriverIds = itpi.getTargetHierarchyScopedMembers(tServerProvider);
 											if (bbDriverIds != null && bbDriverIds.Length > 0)
 											{
 												for (int i = 0; i < bbDriverIds.Length; i++)
@@ -566,7 +566,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 											Member bbDriverMbr = null;
 											if (metaHier != null)
 											{
-												bbDriverMbr = metaHier.getMember((int)targetMemId);
+												bbDriverMbr = metaHier.getMember(targetMemId);
 											}
 											if (bbDriverMbr != null)
 											{
@@ -612,7 +612,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 											newSDAMemIds[0] = sMem.Id;
 											for (int i = 0; i < bbDriverIdList.Count; i++)
 											{
-												newSDAMemIds[i + 1] = (int)bbDriverIdList[i];
+												newSDAMemIds[i + 1] = bbDriverIdList[i];
 											}
 										}
 										else

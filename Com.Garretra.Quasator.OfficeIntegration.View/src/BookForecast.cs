@@ -600,7 +600,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 hierarchy.fetchMemberIdsAndStrings(this._members.ToArray(), DisplayMode.OCTX);
                 for (int j = 0; j < _members.Count; j++)
                 {
-                    Member newMem = hierarchy.getMember((string)this._members[j]);
+                    Member newMem = hierarchy.getMember(this._members[j]);
                     if (newMem != null)
                     {
                         goodMems.Add(newMem);

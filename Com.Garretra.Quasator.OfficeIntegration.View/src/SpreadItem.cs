@@ -1360,7 +1360,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     // A non-zero destination cell blocks the spread only if it would actually be
                     // written: it must not be its own source and must not be protected,
                     // read-protected or calculated. Rollup and VC cells are not exempted here.
-                    if (CommonUtils.optionSet(destCellAttr, (int)DESTCELL_NONZERO))
+                    if (CommonUtils.optionSet(destCellAttr, DESTCELL_NONZERO))
                     {
                         int srcCellAttrib;
                         // The source attribute dictionary is keyed by source coordinate. A

@@ -364,7 +364,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			Global.DebugMessage("SupplementalTable::hasServerSideFormula => " + lookUpMeasureMemberCodes.Count + " measures will have their information obtained from the server.", Global.DebugMessageLevel.Dev);
 			// The query is deep-copied so that the row and column changes below do not touch the
 			// live query; the providers are set again on the copy after the XML round trip.
-			Query clonedSrcQuery = q.deepCopyViaXML() as Query;
+			Query clonedSrcQuery = q.deepCopyViaXML();
 			clonedSrcQuery.cubeProvider = q.cubeProvider;
 			clonedSrcQuery.serverProvider = q.serverProvider;
 			QueryMember topMemberRowQuery = new QueryMember(this._detailHierarchyOwnerMemberCode);

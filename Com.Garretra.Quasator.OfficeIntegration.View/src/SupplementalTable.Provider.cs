@@ -382,7 +382,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
       OlapTable source = getSourceTable();
       if (source == null)
         return;
-      SupplementalTable stbl = (SupplementalTable)this;
+      SupplementalTable stbl = this;
 
       if (thms == null || thms.Length == 0)
         return;

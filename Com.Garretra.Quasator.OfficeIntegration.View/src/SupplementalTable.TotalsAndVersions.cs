@@ -471,7 +471,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
             Query q = getSourceTable().getQuery();
             Hierarchy accountHier = q.cube.getAccountHierarchy();
-            Member[] allAccMems = (Member[])q.getQueryHierarchy(accountHier.dimensionTypeId).getNavigableMembersFlat(q.cube, q);
+            Member[] allAccMems = q.getQueryHierarchy(accountHier.dimensionTypeId).getNavigableMembersFlat(q.cube, q);
             if (fmAccMems != null)
             {
                 if (getMeasureHierarchy().dimensionTypeCode != accountHier.dimensionTypeCode) {

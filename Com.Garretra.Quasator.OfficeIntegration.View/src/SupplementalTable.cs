@@ -435,7 +435,7 @@ public partial class SupplementalTable : Table , SupplementalTableInterface
 
                         if (_measureMemberOffsets[ii] != SupplementalTable.FLOATING_TIME_OFFSET_FOR_NON_FM_MEASURES)  // non-fm measure has no offset
                         {
-                            Member queryMColumn = qhMeasureTime.getTimeMember((int)_measureMemberOffsets[ii], cube, sourceQuery);
+                            Member queryMColumn = qhMeasureTime.getTimeMember(_measureMemberOffsets[ii], cube, sourceQuery);
                             hasFloatingTimeRules = true;    /// It does not mean that Everything is overridden. Just one of the measures just switches its offsets.
                             // If no time member exists for this offset, the list stays empty and
                             // the offset contributes no codes to the rebuilt arrays.

@@ -74,7 +74,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
                 // The balance and statistical flags are taken only from the financial element
                 // tuple. They are acted on only after the walk, together with the roll-up flags.
-                if (tuple.hierarchy.dimensionTypeRole == (int)Constants.DimTypeRole_Account)
+                if (tuple.hierarchy.dimensionTypeRole == Constants.DimTypeRole_Account)
                 {
                     AccountMember fin = (AccountMember)tuple.member;
                     balanceReadOnly = fin.isBalance();

@@ -907,10 +907,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 			// A 1x1 NaN placeholder used when there is no data. Its attributes are read-only
 			// exactly when the table is not writeable.
 			DataChunk dataChunk = new DataChunk {value = new object[1, 1]};
-			((DataChunk) dataChunk).value[0, 0] = double.NaN;
-			((DataChunk) dataChunk).attributeMap = new DataChunkAttributeMap(1, 1, !isWriteable(false));
-			((DataChunk) dataChunk).formula = new object[1, 1];
-			((DataChunk) dataChunk).formula[0, 0] = double.NaN;
+			dataChunk.value[0, 0] = double.NaN;
+			dataChunk.attributeMap = new DataChunkAttributeMap(1, 1, !isWriteable(false));
+			dataChunk.formula = new object[1, 1];
+			dataChunk.formula[0, 0] = double.NaN;
 			dataChunk.type = Chunk.ChunkType.Data;
 			return dataChunk;
 		}

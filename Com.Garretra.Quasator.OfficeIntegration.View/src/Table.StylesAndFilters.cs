@@ -119,7 +119,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 var propInfoTokn = _type.GetProperty(kvp.Key);
                 if (propInfoTokn != null)
                 {
-                    style = (StyleWrapper)kvp.Value;
+                    style = kvp.Value;
 
                     propInfoTokn.SetValue(this, style.code, null);
                 }
