@@ -700,7 +700,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 		/// <inheritdoc/>
 		public virtual AxisDescriptor getAxisDescriptor(QueryChunk qc)
 		{
-			//NOTE - Passing null TableCubeFix: US8520
+			//NOTE - Passing null
 			return qc.getAxisDescriptor(this.getQuery(), null);
 		}
 
@@ -749,7 +749,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 				}
 				else
 				{
-					//US8520 TableCubeFix: Using null as sourceCube when sliceDescriptorOverride is not available
+					//Using null as sourceCube when sliceDescriptorOverride is not available
 					sd = this.getSliceDescriptor(null);
 				}
 
