@@ -71,7 +71,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             {
                 dimTypeList.Add(tuple.hierarchy.dimensionDTO.ID);
             }
-            int[] temp3 = ttbl.getDimensionsOffTheTable(dimTypeList.ToArray());
+            int[] dimsOffTable = ttbl.getDimensionsOffTheTable(dimTypeList.ToArray());
 
             #region find present and teporary hierarchies
             foreach (Hierarchy h in tbq.cube.hierarchies)
@@ -210,7 +210,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         {
                             // Write default members are added before getAllParents, so their
                             // ancestors are also included; read-only tables skip this step.
-                            getWriteDefaultMembers(memA, rollupA, h, temp3);
+                            getWriteDefaultMembers(memA, rollupA, h, dimsOffTable);
                             memA = getAllParents(h, memA);
                         }
                         else

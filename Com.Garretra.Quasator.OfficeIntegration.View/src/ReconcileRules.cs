@@ -68,20 +68,20 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             if(!enabled || holdableDimTypeCodes == null || holdableDimTypeCodes.Count <= 0)
                 return;
 
-            var temp1 = new List<DimTypeCodeXml>();
-            var temp2 = new List<int>();
+            var keptCodes = new List<DimTypeCodeXml>();
+            var keptLevels = new List<int>();
             // Both lists are rebuilt together so that codes and levels stay matched by index.
             for(int ctr = 0; ctr < holdableDimTypeCodes.Count; ++ctr)
             {
                 if(!dimTypeCodeList.Contains(holdableDimTypeCodes[ctr].dimTypeCode))
                 {
-                    temp1.Add(holdableDimTypeCodes[ctr]);
-                    temp2.Add(holdableDimTypeCodeLevels[ctr]);
+                    keptCodes.Add(holdableDimTypeCodes[ctr]);
+                    keptLevels.Add(holdableDimTypeCodeLevels[ctr]);
                 }
             }
 
-            holdableDimTypeCodes = temp1;
-            holdableDimTypeCodeLevels = temp2;
+            holdableDimTypeCodes = keptCodes;
+            holdableDimTypeCodeLevels = keptLevels;
         }
         
         /// <summary>
