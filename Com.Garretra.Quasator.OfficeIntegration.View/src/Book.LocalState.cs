@@ -284,8 +284,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 					keys.Add(formsetId);
 					keys.Add(qvrBits);
 					keys.Add(ttbl.getFilterMemberCombinationsString());
-					var temp4 = new KeyValuePair<string[], List<object>>(ids, keys);
-					cubeMetaInfo.compressedParticipatingRuleDimTypeIds[unifiedQueryFilterAndCube] = temp4;
+					cubeMetaInfo.compressedParticipatingRuleDimTypeIds[unifiedQueryFilterAndCube] = new KeyValuePair<string[], List<object>>(ids, keys);
 				}
 			}
 			#endregion

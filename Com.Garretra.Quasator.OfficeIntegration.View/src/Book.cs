@@ -825,8 +825,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                     DataRow row;
 
                     row = ofld.OfflineDTable_NewData.NewRow();
-                    object[] tmp1 = new object[] { columnHierarchyIDsCompressed, memberIDsCompressed, valuesCompressed, cellTypeCsCompressed, errorCodeCsCompressed };
-                    row.ItemArray = tmp1;
+                    row.ItemArray = new object[] { columnHierarchyIDsCompressed, memberIDsCompressed, valuesCompressed, cellTypeCsCompressed, errorCodeCsCompressed };
                     ofld.OfflineDTable_NewData.Rows.Add(row);
                 }  
             }

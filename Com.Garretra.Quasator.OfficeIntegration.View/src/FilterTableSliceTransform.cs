@@ -40,8 +40,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         {
             // The parameters will be in Xml and need to be displayed.
             SliceTransforms transformedFilter = FilterTableSliceTransform.getDisplayForm(new SliceTransforms {root = _sttn, name = "__temp__"}, _table);
-            string logicalExpressionString = this.getLogicalExpressionString(transformedFilter.root);
-            return logicalExpressionString;
+            return this.getLogicalExpressionString(transformedFilter.root);
         }
 
         /// <summary>
