@@ -374,22 +374,22 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
                     // Adapter wraps the int array without copying, so Contains compares boxed
                     // values in a linear scan.
-                    ArrayList alstlms = ArrayList.Adapter(timeLeafMembers);
+                    ArrayList localTimeLeafList = ArrayList.Adapter(timeLeafMembers);
                     // Both directions are checked, so members missing on either side are logged;
                     // duplicates are not detected.
                     foreach (int x in stlfms)
                     {
-                        if (!alstlms.Contains(x))
+                        if (!localTimeLeafList.Contains(x))
                         {
                             Global.DebugMessage("\tMISMATCH\t\t\ttime leaf member in server not local: " + x, Global.DebugMessageLevel.Error);
                         }
                     }
 
 
-                    ArrayList alstlms2 = ArrayList.Adapter(stlfms);
+                    ArrayList serverTimeLeafList = ArrayList.Adapter(stlfms);
                     foreach (int x in timeLeafMembers)
                     {
-                        if (!alstlms2.Contains(x))
+                        if (!serverTimeLeafList.Contains(x))
                         {
                             Global.DebugMessage("\tMISMATCH\t\t\ttime leaf member local in not server: " + x, Global.DebugMessageLevel.Error);
                         }

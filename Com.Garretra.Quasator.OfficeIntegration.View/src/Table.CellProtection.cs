@@ -612,9 +612,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
                 var sDesc = getSliceDescriptorWithSubsititutions( dtmsList );
                 combo = getCellMetadataInChunks(serviceInterface, dpi.bitMask, dpi.convertToODCSDPQ(), sDesc);
                 List<DimTypeMemberSelectorDTO> dtmsList2 = new List<DimTypeMemberSelectorDTO>(dtmss);
-                foreach (DimTypeMemberSelectorDTO xx in dtmsList)
+                foreach (DimTypeMemberSelectorDTO selector in dtmsList)
                 {
-                    dtmsList2.Add(xx);
+                    dtmsList2.Add(selector);
                 }
 
                 cubeBundle = createMetaDataBundle(combo, q.cube.Id, dtmsList2.ToArray(), null);
