@@ -14,7 +14,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Controller
 {
     /// <summary>
     /// The application controller. The host creates and initializes it right after the Addin
-    /// (004 can't reference it). It answers the ribbon through Addin.Events by tag, keeps a Book
+    /// (GARRETRA.FM.Common can't reference it). It answers the ribbon through Addin.Events by tag, keeps a Book
     /// per workbook, maps the active cell to a table and its view coordinate, and holds the
     /// connection and product state that FMStateProvider's rules read.
     /// </summary>
