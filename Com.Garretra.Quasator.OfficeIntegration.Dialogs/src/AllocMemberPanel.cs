@@ -60,7 +60,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs {
 			tvMembers.Nodes.Clear();
 			MetaDataEntity.DisplayMode dm = MetaDataEntity.DisplayMode.Description;
 			// With no query hierarchy for this dimension, members are shown by description.
-			QueryHierarchy qh = (QueryHierarchy)_ahm.query.getQueryHierarchy(h.dimensionTypeId);
+			QueryHierarchy qh = _ahm.query.getQueryHierarchy(h.dimensionTypeId);
 			if (qh != null) {
 				dm = qh.displayModeEnum;
 			}

@@ -360,7 +360,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         {
             string strErrorMessage ="";
 
-            if (!_cmd._cmhi.validateFormula(_cmd._strFormula, out strErrorMessage, _cmd as CalculatedMemberData))
+            if (!_cmd._cmhi.validateFormula(_cmd._strFormula, out strErrorMessage, _cmd))
             {
                 MessageBox.Show(CalculatedMemberWizard.ResMgr.GetString("FMSFormulaFailedValidation") + strErrorMessage, CalculatedMemberWizard.ResMgr.GetString("FMSFormulaFailedValidationCaption"));
                 return false;                

@@ -237,7 +237,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         }
                     }
                     List<Member> neList;
-                    if (hasNonWriteableMembers((Member[])lForecastMem.ToArray(), _htm.hierarchy, out neList))
+                    if (hasNonWriteableMembers(lForecastMem.ToArray(), _htm.hierarchy, out neList))
                     {
                         string messageTemplate;
                         string message = Constants.Character_CRLF;
@@ -286,7 +286,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                         // Forecast members were all writable here, so this list is empty before
                         // the predictors are checked.
                         neList.Clear();
-                        if (hasNonWriteableMembers((Member[])lPredictorMem.ToArray(), _htm.hierarchy, out neList))
+                        if (hasNonWriteableMembers(lPredictorMem.ToArray(), _htm.hierarchy, out neList))
                         {
                             string messageTemplate;
                             string message = Constants.Character_CRLF;

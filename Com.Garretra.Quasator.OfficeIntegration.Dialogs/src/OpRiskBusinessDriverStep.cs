@@ -454,7 +454,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 							return;
 					}
 
-					moveAvailTreeItemToList((TreeViewMS)aObj.source, (ListView)listSender, nInsertIndex);
+					moveAvailTreeItemToList((TreeViewMS)aObj.source, listSender, nInsertIndex);
 				}
 			}
 		}

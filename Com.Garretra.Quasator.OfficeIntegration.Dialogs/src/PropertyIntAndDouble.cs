@@ -82,7 +82,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
           this.int2CB.Enabled = true;
           break;
       }
-      pdr.propertyInt = (PropertyIntAndDouble) this;
+      pdr.propertyInt = this;
       // A new rule stays empty with Add disabled. A configured rule restores its saved bounds,
       // shows Update and is validated again.
       if (!pdr.configured)

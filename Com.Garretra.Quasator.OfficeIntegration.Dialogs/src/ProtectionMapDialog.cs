@@ -539,11 +539,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
         private void updateListViewItemOrder(bool moveUp)
         {
-            ListViewItem item = (ListViewItem)lvProtectionRules.SelectedItems[0];
+            ListViewItem item = lvProtectionRules.SelectedItems[0];
             int origIndex = item.Index;
             // newIndex is the 1-based order: a row at index 2 shows 3, moving up makes it 2 and
             // moving down makes it 4.
-            int newIndex = (int)(item.Index) + 1;
+            int newIndex = item.Index + 1;
             int ruleId = (int)item.Tag;
             // Moving a saved rule changes its order, so it is queued as updated. The rule it swaps
             // places with is queued the same way below.

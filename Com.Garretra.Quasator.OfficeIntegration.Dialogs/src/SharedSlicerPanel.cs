@@ -757,7 +757,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 				View.View v = views[i];
 				if (v is Table)
 				{
-					Table t2 = (Table)((Table)v);
+					Table t2 = (Table)v;
 					if (t2.name.Equals(st.getInternalName()))
 					{
 						SharedSlicer[] shared = Table.buildSharedSlicers(this._sharedSlicerTable, t2);
@@ -790,7 +790,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
 		private void listView1_ItemCheck(object sender, ItemCheckEventArgs e)
 		{
-			ListViewItem item = (ListViewItem)this.listView1.Items[e.Index];
+			ListViewItem item = this.listView1.Items[e.Index];
 			if (this.userEditMode)
 			{
 				this.preTableUpdated = true;

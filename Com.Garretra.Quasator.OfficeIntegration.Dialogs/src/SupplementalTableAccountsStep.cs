@@ -345,7 +345,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             ArrayList tempNodes = new ArrayList(_accMembers.Length);
             foreach (Member m in _accMembers)
             {
-                if ((((Member)m).isServer()))
+                if ((m.isServer()))
                 {
                     if (!_accHierarchy.hasChildren(m) || sourceQuery.parentsAreWritable(_accHierarchy))
                     {

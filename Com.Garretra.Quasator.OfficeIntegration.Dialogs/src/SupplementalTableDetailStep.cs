@@ -348,11 +348,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             // found again by code below.
             for(int i = 0; i < validities.Length; i++)
             {
-                if ((validities[i] & (int)SupplementalDataDimensionValidity.SlicerValid) !=0)
+                if ((validities[i] & SupplementalDataDimensionValidity.SlicerValid) !=0)
                     providerValidSlicerDimensionTypeCodesAL.Add(concretersuppDataHierarchies[i].dimensionTypeCode);
-                if ((validities[i] & (int)SupplementalDataDimensionValidity.DetailValid) !=0)
+                if ((validities[i] & SupplementalDataDimensionValidity.DetailValid) !=0)
                     suppDataValidDetailHierTypeCodes.Add(concretersuppDataHierarchies[i].dimensionTypeCode);
-                if ((validities[i] & (int)SupplementalDataDimensionValidity.MeasureValid) !=0)
+                if ((validities[i] & SupplementalDataDimensionValidity.MeasureValid) !=0)
                     suppDataValidMeasureHierTypeCodes.Add(concretersuppDataHierarchies[i].dimensionTypeCode);
             }
 

@@ -680,7 +680,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 if (tmp.hierarchy.dimensionTypeId == _detailSourceHierarchy.dimensionTypeId)
                 {
-                    mem = (Member)tmp.member;
+                    mem = tmp.member;
                     break;
                 }
             }

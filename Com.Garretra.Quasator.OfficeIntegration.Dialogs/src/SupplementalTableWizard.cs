@@ -160,7 +160,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 {
                     // Any other provider, or FM without a schedule, always gets the ALL scope,
                     // overwriting any scope set earlier.
-                    detailsScope = (SupplementalDetailsScope)SupplementalDetailsScope.Global;
+                    detailsScope = SupplementalDetailsScope.Global;
                 }
             }
         }
