@@ -987,7 +987,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
             // if this is a Time Selection Panel, it requires at least one selection
             // so we don't check if radio buttons are enabled.
-            bool tim = this.Parent.GetType() == typeof(MemberRuleTime);
+            bool isTimePanel = this.Parent.GetType() == typeof(MemberRuleTime);
             bool disabledSelectEvent = false;
             // if both rules and all members are disabled 
             // then just show the rules
@@ -1001,7 +1001,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     // A time panel needs at least one selection, so instead of falling back to all
                     // members it reports the output as invalid and the destination tree is left
                     // empty.
-                    if (tim)
+                    if (isTimePanel)
                     {
                         disabledSelectEvent = true;
                         OnChangeOutputInvalid(EventArgs.Empty);

@@ -1015,27 +1015,27 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
 		private string updateRule(bool isChecked, int mid)
 		{
-			int hlo;
+			int includeRule;
 			int filteredMembersRule;
 			int rollupMembersRule;
 			Com.Garretra.Quasator.OfficeIntegration.View.StyleWrapper st = null;
 			st = getStyleFromCombo();
 			if (isChecked)
 			{
-				hlo = 1;
+				includeRule = 1;
 				filteredMembersRule = 0;
 				rollupMembersRule = 0;
 
 			}
 			else
 			{
-				hlo = -1;
+				includeRule = -1;
 				filteredMembersRule = 0;
 				rollupMembersRule = 0;
 			}
 			// The rule is encoded as three concatenated digits. For example, checked gives 1, 0, 0
 			// and so "100", while unchecked gives -1, 0, 0 and so "-100".
-			string ss = hlo.ToString() + filteredMembersRule.ToString() + rollupMembersRule.ToString();
+			string ss = includeRule.ToString() + filteredMembersRule.ToString() + rollupMembersRule.ToString();
 			// Only members already in the dictionaries are updated; no new entries are added here.
 			if (dictRuleType.ContainsKey(mid))
 				modifyDictRuleType(mid, Helper.getRuleFromStringRep(ss));

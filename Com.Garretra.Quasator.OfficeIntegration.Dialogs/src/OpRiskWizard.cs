@@ -1166,12 +1166,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
             {
 
 
-                foreach (Analytics anaio in t.book.analytics)
+                foreach (Analytics analytics in t.book.analytics)
                 {
                     // Matches the table name exactly, including case.
-                    if (anaio.tableName.CompareTo(t.name) == 0)
+                    if (analytics.tableName.CompareTo(t.name) == 0)
                     {
-                        return anaio;
+                        return analytics;
                     }
                 }
             }

@@ -43,8 +43,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
 			// Labels the entry with the dimension of the first display hierarchy for this query's
 			// cube; an empty result or a non-Hierarchy element throws here, so construction fails.
-			BaseEntityDTO ik = (BaseEntityDTO)((Hierarchy)qh.getDisplayHierarchies(q.cube, q)[0]).dimensionDTO;	
-			text = ik.name;
+			BaseEntityDTO dimension = (BaseEntityDTO)((Hierarchy)qh.getDisplayHierarchies(q.cube, q)[0]).dimensionDTO;	
+			text = dimension.name;
 		}
 		
 		public override void print() {
