@@ -1365,7 +1365,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             // Index 4 is the no-rule entry; choosing it on a checked node unchecks the node, which
             // runs the before and after check handlers and removes the member's rule from the rule
             // dictionary.
-            if (cbInclude.SelectedIndex == 4 && treeViewSrc.SelectedNode.Checked)
+            if (cbInclude.SelectedIndex == Rule_None_Index_Forecast && treeViewSrc.SelectedNode.Checked)
             {
                 treeViewSrc.SelectedNode.Checked = false;
             }
@@ -1382,7 +1382,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
             // The no-rule entry is never remembered, so re-checking a node later restores the last
             // real rule instead of leaving it with none.
-            if (cbInclude.SelectedIndex != 4)
+            if (cbInclude.SelectedIndex != Rule_None_Index_Forecast)
             {
                 Rule_Last_Selected = cbInclude.SelectedIndex;
             }
