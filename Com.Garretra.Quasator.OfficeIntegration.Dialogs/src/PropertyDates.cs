@@ -125,8 +125,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             {
                 // Both limits are widened before Value is assigned, because a DateTimePicker
                 // throws ArgumentOutOfRangeException for a value outside MinDate..MaxDate.
-                date1.MinDate = DateTimePicker.MinimumDateTime; // bug fix # 61874 removed limiting the date1 so it is not limited by previously selected minDate.
-                date1.MaxDate = DateTimePicker.MaximumDateTime; // bug fix # 63280 do not limit the date1 max date so it won't muess up date2 later.
+                date1.MinDate = DateTimePicker.MinimumDateTime; // date1 is left unlimited so it is not limited by previously selected minDate.
+                date1.MaxDate = DateTimePicker.MaximumDateTime; // do not limit the date1 max date so it won't muess up date2 later.
                 date1.Value = dt1;
                 got1 = true;
             }
