@@ -187,8 +187,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         {
             // The panel gets this form as its AllocMemberPanelInterface and reports member,
             // allow-edits and same-as-target changes through it.
-            AllocMemberPanel allocMemPanel = new AllocMemberPanel(ahm, this, _budgetCreateMode, cube);
-            return allocMemPanel;
+            return new AllocMemberPanel(ahm, this, _budgetCreateMode, cube);
         }
 
         /// <summary>

@@ -434,8 +434,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             }
 
             // Populate our model environment to send to the provider
-            SupplementalDataModelEnvironment de = new SupplementalDataModelEnvironment(modelCode, formulaSetName, formSetID);
-            return de;
+            return new SupplementalDataModelEnvironment(modelCode, formulaSetName, formSetID);
         }
 
         public SupplementalDataUserEnvironment getSupplementalDataUserEnvironment()
