@@ -331,20 +331,20 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                         (onIdxs.Count == 0 && filterIndexes.Length != crossing.sdhDimTypeIds.Length))
                         continue;
                     bool found = true;
-                    int nn = 0;
-                    foreach (int qq in sdhDimTypeIds2crossDiTypeIds)
+                    int sdhIdx = 0;
+                    foreach (int crossingIdx in sdhDimTypeIds2crossDiTypeIds)
                     {
-                        if (filterIndexes[qq] != crossing.sdhDimTypeIds[nn])
+                        if (filterIndexes[crossingIdx] != crossing.sdhDimTypeIds[sdhIdx])
                         {
                             found = false;
                             break;
                         }
-                        if (crossingMemberIds[qq] != crossing.sdhMemberIds[nn])
+                        if (crossingMemberIds[crossingIdx] != crossing.sdhMemberIds[sdhIdx])
                         {
                             found = false;
                             break;
                         }
-                        nn++;
+                        sdhIdx++;
                     }
                     if (found)
                     {

@@ -482,16 +482,16 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
                 VCubeResponse[] responses = ows.getVCubeDetails(dreq);
                 DimHierDetails[] axes = responses[0].axes;
                 if (axes != null) {
-                    foreach (DimHierDetails aa in axes) {
+                    foreach (DimHierDetails axis in axes) {
                         Dictionary<int, bool> mbrs = new Dictionary<int, bool>();
-                        if (aa.mbrIds != null) {
-                            foreach (int mm in aa.mbrIds) {
+                        if (axis.mbrIds != null) {
+                            foreach (int memberId in axis.mbrIds) {
                                 // Dictionary.Add throws on a repeated member id, which is traced
                                 // and turns the whole result into null.
-                                mbrs.Add(mm, true);
+                                mbrs.Add(memberId, true);
                             }
                         }
-                        rtn.Add(aa.dimId, mbrs);
+                        rtn.Add(axis.dimId, mbrs);
                     }
                 }
             } catch (Exception ex) {
@@ -686,7 +686,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
         protected virtual Hierarchy[] getServerHierarchies() {
             if (serverProvider == null) return null;
             try {
-                VCubeDTO foo = (VCubeDTO)this.DTO;
+                VCubeDTO vcubeDTO = (VCubeDTO)this.DTO;
             } catch (Exception ex) {
                 Global.TraceException(ex, "in Cube:getHierarchies", Global.DebugMessageLevel.Error);
             }
@@ -970,21 +970,21 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
             getHierarchyMemberPropertiesRequest req = new getHierarchyMemberPropertiesRequest();
             req.requestList = listR.ToArray();
             req.localeIdList = spi.getLocaleids();
-            HierarchyMemberPropertyResponse[] fff = spi.getODCS().getHierarchyMemberProperties(req);
-            if (fff == null || fff.Length == 0) return rtn;
+            HierarchyMemberPropertyResponse[] responses = spi.getODCS().getHierarchyMemberProperties(req);
+            if (responses == null || responses.Length == 0) return rtn;
             // A full-length answer is taken as it stands, positions matching the input order one
             // to one.
-            if (fff.Length == count) {
+            if (responses.Length == count) {
                 requests = listR.ToArray();
-                rtn = fff;
+                rtn = responses;
             } else {
                 // When the server answers for only the non-supplemental hierarchies, each response
                 // is placed back at the position of the hierarchy it was asked for, so
                 // supplemental positions stay null and both arrays keep one slot per input
                 // hierarchy.
-                for (int i = 0; i < fff.Length; i++) {
+                for (int i = 0; i < responses.Length; i++) {
                     requests[listI[i]] = listR[i];
-                    rtn[listI[i]] = fff[i];
+                    rtn[listI[i]] = responses[i];
                 }
             }
 

@@ -3153,21 +3153,21 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 					VCubeResponse res = new VCubeResponse();
 					res.axes = new[] { dhd };
 
-					List<VCubeDetailRequest> h1;
-					if(!vdrsUnglardedByDimensionTypeId.TryGetValue(dimensionTypeId, out h1)) 
+					List<VCubeDetailRequest> requestsForDimensionType;
+					if(!vdrsUnglardedByDimensionTypeId.TryGetValue(dimensionTypeId, out requestsForDimensionType)) 
 					{
-						h1 = new List<VCubeDetailRequest>();
-						vdrsUnglardedByDimensionTypeId.Add(dimensionTypeId, h1);
+						requestsForDimensionType = new List<VCubeDetailRequest>();
+						vdrsUnglardedByDimensionTypeId.Add(dimensionTypeId, requestsForDimensionType);
 					}
-					h1.Add(req);
+					requestsForDimensionType.Add(req);
 
-					List<VCubeResponse> h2;
-					if(!vdrsUnglardedByDimensionTypeId2.TryGetValue(dimensionTypeId, out h2))
+					List<VCubeResponse> responsesForDimensionType;
+					if(!vdrsUnglardedByDimensionTypeId2.TryGetValue(dimensionTypeId, out responsesForDimensionType))
 					{
-						h2 = new List<VCubeResponse>();
-						vdrsUnglardedByDimensionTypeId2.Add(dimensionTypeId, h2);
+						responsesForDimensionType = new List<VCubeResponse>();
+						vdrsUnglardedByDimensionTypeId2.Add(dimensionTypeId, responsesForDimensionType);
 					}
-					h2.Add(res);
+					responsesForDimensionType.Add(res);
 				}
 			}
 

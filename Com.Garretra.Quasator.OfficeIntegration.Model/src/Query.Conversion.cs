@@ -1026,10 +1026,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 for (int i = 0; i < slicerDisplayMembers.Count; i++)
                 {
                     Member[][] oneM = new Member[1][];
-                    Member[][] mmm = slicerDisplayMembers[i];
+                    Member[][] displayMembers = slicerDisplayMembers[i];
                     // A slicer shows only one member per hierarchy, so only the first member of
                     // the first tuple is used.
-                    oneM[0] = new Member[] { mmm[0][0] };
+                    oneM[0] = new Member[] { displayMembers[0][0] };
                     query.slicerQueryChunk.setDisplayedHierarchyMembers(i, oneM, query.cube, query);
                 }
             }

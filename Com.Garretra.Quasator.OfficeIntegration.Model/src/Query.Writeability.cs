@@ -1077,9 +1077,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             }
             if (hasSlicers)
             {
-                int hh = slicerQueryChunk.hierarchies.Length;
-                int nn = slicerQueryChunk.numTuples;
-                for (int ix = 0; ix < hh; ix++)
+                int slicerHierarchyCount = slicerQueryChunk.hierarchies.Length;
+                int slicerTupleCount = slicerQueryChunk.numTuples;
+                for (int ix = 0; ix < slicerHierarchyCount; ix++)
                 {
                     Hierarchy h = slicerQueryChunk.hierarchies[ix].getMetaDataHierarchy(cube, this);
                     if (h.isFilter())
@@ -1087,7 +1087,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                         //not interested
                         continue;
                     }
-                    for (int xx = 0; xx < nn; xx++)
+                    for (int xx = 0; xx < slicerTupleCount; xx++)
                     {
                         // Every slicer tuple must be writeable. A single failing slicer member
                         // makes the whole grid read only, and the method returns early.
