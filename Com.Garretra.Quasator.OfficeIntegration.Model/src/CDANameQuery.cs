@@ -31,14 +31,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             missingMembersInformation = null;
             if (parms != null && parms.Length == 3)
             {
-                string str = parms[0];
-                string str1 = parms[1];
-                string str2 = parms[2];
-                if (str1 != null && str1.Length > 0 && str1.CompareTo("") != 0)
+                string cubeCode = parms[0];
+                string dimension = parms[1];
+                string member = parms[2];
+                if (dimension != null && dimension.Length > 0 && dimension.CompareTo("") != 0)
                 {
-                    if (str2 != null && str2.Length > 0 && str2.CompareTo("") != 0 && base.addCDAQuery(parms, detectMissingMembers, out missingMembersInformation))
+                    if (member != null && member.Length > 0 && member.CompareTo("") != 0 && base.addCDAQuery(parms, detectMissingMembers, out missingMembersInformation))
                     {
-                        Cube cube = base.getCube(str);
+                        Cube cube = base.getCube(cubeCode);
                         if (cube == null)
                         {
                             return false;
@@ -54,11 +54,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                         {
                             return false;
                         }
-                        TupleDimensionMemberQuery tupleDimensionMemberQuery = cubeDimensionMemberQuery.addDMRequest(str1, str2);
-                        string str3 = base.createKey(parms);
+                        TupleDimensionMemberQuery tupleDimensionMemberQuery = cubeDimensionMemberQuery.addDMRequest(dimension, member);
+                        string key = base.createKey(parms);
                         // The key comes from all parameters, so identical formulas share one entry
                         // and the later one overwrites the earlier.
-                        base._ht[str3] = tupleDimensionMemberQuery;
+                        base._ht[key] = tupleDimensionMemberQuery;
                         return true;
                     }
                 }
@@ -217,18 +217,18 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                             memberNameRequest4.mbrIds[memberNameRequests1[num1]] = num1;
                         }
                     }
-                    MemberInfoRequest length = new MemberInfoRequest();
-                    length.descRequests = new MemberDescRequest[0];
-                    length.nameRequests = array;
-                    length.propRequests = new MemberPropertyRequest[0];
+                    MemberInfoRequest mir = new MemberInfoRequest();
+                    mir.descRequests = new MemberDescRequest[0];
+                    mir.nameRequests = array;
+                    mir.propRequests = new MemberPropertyRequest[0];
                     try
                     {
-                        getMemberInfoRequest _serverProvider = new getMemberInfoRequest();
-                        _serverProvider.request = length;
-                        _serverProvider.localeIdList = base.serverProvider.getLocaleids();
+                        getMemberInfoRequest gmir = new getMemberInfoRequest();
+                        gmir.request = mir;
+                        gmir.localeIdList = base.serverProvider.getLocaleids();
                         // A failed call is only traced and leaves response null, so every formula
                         // falls back to an empty string.
-                        response = metaData.getMemberInfo(_serverProvider).response;
+                        response = metaData.getMemberInfo(gmir).response;
                     }
                     catch (Exception exception1)
                     {

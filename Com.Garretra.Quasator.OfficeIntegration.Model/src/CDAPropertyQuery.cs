@@ -27,15 +27,15 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             missingMembersInformation = null;
             if (parms != null && parms.Length == 4)
             {
-                string str = parms[0];
-                string str1 = parms[1];
-                string str2 = parms[2];
-                string str3 = parms[3];
-                if (str1 != null && str1.Length > 0 && str1.CompareTo("") != 0)
+                string cubeCode = parms[0];
+                string dimension = parms[1];
+                string member = parms[2];
+                string propertyName = parms[3];
+                if (dimension != null && dimension.Length > 0 && dimension.CompareTo("") != 0)
                 {
-                    if (str2 != null && str2.Length > 0 && str2.CompareTo("") != 0 && str3 != null && str3.Length > 0 && str3.CompareTo("") != 0 && base.addCDAQuery(parms, detectMissingMembers, out missingMembersInformation))
+                    if (member != null && member.Length > 0 && member.CompareTo("") != 0 && propertyName != null && propertyName.Length > 0 && propertyName.CompareTo("") != 0 && base.addCDAQuery(parms, detectMissingMembers, out missingMembersInformation))
                     {
-                        Cube cube = base.getCube(str);
+                        Cube cube = base.getCube(cubeCode);
                         if (cube == null)
                         {
                             return false;
@@ -49,14 +49,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                         {
                             return false;
                         }
-                        TupleDimensionMemberQuery tupleDimensionMemberQuery = cubeDimensionMemberQuery.addDMRequest(str1, str2);
+                        TupleDimensionMemberQuery tupleDimensionMemberQuery = cubeDimensionMemberQuery.addDMRequest(dimension, member);
                         CDAPropertyQuery.PropertyTupleDimensionMemberQuery propertyTupleDimensionMemberQuery = new CDAPropertyQuery.PropertyTupleDimensionMemberQuery()
                         {
-                            property = str3,
+                            property = propertyName,
                             tq = tupleDimensionMemberQuery
                         };
-                        string str4 = base.createKey(parms);
-                        base._ht[str4] = propertyTupleDimensionMemberQuery;
+                        string key = base.createKey(parms);
+                        base._ht[key] = propertyTupleDimensionMemberQuery;
                         return true;
                     }
                 }
@@ -268,18 +268,18 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                             memberPropertyRequest4.mbrIds[memberPropertyRequests1[num2]] = num2;
                         }
                     }
-                    MemberInfoRequest length = new MemberInfoRequest();
-                    length.descRequests = new MemberDescRequest[0];
-                    length.nameRequests = new MemberNameRequest[0];
-                    length.propRequests = array;
+                    MemberInfoRequest mir = new MemberInfoRequest();
+                    mir.descRequests = new MemberDescRequest[0];
+                    mir.nameRequests = new MemberNameRequest[0];
+                    mir.propRequests = array;
                     try
                     {
-                        getMemberInfoRequest _serverProvider = new getMemberInfoRequest();
-                        _serverProvider.request = length;
-                        _serverProvider.localeIdList = base.serverProvider.getLocaleids();
+                        getMemberInfoRequest gmir = new getMemberInfoRequest();
+                        gmir.request = mir;
+                        gmir.localeIdList = base.serverProvider.getLocaleids();
                         // A failed call leaves response null, and every resolved property then
                         // reports that the member lacks the property.
-                        response = metaData.getMemberInfo(_serverProvider).response;
+                        response = metaData.getMemberInfo(gmir).response;
                     }
                     catch (Exception exception3)
                     {
