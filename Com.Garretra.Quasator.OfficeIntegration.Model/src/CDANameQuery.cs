@@ -201,10 +201,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 // service returns nameResponses in that same order.
                 MemberNameRequest[] array = (MemberNameRequest[])arrayLists1.ToArray(typeof(MemberNameRequest));
                 MemberInfoResponse response = null;
-                if (array != null && (int)array.Length != 0)
+                if (array != null && array.Length != 0)
                 {
                     MemberNameRequest[] memberNameRequestArray = array;
-                    for (int j = 0; j < (int)memberNameRequestArray.Length; j++)
+                    for (int j = 0; j < memberNameRequestArray.Length; j++)
                     {
                         MemberNameRequest memberNameRequest4 = memberNameRequestArray[j];
                         // The array is sized by the slot count, and each id is written at its

@@ -128,7 +128,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     // sent.
                     propertyTypes = new Constants.PropertyTypes[propertyDetail.Length];
                     numArray = new int[propertyDetail.Length];
-                    for (int i = 0; i < (int)propertyDetail.Length; i++)
+                    for (int i = 0; i < propertyDetail.Length; i++)
                     {
                         numArray[i] = propertyDetail[i].id;
                         propertyTypes[i] = (Constants.PropertyTypes)propertyDetail[i].type;
@@ -159,7 +159,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     if (arrayLists1 != null && arrayLists1.Count > 0 && propertyTupleDimensionMemberQuery.property.CompareTo("") != 0)
                     {
                         int num = arrayLists1.IndexOf(propertyTupleDimensionMemberQuery.property);
-                        if (numArray != null && (int)numArray.Length != 0 && num != -1)
+                        if (numArray != null && numArray.Length != 0 && num != -1)
                         {
                             cDAPropertyBundle.propertyId = numArray[num];
                             cDAPropertyBundle.attributeType = propertyTypes[num];
@@ -253,10 +253,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 }
                 MemberPropertyRequest[] array = (MemberPropertyRequest[])arrayLists2.ToArray(typeof(MemberPropertyRequest));
                 MemberInfoResponse response = null;
-                if (array != null && (int)array.Length != 0)
+                if (array != null && array.Length != 0)
                 {
                     MemberPropertyRequest[] memberPropertyRequestArray = array;
-                    for (int k = 0; k < (int)memberPropertyRequestArray.Length; k++)
+                    for (int k = 0; k < memberPropertyRequestArray.Length; k++)
                     {
                         MemberPropertyRequest memberPropertyRequest4 = memberPropertyRequestArray[k];
                         // mbrIds is filled by slot, so propertyValues in the response line up with
@@ -316,7 +316,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                             // Values are formatted for the user's locale according to the property
                             // type. If no text comes back, the entry stays null.
                             string[] localeDependentStrings = PropertyFilterRule.getLocaleDependentStrings(new string[] { item2 }, propertyType);
-                            if (localeDependentStrings != null && (int)localeDependentStrings.Length != 0)
+                            if (localeDependentStrings != null && localeDependentStrings.Length != 0)
                             {
                                 this._ht[queryKey] = localeDependentStrings[0];
                             }
