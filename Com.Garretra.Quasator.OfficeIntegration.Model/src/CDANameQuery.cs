@@ -230,10 +230,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                         // falls back to an empty string.
                         response = metaData.getMemberInfo(gmir).response;
                     }
-                    catch (Exception exception1)
+                    catch (Exception exception)
                     {
-                        Exception exception2 = exception1;
-                        Global.TraceException(exception2, Constants.CDAName_Error_ExecuteFailed_2, Global.DebugMessageLevel.Error);
+                        Global.TraceException(exception, Constants.CDAName_Error_ExecuteFailed_2, Global.DebugMessageLevel.Error);
                     }
                 }
                 foreach (object queryKey in arrayLists)

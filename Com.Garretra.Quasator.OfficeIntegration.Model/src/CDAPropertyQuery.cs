@@ -117,9 +117,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     // every formula gets the invalid-property text.
                     propertyDetail = metaData.getPropertyDetails((string[])arrayLists1.ToArray(typeof(string)));
                 }
-                catch (Exception exception1)
+                catch (Exception exception)
                 {
-                    Exception exception = exception1;
                     Global.TraceException(exception, Constants.CDAProperty_Error_ExecuteFailed_3, Global.DebugMessageLevel.Error);
                 }
                 if (propertyDetail != null)
@@ -281,10 +280,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                         // reports that the member lacks the property.
                         response = metaData.getMemberInfo(gmir).response;
                     }
-                    catch (Exception exception3)
+                    catch (Exception exception)
                     {
-                        Exception exception2 = exception3;
-                        Global.TraceException(exception2, Constants.CDAProperty_Error_ExecuteFailed_4, Global.DebugMessageLevel.Error);
+                        Global.TraceException(exception, Constants.CDAProperty_Error_ExecuteFailed_4, Global.DebugMessageLevel.Error);
                     }
                 }
                 foreach (object queryKey in arrayLists)
@@ -331,11 +329,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                                 Member member = cDAPropertyBundle1.tq.cube.getCurrencyHierarchy().getMember(int.Parse(item2));
                                 this._ht[queryKey] = member.Code;
                             }
-                            catch (Exception exception4)
+                            catch (Exception exception)
                             {
-                                Exception exception5 = exception4;
                                 this._ht[queryKey] = item2;
-                                Global.DebugMessage(string.Format(Constants.CDAProperty_Warning_FunctionalCurrencyCodeConversion, exception5.Message), Global.DebugMessageLevel.Info);
+                                Global.DebugMessage(string.Format(Constants.CDAProperty_Warning_FunctionalCurrencyCodeConversion, exception.Message), Global.DebugMessageLevel.Info);
                             }
                         }
                     }
