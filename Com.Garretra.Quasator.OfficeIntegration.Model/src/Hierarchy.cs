@@ -497,7 +497,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 // can't resolve; the other paths skip those.
                 if (!recurse
                     && !reverse
-                    && memberRequestExclusion == 0L)
+                    && memberRequestExclusion == Constants.MemberRequestExclusionFlag_None)
                 {
                     int len = childrenMids.Count;
                     Member[] childrenMembers = new Member[len];
@@ -553,7 +553,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             {
                 if (!recurse
                     && !reverse
-                    && memberRequestExclusion == 0L)
+                    && memberRequestExclusion == Constants.MemberRequestExclusionFlag_None)
                 {
                     int len = childrenMids.Count;
                     Member[] childrenMembers = new Member[len];
@@ -1776,11 +1776,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             Member mm = getMember(m);
             if (mm != null)
             {
-                if ((memberRequestExclusion & 1L) != 0L && !mm.isServer())
+                if ((memberRequestExclusion & Constants.MemberRequestExclusionFlag_AllClient) != 0L && !mm.isServer())
                 {
                     filteredOut = true;
                 }
-                if ((memberRequestExclusion & 2L) != 0L && mm.isClientCalculatedMember())
+                if ((memberRequestExclusion & Constants.MemberRequestExclusionFlag_ClientCalculatedMember) != 0L && mm.isClientCalculatedMember())
                 {
                     filteredOut = true;
                 }
@@ -1894,12 +1894,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             Member mm = getMember(m);
             if (mm != null)
             {
-                if ((memberRequestExclusion & 1L) != 0L && !mm.isServer())
+                if ((memberRequestExclusion & Constants.MemberRequestExclusionFlag_AllClient) != 0L && !mm.isServer())
                 {
                     filteredOut = true;
                 }
 
-                if ((memberRequestExclusion & 2L) != 0L && mm.isClientCalculatedMember())
+                if ((memberRequestExclusion & Constants.MemberRequestExclusionFlag_ClientCalculatedMember) != 0L && mm.isClientCalculatedMember())
                 {
                     filteredOut = true;
                 }
