@@ -207,7 +207,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             bool isAccount = false;
             // Account flags are inherited from the owner member, so every detail member gets the
             // owner's debit and statistical status.
-            if ((detailOwnerMember != null) && (_serverHierarchy.dimensionTypeRole == 1) && (detailOwnerMember is AccountMember))
+            if ((detailOwnerMember != null) && (_serverHierarchy.dimensionTypeRole == Constants.DimTypeRole_Account) && (detailOwnerMember is AccountMember))
             {
                 isAccount = true;
                 AccountMember accountMember = (AccountMember)detailOwnerMember;

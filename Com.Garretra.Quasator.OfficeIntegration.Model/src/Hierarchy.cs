@@ -342,7 +342,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         internal void setDefaultReadMemberId(int id)
         {
             // Ignore SetReadDefault for all but Time as it results in incorrect display of the data
-            if (dimensionTypeRole != 11)
+            if (dimensionTypeRole != Constants.DimTypeRole_Time)
                 return;
 
             _defaultReadMemberId = id;
@@ -1121,7 +1121,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 #endregion Target Hierarchy
 
                 t4.start();
-                if (dimensionTypeRole == 11 && leafMembers != null && leafMembers.Length > 0)
+                if (dimensionTypeRole == Constants.DimTypeRole_Time && leafMembers != null && leafMembers.Length > 0)
                 {
                     filterMembersPostTargetAndDefaultCheck = true;
 
@@ -1280,7 +1280,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 bool addVirtualChild = true;
                 bool hasLeadChild = true;
 
-                if (dimensionTypeRole == 11)
+                if (dimensionTypeRole == Constants.DimTypeRole_Time)
                 {
                     hasLeadChild = false;
                 }
@@ -1378,7 +1378,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 t8.start();
                 string[] accountTypes = null;
                 string[] accountBehaviors = null;
-                if (dimensionTypeRole == 1)
+                if (dimensionTypeRole == Constants.DimTypeRole_Account)
                 {
                     ODCSWebServiceInterface mi = serverProvider.getMetaData();
 #region Type/Behavior
@@ -1449,12 +1449,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 t8.end();
 
                 #region TestMultiAccountTypeCall
-                if (Global.bTableCubeQuery && dimensionTypeRole == 1)
+                if (Global.bTableCubeQuery && dimensionTypeRole == Constants.DimTypeRole_Account)
                 {
                     t81.start();
                     string[] accountTypes2 = null;
                     string[] accountBehaviors2 = null;
-                    if (dimensionTypeRole == 1)
+                    if (dimensionTypeRole == Constants.DimTypeRole_Account)
                     {
                         const int typeIndex = 0;
                         const int behaviorIndex = 1;
@@ -1565,7 +1565,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 Dictionary<int, bool> debits = null;
                 Dictionary<int, bool> statAcctMbrIds = null;
                 Dictionary<int, bool> ignoreBalanceTypeIds = null;
-                if (dimensionTypeRole == 1)
+                if (dimensionTypeRole == Constants.DimTypeRole_Account)
                 {
                     debits = new Dictionary<int, bool>();
                     statAcctMbrIds = new Dictionary<int, bool>();
@@ -1605,7 +1605,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     string accountBehavior = null;
                     Query.balanceType accountBalance = Query.balanceType.None;
                     bool isStatisticalAccount = false;
-                    if (dimensionTypeRole == 1)
+                    if (dimensionTypeRole == Constants.DimTypeRole_Account)
                     {
                         // accountTypes and accountBehaviors are indexed by position in dhd.mbrIds,
                         // since the property requests were sent with that array.
@@ -1670,7 +1670,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 Query.balanceType bt, bool statisticalBalance, MemberDTO mDTO)
         {
             Member mCurr;
-            if (dimensionTypeRole == 1)
+            if (dimensionTypeRole == Constants.DimTypeRole_Account)
             {
                 mCurr = new AccountMember("", serverProvider);
             }
@@ -1685,7 +1685,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             mCurr.asof = asof;
             mCurr.vcString = _rmT.GetString("FMSVirtualChildString");
 
-            if (dimensionTypeRole == 1)
+            if (dimensionTypeRole == Constants.DimTypeRole_Account)
             {
                 AccountMember amCurr = (AccountMember)mCurr;
 
@@ -1796,7 +1796,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     {
                         currentTreeNode = new HierarchicalMemberInfo(mm, displayMode, this, (HierarchicalMemberInfo)parent);
                     }
-                    else if (dimensionTypeRole == 11)
+                    else if (dimensionTypeRole == Constants.DimTypeRole_Time)
                     {
                         int block = 0;
                         if (parent != null && parent is TimeMemberTreeNode)
@@ -2026,7 +2026,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
             // For a currency dimension (role 5) on one of the writeback cubes, the writeback
             // currency takes precedence over every other read default.
-            if (this.dimensionTypeRole == 5 && serverProvider != null)
+            if (this.dimensionTypeRole == Constants.DimTypeRole_Currency && serverProvider != null)
             {
                 TargetProviderInterface tpiCurrency = serverProvider.getTPI();
                 if (tpiCurrency != null)
@@ -2339,7 +2339,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 return vm.Id;
             }
 
-            if (dimensionTypeRole == 5 && serverProvider != null)
+            if (dimensionTypeRole == Constants.DimTypeRole_Currency && serverProvider != null)
             {
                 TargetProviderInterface tpiCurrency = serverProvider.getTPI();
                 if (tpiCurrency != null)
@@ -2515,9 +2515,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 return true;
             }
 
-            if (this.dimensionTypeRole == 3
-                || this.dimensionTypeRole == 5
-                || this.dimensionTypeRole == 18)
+            if (this.dimensionTypeRole == Constants.DimTypeRole_Analysis
+                || this.dimensionTypeRole == Constants.DimTypeRole_Currency
+                || this.dimensionTypeRole == Constants.DimTypeRole_Frequency)
             {
                 return true;
             }
@@ -2527,7 +2527,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         public bool isNonVirtualChildDimensionType()
         {
             if (this.dimensionTypeRole == 14
-                || this.dimensionTypeRole == 11)
+                || this.dimensionTypeRole == Constants.DimTypeRole_Time)
             {
                 return true;
             }

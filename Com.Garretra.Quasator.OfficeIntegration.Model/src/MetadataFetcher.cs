@@ -1350,7 +1350,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 			// Columns and Rows don't need debits, but we have no facility to track role at the member level, so fetch when asking for response member relationship information:
 			if((metadataFetchOptions & MetadataFetchOptions_Relationships) == MetadataFetchOptions_Relationships)
 			{
-				if(dimensionTypeRole == 1)
+				if(dimensionTypeRole == Constants.DimTypeRole_Account)
 					metadataFetchOptions |= MetadataFetchOptions_AccountMemberInfo;
 
 				metadataFetchOptions |= MetadataFetchOptions_UserReadableMembers; // these come back in all calls, so we need to populate it...

@@ -662,10 +662,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             for (int i = 0; i < crossingTuplesLen; i++)
             {
                 TupleHM x = crossingTuples[i];
-                if (x.hierarchy.dimensionTypeRole == 18) { freqIdx = i; freqMem = x.member; }
+                if (x.hierarchy.dimensionTypeRole == Constants.DimTypeRole_Frequency) { freqIdx = i; freqMem = x.member; }
                 // The member at an account-role position is cast to AccountMember. The cast throws
                 // for any other member type.
-                if (x.hierarchy.dimensionTypeRole == 1) { acctIdx = i; acctMem = (AccountMember)x.member; }
+                if (x.hierarchy.dimensionTypeRole == Constants.DimTypeRole_Account) { acctIdx = i; acctMem = (AccountMember)x.member; }
             }
         }
 
@@ -812,7 +812,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 TupleHM[] thss = getCrossing(new QueryCoordinate(0, 0), Constants.CrossingQueryMode.ReadComplete);
                 for (int i = 0; i < thss.Length; i++)
                 {
-                    if (thss[i].hierarchy.dimensionTypeRole != 1) { continue; }
+                    if (thss[i].hierarchy.dimensionTypeRole != Constants.DimTypeRole_Account) { continue; }
                     if (!thss[i].member.isServer()) { continue; }
                     sliceSwampedActMem = (AccountMember)thss[i].member;
                     overallAccountsBalanceType = sliceSwampedActMem.balanceType;

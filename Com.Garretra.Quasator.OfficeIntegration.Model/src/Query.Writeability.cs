@@ -751,7 +751,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     return MemberWriteability.MemberHasChildren;
                 }
                 //Check to make sure no navigable member is writeable if the writeable roll up info is to be displayed
-                if (h.dimensionTypeRole == 11 && queryHierarchy != null)
+                if (h.dimensionTypeRole == Constants.DimTypeRole_Time && queryHierarchy != null)
                 {
                     //Time
                     Member[] mems = queryHierarchy.getNavigableLeafMembersFlat(c, opi);
@@ -781,7 +781,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             {
                 if (metaDataMember.isVirtual())
                 {
-                    if (h.dimensionTypeRole == 11)
+                    if (h.dimensionTypeRole == Constants.DimTypeRole_Time)
                     {
                         return MemberWriteability.TimeDimensionVirtualChild;
                     }
@@ -803,7 +803,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             {
                 return MemberWriteability.FrequencyDimensionMemberNotWriteable;
             }
-            if (h.dimensionTypeRole == 1)
+            if (h.dimensionTypeRole == Constants.DimTypeRole_Account)
             {
                 // The cast assumes every member of a role 1 hierarchy is an AccountMember. Any
                 // other member type throws InvalidCastException.
