@@ -61,6 +61,17 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 			_dictCubeHierarchiesByCubeCodeDicts = new Dictionary<Cube, Dictionary<string, Hierarchy>>();
 		}
 
+		// Gives every queued formula the same result, as when the queries could not be run.
+		protected void setAllResults(object result)
+		{
+			if (_ht == null)
+				return;
+			foreach (object key in new System.Collections.ArrayList(_ht.Keys))
+			{
+				_ht[key] = result;
+			}
+		}
+
 		public bool addCDAQuery(string[] parms)
 		{
 			CDABaseQuery.MissingMembersInformation missingMembersInformation;

@@ -152,14 +152,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             {
                 // When a cube query fails, binding is skipped and every formula gets no result.
                 Global.TraceException(e, Constants.CDADesc_Error_ExecuteFailed, Global.DebugMessageLevel.Error);
-                if (_ht != null)
-                {
-                    ArrayList failedKeys = new ArrayList(_ht.Keys);
-                    foreach (object failedKey in failedKeys)
-                    {
-                        _ht[failedKey] = null;
-                    }
-                }
+                setAllResults(null);
                 return;
             }
 

@@ -89,14 +89,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             catch (Exception exception)
             {
                 Global.TraceException(exception, Constants.CDAName_Error_ExecuteFailed, Global.DebugMessageLevel.Error);
-                if (this._ht != null)
-                {
-                    ArrayList failedKeys = new ArrayList(this._ht.Keys);
-                    foreach (object failedKey in failedKeys)
-                    {
-                        this._ht[failedKey] = null;
-                    }
-                }
+                setAllResults(null);
                 return;
             }
             if (this._ht != null)

@@ -79,14 +79,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             catch (Exception exception)
             {
                 Global.TraceException(exception, Constants.CDAProperty_Error_ExecuteFailed, Global.DebugMessageLevel.Error);
-                if (this._ht != null)
-                {
-                    ArrayList failedKeys = new ArrayList(this._ht.Keys);
-                    foreach (object failedKey in failedKeys)
-                    {
-                        this._ht[failedKey] = CDA.getCDAErrorString("CDAOutputMemberHasntPropertyString");
-                    }
-                }
+                setAllResults(CDA.getCDAErrorString("CDAOutputMemberHasntPropertyString"));
                 return;
             }
             if (this._ht != null)
