@@ -51,13 +51,10 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                 lvSummary.Columns.Add(col1);
             }
             //For each step in the forecast wizard add the summary details
-            lvSummary.Items.Clear();
-            if (lvSummary.Items.Count <= 0)
-            {
             // The list is cleared each time the page is shown, so changes made after going
             // Back appear here.
+            lvSummary.Items.Clear();
             addItems();
-            }
         }
 
         /// <summary>

@@ -773,13 +773,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
 
             // Any result other than import complete takes the failure path and gets a reason
             // message, including any code the server adds later.
-            if (forecastResponse != null && forecastResponse.resultCode == ModelConstants.FORECASTRESPONSE_IMPORTCOMPLETE)
-            {
-                    AppMessageBox.Show(ResMgr.GetString("FMSForecastCompleted"), null);
-            }
-            else if (forecastResponse == null)
+            if (forecastResponse == null)
             {
                 AppMessageBox.Show(ResMgr.GetString(Constants.ForecastFailure_Resource_Prefix + "FMSForecastFailed"), ResMgr.GetString("FMSMessageBoxCaptionProduct"));
+            }
+            else if (forecastResponse.resultCode == ModelConstants.FORECASTRESPONSE_IMPORTCOMPLETE)
+            {
+                    AppMessageBox.Show(ResMgr.GetString("FMSForecastCompleted"), null);
             }
             else
             {

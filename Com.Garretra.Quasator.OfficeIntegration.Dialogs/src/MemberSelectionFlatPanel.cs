@@ -1252,10 +1252,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             else
                 treeViewSrc.BackColor = SystemColors.Control; 
 
-            if (treeViewSrc.Enabled)
-                btnCheckAll.Enabled = treeViewSrc.Enabled;
-            else
-                btnCheckAll.Enabled = false;
+            btnCheckAll.Enabled = treeViewSrc.Enabled;
 
             btnClearAll.Enabled = treeViewSrc.Enabled;
             btnFind.Enabled = treeViewSrc.Enabled;

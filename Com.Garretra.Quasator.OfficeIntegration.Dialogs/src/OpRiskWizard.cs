@@ -1018,13 +1018,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs{
                 this.TopMost = oldVal;
             }
             // Any final status other than import complete is shown as an error.
-            if (analyticsModelResp != null && analyticsModelResp.resultCode == Com.Garretra.Quasator.OfficeIntegration.Model.Constants.FORECASTRESPONSE_IMPORTCOMPLETE)
-            {
-                GARRETRA.FM.Common.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskCompleted"), null);
-            }
-            else if (analyticsModelResp == null)
+            if (analyticsModelResp == null)
             {
                 GARRETRA.FM.Common.AppMessageBox.Show(ResMgr.GetString(Constants.OpRiskFailure_Resource_Prefix + "FMSOpRiskFailed"), ResMgr.GetString("FMSMessageBoxCaptionProduct"));
+            }
+            else if (analyticsModelResp.resultCode == Com.Garretra.Quasator.OfficeIntegration.Model.Constants.FORECASTRESPONSE_IMPORTCOMPLETE)
+            {
+                GARRETRA.FM.Common.AppMessageBox.Show(ResMgr.GetString("FMSOpRiskCompleted"), null);
             }
             else
             {

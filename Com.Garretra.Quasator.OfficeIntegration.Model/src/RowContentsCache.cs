@@ -246,28 +246,6 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
                 return true;
             }
-
-            /// <summary>
-            /// Builds one key per tuple by joining the member IDs of every dimension type with
-            /// Constants.Key_Separator, so tuples with the same members in the same order share a
-            /// key. Unlike the public overload, this one reads memberIdLists[0] without a guard and
-            /// so throws on an empty list.
-            /// </summary>
-            protected static string[] getAxisIdentifiers(List<int[]> memberIdLists)
-            {
-                int numDimTypes = memberIdLists.Count;
-                int numTuples = memberIdLists[0].Length;
-                List<string> axisIdentifiers = new List<string>(numTuples);
-                for (int tupleIndex = 0; tupleIndex < numTuples; ++tupleIndex)
-                {
-                    string key = string.Empty;
-                    for (int dimTypeIndex = 0; dimTypeIndex < numDimTypes; ++dimTypeIndex)
-                        key += memberIdLists[dimTypeIndex][tupleIndex] + Constants.Key_Separator;
-                    axisIdentifiers.Add(key);
-                }
-
-                return axisIdentifiers.ToArray();
-            }
         }
 
         /// <summary>

@@ -197,8 +197,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
             for (int a = 0; a < rows; a++) {
                 for (int b = 0; b < columns; b++) {
                     // Flat index is a * columns + b, e.g. row 2, column 3 in 5 columns gives 13.
-                    if (slice != null) { contents[b] = slice[a, b]; if (contents[b] != 0) { flatIndices.Add(a * columns + b); contents2.Add(contents[b]); } }
-                    else { contents[b] = a * columns + b; if (contents[b] != 0) { flatIndices.Add(a * columns + b); contents2.Add(contents[b]); } }
+                    if (slice != null) { contents[b] = slice[a, b]; }
+                    else { contents[b] = a * columns + b; }
+                    if (contents[b] != 0) { flatIndices.Add(a * columns + b); contents2.Add(contents[b]); }
                 }
                 for (int c = 0; c < sliceList.Count; c++) {
                     if (!(sliceList[c] is SliceFlatIndices<int>)) {

@@ -1207,7 +1207,6 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             List<int> memberIdsNotInSubset = new List<int>(subsetMembers.Length);
             MemberSelectionHierarchyRule original = queryHierarchySubset.getMemberSelectionHierarchyRules(cube);
             
-            int numLeftoverMembers = 0;
             foreach (QueryMember am in analysisMembers)
             {
                 string memberCode = am.code;
@@ -1215,10 +1214,6 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 if (!subsetMemberCodesToQueryMembers.ContainsKey(memberCode))
                 {
                     memberIdsNotInSubset.Add(am.getMemberId(analysisHierarchy));
-                }
-                else
-                {
-                    numLeftoverMembers++;
                 }
             }
 

@@ -203,12 +203,6 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 
                 if (nonFMMeasures.Count > 0)
                 {
-                    Hashtable originalCodes = new Hashtable();
-                    foreach (string code in this._measureMemberCodes)
-                    {
-                        originalCodes.Add(code, null);
-                    }
-
                     Dictionary<string, FMMeasureMemberInfo> existingFMMemberInfo = new Dictionary<string, FMMeasureMemberInfo>();
                     List<FMMeasureMemberInfo> currentInfoBundles = getFMMeasureMemberInfoBundles();
                     if (currentInfoBundles != null && currentInfoBundles.Count > 0)

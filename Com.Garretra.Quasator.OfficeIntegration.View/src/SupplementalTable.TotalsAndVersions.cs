@@ -215,12 +215,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
             if (sourceTable == null)
                 return;
 
-            Hierarchy sourceDetHier = null;
-            Hierarchy sourceMeasHier = null;
-            if (sourceTable != null) {
-                sourceDetHier = sourceTable.getHierarchy(detHier.dimensionTypeId);
-                sourceMeasHier = sourceTable.getHierarchy(measHier.dimensionTypeId);
-            }
+            Hierarchy sourceDetHier = sourceTable.getHierarchy(detHier.dimensionTypeId);
+            Hierarchy sourceMeasHier = sourceTable.getHierarchy(measHier.dimensionTypeId);
 
             // A sourceTableName that matches no view in the book returns above, before any
             // transaction is opened.

@@ -21,8 +21,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         /// Records the comment's crossing once per comment id, then sets attribute bit 512 on every
         /// covered cell. Bit 512 marks a direct comment; the contributing-comment methods use 1024.
         /// It returns false only when the crossing maps to no cells or no data chunk is loaded, and
-        /// the id is recorded even in
-        /// that case.
+        /// the id is recorded even in that case.
         /// </summary>
         public bool commentAdded(CommentThread ct)
         {
