@@ -184,21 +184,7 @@ namespace WpfControlLibrary1
                 List<String> crossingMemberList = crossingMembers[i];
                 CellCommentThread cct = new CellCommentThread(ct, rowMemberList, colMemberList, crossingDimensionList, crossingMemberList);
 
-                //private comments only display for the person that submitted the comment
-                if (cct.CommentThread.comment.isPrivate)
-                {
-                    if (cct.CommentThread.comment.userID.Equals(_userID))
-                    {
-                        _threads.Add(cct);
-
-                    }
-                }
-                else
-                {
-                    _threads.Add(cct);
-
-                
-                }
+                addIfVisible(cct);
             }
 
             // Grouping is added here too because the constructor runs before Show sets
@@ -237,11 +223,7 @@ namespace WpfControlLibrary1
                     List<string> crossingDimensionList = crossingDimensions[threadIdx];
                     List<string> crossingMemberList = crossingMembers[threadIdx];
                     CellCommentThread cct = new CellCommentThread(aThread, rowMemberList, colMemberList, crossingDimensionList, crossingMemberList);
-                    //private comments only display for the person that submitted the comment
-                    if (!cct.CommentThread.comment.isPrivate || cct.CommentThread.comment.userID.Equals(_userID))
-                    {
-                        _threads.Add(cct);
-                    }
+                    addIfVisible(cct);
                     threadIdx++;
 
                 }
@@ -267,11 +249,7 @@ namespace WpfControlLibrary1
                     // to their crossing, only when the table has no filter or rank property;
                     // otherwise they act like ordinary threads.
                     cct.ContributingComment = !anyCommentsHaveFilterOrRank;
-                    //private comments only display for the person that submitted the comment
-                    if (!cct.CommentThread.comment.isPrivate || cct.CommentThread.comment.userID.Equals(_userID))
-                    {
-                        _threads.Add(cct);
-                    }
+                    addIfVisible(cct);
                     cThreadIdx++;
 
 
@@ -314,6 +292,15 @@ namespace WpfControlLibrary1
         }
 
        
+
+        //private comments only display for the person that submitted the comment
+        private void addIfVisible(CellCommentThread cct)
+        {
+            if (!cct.CommentThread.comment.isPrivate || cct.CommentThread.comment.userID.Equals(_userID))
+            {
+                _threads.Add(cct);
+            }
+        }
 
         private void RefreshGrouping()
         {
