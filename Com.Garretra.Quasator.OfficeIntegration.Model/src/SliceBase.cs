@@ -360,13 +360,13 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         }
 
         /// <summary>
-        /// Deletes from oldRowCount - numRowsToTrim upward, while each delete also lowers rows and
-        /// shifts later rows.
+        /// Deletes from the last row down to oldRowCount - numRowsToTrim, so no delete shifts a
+        /// row that is still to be deleted.
         /// </summary>
         public override void shrink(int numRowsToTrim)
         {
             var oldRowCount = this.rows;
-            for (var rowToRemove = oldRowCount - numRowsToTrim; rowToRemove < oldRowCount; ++rowToRemove)
+            for (var rowToRemove = oldRowCount - 1; rowToRemove >= oldRowCount - numRowsToTrim; --rowToRemove)
                 this.deleteRow(rowToRemove);
         }
 

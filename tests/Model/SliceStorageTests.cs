@@ -52,5 +52,19 @@ namespace Garretra.Tests.Model
             slice[0, 1] = 0;
             Assert.Equal(new double[] { 0, 0 }, slice.getRow(0));
         }
+
+        [Fact]
+        public void SparseSliceShrinkDropsEveryTrimmedRow()
+        {
+            SliceFlatIndices<double> slice = new SliceFlatIndices<double>(3, 2);
+            slice[1, 0] = 4;
+            slice[2, 1] = 6;
+
+            slice.shrink(2);
+            slice.expand(2);
+
+            Assert.Equal(new double[] { 0, 0 }, slice.getRow(1));
+            Assert.Equal(new double[] { 0, 0 }, slice.getRow(2));
+        }
     }
 }
