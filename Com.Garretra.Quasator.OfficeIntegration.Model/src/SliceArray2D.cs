@@ -7,9 +7,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
         private T[,] __array2D;
         /// <summary>
         /// Lazy creation leaves an untouched slice without its rows * columns cells; a new T[,]
-        /// holds default(T) and not defaultValue.
+        /// holds default(T), so it is filled with defaultValue when that differs.
         /// </summary>
-        private T[,] _array2D { get { if (__array2D == null) { __array2D = new T[rows, columns]; cellsAllocated += rows * columns; } return __array2D; } }
+        private T[,] _array2D { get { if (__array2D == null) { __array2D = new T[rows, columns]; cellsAllocated += rows * columns; if (!isSystemDefault()) { for (int a = 0; a < __array2D.Length; a++) { __array2D[a / columns, a % columns] = defaultValue; } } } return __array2D; } }
         public SliceArray2D(int rows, int columns, T defaultValue = default(T))
             : base(rows, columns, defaultValue) { }
         public SliceArray2D(SliceBase<T> source)
@@ -74,8 +74,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
             int rows = this.rows;
             T[,] result = new T[rows + numAdditionalRows, columns];
             // A 2D array cannot be resized, so the old cells are copied into a larger array; the
-            // added rows hold default(T).
+            // added rows are filled with defaultValue.
             Array.Copy(_array2D, result, rows * columns);
+            if (!isSystemDefault()) { for (int a = rows * columns; a < result.Length; a++) { result[a / columns, a % columns] = defaultValue; } }
             __array2D = result;
             int first = rows;
             this.rows += numAdditionalRows;

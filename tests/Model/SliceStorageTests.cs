@@ -66,5 +66,16 @@ namespace Garretra.Tests.Model
             Assert.Equal(new double[] { 0, 0 }, slice.getRow(1));
             Assert.Equal(new double[] { 0, 0 }, slice.getRow(2));
         }
+
+        [Fact]
+        public void Array2DCellsNotWrittenReadTheSlicesDefault()
+        {
+            SliceArray2D<char> slice = new SliceArray2D<char>(2, 2, 'U');
+            slice[0, 1] = 'F';
+
+            Assert.Equal('U', slice[1, 0]);
+            slice.expand(1);
+            Assert.Equal(new[] { 'U', 'U' }, slice.getRow(2));
+        }
     }
 }
