@@ -36,6 +36,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         // Alternate "hiddenInfoOnly=true" data structures
         private int[] __rowsHidden;
         private int[] __columnsHidden;
+        private Dictionary<int, List<int>> _hiddenColumnsByRow = new Dictionary<int, List<int>>();
         private Dictionary<QueryChunk, Dictionary<int, int>> _dictHiddenCountByTupleIndexByQueryChunk = new Dictionary<QueryChunk, Dictionary<int, int>>();
         private bool _hiddenInfoOnly;
         private static bool _allowHiddenInfoOnly = true;
@@ -552,16 +553,25 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     return true;
                 }
                 int numColsHiddenThisRow = 0;
+                List<int> hiddenColumns;
+                // A row set again first takes the cells it hid before off the column counts.
+                if (_hiddenColumnsByRow.TryGetValue(row, out hiddenColumns)) {
+                    foreach (int column in hiddenColumns) {
+                        --_columnsHidden[column];
+                    }
+                }
+                hiddenColumns = new List<int>();
                 for (int i = 0; i < _columns; ++i) {
                     // Any visibility bit marks the cell hidden here; the row count is overwritten,
-                    // but each column count is only ever incremented, so setting the same row
-                    // twice counts its hidden cells twice in the column totals.
+                    // and the columns hidden are kept for the row's next setting.
                     if ((protectionBits[i] & Constants.CELL_VISIBILITY_ALL) != 0) {
                         ++numColsHiddenThisRow;
                         ++_columnsHidden[i];
+                        hiddenColumns.Add(i);
                     }
                 }
                 _rowsHidden[row] = numColsHiddenThisRow;
+                _hiddenColumnsByRow[row] = hiddenColumns;
                 return true;
             }
             return false;

@@ -116,6 +116,19 @@ namespace Garretra.Tests.Controller
             }
         }
 
+        [Fact]
+        public void AHiddenOnlyMapCountsARowSetAgainOnce()
+        {
+            ProtectionMap once = new ProtectionMap(2, 2, null, true);
+            ProtectionMap twice = new ProtectionMap(2, 2, null, true);
+            int hidden = Com.Garretra.Quasator.OfficeIntegration.Model.Constants.CELL_VISIBILITY_TABLE;
+            once.setRow(0, new[] { hidden, 0 });
+            twice.setRow(0, new[] { hidden, hidden });
+            twice.setRow(0, new[] { hidden, 0 });
+
+            Assert.True(once.equals(twice));
+        }
+
         /// <summary>Types a value, sends the book's modifications and refreshes: the value the cell then shows.</summary>
         private static object TypeAndSend(ControllerSession s, string address, double value)
         {
