@@ -55,8 +55,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     ListViewItem item = items[i];
                     int index = item.Index;
 
-                    if (moveOneUp) // If moving 1 at a time move selected indices up 1
-                        moveIndex = index - 1;
+                    if (moveOneUp) // If moving 1 at a time move selected indices up 1; those at the top stay
+                        moveIndex = Math.Max(index - 1, i);
                     lv.Items.Remove(item);
                     lv.Items.Insert(moveIndex, item);
                     moveIndex++;
@@ -85,7 +85,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
                     if (moveOneDown)
                     {
                         ListViewItem item = items[i];
-                        moveIndex = item.Index + 1;	// If moving 1 at a time move selected indices down 1
+                        moveIndex = Math.Min(item.Index + 1, lv.Items.Count - items.Length + i);	// If moving 1 at a time move selected indices down 1; those at the bottom stay
 
                         lv.Items.Remove(item);
                         lv.Items.Insert(moveIndex, item);

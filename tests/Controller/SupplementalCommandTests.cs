@@ -103,6 +103,47 @@ namespace Garretra.Tests.Controller
             }
         }
 
+        /// <summary>
+        /// On the wizard's measure members step, Up pressed again on the month it moved to the top
+        /// and Down pressed again on the one it moved to the bottom leave them there: every month stays.
+        /// </summary>
+        [Fact]
+        public void UpAtTheTopAndDownAtTheBottomKeepEveryMeasureMember()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                s.InsertTable("B2", false, "BUDGET2026", "ORG=BOSTON");
+                s.Host.Excel.Goto(at(s, "Product Sales", "Jan 2026"), false);
+                string[] order = null;
+                s.Press("SLN.Edit.InsertSuppSchedule", "FMSMenuItemInsertSupplementalTable", wizard =>
+                {
+                    Func<string, Button> button = name => all(wizard).OfType<Button>().First(b => b.Name == name);
+                    ListView members;
+                    while ((members = all(wizard).OfType<ListView>().FirstOrDefault(l => l.Name == "lvMembers" && l.Visible)) == null)
+                    {
+                        button("next").PerformClick();
+                    }
+                    TreeViewMS.TreeViewMS offered = all(wizard).OfType<TreeViewMS.TreeViewMS>().First(t => t.Visible);
+                    offered.SelectedNodes = new System.Collections.ArrayList(offered.Nodes.Cast<TreeNode>().Where(n => !n.Text.EndsWith(" fm")).ToList());
+                    button("btnAdd").PerformClick();
+                    members.Items[1].Selected = true;
+                    button("btnUp").PerformClick();
+                    button("btnUp").PerformClick();
+                    members.Items[0].Selected = false;
+                    members.Items[members.Items.Count - 2].Selected = true;
+                    button("btnDown").PerformClick();
+                    button("btnDown").PerformClick();
+                    order = members.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                    while (!button("finish").Enabled)
+                    {
+                        button("next").PerformClick();
+                    }
+                    button("finish").PerformClick();
+                });
+                Assert.Equal(new[] { "Feb 2026", "Jan 2026", "Mar 2026", "Apr 2026", "Jun 2026", "May 2026" }, order);
+            }
+        }
+
         /// <summary>Details › Delete removes a line not yet saved, once confirmed; the schedule has no lines again.</summary>
         [Fact]
         public void DeleteRemovesANewDetailLine()
