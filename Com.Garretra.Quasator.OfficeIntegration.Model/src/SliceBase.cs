@@ -54,7 +54,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         public virtual int getMemorySize()
         {
             return sizeof(int) + sizeof(int)
-                + Marshal.SizeOf(typeof(T)); // defaultValue.
+                + (typeof(T).IsValueType ? Marshal.SizeOf(typeof(T)) : IntPtr.Size); // defaultValue.
         }
 
         public virtual T this[int flatIndex]
@@ -204,7 +204,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         {
             return base.getMemorySize()
                 + sizeof(int)
-                + Marshal.SizeOf(typeof(T)) * this._contents.Length
+                + (typeof(T).IsValueType ? Marshal.SizeOf(typeof(T)) : IntPtr.Size) * this._contents.Length
                 + sizeof(int)
                 + 2 * sizeof(int) * this._flatIndexToArrayIndex.Count
                 + sizeof(int)

@@ -77,5 +77,16 @@ namespace Garretra.Tests.Model
             slice.expand(1);
             Assert.Equal(new[] { 'U', 'U' }, slice.getRow(2));
         }
+
+        [Fact]
+        public void MemorySizeOfAStringSliceIsEstimated()
+        {
+            SliceBase<string>[] slices = { new SliceFlatIndices<string>(1, 2), new SliceArrayJagged<string>(1, 2), new SliceArrayManager<string>(1, 2) };
+            foreach (SliceBase<string> slice in slices)
+            {
+                slice.setRow(0, new[] { "a", "b" });
+                Assert.True(slice.getMemorySize() > 0);
+            }
+        }
     }
 }
