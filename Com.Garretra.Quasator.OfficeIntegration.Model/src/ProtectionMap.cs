@@ -427,7 +427,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         // Returns true if the cell at 'qcoord' is held.
         public bool isHeld(QueryCoordinate qcoord)
         {
-            return isSet(qcoord, HELDALLBIT);
+            return (getArrayItem<int>(_protectionMap, qcoord) & HELDALLBIT) != 0;
         }
 
         // Returns true if the cell at 'qcoord' is protected via a form write protection rule.

@@ -129,6 +129,15 @@ namespace Garretra.Tests.Controller
             Assert.True(once.equals(twice));
         }
 
+        [Fact]
+        public void AProtectionMapCellHeldByItsFormAloneIsHeld()
+        {
+            ProtectionMap map = new ProtectionMap(1, 1, null);
+            map.setRow(0, new[] { Com.Garretra.Quasator.OfficeIntegration.Model.Constants.CELL_HELD_FORM });
+
+            Assert.True(map.isHeld(new QueryCoordinate(0, 0)));
+        }
+
         /// <summary>Types a value, sends the book's modifications and refreshes: the value the cell then shows.</summary>
         private static object TypeAndSend(ControllerSession s, string address, double value)
         {
