@@ -372,7 +372,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
         public override bool isEmpty()
         {
-            return this._contents.isNullOrEmpty();
+            return this._flatIndexToArrayIndex.Count == 0;
         }
     }
 }

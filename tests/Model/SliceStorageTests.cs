@@ -68,6 +68,16 @@ namespace Garretra.Tests.Model
         }
 
         [Fact]
+        public void SparseSliceIsEmptyOnceItsCellsAreCleared()
+        {
+            SliceFlatIndices<double> slice = new SliceFlatIndices<double>(2, 2);
+            slice[0, 1] = 4;
+            slice[0, 1] = 0;
+
+            Assert.True(slice.isEmpty());
+        }
+
+        [Fact]
         public void Array2DCellsNotWrittenReadTheSlicesDefault()
         {
             SliceArray2D<char> slice = new SliceArray2D<char>(2, 2, 'U');
