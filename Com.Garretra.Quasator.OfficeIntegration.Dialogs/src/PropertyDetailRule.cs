@@ -128,8 +128,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
         }
 
         /// <summary>
-        /// A non-null pfr means the filter already exists. Its locale-dependent values are copied
-        /// as they are, and the rule counts as configured. A null pfr leaves no values and marks
+        /// A non-null pfr means the filter already exists. Its rule and locale-dependent values are
+        /// copied as they are, and the rule counts as configured. A null pfr leaves no values and marks
         /// the rule as -1.
         /// </summary>
         public PropertyDetailRule(PropertyDetails propertyDetails, PropertyFilterRule pfr, Hierarchy hierarchy)
@@ -141,6 +141,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Dialogs
             _rmT = new ResourceManager("Com.Garretra.Quasator.OfficeIntegration.Dialogs.Translate", this.GetType().Assembly);
             if ( pfr != null )
             {
+                _rule = pfr.ruleEnum;
                 valuesChosenL = new List<string>();
                 if ( pfr.valuesLocaleDependent != null && pfr.valuesLocaleDependent.Length > 0 )
                 {
