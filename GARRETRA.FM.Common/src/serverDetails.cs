@@ -91,9 +91,9 @@ namespace GARRETRA.FM.Common
 		/// <summary>
 		/// Splits a service URL into Secure, Server and Port. The character just before the first
 		/// separator sets Secure ('s' or 'S' gives true), the host runs up to the port separator,
-		/// and the port runs up to the next path separator. If a separator is missing, IndexOf
-		/// returns -1 and the indexing or Substring call throws; a port that is not an integer
-		/// makes int.Parse throw.
+		/// and the port runs up to the next path separator or the end. A URL with no port takes
+		/// its scheme's default port. If the first separator is missing, the indexing throws; a
+		/// port that is not an integer makes int.Parse throw.
 		/// </summary>
 		private void decodeUrl(string fullUrl)
 		{
@@ -101,9 +101,20 @@ namespace GARRETRA.FM.Common
 			this.m_secure = (fullUrl[num - 1] == 's' || fullUrl[num - 1] == 'S');
 			num += 3;
 			int startIndex = fullUrl.IndexOf(Constants.Server_URL_PortSeparator, num);
+			int pathIndex = fullUrl.IndexOf(Constants.Server_URL_PathSeparator, num);
+			if (startIndex < 0 || (pathIndex >= 0 && startIndex > pathIndex))
+			{
+				this.Server = new Uri(fullUrl).Host;
+				this.Port = new Uri(fullUrl).Port;
+				return;
+			}
 			this.Server = fullUrl.Substring(num, startIndex - num);
 			startIndex++;
 			int startIndex2 = fullUrl.IndexOf(Constants.Server_URL_PathSeparator, startIndex);
+			if (startIndex2 < 0)
+			{
+				startIndex2 = fullUrl.Length;
+			}
 			string value = fullUrl.Substring(startIndex, startIndex2 - startIndex);
 			this.Port = int.Parse(value);
 		}

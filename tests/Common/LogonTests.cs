@@ -1,3 +1,6 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using GARRETRA.FM.Common;
 using GARRETRA.FM.ExcelAddin;
 using Xunit;
@@ -5,8 +8,8 @@ using Xunit;
 namespace Garretra.Tests.Common
 {
     /// <summary>
-    /// The logon path's rules that need no server: which authentication methods are tried, and
-    /// when a batch user has no logon at all.
+    /// The logon path's rules that need no server: which authentication methods are tried, when a
+    /// batch user has no logon at all, and which configured environments the logon dialog offers.
     /// </summary>
     [Collection("Addin")]
     public class LogonTests
@@ -56,6 +59,32 @@ namespace Garretra.Tests.Common
             finally
             {
                 Singleton.Instance.LogonInformation = kept;
+            }
+        }
+
+        [Fact]
+        public void LogonDialogOffersEnvironmentsWhoseAddressHasNoPortOrNoPath()
+        {
+            string kept = Constants.ConfigurationFile;
+            string file = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(file, "<configuration><assemblySettings>"
+                    + "<add key=\"Environment.Hosted\" value=\"https://plan.test/Production/services/ServiceRegistry\" />"
+                    + "<add key=\"Environment.Direct\" value=\"http://plan.test:8080\" /></assemblySettings></configuration>");
+                Constants.ConfigurationFile = file;
+                CommonGlobal.Init();
+                using (LogonDlg dlg = new LogonDlg(new CommonServerProvider()))
+                {
+                    ComboBox environments = dlg.Controls.OfType<ComboBox>().Single();
+                    Assert.Equal(new[] { "Direct", "Hosted" }, environments.Items.Cast<object>().Select(e => e.ToString()));
+                }
+            }
+            finally
+            {
+                Constants.ConfigurationFile = kept;
+                CommonGlobal.Init();
+                File.Delete(file);
             }
         }
     }
