@@ -353,8 +353,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
          */
         public HierarchyMemberPropertyValueResponse[] getHierarchyMemberPropertyValues(getHierarchyMemberPropertyValuesRequest getHierarchyMemberPropertyValuesRequest)
         {
-            // The offline store answers the whole request at once, so the response always has
-            // exactly one element.
+            // The offline store answers the first entry of the request list, so the response always
+            // has exactly one element.
             return new[] { _offlineInterface.getOfflineData().getPropertyValues(getHierarchyMemberPropertyValuesRequest) };
         }
 

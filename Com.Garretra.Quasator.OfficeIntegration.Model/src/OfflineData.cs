@@ -1441,7 +1441,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 getHierarchyMemberPropertyValuesRequest)
         {
             HierarchyMemberPropertyValueResponse retVal = new HierarchyMemberPropertyValueResponse();
-            HierarchyMemberPropertyValueRequest hmpv = new HierarchyMemberPropertyValueRequest();
+            HierarchyMemberPropertyValueRequest hmpv = getHierarchyMemberPropertyValuesRequest.requestList[0];
 
             string selectstr = OfflineFieldName_HierMemPropDimTypeId + " = " + hmpv.dimTypeId + " AND " +
                             OfflineFieldName_HierMemPropHierId + " = " + hmpv.hierarchyId + " AND " +

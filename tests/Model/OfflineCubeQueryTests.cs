@@ -293,6 +293,25 @@ namespace Garretra.Tests.Model
         }
 
         [Fact]
+        public void OfflinePropertyValuesAreThoseOfTheRequestedProperty()
+        {
+            Cube cube;
+            ServerProvider sp = goOffline(out cube);
+            OfflineData data = sp.getOfflineInterface().getOfflineData();
+            data.savePropertyValues(1, 100, 101, 0, new[] { 0, 1 }, new[] { 1, 2 }, new[] { "Revenue", "Expense" });
+            data.savePropertyValues(1, 100, 102, 0, new[] { 0 }, new[] { 3 }, new[] { "Flow" });
+            getHierarchyMemberPropertyValuesRequest request = new getHierarchyMemberPropertyValuesRequest
+            {
+                requestList = new[] { new HierarchyMemberPropertyValueRequest { dimTypeId = 1, hierarchyId = 100, propertyId = 102 } }
+            };
+
+            HierarchyMemberPropertyValueResponse values = sp.getODCS().getHierarchyMemberPropertyValues(request)[0];
+
+            Assert.Equal(new[] { "Flow" }, values.propertyValues);
+            Assert.Equal(new[] { 3 }, values.memberIds);
+        }
+
+        [Fact]
         public void SavingForOfflineGetsEveryCellWithItsTypeAndErrorCode()
         {
             Cube cube;
