@@ -40,19 +40,20 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
 
             // The DTOs are built before sorting because the server order request is assembled from
             // their dimension and member ids.
-            WritebackDTO[] initialWBDTOArray = DataProviderUtils.setUpODCSTableWrite(wbpwci, wbrh, records);
+            List<WriteBackData> setUpRecords = new List<WriteBackData>(records.Count);
+            WritebackDTO[] initialWBDTOArray = DataProviderUtils.setUpODCSTableWrite(wbpwci, wbrh, records, setUpRecords);
 
             if (sort == true)
             {
                 // This list is filled in the order the server returns, or in input order when no
                 // sort is needed.
                 finalWBDList = new List<WriteBackData>(records.Count);
-                finalWBDTOArray = DataProviderUtils.sortClientList(spi, initialWBDTOArray, records, finalWBDList);
+                finalWBDTOArray = DataProviderUtils.sortClientList(spi, initialWBDTOArray, setUpRecords, finalWBDList);
             }
             else
             {
-                // Without sorting, the caller receives the same list instance that was passed in.
-                finalWBDList = records;
+                // Without sorting, the caller receives the records that got a DTO, in input order.
+                finalWBDList = setUpRecords;
                 finalWBDTOArray = initialWBDTOArray;
             }
         }
@@ -154,8 +155,9 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         /// <param name="wbpwci">The WriteBackProviderWriteConsumerInterface that we use to look up dimensions from the server.</param>
         /// <param name="wbrh">The WriteBackResponseHandler to pass back to user</param>
         /// <param name="initialWbdRecords">The client writeback data list we want to convert.</param>
+        /// <param name="setUpRecords">Receives each record that got a DTO, in the order of the returned array.</param>
         /// <returns></returns>
-        private static WritebackDTO[] setUpODCSTableWrite(WriteBackProviderWriteConsumerInterface wbpwci, WriteBackResponseHandler wbrh, List<WriteBackData> initialWbdRecords)
+        private static WritebackDTO[] setUpODCSTableWrite(WriteBackProviderWriteConsumerInterface wbpwci, WriteBackResponseHandler wbrh, List<WriteBackData> initialWbdRecords, List<WriteBackData> setUpRecords)
         {
             List<WritebackDTO> records = new List<WritebackDTO>();
 
@@ -167,8 +169,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                 List<int> memberIds = new List<int>();
                 List<int> readMemberIds = new List<int>();
 
-                // Records whose dimension and member lists cannot be retrieved are left out, so
-                // the result can be shorter than the input list.
+                // Records whose dimension and member lists cannot be retrieved are left out of the
+                // result and of setUpRecords, so both can be shorter than the input list.
                 if (wbdRecord.retrieveDimMemberReadMemberLists(wbpwci, wbrh, out dimensionIds, out memberIds, out readMemberIds))
                 {
                     WritebackDTO record = new WritebackDTO();
@@ -186,6 +188,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     record.calculatedFmObjectId = wbdRecord.calculatedFmObjectId;
 
                     records.Add(record);
+                    setUpRecords.Add(wbdRecord);
                 }
             }
             return records.ToArray();

@@ -89,7 +89,7 @@ namespace Garretra.Tests.Model
             return query;
         }
 
-        private static DimHierDetails flatAxis(int dimTypeId, string dimTypeCode, int role, int dimId, int hierId, int[] ids, string[] codes)
+        internal static DimHierDetails flatAxis(int dimTypeId, string dimTypeCode, int role, int dimId, int hierId, int[] ids, string[] codes)
         {
             DimHierDetails d = new DimHierDetails();
             d.asof = -1;
@@ -115,7 +115,7 @@ namespace Garretra.Tests.Model
             return sda;
         }
 
-        private static ServerProvider goOffline(out Cube cube)
+        internal static ServerProvider goOffline(out Cube cube)
         {
             OfflineData data = new OfflineData("OfflineCubeQueryTests", new MemoryStorage(), true);
             data.saveMetaData(CubeId, new DimHierDetails[] {

@@ -1,5 +1,11 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
+using Crossing = Com.Garretra.Quasator.OfficeIntegration.Model.Crossing;
+using ResultIDO = Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService.ResultIDO;
+using SimpleVCubeIDO = Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService.SimpleVCubeIDO;
+using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
 using Xunit;
 
 namespace Garretra.Tests.Model
@@ -7,10 +13,77 @@ namespace Garretra.Tests.Model
     /// <summary>
     /// The allocation write-back job: the server's return strings become write-back results and
     /// messages, and the read members of an allocation record are picked for the dimensions off
-    /// the table.
+    /// the table; a batch keeps each record with its own crossing and result when one of its records
+    /// can't be set up. In the "Addin" collection with the other cube tests.
     /// </summary>
+    [Collection("Addin")]
     public class WriteBackAllocationTests
     {
+        private const int BudgetId = 7108;
+
+        private sealed class CubeWriter : WriteBackProviderWriteConsumerInterface
+        {
+            public Cube cube;
+            public WriteBackProviderInterface getWriteBackProvider(string providerName) { return null; }
+            public Cube getCube(string code) { return cube; }
+            public Cube getCubeFromFullList(string code) { return cube; }
+            public void completeWriteBackRecords(WriteBackConsumerInterface wbci, WriteBackResponseHandler wbrh, List<WriteBackData> records) { }
+            public void written(WriteBackTransactionCookie wbtc, WriteBackResponseHandler wbrh, List<WriteBackData> written, List<WriteBackData> committed, bool moreWritesComing) { }
+            public WriteBackContextInterface getWriteBackContextInterface() { return null; }
+            public bool setDataProtectionInfoInMidtierIfNeeded(List<string> tableIds) { return true; }
+        }
+
+        /// <summary>
+        /// An offline cube of accounts and sources whose source dimension has no BaseForm member, so a
+        /// record written at the source's write default can't be set up.
+        /// </summary>
+        private static CubeWriter budget(out ServerProvider sp)
+        {
+            Cube plan;
+            sp = OfflineCubeQueryTests.goOffline(out plan);
+            sp.getOfflineInterface().getOfflineData().saveMetaData(BudgetId, new DimHierDetails[] {
+                OfflineCubeQueryTests.flatAxis(1, "ACCOUNT", Constants.DimTypeRole_Account, 10, 100, new[] { 1, 2, 3 }, new[] { "Sales", "Costs", "Tax" }),
+                OfflineCubeQueryTests.flatAxis(4, "SOURCE", Constants.DimTypeRole_Source, 40, 400, new[] { 9 }, new[] { "Manual" }) });
+            Cube cube = new Cube("Budget", sp, new ResultIDO { VCubeIdo = new SimpleVCubeIDO { id = BudgetId, code = "Budget" } });
+            cube.dmHash = new Hashtable();
+            cube.DTO = new VCubeDTO { ID = BudgetId, code = "Budget", name = "Budget" };
+            return new CubeWriter { cube = cube };
+        }
+
+        private static Crossing cell(Cube cube, int account)
+        {
+            Hierarchy accounts = cube.getHierarchyByDimensionType(1);
+            Hierarchy sources = cube.getHierarchyByDimensionType(4);
+            return new Crossing(new[] { new TupleHM(accounts.getMember(account), accounts), new TupleHM(sources.getMember(9), sources) }, cube);
+        }
+
+        /// <summary>A reconcile record at a parent; one whose table leaves the source off writes at its write default.</summary>
+        private static WriteBackData reconcile(Cube cube, int account, double value, int[] dimsOffTable)
+        {
+            Crossing c = cell(cube, account);
+            return new WriteBackDataReconcile(c, c, "Budget", "T1", true, false, false, 0, value, null, null, null, dimsOffTable) { readCrossing = c };
+        }
+
+        [Fact]
+        public void RecordThatCantBeSetUpIsLeftOutAndTheOthersKeepTheirCrossings()
+        {
+            ServerProvider sp;
+            CubeWriter writer = budget(out sp);
+            WriteBackData sales = reconcile(writer.cube, 1, 10, null);
+            WriteBackData offTable = reconcile(writer.cube, 2, 20, new[] { 40 });
+            WriteBackData tax = reconcile(writer.cube, 3, 30, null);
+
+            foreach (bool sort in new[] { true, false })
+            {
+                List<WriteBackData> records;
+                WritebackDTO[] dtos;
+                DataProviderUtils.setUpAndSortArray(sp, writer, new WriteBackResponseHandler(), new List<WriteBackData> { sales, offTable, tax }, out records, out dtos, sort);
+
+                Assert.Equal(new[] { sales, tax }, records);
+                Assert.Equal(new double[] { 10, 30 }, dtos.Select(d => d.newValue));
+            }
+            Assert.Equal(CommonUtils.WriteBackReturn.FailedNoSourceWriteable, offTable.writeBackReturnCode);
+        }
         [Fact]
         public void ServerReturnStringBecomesResultAndTranslatedMessage()
         {
