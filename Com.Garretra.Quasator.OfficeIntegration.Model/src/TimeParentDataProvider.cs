@@ -46,6 +46,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             try
             {
                 List<AllocateAcrossTimeRequest> atrList = new List<AllocateAcrossTimeRequest>(sortedRecords.Count);
+                List<WriteBackData> atrRecords = new List<WriteBackData>(sortedRecords.Count);
                 WriteBackDataTimeParent wbdtp = null;
                 
                 foreach(WriteBackData record in sortedRecords)
@@ -64,8 +65,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     List<int> sourceMemberIDs = null; //these are the members the dims are set to
                     List<int> mem_file_ids = null; //this is for the READ member protections
 
-                    // A record that fails this lookup adds nothing to the batch; its result comes
-                    // only from whatever processRcs does with the shorter code list.
+                    // A record that fails this lookup adds nothing to the batch and keeps the result
+                    // the lookup gave it; atrRecords pairs each request with its record.
                     if (wbdtp.retrieveDimMemberReadMemberLists(wbpwci, wbrh, out sourceDimensionIDs, out sourceMemberIDs, out mem_file_ids))
                     {
                         //allocateAcrossTimeBulk - where int[] protectionQuery 
@@ -90,6 +91,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                         logAllocationParameters(atr.sourceDimensionIDs, atr.sourceMemberIDs, atr.defaultReadMemberIDs, atr.protectionQuery);
 
                         atrList.Add(atr);
+                        atrRecords.Add(record);
                     }
 
                 }
@@ -106,7 +108,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     writeReturns.Add(CommonUtils.getAllocationReturnCode(rawrRCs[i], out ignore));
                 }
 
-                processRcs(wbrh, writeReturns.ToArray(), sortedRecords);
+                processRcs(wbrh, writeReturns.ToArray(), atrRecords);
             }
             catch (Exception ex)
             {

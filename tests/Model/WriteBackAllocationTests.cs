@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Crossing = Com.Garretra.Quasator.OfficeIntegration.Model.Crossing;
+using AllocateAcrossTimeRequest = Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService.AllocateAcrossTimeRequest;
+using FMExcelServiceInterface = Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService.FMExcelServiceInterface;
 using ResultIDO = Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService.ResultIDO;
 using SimpleVCubeIDO = Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService.SimpleVCubeIDO;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
@@ -31,6 +33,18 @@ namespace Garretra.Tests.Model
             public void written(WriteBackTransactionCookie wbtc, WriteBackResponseHandler wbrh, List<WriteBackData> written, List<WriteBackData> committed, bool moreWritesComing) { }
             public WriteBackContextInterface getWriteBackContextInterface() { return null; }
             public bool setDataProtectionInfoInMidtierIfNeeded(List<string> tableIds) { return true; }
+        }
+
+        /// <summary>The server's allocateAcrossTimeBulk: success for the first request, a missing rate for the second.</summary>
+        private sealed class TimeAllocationServer : ServerProvider, ServerProviderInterface
+        {
+            private sealed class Service : FMExcelServiceLocal, FMExcelServiceInterface
+            {
+                public Service() : base(null) { }
+                public new string[] allocateAcrossTimeBulk(AllocateAcrossTimeRequest[] requests) { return new[] { "OK", Constants.ALLOCATE_ERROR_XRATE }; }
+            }
+            public TimeAllocationServer() : base(null, false, null, null) { }
+            public new FMExcelServiceInterface getFMExcelService() { return new Service(); }
         }
 
         /// <summary>
@@ -64,6 +78,14 @@ namespace Garretra.Tests.Model
             return new WriteBackDataReconcile(c, c, "Budget", "T1", true, false, false, 0, value, null, null, null, dimsOffTable) { readCrossing = c };
         }
 
+        /// <summary>A time parent record; one whose table no longer enters time parents writes at the source's write default.</summary>
+        private static WriteBackData timeParent(Cube cube, int account, double value, bool timeParents)
+        {
+            Crossing c = cell(cube, account);
+            TimeParentConsumerParms parms = new TimeParentConsumerParms(new WritableTimeRollUp { enabled = timeParents }, 0);
+            return new WriteBackDataTimeParent(c, c, "Budget", "T1", true, false, false, 0, value, new DataProtectionInfo(BudgetId, 0, 0, 0, 0), new int[0], parms) { readCrossing = c };
+        }
+
         [Fact]
         public void RecordThatCantBeSetUpIsLeftOutAndTheOthersKeepTheirCrossings()
         {
@@ -83,6 +105,22 @@ namespace Garretra.Tests.Model
                 Assert.Equal(new double[] { 10, 30 }, dtos.Select(d => d.newValue));
             }
             Assert.Equal(CommonUtils.WriteBackReturn.FailedNoSourceWriteable, offTable.writeBackReturnCode);
+        }
+
+        [Fact]
+        public void TimeParentResultsGoToTheRecordsSentAndNotToOneLeftOut()
+        {
+            ServerProvider sp;
+            CubeWriter writer = budget(out sp);
+            WriteBackData sales = timeParent(writer.cube, 1, 10, true);
+            WriteBackData leftOut = timeParent(writer.cube, 2, 20, false);
+            WriteBackData tax = timeParent(writer.cube, 3, 30, true);
+
+            new TimeParentDataProvider(new TimeAllocationServer()).write(writer, new WriteBackResponseHandler(), new List<WriteBackData> { sales, leftOut, tax }, "time rollup allocation");
+
+            Assert.Equal(CommonUtils.WriteBackReturn.Succeeded, sales.writeBackReturnCode);
+            Assert.Equal(CommonUtils.WriteBackReturn.FailedNoSourceWriteable, leftOut.writeBackReturnCode);
+            Assert.Equal(CommonUtils.WriteBackReturn.FailedNoXrate, tax.writeBackReturnCode);
         }
         [Fact]
         public void ServerReturnStringBecomesResultAndTranslatedMessage()
