@@ -186,7 +186,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
                     return new AutoAllocationReconcileRequest()
                     {
                         weightVCubeId = wbdrec.autoAllocParms.weightVcubeId,
-                        compressedWeights = wbdrec.autoAllocParms.weights.ToString()
+                        compressedWeights = CommonUtils.compressIntArrayToString(wbdrec.autoAllocParms.weights, 0)
                     };
                 }
                 if (wbdrec.timeParentParms != null &&

@@ -4,7 +4,11 @@ using System.Linq;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Crossing = Com.Garretra.Quasator.OfficeIntegration.Model.Crossing;
 using AllocateAcrossTimeRequest = Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService.AllocateAcrossTimeRequest;
+using AutoAllocationReconcileRequest = Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService.AutoAllocationReconcileRequest;
+using ExtendedWritebackResult = Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService.ExtendedWritebackResult;
 using FMExcelServiceInterface = Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService.FMExcelServiceInterface;
+using writebackAndReconcileRequest = Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService.writebackAndReconcileRequest;
+using Com.Garretra.Quasator.OfficeIntegration.Controller;
 using ResultIDO = Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService.ResultIDO;
 using SimpleVCubeIDO = Com.Garretra.Quasator.OfficeIntegration.Model.FMExcelService.SimpleVCubeIDO;
 using Com.Garretra.Quasator.OfficeIntegration.Server.ODCS;
@@ -16,14 +20,15 @@ namespace Garretra.Tests.Model
     /// The allocation write-back job: the server's return strings become write-back results and
     /// messages, and the read members of an allocation record are picked for the dimensions off
     /// the table; a batch keeps each record with its own crossing and result when one of its records
-    /// can't be set up. In the "Addin" collection with the other cube tests.
+    /// can't be set up; a reconcile allocation sends its weights. In the "Addin" collection with the
+    /// other cube tests.
     /// </summary>
     [Collection("Addin")]
     public class WriteBackAllocationTests
     {
         private const int BudgetId = 7108;
 
-        private sealed class CubeWriter : WriteBackProviderWriteConsumerInterface
+        private sealed class CubeWriter : WriteBackProviderWriteConsumerInterface, WriteBackContextInterface
         {
             public Cube cube;
             public WriteBackProviderInterface getWriteBackProvider(string providerName) { return null; }
@@ -31,20 +36,33 @@ namespace Garretra.Tests.Model
             public Cube getCubeFromFullList(string code) { return cube; }
             public void completeWriteBackRecords(WriteBackConsumerInterface wbci, WriteBackResponseHandler wbrh, List<WriteBackData> records) { }
             public void written(WriteBackTransactionCookie wbtc, WriteBackResponseHandler wbrh, List<WriteBackData> written, List<WriteBackData> committed, bool moreWritesComing) { }
-            public WriteBackContextInterface getWriteBackContextInterface() { return null; }
+            public WriteBackContextInterface getWriteBackContextInterface() { return this; }
             public bool setDataProtectionInfoInMidtierIfNeeded(List<string> tableIds) { return true; }
+            public int getFormId() { return 0; }
+            public int getTargetDimensionId() { return 0; }
+            public int getTargetMemberId() { return 0; }
+            public int getTargetCurrencyId() { return 0; }
+            public string getExcludedMembers() { return string.Empty; }
+            public int getEntityTokenId() { return 0; }
+            public string getAppTypeStr() { return "FM"; }
         }
 
-        /// <summary>The server's allocateAcrossTimeBulk: success for the first request, a missing rate for the second.</summary>
-        private sealed class TimeAllocationServer : ServerProvider, ServerProviderInterface
+        /// <summary>
+        /// The server's allocation calls: allocateAcrossTimeBulk answers success for the first request
+        /// and a missing rate for the second; writebackAndReconcile keeps the request it is sent.
+        /// </summary>
+        private sealed class AllocationServer : ServerProvider, ServerProviderInterface
         {
-            private sealed class Service : FMExcelServiceLocal, FMExcelServiceInterface
+            public sealed class Service : FMExcelServiceLocal, FMExcelServiceInterface
             {
+                public writebackAndReconcileRequest sent;
                 public Service() : base(null) { }
                 public new string[] allocateAcrossTimeBulk(AllocateAcrossTimeRequest[] requests) { return new[] { "OK", Constants.ALLOCATE_ERROR_XRATE }; }
+                public new ExtendedWritebackResult[] writebackAndReconcile(writebackAndReconcileRequest request) { sent = request; return new ExtendedWritebackResult[0]; }
             }
-            public TimeAllocationServer() : base(null, false, null, null) { }
-            public new FMExcelServiceInterface getFMExcelService() { return new Service(); }
+            public readonly Service service = new Service();
+            public AllocationServer() : base(null, false, null, new ProgressWindow()) { }
+            public new FMExcelServiceInterface getFMExcelService() { return service; }
         }
 
         /// <summary>
@@ -116,7 +134,7 @@ namespace Garretra.Tests.Model
             WriteBackData leftOut = timeParent(writer.cube, 2, 20, false);
             WriteBackData tax = timeParent(writer.cube, 3, 30, true);
 
-            new TimeParentDataProvider(new TimeAllocationServer()).write(writer, new WriteBackResponseHandler(), new List<WriteBackData> { sales, leftOut, tax }, "time rollup allocation");
+            new TimeParentDataProvider(new AllocationServer()).write(writer, new WriteBackResponseHandler(), new List<WriteBackData> { sales, leftOut, tax }, "time rollup allocation");
 
             Assert.Equal(CommonUtils.WriteBackReturn.Succeeded, sales.writeBackReturnCode);
             Assert.Equal(CommonUtils.WriteBackReturn.FailedNoSourceWriteable, leftOut.writeBackReturnCode);
@@ -185,6 +203,22 @@ namespace Garretra.Tests.Model
 
             Assert.Same(firstEdit, Assert.Single(manager.getWriteBackItemsPerProvider(first)["ODCS_Allocation"]));
             Assert.Same(secondEdit, Assert.Single(manager.getWriteBackItemsPerProvider(second)["ODCS_Allocation"]));
+        }
+
+        [Fact]
+        public void ReconcileAllocationSendsItsWeightsCompressed()
+        {
+            ServerProvider sp;
+            CubeWriter writer = budget(out sp);
+            Crossing c = cell(writer.cube, 1);
+            WriteBackData record = new WriteBackDataReconcile(c, c, "Budget", "T1", true, false, false, 0, 10,
+                new AutoAllocationConsumerParms(BudgetId, new[] { 0, 9 }), null, new DataProtectionInfo(BudgetId, 0, 0, 0, 0), new int[0]) { readCrossing = c };
+            AllocationServer server = new AllocationServer();
+
+            new ReconcileDataProvider(server).write(writer, new WriteBackResponseHandler(), new List<WriteBackData> { record });
+
+            AutoAllocationReconcileRequest sent = (AutoAllocationReconcileRequest)server.service.sent.reconcileRequests[0];
+            Assert.Equal(new[] { 0, 9 }, CommonUtils.uncompressStringToIntArray(sent.compressedWeights));
         }
     }
 }
