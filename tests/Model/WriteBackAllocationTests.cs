@@ -140,6 +140,7 @@ namespace Garretra.Tests.Model
             Assert.Equal(CommonUtils.WriteBackReturn.FailedNoSourceWriteable, leftOut.writeBackReturnCode);
             Assert.Equal(CommonUtils.WriteBackReturn.FailedNoXrate, tax.writeBackReturnCode);
         }
+
         [Fact]
         public void ServerReturnStringBecomesResultAndTranslatedMessage()
         {
