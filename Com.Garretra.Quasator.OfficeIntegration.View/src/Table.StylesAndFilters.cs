@@ -467,9 +467,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 if (this.book != null && this.book.serverProvider != null && this.book.serverProvider.getTPI() != null)
                 {
                     Constants.WorkflowMethod wfMethod = this.book.serverProvider.getTPI().getWorkflowMethod(null);
-                    // In plan read or plan writeback workflows the stored allocation is disabled
-                    // as a side effect of this getter but still returned, so its settings stay
-                    // serialized.
+                    // In plan read or plan writeback workflows a disabled copy of the stored
+                    // allocation is returned; the stored one keeps its settings, enabled too.
                     if (wfMethod == Constants.WorkflowMethod.PLAN_READ || wfMethod == Constants.WorkflowMethod.PLAN_WRITEBACK)
                     {
                         // The automatic allocation feature ignores read back scenarios due to
@@ -477,7 +476,12 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         // columns which is unnecessary as there is nothing to write back.
                         if (this._automaticAllocation != null)
                         {
-                            this._automaticAllocation.enabled = false;
+                            AutomaticAllocation disabled = new AutomaticAllocation();
+                            disabled.cubeCode = this._automaticAllocation.cubeCode;
+                            disabled.editableDimTypeCodes = this._automaticAllocation.editableDimTypeCodes;
+                            disabled.specifiedMembers = this._automaticAllocation.specifiedMembers;
+                            disabled.numTimePeriods = this._automaticAllocation.numTimePeriods;
+                            return disabled;
                         }
                         // The reason that we are not returning null here is so that the Write Back
                         // view can persist the Automatic Allocation control state (in the MDX) 
@@ -510,10 +514,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                         // workflow, so do not even show the feature in the UI.
                         if (this._timeRollUpInfo != null)
                         {
-                            // Reading this property in those workflows disables the stored roll-up
-                            // object for good; the flag does not come back on its own when the
-                            // workflow changes.
-                            this._timeRollUpInfo.enabled = false;
+                            // A disabled copy is returned, so the stored roll-up object stays
+                            // enabled for when the workflow changes back.
+                            WritableTimeRollUp disabled = new WritableTimeRollUp();
+                            disabled.spreadPattern = this._timeRollUpInfo.spreadPattern;
+                            disabled.predefinedPattern = this._timeRollUpInfo.predefinedPattern;
+                            disabled.analysisMemberCode = this._timeRollUpInfo.analysisMemberCode;
+                            disabled.editableOptions = this._timeRollUpInfo.editableOptions;
+                            return disabled;
                         }
                         
                         // The reason that we are not returning null here is so that the Write Back

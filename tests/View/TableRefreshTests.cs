@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Reflection;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
@@ -270,6 +271,48 @@ namespace Garretra.Tests.View
             Assert.Equal(Constants.WritebackType.LeafWrite, t.getWritebackType(northSales, true));
             Assert.Equal(Constants.WritebackType.NonTimeRollUpWrite, t.getWritebackType(northProfit, false));
             Assert.Equal(Constants.WritebackType.AutoAllocationWrite, t.getWritebackType(northProfit, true));
+        }
+
+        /// <summary>A user whose workflow method is the one set; nothing else of it is asked.</summary>
+        private sealed class WorkflowUser : TargetProviderInterface
+        {
+            public Constants.WorkflowMethod method;
+            public Constants.WorkflowMethod getWorkflowMethod(Member analysisMember) { return method; }
+            public int getTargetMember(int dimensionId, int hierarchyId) { throw new NotSupportedException(); }
+            public int getTargetHierarchy(int dimensionId) { throw new NotSupportedException(); }
+            public int getTargetDimension() { throw new NotSupportedException(); }
+            public int[] getTargetVCubes() { throw new NotSupportedException(); }
+            public int[] getMembers(int dimensionId, int hierarchyId, ServerProviderInterface serverProvider) { throw new NotSupportedException(); }
+            public int[] getLockedTimeMembers() { throw new NotSupportedException(); }
+            public int[] getWriteableAnalysisMembers(Cube cube) { throw new NotSupportedException(); }
+            public Constants.BudgetMode getBudgetMode() { throw new NotSupportedException(); }
+            public int[] getExcludedMembers(int dimensionId, int hierarchyId) { throw new NotSupportedException(); }
+            public bool isTopLevelMember() { throw new NotSupportedException(); }
+            public bool isWriteableAnalysisMember(Member analysisMember, Cube cube) { throw new NotSupportedException(); }
+            public int getWritebackCurrency() { throw new NotSupportedException(); }
+            public int getWritebackCurrency(TupleHM[] tupleHMs) { throw new NotSupportedException(); }
+            public int getFormSetId() { throw new NotSupportedException(); }
+            public int getFormId() { throw new NotSupportedException(); }
+            public string getFormSetName() { throw new NotSupportedException(); }
+            public int[] getTargetHierarchyScopedMembers(ServerProviderInterface serverProvider) { throw new NotSupportedException(); }
+            public bool isTargetHierarchyScopedMember(int scopedMemberId, ServerProviderInterface serverProvider) { throw new NotSupportedException(); }
+            public bool isTargetHierarchyScopedMemberWriteable(int scopedMemberId, ServerProviderInterface serverProvider) { throw new NotSupportedException(); }
+        }
+
+        [Fact]
+        public void AllocationAndTimeRollUpAreOffInAPlanWorkflowAndOnAgainAfterIt()
+        {
+            OlapTable t = tableOverCube("Sales", "Costs");
+            t.automaticAllocation = new AutomaticAllocation { enabled = true };
+            t.timeRollUpInfo = new WritableTimeRollUp { enabled = true };
+            WorkflowUser user = new WorkflowUser { method = Constants.WorkflowMethod.PLAN_WRITEBACK };
+            t.book.serverProvider.setTPI(user);
+
+            bool[] inPlan = { t.automaticAllocationEnabled(), t.timeRollUpEnabled() };
+            user.method = Constants.WorkflowMethod.BottomUp;
+
+            Assert.Equal(new[] { false, false }, inPlan);
+            Assert.Equal(new[] { true, true }, new[] { t.automaticAllocationEnabled(), t.timeRollUpEnabled() });
         }
     }
 }
