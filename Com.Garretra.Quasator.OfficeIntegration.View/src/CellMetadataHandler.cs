@@ -721,8 +721,8 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
         /// <summary>
         /// The level depends on protectType. Read protection maps to a visibility level: form set
         /// if a form set id is given, otherwise model. Any other type maps to a protection level:
-        /// form, then form set, then model. The target follows the same order regardless of
-        /// protectType: form id, then form set id, then the cube id.
+        /// form, then form set, then model. The target is the object of that level: the form id,
+        /// the form set id or the cube id.
         /// </summary>
         private static int getTargetObjectID(int vcubeId , int formId , int formSetId , int protectType, out int level)
         {
@@ -753,7 +753,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
                 }
             }
 
-            if (formId != Constants.invalidFormID)
+            if (formId != Constants.invalidFormID && protectType != Constants.CELL_PROTECTION_PROTECT_TYPE_READ)
             {
                 return formId;
             }

@@ -8,6 +8,7 @@ using Com.Garretra.Quasator.OfficeIntegration.Controller;
 using Com.Garretra.Quasator.OfficeIntegration.Dialogs;
 using Com.Garretra.Quasator.OfficeIntegration.Model;
 using Com.Garretra.Quasator.OfficeIntegration.View;
+using Constants = Com.Garretra.Quasator.OfficeIntegration.Model.Constants;
 using GARRETRA.FM.Common;
 using Garretra.Tests.Common;
 using Garretra.Tests.Server;
@@ -59,6 +60,18 @@ namespace Garretra.Tests.Controller
         internal static TableCell At(ControllerSession s, string address)
         {
             return s.Controller.locate(s.Cell(address));
+        }
+
+        /// <summary>Adds a blocking cell rule of the protect type (write or read) to the table's cube, for the form set and form, over the members ("ORG=BOSTON").</summary>
+        internal static void AddRule(Table t, int protectType, int formSetId, int formId, params string[] members)
+        {
+            Cube cube = t.getQuery().cube;
+            string[][] codes = members.Select(m => m.Split('=')).ToArray();
+            CellMetadataHandler.RuleObject rule = new CellMetadataHandler.RuleObject(0, cube.Id,
+                codes.ToDictionary(c => c[0], c => new[] { cube.getHierarchyByDimensionType(c[0]).getMember(c[1]) }),
+                codes.ToDictionary(c => c[0], c => new byte[] { 9 }), null, Constants.CELL_PROTECTION_PROTECT_BLOCK_RULETYPE, protectType, 1, -1);
+            CellMetadataHandler.addCellRules(new Dictionary<int, CellMetadataHandler.RuleObject> { { 0, rule } }, cube, cube.Id, formSetId, formId,
+                t.book.serverProvider, t.book, protectType);
         }
 
         [Fact]
@@ -351,6 +364,22 @@ Assert.Equal(new[] { "FY 2026", "Q1 2026" }, Columns(s));
                 }
                 Assert.Equal(new[] { "1 Protect Jan 2026" }, rules);
                 Assert.False(DataCommandTests.At(s, closed).table.isProtectedCell(DataCommandTests.At(s, closed).vc));
+            }
+        }
+
+        /// <summary>A visibility rule added for form 7 of form set 5 is a form set rule, and the form set is its target.</summary>
+        [Fact]
+        public void AVisibilityRuleAddedForAFormOfAFormSetIsTheFormSets()
+        {
+            using (ControllerSession s = new ControllerSession(_f))
+            {
+                DataCommandTests.InsertTable(s);
+                Table t = (Table)s.Controller.bookOf(s.Workbook).book.views[0];
+
+                DataCommandTests.AddRule(t, Constants.CELL_PROTECTION_PROTECT_TYPE_READ, 5, 7, "ACCOUNT=TRAVEL");
+
+                CellMetadataHandler.RuleObject rule = Assert.Single(CellMetadataHandler.getCellProtectionRules(t.book.serverProvider, t.getQuery().cube, t.getQuery().cube.Id, 7, 5, Constants.CELL_VISIBILITY_ALL).Values);
+                Assert.Equal(Constants.CELL_VISIBILITY_FORM_SET, rule.ruleLevel);
             }
         }
     }
