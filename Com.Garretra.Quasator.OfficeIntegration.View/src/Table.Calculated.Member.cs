@@ -208,9 +208,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View
 				return null;
 			
 			String filteredMemberCode = null;
-			// Passing true makes getFilteredSlicerMembers return null at once, so as written this
-			// always yields null and no substitution happens here.
-			Member[] filteredMembers = getFilteredSlicerMembers(dimTypeId, true);
+			Member[] filteredMembers = getFilteredSlicerMembers(dimTypeId, false);
 
 			if (filteredMembers != null && filteredMembers.Length > 0)
 			{

@@ -382,6 +382,35 @@ Assert.Equal(new[] { "FY 2026", "Q1 2026" }, Columns(s));
                 Assert.Equal(Constants.CELL_VISIBILITY_FORM_SET, rule.ruleLevel);
             }
         }
+
+        /// <summary>
+        /// With Boston's headcount hidden by a visibility rule, a Boston table whose measure slicer
+        /// lists Headcount (its member) and Amount resolves the slicer to Amount, the first measure
+        /// not hidden: on a server of its own.
+        /// </summary>
+        [Fact]
+        public void ASlicerMemberHiddenByAVisibilityRuleResolvesToTheFirstMemberShown()
+        {
+            PlanningServerFixture server = new PlanningServerFixture();
+            try
+            {
+                using (ControllerSession s = new ControllerSession(_f))
+                {
+                    s.InsertTable("B2", false, null, "ORG=BOSTON", "MEASURE=HEADCOUNT");
+                    Table t = (Table)s.Controller.bookOf(s.Workbook).book.views[0];
+                    DataCommandTests.AddRule(t, Constants.CELL_PROTECTION_PROTECT_TYPE_READ, -1, -1, "ORG=BOSTON", "MEASURE=HEADCOUNT");
+                    t.getQuery().slicerQueryChunk.hierarchies.Single(qh => qh.dimensionTypeCode == "MEASURE").members =
+                        new[] { new QueryMember("HEADCOUNT") { include = true }, new QueryMember("AMOUNT") { include = true } };
+                    t.getQuery().resetQueryChunks();
+
+                    Assert.Equal("AMOUNT", t.resolveCorrectQueryChunkMember(t.getQuery().cube.getHierarchyByDimensionType("MEASURE").dimensionTypeId));
+                }
+            }
+            finally
+            {
+                server.Dispose();
+            }
+        }
     }
 
     /// <summary>A rule edited in the protection map dialog is updated on the server: on a server of its own.</summary>
