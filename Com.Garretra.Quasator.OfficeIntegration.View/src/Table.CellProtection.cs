@@ -628,6 +628,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
         {
             Model.QueryCoordinate qcoord = new Model.QueryCoordinate(0, 0);
             Model.TupleHM[] crossingTuples = getQuery().getCrossing(qcoord, Constants.CrossingQueryMode.ReadComplete, false);
+            SliceDescriptor sDesc = getSliceDescriptor();
             foreach( var dtmsOne in dtmsList )
             {
                 int dimensionTypeId = dtmsOne.dimensionTypeId;
@@ -637,9 +638,11 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
                 {
                     if (x.hierarchy.dimensionTypeId == dimensionTypeId)
                     {
-                        // Only the first member of each selector is substituted. If that member is
-                        // not in the hierarchy, this dimension is left unchanged.
-                        Model.Member sub = x.hierarchy.getMember(dtmsOne.memberIds[0].id);
+                        // Only the first member of each selector is substituted. It is looked up in
+                        // the cube's hierarchy, as the crossing's display hierarchy holds only this
+                        // table's members. If that member is not in the hierarchy, this dimension
+                        // is left unchanged.
+                        Model.Member sub = getQuery().cube.getHierarchyByDimensionType(dimensionTypeId).getMember(dtmsOne.memberIds[0].id);
                         if (sub == null)
                         {
                             break;
@@ -651,13 +654,14 @@ namespace Com.Garretra.Quasator.OfficeIntegration.View {
                 }
                 if (newCrossing != null)
                 {
-                    // Substitutions are written only into the local crossing copy. The slice
-                    // descriptor returned below is built without them.
+                    // Substitutions are written into the local crossing copy and into the slicer
+                    // axis of the slice descriptor returned below.
                     crossingTuples[idxOfOne] = newCrossing;
+                    sDesc.slicers.compressedMemberIds[Array.IndexOf(sDesc.slicers.dimTypeIds, dimensionTypeId)] = new int[] { newCrossing.member.Id }.compress();
                 }
             }
 
-            return getSliceDescriptor();
+            return sDesc;
         }
 
         private DimTypeMemberSelectorDTO[] createDTMS(Model.Query query, ArrayList omiAL, out List<List<DimTypeMemberSelectorDTO>> slicersWithMembersL)

@@ -10,6 +10,8 @@ using OlapTable = Com.Garretra.Quasator.OfficeIntegration.View.OlapTable;
 using SupplementalTable = Com.Garretra.Quasator.OfficeIntegration.View.SupplementalTable;
 using Table = Com.Garretra.Quasator.OfficeIntegration.View.Table;
 using User = Com.Garretra.Quasator.OfficeIntegration.View.User;
+using Chunk = Com.Garretra.Quasator.OfficeIntegration.View.Chunk;
+using ViewCoordinate = Com.Garretra.Quasator.OfficeIntegration.View.ViewCoordinate;
 using Constants = Com.Garretra.Quasator.OfficeIntegration.Model.Constants;
 using GARRETRA.FM.Common;
 using Garretra.Tests.Common;
@@ -156,6 +158,42 @@ namespace Garretra.Tests.Controller
                 {
                     server.Dispose();
                 }
+            }
+        }
+
+        /// <summary>
+        /// Two tables of the budget cube on different offices (so going offline lists both offices for
+        /// the office slicer), with New York's cells protected by a cell rule: offline, New York's
+        /// cells are protected still and Boston's are not.
+        /// </summary>
+        [Fact]
+        public void OfflineTablesOfTwoOfficesKeepEachOfficesProtection()
+        {
+            PlanningServerFixture server = new PlanningServerFixture();
+            try
+            {
+                using (ControllerSession s = new ControllerSession(_f))
+                {
+                    s.InsertTable("B2", false, "BUDGET2026", "ORG=BOSTON");
+                    s.InsertTable("B60", false, "BUDGET2026", "ORG=NEWYORK");
+                    BookController bc = s.Controller.bookOf(s.Workbook);
+                    Table boston = (Table)bc.book.views[0], newYork = (Table)bc.book.views[1];
+                    DataCommandTests.AddRule(newYork, Constants.CELL_PROTECTION_PROTECT_TYPE_WRITE, -1, -1, "ORG=NEWYORK");
+                    s.Select("C10");
+                    s.Press("SLN.File.GoOffline", "FMSMenuItemGoOffline");
+
+                    boston.setRefreshProtectionMap(true);
+                    newYork.setRefreshProtectionMap(true);
+                    bc.book.refreshAllViews();
+
+                    Func<Table, ViewCoordinate> firstCell = t => new ViewCoordinate(t.getExistingChunk(Chunk.ChunkType.Data).startRow, t.getExistingChunk(Chunk.ChunkType.Data).startColumn);
+                    Assert.Equal(new[] { false, true }, new[] { boston.isProtectedCell(firstCell(boston)), newYork.isProtectedCell(firstCell(newYork)) });
+                    File.Delete(bc.offlineFileName());
+                }
+            }
+            finally
+            {
+                server.Dispose();
             }
         }
 
