@@ -134,7 +134,7 @@ namespace Garretra.Tests.Controller
         {
             ProtectionMap once = new ProtectionMap(2, 2, null, true);
             ProtectionMap twice = new ProtectionMap(2, 2, null, true);
-            int hidden = Com.Garretra.Quasator.OfficeIntegration.Model.Constants.CELL_VISIBILITY_TABLE;
+            int hidden = Constants.CELL_VISIBILITY_TABLE;
             once.setRow(0, new[] { hidden, 0 });
             twice.setRow(0, new[] { hidden, hidden });
             twice.setRow(0, new[] { hidden, 0 });
@@ -146,7 +146,7 @@ namespace Garretra.Tests.Controller
         public void AProtectionMapCellHeldByItsFormAloneIsHeld()
         {
             ProtectionMap map = new ProtectionMap(1, 1, null);
-            map.setRow(0, new[] { Com.Garretra.Quasator.OfficeIntegration.Model.Constants.CELL_HELD_FORM });
+            map.setRow(0, new[] { Constants.CELL_HELD_FORM });
 
             Assert.True(map.isHeld(new QueryCoordinate(0, 0)));
         }
