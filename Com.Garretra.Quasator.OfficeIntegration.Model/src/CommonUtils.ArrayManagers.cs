@@ -262,7 +262,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
             // _tArrayByIndex bytes: integer count of all arrays
             totalMemorySize += sizeof(Int32)*_tArrayByIndex.Count;
             // _tArrayByIndex bytes: elements of all arrays
-            int sizeT = typeof(T).IsValueType ? Marshal.SizeOf(typeof(T)) : IntPtr.Size;
+            int sizeT = SliceBase<T>.valueSize();
             foreach(T[] tArray in _tArrayByIndex.Values)
             {
                 totalMemorySize += sizeT*tArray.Length; 

@@ -19,7 +19,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
             size += 4;
             // Marshal.SizeOf gives the unmanaged size of T; reference types count as one pointer
             // each, so for them this is only a rough figure.
-            if (__array2D != null) { size += (typeof(T).IsValueType ? Marshal.SizeOf(typeof(T)) : IntPtr.Size) * __array2D.Length; }
+            if (__array2D != null) { size += valueSize() * __array2D.Length; }
             return size;
         }
         public override string getTypeName() {

@@ -22,7 +22,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model {
                 // stored.
                 size += 4 * __arrayJ.Length;
                 for (int a = 0; a < __arrayJ.Length; a++) {
-                    if (__arrayJ[a] != null) { size += (typeof(T).IsValueType ? Marshal.SizeOf(typeof(T)) : IntPtr.Size) * __arrayJ[a].Length; }
+                    if (__arrayJ[a] != null) { size += valueSize() * __arrayJ[a].Length; }
                 }
             }
             return size;

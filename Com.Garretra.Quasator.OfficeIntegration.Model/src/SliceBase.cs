@@ -54,7 +54,16 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         public virtual int getMemorySize()
         {
             return sizeof(int) + sizeof(int)
-                + (typeof(T).IsValueType ? Marshal.SizeOf(typeof(T)) : IntPtr.Size); // defaultValue.
+                + valueSize(); // defaultValue.
+        }
+
+        /// <summary>
+        /// The bytes one value of T counts for: Marshal.SizeOf of a value type, one pointer for a
+        /// reference type (which Marshal.SizeOf can't measure).
+        /// </summary>
+        internal static int valueSize()
+        {
+            return typeof(T).IsValueType ? Marshal.SizeOf(typeof(T)) : IntPtr.Size;
         }
 
         public virtual T this[int flatIndex]
@@ -204,7 +213,7 @@ namespace Com.Garretra.Quasator.OfficeIntegration.Model
         {
             return base.getMemorySize()
                 + sizeof(int)
-                + (typeof(T).IsValueType ? Marshal.SizeOf(typeof(T)) : IntPtr.Size) * this._contents.Length
+                + valueSize() * this._contents.Length
                 + sizeof(int)
                 + 2 * sizeof(int) * this._flatIndexToArrayIndex.Count
                 + sizeof(int)
