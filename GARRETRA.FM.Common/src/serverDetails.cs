@@ -104,8 +104,9 @@ namespace GARRETRA.FM.Common
 			int pathIndex = fullUrl.IndexOf(Constants.Server_URL_PathSeparator, num);
 			if (startIndex < 0 || (pathIndex >= 0 && startIndex > pathIndex))
 			{
-				this.Server = new Uri(fullUrl).Host;
-				this.Port = new Uri(fullUrl).Port;
+				Uri uri = new Uri(fullUrl);
+				this.Server = uri.Host;
+				this.Port = uri.Port;
 				return;
 			}
 			this.Server = fullUrl.Substring(num, startIndex - num);
